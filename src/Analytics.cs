@@ -15,6 +15,27 @@ public class Analytics
 		ALL_ANALYTICS=4
 	}
 	
+	/// <summary>
+	/// Keys of the parameters sent with an event.
+	/// </summary>
+	public enum Attribute_key
+	{
+		Item_name,
+		Item_code,
+		Category,
+		Current_level
+	}
+	
+	/// <summary>
+	/// Names of the logged events.
+	/// </summary>
+	public enum EventId
+	{
+		Awaymission_Success,
+		Awaymission_Failed,
+		Awaymission_Abort
+	}
+	
 	private int gameLevel;
 	
 	public static Analytics Instance

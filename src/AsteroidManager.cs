@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using RestEngine;
-using Utilities;
 
 public class AsteroidManager : IEventListener
 {

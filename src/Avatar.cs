@@ -856,7 +856,7 @@ public class Avatar : IEventListener{
                     }
                     else if (OfficerRoomHotSpots.GetAllOfficersHotSpots()[m_OfficerInfo.officerClass].room.GetType() == typeof(MedicalRoomInfo))
                     {
-                        GridInfo loadingPoint = ((MedicalRoomInfo)OfficerRoomHotSpots.GetAllOfficersHotSpots()[m_OfficerInfo.officerClass].room).lowestpoint;
+                        GridInfo loadingPoint = ((MedicalRoomInfo)OfficerRoomHotSpots.GetAllOfficersHotSpots()[m_OfficerInfo.officerClass].room).lowestPoint;
                         int index = Map.getIndexfromRowandColumn(loadingPoint.row, loadingPoint.col);
                         if (index != -1)
                         {
@@ -1013,7 +1013,7 @@ public class Avatar : IEventListener{
                     }
                     else if (OfficerRoomHotSpots.GetAllOfficersHotSpots()[m_OfficerInfo.officerClass].room.GetType() == typeof(MedicalRoomInfo))
                     {
-                        GridInfo loadingPoint = ((MedicalRoomInfo)OfficerRoomHotSpots.GetAllOfficersHotSpots()[m_OfficerInfo.officerClass].room).lowestpoint;
+                        GridInfo loadingPoint = ((MedicalRoomInfo)OfficerRoomHotSpots.GetAllOfficersHotSpots()[m_OfficerInfo.officerClass].room).lowestPoint;
 
                         int index = Map.getIndexfromRowandColumn(loadingPoint.row, loadingPoint.col);
                         if (index != -1)

@@ -367,7 +367,7 @@ public class ChallengeUI2014 : MonoBehaviour, IEventListener
             }
 
             string[] missionType;
-            List<ShipAttributes> iCapabilitiesList = Map.GetSharedInstance().m_pszCurrentShipCapabilities;
+            List<ShipCapabilities> iCapabilitiesList = Map.GetSharedInstance().m_pszCurrentShipCapabilities;
             // A capability's type holds a comma-separated list of challenge types. Each entry that
             // matches this challenge raises attack or repair by 1, up to 3.
             for (int i = 0; i < iCapabilitiesList.Count; i++)

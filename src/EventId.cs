@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Runtime.Remoting.Metadata.W3cXsd2001;
 
 //-------------------------------------------------------------------------------------------------
 

@@ -281,7 +281,7 @@ public class ExplorationMapMenuAction : MonoBehaviour, IEventListener
 						if(m_CurrentTask.GetType() == typeof(EpisodesInfo))
 						{
 							SoundManager.SharedInstance.playSound(SoundManager.ALLSOUNDS.ID_HUD_Button_Confirm, 1.0f, false, 1, -1);
-							EpisodeControl.SharedInstance().StartEpisode(m_CurrentTask as EpisodesInfo,m_QuadrantSystem);
+							EpisodeControl.SharedInstance().StartEpisode(m_CurrentTask as EpisodesInfo,m_QuadrantSystem,string.Empty,string.Empty,string.Empty);
 						}
 						else
 						if(m_CurrentTask.GetType() == typeof(RedAlertInfo))
@@ -290,7 +290,7 @@ public class ExplorationMapMenuAction : MonoBehaviour, IEventListener
 							{
 								SoundManager.SharedInstance.stopSound(SoundManager.ALLSOUNDS.ID_Astrogator_on_Bridge,true);
 							}
-							RedAlertControl.SharedInstance().StartRedAlert(m_CurrentTask as RedAlertInfo,m_QuadrantSystem);
+							RedAlertControl.SharedInstance().StartRedAlert(m_CurrentTask as RedAlertInfo,m_QuadrantSystem,string.Empty,string.Empty,string.Empty);
 						}
 						else
 						if(m_CurrentTask.GetType() == typeof(OfficerStoryInfo))

@@ -30,6 +30,8 @@ public enum EChallengeType
     CHARACTER_COMBAT,
     MEDICAL,
     SCIENCE,
+    CHANCE,
+    COMMAND,
     COUNT
 }
 
@@ -89,6 +91,7 @@ public enum ETextAnimType
 
 public enum ESpaceShip
 {
+    Null = -1,
     Ship1 = 0,
     Ship2 = 1,
     Count
@@ -145,7 +148,8 @@ public enum EVidStatus
     PremiumUser_PlayVideoOnceInLifeTime = 3,
     FreeUser_VideoNotAvailable = 4,
     VideoLimitCrossed = 5,
-    Count = 6
+    FreeUser_DailyIncomError = 6,
+    Count = 7
 }
 
 public enum EOfficerUniformType
@@ -241,21 +245,6 @@ public enum EQuickTaskState
     FindQuickTaskFreeRoom,
     QuickTaskAssigned,
     QuickTaskCompleted,
-    Count
-}
-
-/// <summary>
-/// QuickTaskCompleted also exists in EQuickTaskState with a different value, 3 there and 2 here, so
-/// the two enums cannot be cast into each other.
-/// </summary>
-public enum ERoomState
-{
-    None = -1,
-    RoomUnassigned,
-    RoomAssigned,
-    QuickTaskCompleted,
-    CollectRewards,
-    ResourcesCollected,
     Count
 }
 

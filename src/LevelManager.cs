@@ -1054,8 +1054,8 @@ public class LevelManager : IEventListener
 
 								// The other panels are hidden before the first pop-up frame, and
 								// DESTROY restores them.
-								GameObject anchorPopUp = GameObject.Find("GameUI").transform.FindChild ("Camera/Anchor/PopUpPanel").gameObject;
-								DisablePanels(true, anchorPopUp);
+								GameObject anchorPopUpPanel = GameObject.Find("GameUI").transform.FindChild ("Camera/Anchor/PopUpPanel").gameObject;
+								DisablePanels(true, anchorPopUpPanel);
 								EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_PLAY_CONGRATULATION_ANIMATION);
 						EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_DISABLE_EXPLORATION_PLANETS);
 						

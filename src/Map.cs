@@ -165,7 +165,7 @@ public class Map : IEventListener
 			}
 		}
 		
-		if(!doorPlaced && newTile.getRow() == m_ptrISickBayRoom.lowestpoint.row && newTile.getCol() == m_ptrISickBayRoom.lowestpoint.col)
+		if(!doorPlaced && newTile.getRow() == m_ptrISickBayRoom.lowestPoint.row && newTile.getCol() == m_ptrISickBayRoom.lowestPoint.col)
 		{
 			CreateDoorforTiles(newTile);
 		}
@@ -3225,7 +3225,7 @@ public class Map : IEventListener
 	 	// Only READY rooms that are not crew quarters and have no running story or quick task can
 	 	// be damaged.
 	 	if( tile.getTileState() != Tile.ETileState.Walkable && tile.getTileState() != Tile.ETileState.UnderTraining &&
-		    tile.getTileState() != Tile.ETileState.ResourceAssign &&  tile.m_ptrICurrentRoom.GetRoomState() == Room.ERoomState.READY && 
+		    tile.getTileState() != Tile.ETileState.ResourceAssign &&  tile.m_ptrICurrentRoom.GetRoomState() == ERoomState.ROOM_STATE_NONE && 
 		    tile.getTileType() != Tile.ETileType.CrewQuarter && !(Map.GetSharedInstance().CheckWhetherOfficerStoryorQuicktaskRunning(tile)))
 			{   
 				return true;

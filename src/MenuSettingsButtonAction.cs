@@ -160,7 +160,7 @@ public class MenuSettingsButtonAction : MonoBehaviour
             // In ship view the ship noise loop is stopped by itself first. StopAllSounds then
             // stops every other sound as well, not only music.
             if (MainDriver.m_bisShipView)
-                SoundManager.SharedInstance.stopSound(SoundManager.ALLSOUNDS.ID_ShipNoiseLoop_ShipView);
+                SoundManager.SharedInstance.stopSound(SoundManager.ALLSOUNDS.ID_ShipNoiseLoop_ShipView, true);
             SoundManager.SharedInstance.StopAllSounds();
             
             PlayerPrefs.SetInt("music", 0);

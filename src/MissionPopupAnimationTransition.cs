@@ -61,8 +61,8 @@ public class MissionPopupAnimationTransition : MonoBehaviour {
 			animation.clip = animation.GetClip("MissionSuccess_PopupBlink");	
 			animation.Play();
 
-			UILabel	Text_Enagage	=	transform.FindChild("Anchor - Right/btn_Share/Text_Enagage").GetComponent<UILabel>();
-			Text_Enagage.color	=	Color.black;
+			UILabel	Text_EnagageShare	=	transform.FindChild("Anchor - Right/btn_Share/Text_Enagage").GetComponent<UILabel>();
+			Text_EnagageShare.color	=	Color.black;
 
 			UISprite	btn_Share	=	transform.FindChild("Anchor - Right/btn_Share").GetComponent<UISprite>();
 			btn_Share.color	=	new Color32(038 , 106 ,220 , 255);

@@ -1781,7 +1781,7 @@ public class PopUp : IEventListener
 		case EventId.EVENT_FACEBOOK_POPUP_YES:
 			GameObject.Destroy (m_ptrPopupdisplay);
 			g_PopupExists = false;
-			if (UIController.GetSharedInstance ().GetCurrentUIState () == Const.UI_STATES.MAP_MODE) {
+			if (UIController.GetSharedInstance ().GetCurrentUIState () == UIController.EUIState.MainMenu) {
 				EventHandler.SharedInstance ().TriggerEvent (EventId.EVENT_ENABLE_DRAGANDZOOM);
 			}
 			Debug.Log ("FB Yes");

@@ -84,7 +84,7 @@ public class ResourceRoom : Room, IEventListener
 		// Init Resource Room
 		public void Init (string id)
 		{						
-				if (m_ptrITile.GetRoomType() == Tile.ERoomType.RESOURCE)
+				if (m_ptrITile.GetRoomType() == Tile.ERoomType.ResourceRoom)
 				{
 						m_ptrIResourceRoomInfo = UIController.GetSharedInstance().GetBaseRoom (id) as ResourceRoomInfo;
 						this.Init (m_ptrIResourceRoomInfo);
@@ -257,7 +257,7 @@ public class ResourceRoom : Room, IEventListener
 		/// </summary>
 		public void ResourceRoomReassignment ()
 		{
-				Destroy (m_ptrTimerBar);
+				GameObject.Destroy (m_ptrTimerBar);
 				m_tileTimer.SetRemainingTimetoCurrent (m_ptrITile);
 				m_tileTimer = null;
 				m_AssignedAvatar = null;
@@ -275,7 +275,7 @@ public class ResourceRoom : Room, IEventListener
 				// Each call spawns a new text under the tile's "Room" child. The TIMER_DESTROYED
 				// handler finds it again by its object name, so the names passed in must stay
 				// unique per tile.
-				bonusText = Instantiate(Resources.Load("UI/Prefabs/BonusText")) as GameObject;
+				bonusText = GameObject.Instantiate(Resources.Load("UI/Prefabs/BonusText")) as GameObject;
 				bonusText.GetComponent<TextMesh> ().characterSize = 0.05f;
 				bonusText.transform.name  = name;  
 				bonusText.transform.parent = tilePtr.m_pGameObjectPtr.transform.FindChild ("Room");
@@ -360,8 +360,8 @@ public class ResourceRoom : Room, IEventListener
 						m_ptrIcon = Utility.instantiateGameObjectFormBundle(null, "UI/Prefabs/Powers/"+m_strPowerType);
 						m_ptrIcon.transform.parent = m_ptrITile.getTileGameObject().transform.FindChild("Room").transform;
 						m_ptrIcon.transform.localScale = m_v3IconSize;
-						Destroy(m_ptrIcon.GetComponent<Rigidbody>());
-						Destroy(m_ptrIcon.GetComponent<BoxCollider>());
+						GameObject.Destroy (m_ptrIcon.GetComponent<Rigidbody>());
+						GameObject.Destroy (m_ptrIcon.GetComponent<BoxCollider>());
 						m_ptrIcon.transform.position = new Vector3(m_ptrITile.getTileGameObject().transform.position.x + m_ptrITile.getTileGameObject().transform.lossyScale.x/4,
 						                                           m_ptrITile.getTileGameObject().transform.position.y + m_ptrITile.getTileGameObject().transform.lossyScale.y/4,
 						                                           m_ptrITile.getTileGameObject().transform.position.z - 2)
@@ -393,8 +393,8 @@ public class ResourceRoom : Room, IEventListener
 										m_ptrIcon = Utility.instantiateGameObjectFormBundle (null, "UI/Prefabs/Powers/" + m_strPowerType);
 										m_ptrIcon.transform.parent = m_ptrITile.getTileGameObject ().transform.FindChild ("Room").transform;
 										m_ptrIcon.transform.localScale = m_v3IconSize;
-										Destroy (m_ptrIcon.GetComponent<Rigidbody> ());
-										Destroy (m_ptrIcon.GetComponent<BoxCollider> ());
+										GameObject.Destroy (m_ptrIcon.GetComponent<Rigidbody> ());
+										GameObject.Destroy (m_ptrIcon.GetComponent<BoxCollider> ());
 										// The small constant terms nudge the icon relative to the
 										// tutorial placement, which omits them.
 										m_ptrIcon.transform.position = new Vector3 (m_ptrITile.getTileGameObject ().transform.position.x + m_ptrITile.getTileGameObject ().transform.lossyScale.x / 4 + 0.0373291f,
@@ -686,11 +686,11 @@ public class ResourceRoom : Room, IEventListener
 										this.XPText = m_ptrITile.m_pGameObjectPtr.transform.FindChild ("Room").FindChild ("XPText").gameObject;
 										if (this.m_bisearnedextra) {
 												this.ExtraEarned = m_ptrITile.m_pGameObjectPtr.transform.FindChild ("Room").FindChild ("ExtraEarned").gameObject;
-												Destroy(ExtraEarned);
+												GameObject.Destroy (ExtraEarned);
 												m_bisearnedextra = false;
 										}
-										Destroy (this.bonusText);
-										Destroy (this.XPText);
+										GameObject.Destroy (this.bonusText);
+										GameObject.Destroy (this.XPText);
 								}catch(Exception){
 										
 								}
@@ -742,8 +742,8 @@ public class ResourceRoom : Room, IEventListener
 						if (m_ptrITile == (Tile)data) {
 								m_ptrIcon = Utility.instantiateGameObjectFormBundle (null,"UI/Prefabs/Powers/" + m_strPowerType);
 								m_ptrIcon.transform.parent = m_ptrITile.getTileGameObject().transform.FindChild ("Room");
-								Destroy (m_ptrIcon.GetComponent<Rigidbody> ());
-								Destroy (m_ptrIcon.GetComponent<BoxCollider> ());
+								GameObject.Destroy (m_ptrIcon.GetComponent<Rigidbody> ());
+								GameObject.Destroy (m_ptrIcon.GetComponent<BoxCollider> ());
 								m_ptrIcon.transform.position = new Vector3 (m_ptrITile.getTileGameObject ().transform.position.x + m_ptrITile.getTileGameObject ().transform.lossyScale.x / 4 + 0.0373291f,
 						                                            m_ptrITile.getTileGameObject ().transform.position.y + m_ptrITile.getTileGameObject ().transform.lossyScale.y / 4 + 0.0586643f,
 						                                            m_ptrITile.getTileGameObject ().transform.position.z - 2)

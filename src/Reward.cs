@@ -140,7 +140,7 @@ public class Reward : MonoBehaviour,IEventListener{
 			if(IsTouched && (GameObject)data == gameObject)
 			{  
 				int internalScore = m_iScore;
-				ERewardType rewardType = (ERewardType)m_eRewardType;
+				RewardManager.ERewardType rewardType = m_eRewardType;
 				Hashtable hash = new Hashtable();
 				hash.Add("Score",   internalScore);
 				hash.Add("RewardType", rewardType);

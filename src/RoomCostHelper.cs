@@ -262,11 +262,11 @@ public class RoomCostHelper
     /// </summary>
     public bool ChecRoomCostZero(RoomCost current)
     {
-        for (int i = 0; i < current.Upgrades.Count; i++)
+        for (int i = 0; i < current.UpgradeC.Count; i++)
         {
             // Uses Cost's != operator, which compares by value only if Cost overloads it and by
             // reference otherwise.
-            if (current.Upgrades[i] != Cost.zero)
+            if (current.UpgradeC[i] != Cost.zero)
             {
                 return false; 
             }

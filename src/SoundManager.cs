@@ -576,7 +576,7 @@ public sealed class SoundManager
 	/// Challenge bundles are skipped while music is off. The minigame bundle is skipped only when
 	/// both music and effects are off, because it holds an ambience loop as well as effects.
 	/// </summary>
-	public void loadSounds(BundleDownloader.BUNDLEID bundleID, int challengeType)
+	public void loadSounds(BundleDownloader.BUNDLEID bundleID, int challengeType = -1)
 	{
 		//713 : Add check for music if music opt is off then no need to load music bundle.
 		if(bundleID >= BundleDownloader.BUNDLEID.SOUND_CHALLENGE_CHARACTERCOMBACT && bundleID <= BundleDownloader.BUNDLEID.SOUND_CHALLENGE_SPACECOMBACT)

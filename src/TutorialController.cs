@@ -330,7 +330,7 @@ public class TutorialController : IEventListener
 		ViewDrag.m_benabledrag = false;
 		SessionManager.SharedInstance().updateTutorialStatus(-1);
         string  tag = "New_Tutorial_Complete";
-        Analytics.Instance.onLogEvent(Analytics.ANALYTICS_TYPE.SK_ANALYTICS,tag);
+        Analytics.Instance.onLogEvent(Analytics.ANALYTICS_TYPE.SK_ANALYTICS,tag, null);
 	}
 	
 	public void newChallaengeTutorialCompleted()

@@ -66,6 +66,13 @@ public partial class UIController : IEventListener
         return lbReturn;
     }
     /// <summary>
+    /// Called by the HUD's video-ad button just before it raises EVENT_PLAY_VIDEO_ADS, whose
+    /// listeners choose and play the ad; the UI itself has nothing to change first.
+    /// </summary>
+    public void PlayVidAd()
+    {
+    }
+    /// <summary>
     /// E UI state.
     /// </summary>
     public enum EUIState
@@ -78,6 +85,10 @@ public partial class UIController : IEventListener
         /// The main menu.
         /// </summary>
         MainMenu = 0,
+        /// <summary>
+        /// Names the callers use for the main ship view.
+        /// </summary>
+        GameBoard = MainMenu, MainGameUI = MainMenu, MainView = MainMenu, Normal = MainMenu, InvalidSettings = MainMenu,
         /// <summary>
         /// The mini game menu.
         /// </summary>

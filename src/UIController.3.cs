@@ -108,7 +108,7 @@ public partial class UIController : IEventListener
 					ExplorationControl.SharedInstance().displayHudCostDetails(cost, gameObject2.transform);
 				}
 			}
-			SetHudColliders(iActivate: true);
+			SetHudColliders(true);
 			GetSharedInstance().AddDeviceBackbuttondelegate(m_ptrShipviewbtn.GetComponent<UIButton>().onClick[0]);
 			break;
 		case EUIState.ExplorationSystemCompleted:
@@ -135,7 +135,7 @@ public partial class UIController : IEventListener
 			if (ChallengeControl.SharedInstance().GetCurrentChallenge() == null)
 			{
 				SoundManager.SharedInstance.StopAllSounds();
-				SoundManager.SharedInstance.playSound(SoundManager.ALLSOUNDS.ID_ShipNoiseLoop_ShipView, 1f, isLoop: true);
+				SoundManager.SharedInstance.playSound(SoundManager.ALLSOUNDS.ID_ShipNoiseLoop_ShipView, 1f, true);
 			}
 			m_bIsFromShipView = true;
 			SetPanel(m_ptrTeleportingMenu, false);
@@ -215,7 +215,7 @@ public partial class UIController : IEventListener
 			SetPanel(m_ptrCheatPanel, false);
 			SetPanel(m_ptrShipseriesScreen, false);
 			SetPanel(m_ptrAssignmentsPanel, false);
-			SetHudColliders(iActivate: true);
+			SetHudColliders(true);
 			SetPanel(m_ptrPanelUnexplored, false);
 			SetPanel(m_ptrPanelProbing, false);
 			SetPanel(m_ptrDamage, false);
@@ -240,7 +240,7 @@ public partial class UIController : IEventListener
 					m_ptrvideoAd.transform.FindChild("Vid Symbol").gameObject.SetActive(true);
 				}
 			}
-			UpdateHudButtonsColors(iEnable: true);
+			UpdateHudButtonsColors(true);
 			break;
 		case EUIState.Hide:
 			SetPanel(m_ptrTeleportingMenu, false);
@@ -343,7 +343,7 @@ public partial class UIController : IEventListener
 				m_ptrvideoAd.GetComponent<UIButton>().enabled = false;
 				m_ptrvideoAd.transform.FindChild("Vid Symbol").gameObject.SetActive(false);
 			}
-			UpdateHudButtonsColors(iEnable: false);
+			UpdateHudButtonsColors(false);
 			break;
 		}
 		case EUIState.AwayMissionCharacterSelectionScreen:
@@ -412,7 +412,7 @@ public partial class UIController : IEventListener
 			{
 				SetPanel(m_ptrvideoAd, false);
 			}
-			UpdateHudButtonsColors(iEnable: false);
+			UpdateHudButtonsColors(false);
 			break;
 		case EUIState.Store:
 			camera_main.cullingMask = 1;
@@ -427,7 +427,7 @@ public partial class UIController : IEventListener
 			SetPanel(m_ptrEmptyRoomClickMenu, false);
 			DisableCDRP();
 			m_ptrMainMenu.transform.FindChild("Anchor - Top/Panel/HudTopShape_07").collider.enabled = false;
-			EnableExplorationFreeCrewAssignmentsButtons(iActivate: false);
+			EnableExplorationFreeCrewAssignmentsButtons(false);
 			// The store object is created and initialised on the first visit only.
 			if (m_ptrIStore == null)
 			{
@@ -450,8 +450,8 @@ public partial class UIController : IEventListener
 			SetPanel(m_ptrRepair, false);
 			SetPanel(m_ptrDamage, false);
 			SetPanel(m_ptrSickCrewPanel, false);
-			EnableExplorationFreeCrewAssignmentsButtons(iActivate: false);
-			DisableCollidersforTiles(iActivate: false);
+			EnableExplorationFreeCrewAssignmentsButtons(false);
+			DisableCollidersforTiles(false);
 			for (int i = 0; i < ExplorationControl.SharedInstance().m_pszCompletedTasks.Count; i++)
 			{
 				// Holodeck items are created every time this state is entered, one per completed
@@ -506,7 +506,7 @@ public partial class UIController : IEventListener
 				SetPanel(m_ptrBtnActiveCrew, true);
 				SetPanel(m_ptrExplorationbtn, true);
 			}
-			EnableExplorationFreeCrewAssignmentsButtons(iActivate: false);
+			EnableExplorationFreeCrewAssignmentsButtons(false);
 			break;
 		case EUIState.MissionInfoScreen:
 		{
@@ -563,7 +563,7 @@ public partial class UIController : IEventListener
 					// Officer cards are laid out 280 units apart along x. The groups go in a fixed
 					// order: reserved, then busy, then sick. With 3 reserved and 2 busy officers,
 					// the first sick card sits at 280 * 5 = 1400.
-					MissionOfficers missionOfficers = new MissionOfficers(mission.m_MissionInfo, gameObject3, new Vector3(280 * num11, 0f, 0f), reservedOfficersList[num11], iOnMission: false, iOnSickLeave: false);
+					MissionOfficers missionOfficers = new MissionOfficers(mission.m_MissionInfo, gameObject3, new Vector3(280 * num11, 0f, 0f), reservedOfficersList[num11], false, false);
 					mission.GetMissionOfficers().Add(missionOfficers);
 				}
 				for (int num12 = 0; num12 < listBusyOfficers.Count; num12++)
@@ -574,13 +574,13 @@ public partial class UIController : IEventListener
 						// VIP officers in the busy list still take up a slot in the offset count,
 						// even though they are skipped here. As a result, the sick cards that
 						// follow are placed after that gap.
-						MissionOfficers missionOfficers2 = new MissionOfficers(mission.m_MissionInfo, gameObject3, new Vector3(280 * (reservedOfficersList.Count + num12), 0f, 0f), listBusyOfficers[num12], iOnMission: true, iOnSickLeave: false);
+						MissionOfficers missionOfficers2 = new MissionOfficers(mission.m_MissionInfo, gameObject3, new Vector3(280 * (reservedOfficersList.Count + num12), 0f, 0f), listBusyOfficers[num12], true, false);
 						mission.GetMissionOfficers().Add(missionOfficers2);
 					}
 				}
 				for (int num13 = 0; num13 < allSickOfficers.Count; num13++)
 				{
-					MissionOfficers missionOfficers3 = new MissionOfficers(mission.m_MissionInfo, gameObject3, new Vector3(280 * (reservedOfficersList.Count + listBusyOfficers.Count + num13), 0f, 0f), allSickOfficers[num13], iOnMission: false, iOnSickLeave: true);
+					MissionOfficers missionOfficers3 = new MissionOfficers(mission.m_MissionInfo, gameObject3, new Vector3(280 * (reservedOfficersList.Count + listBusyOfficers.Count + num13), 0f, 0f), allSickOfficers[num13], false, true);
 					mission.GetMissionOfficers().Add(missionOfficers3);
 				}
 			}
@@ -616,7 +616,7 @@ public partial class UIController : IEventListener
 			SetPanel(m_ptrRoomScreenInfo, false);
 			SetPanel(m_ptrSpecialRoomScreenInfo, false);
 			SetMainMenuColliders(false);
-			UpdateHudButtonsColors(iEnable: false);
+			UpdateHudButtonsColors(false);
 			break;
 		case EUIState.DeconstructionScreenForCrew:
 			SetPanel(m_ptrRoomDestructionCrewQuarter, true);
@@ -624,7 +624,7 @@ public partial class UIController : IEventListener
 			SetPanel(m_ptrRoomScreenInfo, false);
 			SetPanel(m_ptrSpecialRoomScreenInfo, false);
 			SetMainMenuColliders(false);
-			UpdateHudButtonsColors(iEnable: false);
+			UpdateHudButtonsColors(false);
 			break;
 		case EUIState.DeconstructionScreenForWorkSchedule:
 			SetPanel(m_ptrRoomDestructionCrewQuarter, true);
@@ -632,7 +632,7 @@ public partial class UIController : IEventListener
 			SetPanel(m_ptrRoomScreenInfo, false);
 			SetPanel(m_ptrSpecialRoomScreenInfo, false);
 			SetMainMenuColliders(false);
-			UpdateHudButtonsColors(iEnable: false);
+			UpdateHudButtonsColors(false);
 			break;
 		case EUIState.ChallengeBGMenu:
 			SetPanel(m_ptrMainMenu, false);
@@ -653,14 +653,14 @@ public partial class UIController : IEventListener
 			camera_main.cullingMask = 1;
 			m_ptrMainMenu.transform.FindChild("Anchor - Top/Panel/HudTopShape_07").collider.enabled = false;
 			DisableCDRP();
-			EnableExplorationFreeCrewAssignmentsButtons(iActivate: false);
+			EnableExplorationFreeCrewAssignmentsButtons(false);
 			break;
 		case EUIState.ExplorationMap:
 		{
 			if (ChallengeControl.SharedInstance().GetCurrentChallenge() == null)
 			{
 				SoundManager.SharedInstance.StopAllSounds();
-				SoundManager.SharedInstance.playSound(SoundManager.ALLSOUNDS.ID_Astrogator_on_Bridge, 1f, isLoop: true);
+				SoundManager.SharedInstance.playSound(SoundManager.ALLSOUNDS.ID_Astrogator_on_Bridge, 1f, true);
 			}
 			m_bIsFromShipView = false;
 			Hashtable hashtable2 = new Hashtable();
@@ -704,7 +704,7 @@ public partial class UIController : IEventListener
 			SetPanel(m_ptrmenubtn, false);
 			SetPanel(m_ptrOfficersbtn, false);
 			DisableCDRP();
-			SetExplorationMapColliders(iActivate: true);
+			SetExplorationMapColliders(true);
 			m_ptrScreenShotCam.transform.parent.gameObject.GetComponent<UIButton>().enabled = true;
 			EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_ENABLE_EXPLORATION_PLANETS);
 			// Uses the same sector cost refresh as ExplorationMissionReady, so the same rules
@@ -725,7 +725,7 @@ public partial class UIController : IEventListener
 				}
 			}
 			SetMainMenuColliders(true);
-			EnableExplorationFreeCrewAssignmentsButtons(iActivate: true);
+			EnableExplorationFreeCrewAssignmentsButtons(true);
 			GetSharedInstance().AddDeviceBackbuttondelegate(m_ptrShipviewbtn.GetComponent<UIButton>().onClick[0]);
 			// When LCARS is on, the exploration controls shown above are undone, so this block
 			// must stay after them.
@@ -814,7 +814,7 @@ public partial class UIController : IEventListener
 				SetPanel(m_ptrvideoAd, false);
 			}
 			SetMainMenuColliders(false);
-			UpdateHudButtonsColors(iEnable: false);
+			UpdateHudButtonsColors(false);
 			m_ptrScreenShotCam.transform.parent.gameObject.GetComponent<UIButton>().enabled = false;
 			break;
 		case EUIState.TrexilianCantina:
@@ -1065,7 +1065,7 @@ public partial class UIController : IEventListener
 			DisableCDRP();
 			m_ptrMainMenu.transform.FindChild("Anchor - Top/Panel/HudTopShape_07").collider.enabled = false;
 			m_ptrMainMenu.transform.FindChild("Anchor - Top/Panel/HudTopShape_08").collider.enabled = false;
-			EnableExplorationFreeCrewAssignmentsButtons(iActivate: false);
+			EnableExplorationFreeCrewAssignmentsButtons(false);
 			// Turns on colliders for every child of the personnel grid, so any item added to that
 			// grid becomes clickable in this state.
 			foreach (Transform item3 in m_ptrGridPersonnel.transform)
@@ -1088,7 +1088,7 @@ public partial class UIController : IEventListener
 			SetPanel(m_ptrCharacterInfoVIPBottom, false);
 			SetPanel(m_ptrOfficersInfoPanel, true);
 			DisableCDRP();
-			EnableExplorationFreeCrewAssignmentsButtons(iActivate: false);
+			EnableExplorationFreeCrewAssignmentsButtons(false);
 			EventDelegate item4 = new EventDelegate(m_ptrOfficersInfoPanel.GetComponent<CharacterInfoClickAction>(), "OnClickCharacterInfoBack");
 			GetSharedInstance().AddDeviceBackbuttondelegate(item4);
 			break;
@@ -1112,7 +1112,7 @@ public partial class UIController : IEventListener
 			}
 			DisableCDRP();
 			EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_VIP_UNLOCKED_COST_CHECK_FOR_BLINK);
-			UpdateHudButtonsColors(iEnable: false);
+			UpdateHudButtonsColors(false);
 			// The back-button delegate is added only if the VIP bottom panel actually became
 			// active and its back button has a handler.
 			if (m_ptrCharacterInfoVIPBottom.activeSelf)
@@ -1132,7 +1132,7 @@ public partial class UIController : IEventListener
 			SetPanel(m_ptrOfficersInfoPanel, false);
 			DisableCDRP();
 			m_ptrSickOfficersPanel.GetComponent<SickCrewPanelMenuAction>().ShowSickOfficerAvatars();
-			EnableExplorationFreeCrewAssignmentsButtons(iActivate: false);
+			EnableExplorationFreeCrewAssignmentsButtons(false);
 			break;
 		case EUIState.NoOfficersScreen:
 			SetPanel(m_ptrNoOfficersPanel, true);
@@ -1140,7 +1140,7 @@ public partial class UIController : IEventListener
 			SetPanel(m_ptrOfficersInfoPanel, false);
 			SetPanel(m_ptrSickOfficersPanel, false);
 			DisableCDRP();
-			EnableExplorationFreeCrewAssignmentsButtons(iActivate: false);
+			EnableExplorationFreeCrewAssignmentsButtons(false);
 			break;
 		case EUIState.GameOver:
 			break;
@@ -1150,19 +1150,19 @@ public partial class UIController : IEventListener
 			SetPanel(m_ptrShipseriesScreen, true);
 			SetPanel(m_ptrNextGenerationScreen, false);
 			DisableCDRP();
-			EnableExplorationFreeCrewAssignmentsButtons(iActivate: false);
+			EnableExplorationFreeCrewAssignmentsButtons(false);
 			break;
 		case EUIState.NextGenerationPackScreen:
 			SetPanel(m_ptrNextGenerationScreen, true);
 			SetPanel(m_ptrShipseriesScreen, false);
 			DisableCDRP();
-			EnableExplorationFreeCrewAssignmentsButtons(iActivate: false);
+			EnableExplorationFreeCrewAssignmentsButtons(false);
 			break;
 		case EUIState.OfferPackScreen:
 			SetPanel(m_ptrNextGenerationScreen, true);
 			DisableCDRP();
 			SetPanel(m_ptrMainMenuBottomPanel, false);
-			EnableExplorationFreeCrewAssignmentsButtons(iActivate: false);
+			EnableExplorationFreeCrewAssignmentsButtons(false);
 			break;
 		case EUIState.CommandMenu:
 			SetPanel(m_ptrMainMenu, false);
@@ -1198,7 +1198,7 @@ public partial class UIController : IEventListener
 			{
 				if (MissionControl.SharedInstance().m_pszMissionList[n].GetPopUpType() == POPUP_TYPE.OTHERS)
 				{
-					MissionControl.SharedInstance().m_pszMissionList[n].m_MissionInfoPopUp.SetActive(isActive: false);
+					MissionControl.SharedInstance().m_pszMissionList[n].m_MissionInfoPopUp.SetActive(false);
 					break;
 				}
 			}
@@ -1207,7 +1207,7 @@ public partial class UIController : IEventListener
 				// Officer stories without an info popup are skipped.
 				if (OfficerStoryControl.SharedInstance().m_pszOfficerStories[num16].m_StoryInfoPopUp != null)
 				{
-					OfficerStoryControl.SharedInstance().m_pszOfficerStories[num16].m_StoryInfoPopUp.SetActive(isActive: false);
+					OfficerStoryControl.SharedInstance().m_pszOfficerStories[num16].m_StoryInfoPopUp.SetActive(false);
 				}
 			}
 			camera_main.cullingMask = 1;
@@ -1242,7 +1242,7 @@ public partial class UIController : IEventListener
 			{
 				if (MissionControl.SharedInstance().m_pszMissionList[num2].GetPopUpType() == POPUP_TYPE.OTHERS)
 				{
-					MissionControl.SharedInstance().m_pszMissionList[num2].m_MissionInfoPopUp.SetActive(isActive: false);
+					MissionControl.SharedInstance().m_pszMissionList[num2].m_MissionInfoPopUp.SetActive(false);
 					break;
 				}
 			}
@@ -1250,7 +1250,7 @@ public partial class UIController : IEventListener
 			{
 				if (OfficerStoryControl.SharedInstance().m_pszOfficerStories[num3].m_StoryInfoPopUp != null)
 				{
-					OfficerStoryControl.SharedInstance().m_pszOfficerStories[num3].m_StoryInfoPopUp.SetActive(isActive: false);
+					OfficerStoryControl.SharedInstance().m_pszOfficerStories[num3].m_StoryInfoPopUp.SetActive(false);
 				}
 			}
 			camera_main.cullingMask = 1;
@@ -1285,7 +1285,7 @@ public partial class UIController : IEventListener
 			{
 				if (MissionControl.SharedInstance().m_pszMissionList[num4].GetPopUpType() == POPUP_TYPE.OTHERS)
 				{
-					MissionControl.SharedInstance().m_pszMissionList[num4].m_MissionInfoPopUp.SetActive(isActive: false);
+					MissionControl.SharedInstance().m_pszMissionList[num4].m_MissionInfoPopUp.SetActive(false);
 					break;
 				}
 			}
@@ -1293,7 +1293,7 @@ public partial class UIController : IEventListener
 			{
 				if (OfficerStoryControl.SharedInstance().m_pszOfficerStories[num5].m_StoryInfoPopUp != null)
 				{
-					OfficerStoryControl.SharedInstance().m_pszOfficerStories[num5].m_StoryInfoPopUp.SetActive(isActive: false);
+					OfficerStoryControl.SharedInstance().m_pszOfficerStories[num5].m_StoryInfoPopUp.SetActive(false);
 				}
 			}
 			camera_main.cullingMask = 1;
@@ -1329,7 +1329,7 @@ public partial class UIController : IEventListener
 			{
 				if (MissionControl.SharedInstance().m_pszMissionList[num6].GetPopUpType() == POPUP_TYPE.OTHERS)
 				{
-					MissionControl.SharedInstance().m_pszMissionList[num6].m_MissionInfoPopUp.SetActive(isActive: false);
+					MissionControl.SharedInstance().m_pszMissionList[num6].m_MissionInfoPopUp.SetActive(false);
 					break;
 				}
 			}
@@ -1337,7 +1337,7 @@ public partial class UIController : IEventListener
 			{
 				if (OfficerStoryControl.SharedInstance().m_pszOfficerStories[num7].m_StoryInfoPopUp != null)
 				{
-					OfficerStoryControl.SharedInstance().m_pszOfficerStories[num7].m_StoryInfoPopUp.SetActive(isActive: false);
+					OfficerStoryControl.SharedInstance().m_pszOfficerStories[num7].m_StoryInfoPopUp.SetActive(false);
 				}
 			}
 			camera_main.cullingMask = 1;
@@ -1379,7 +1379,7 @@ public partial class UIController : IEventListener
 			SetPanel(m_ptrOfficersInfoPanel, false);
 			SetPanel(m_ptrSickOfficersPanel, false);
 			camera_main.cullingMask = 1;
-			GalleryScreenAction.ShowPanel(isEnable: false, "GALLERY");
+			GalleryScreenAction.ShowPanel(false, "GALLERY");
 			m_ptrGallery.transform.FindChild("BottomAnchor/BottomPanel01/btn_Facebook").GetComponent<UISprite>().enabled = false;
 			m_ptrGallery.transform.FindChild("BottomAnchor/BottomPanel01/Text_Share").GetComponent<UILabel>().enabled = false;
 			m_ptrGallery.transform.FindChild("BottomAnchor/BottomPanel03/btn_Twitter").GetComponent<UISprite>().enabled = false;
@@ -1403,7 +1403,7 @@ public partial class UIController : IEventListener
 			int childCount = m_ptrGallery.transform.FindChild("CenterAnchor/DraggablePanel").childCount;
 			// The gallery counter reads "current/total", where the total is the number of children
 			// under the draggable panel, for example "3/12".
-			GalleryScreenAction.ShowPanel(isEnable: true, currentImageId.ToString() + "/" + childCount);
+			GalleryScreenAction.ShowPanel(true, currentImageId.ToString() + "/" + childCount);
 			m_ptrGallery.transform.FindChild("BottomAnchor/BottomPanel01/btn_Facebook").GetComponent<UISprite>().enabled = true;
 			m_ptrGallery.transform.FindChild("BottomAnchor/BottomPanel01/Text_Share").GetComponent<UILabel>().enabled = true;
 			m_ptrGallery.transform.FindChild("BottomAnchor/BottomPanel01").GetComponent<UIButton>().enabled = true;
@@ -1417,24 +1417,24 @@ public partial class UIController : IEventListener
 			SetPanel(m_ptrStorePanel, false);
 			SetPanel(m_ptrShipseriesScreen, false);
 			SetPanel(m_ptrShipPanel, false);
-			EnableExplorationFreeCrewAssignmentsButtons(iActivate: false);
+			EnableExplorationFreeCrewAssignmentsButtons(false);
 			SetPanel(m_ptrUniformsPanel, true);
 			break;
 		case EUIState.AchievementScreen:
 			camera_main.cullingMask = 1;
 			SetPanel(m_ptrMenu, false);
 			SetPanel(m_ptrAchievementPanel, true);
-			SetHudColliders(iActivate: false);
-			DisableCollidersforTiles(iActivate: false);
-			SetExplorationMapColliders(iActivate: false);
+			SetHudColliders(false);
+			DisableCollidersforTiles(false);
+			SetExplorationMapColliders(false);
 			// This label always shows the Google Play text, whatever the platform.
 			m_ptrAchievementPanel.transform.FindChild("LeftPanel/TextGameCenter").GetComponent<UILabel>().text = "GOOGLE PLAY\nACHIEVEMENTS";
 			m_ptrAchievementPanel.transform.FindChild("LeftPanel/TextGameCenter").GetComponent<UILabel>().fontSize = 50;
 			break;
 		case EUIState.AchievementScreenExit:
-			SetHudColliders(iActivate: true);
-			DisableCollidersforTiles(iActivate: true);
-			SetExplorationMapColliders(iActivate: true);
+			SetHudColliders(true);
+			DisableCollidersforTiles(true);
+			SetExplorationMapColliders(true);
 			break;
 		case EUIState.ShipsScreen:
 			SetPanel(m_ptrMainMenuBottomPanel, false);
@@ -1445,7 +1445,7 @@ public partial class UIController : IEventListener
 			SetPanel(m_ptrNextGenerationShipInfo, false);
 			SetPanel(m_ptrOriginalSeriesShipInfo, false);
 			DisableCDRP();
-			EnableExplorationFreeCrewAssignmentsButtons(iActivate: false);
+			EnableExplorationFreeCrewAssignmentsButtons(false);
 			break;
 		case EUIState.RoomScreenInfo:
 		{
@@ -1469,8 +1469,8 @@ public partial class UIController : IEventListener
 			SetPanel(m_ptrUpgradeMenu, false);
 			DisableCDRP();
 			SetMainMenuColliders(true);
-			DisableCollidersforTiles(iActivate: false);
-			EnableExplorationFreeCrewAssignmentsButtons(iActivate: false);
+			DisableCollidersforTiles(false);
+			EnableExplorationFreeCrewAssignmentsButtons(false);
 			// The back button reuses the first click handler of BottomPannel_04, if it has one.
 			List<EventDelegate> onClick3 = m_ptrRoomScreenInfo.transform.FindChild("Pannel/LabBottom/BottomPannel_04").GetComponent<UIButton>().onClick;
 			if (onClick3.Count > 0)
@@ -1498,7 +1498,7 @@ public partial class UIController : IEventListener
 			SetPanel(m_ptrUpgradeMenu, false);
 			DisableCDRP();
 			SetMainMenuColliders(true);
-			EnableExplorationFreeCrewAssignmentsButtons(iActivate: false);
+			EnableExplorationFreeCrewAssignmentsButtons(false);
 			List<EventDelegate> onClick2 = m_ptrSpecialRoomScreenInfo.transform.FindChild("Pannel/UpgradeDetail_Bottom/BottomPannel_04").GetComponent<UIButton>().onClick;
 			if (onClick2.Count > 0)
 			{
@@ -1513,7 +1513,7 @@ public partial class UIController : IEventListener
 			SetPanel(m_ptrOfficerTrainingPanel, false);
 			SetPanel(m_ptrOfficerTrainingInfoPanel, true);
 			SetPanel(m_ptrMainMenuBottomPanel, false);
-			EnableExplorationFreeCrewAssignmentsButtons(iActivate: false);
+			EnableExplorationFreeCrewAssignmentsButtons(false);
 			// The string "TRAIN" means the academy was found. Any other returned text is shown to
 			// the player as the reason.
 			string text6 = Map.GetSharedInstance().SearchforStarfleetAcademy();
@@ -1529,7 +1529,7 @@ public partial class UIController : IEventListener
 				m_ptrStarfleetnotfound.transform.FindChild("Text_NoStarfleet").GetComponent<UILabel>().text = text6;
 			}
 			DisableCDRP();
-			UpdateHudButtonsColors(iEnable: false);
+			UpdateHudButtonsColors(false);
 			break;
 		}
 		case EUIState.OriginalSeriesShipInfoScreen:
@@ -1537,14 +1537,14 @@ public partial class UIController : IEventListener
 			SetOriginalShipInfoValues();
 			SetPanel(m_ptrShipPanel, false);
 			DisableCDRP();
-			EnableExplorationFreeCrewAssignmentsButtons(iActivate: false);
+			EnableExplorationFreeCrewAssignmentsButtons(false);
 			break;
 		case EUIState.NextGenerationShipInfoScreen:
 			SetPanel(m_ptrNextGenerationShipInfo, true);
 			SetNextGenShipInfoValues();
 			SetPanel(m_ptrShipPanel, false);
 			DisableCDRP();
-			EnableExplorationFreeCrewAssignmentsButtons(iActivate: false);
+			EnableExplorationFreeCrewAssignmentsButtons(false);
 			break;
 		case EUIState.OfficerTrainingScreen:
 			camera_main.cullingMask = 1;
@@ -1560,8 +1560,8 @@ public partial class UIController : IEventListener
 			SetPanel(m_ptrDamage, false);
 			SetPanel(m_ptrSickCrewPanel, false);
 			DisableCDRP();
-			EnableExplorationFreeCrewAssignmentsButtons(iActivate: false);
-			DisableCollidersforTiles(iActivate: false);
+			EnableExplorationFreeCrewAssignmentsButtons(false);
+			DisableCollidersforTiles(false);
 			// The officer list is built once and after that only grows. When the roster grows,
 			// just the new avatars from index Count onward get scroll items, placed 225 units
 			// apart. An avatar that has been removed keeps its item.
@@ -1625,8 +1625,8 @@ public partial class UIController : IEventListener
 			m_ptrBtnCamera.GetComponent<UIButton>().enabled = false;
 			m_ptrBtnCamera.GetComponent<BoxCollider>().enabled = false;
 			m_ptrHudBottomCurveBg.GetComponent<BoxCollider>().enabled = false;
-			SetExplorationMapColliders(iActivate: false);
-			SetHudColliders(iActivate: false);
+			SetExplorationMapColliders(false);
+			SetHudColliders(false);
 			EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_DISABLE_EXPLORATION_PLANETS);
 			// Which exit button is shown depends on whether the exploration map is active at this
 			// moment. The back button follows that same choice.
@@ -1654,10 +1654,10 @@ public partial class UIController : IEventListener
 				m_ptrMainMenu.transform.FindChild("Anchor - Top/Panel/HudTopShape_06").GetComponent<UIButton>().disabledColor = (Color)new Color32(195, 178, 211, byte.MaxValue);
 				m_ptrMainMenu.transform.FindChild("Anchor - Top/Panel/HudTopShape_07").GetComponent<UIButton>().disabledColor = (Color)new Color32(208, 123, 26, byte.MaxValue);
 				m_ptrMainMenu.transform.FindChild("Anchor - Top/Panel/HudTopShape_08").GetComponent<UIButton>().disabledColor = (Color)new Color32(244, 195, 72, byte.MaxValue);
-				m_ptrMainMenu.transform.FindChild("Anchor - Top/Panel/HudTopShape_05a").GetComponent<UIButton>().UpdateColor(isEnable: false, immediate: true);
-				m_ptrMainMenu.transform.FindChild("Anchor - Top/Panel/HudTopShape_06").GetComponent<UIButton>().UpdateColor(isEnable: false, immediate: true);
-				m_ptrMainMenu.transform.FindChild("Anchor - Top/Panel/HudTopShape_07").GetComponent<UIButton>().UpdateColor(isEnable: false, immediate: true);
-				m_ptrMainMenu.transform.FindChild("Anchor - Top/Panel/HudTopShape_08").GetComponent<UIButton>().UpdateColor(isEnable: false, immediate: true);
+				m_ptrMainMenu.transform.FindChild("Anchor - Top/Panel/HudTopShape_05a").GetComponent<UIButton>().UpdateColor(false, true);
+				m_ptrMainMenu.transform.FindChild("Anchor - Top/Panel/HudTopShape_06").GetComponent<UIButton>().UpdateColor(false, true);
+				m_ptrMainMenu.transform.FindChild("Anchor - Top/Panel/HudTopShape_07").GetComponent<UIButton>().UpdateColor(false, true);
+				m_ptrMainMenu.transform.FindChild("Anchor - Top/Panel/HudTopShape_08").GetComponent<UIButton>().UpdateColor(false, true);
 			}
 			break;
 		case EUIState.SickOfficerInfoScreen:
@@ -1675,7 +1675,7 @@ public partial class UIController : IEventListener
 			SetPanel(m_ptrCharacterInfoVIPBottom, false);
 			SetPanel(m_ptrOfficersInfoPanel, true);
 			DisableCDRP();
-			EnableExplorationFreeCrewAssignmentsButtons(iActivate: false);
+			EnableExplorationFreeCrewAssignmentsButtons(false);
 			EventDelegate item5 = new EventDelegate(m_ptrOfficersInfoPanel.GetComponent<CharacterInfoClickAction>(), "OnClickSickOfficerInfoBack");
 			GetSharedInstance().AddDeviceBackbuttondelegate(item5);
 			break;
@@ -1694,7 +1694,7 @@ public partial class UIController : IEventListener
 			SetPanel(m_ptrCharacterInfoVIPBottom, false);
 			SetPanel(m_ptrOfficersInfoPanel, true);
 			DisableCDRP();
-			EnableExplorationFreeCrewAssignmentsButtons(iActivate: false);
+			EnableExplorationFreeCrewAssignmentsButtons(false);
 			EventDelegate item6 = new EventDelegate(m_ptrOfficersInfoPanel.GetComponent<CharacterInfoClickAction>(), "OnClickCharacterInfoBack");
 			GetSharedInstance().AddDeviceBackbuttondelegate(item6);
 			break;
@@ -1715,14 +1715,14 @@ public partial class UIController : IEventListener
 			SetPanel(m_ptrContactUs, true);
 			break;
 		case EUIState.AnnouncementShow:
-			SetHudColliders(iActivate: false);
-			DisableCollidersforTiles(iActivate: false);
-			SetExplorationMapColliders(iActivate: false);
+			SetHudColliders(false);
+			DisableCollidersforTiles(false);
+			SetExplorationMapColliders(false);
 			break;
 		case EUIState.AnnouncementExit:
-			SetHudColliders(iActivate: true);
-			DisableCollidersforTiles(iActivate: true);
-			SetExplorationMapColliders(iActivate: true);
+			SetHudColliders(true);
+			DisableCollidersforTiles(true);
+			SetExplorationMapColliders(true);
 			break;
 		case EUIState.ScreenShotSavePopUp:
 			break;

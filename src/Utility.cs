@@ -23,7 +23,8 @@ public class Utility {
 		allDataCashed,
 		sessionAvailableLocal,
 		bundleFileWrittenOffline,
-		userFBPageLike
+		userFBPageLike,
+		PlayingFirstTime
 
 	};
 	public static float getZorderForGrid (int row , int col ) {

@@ -1,0 +1,9 @@
+/// <summary>
+/// The currency a resource room produces.
+/// </summary>
+public enum RESOURCETYPE
+{
+	COMMAND,
+	POWER,
+	RESEARCH
+}

@@ -252,7 +252,7 @@ public class CommandMenuAction : MonoBehaviour
 	{
 		for(int i = 0; i < MissionControl.SharedInstance().m_pszMissionList.Count; i++)
 		{
-			if(((MissionControl.SharedInstance().m_pszMissionList[i]).GetPopUpType() == MissionBaseScreenPopup.eScreenType.eCharacterScreen))
+			if(((MissionControl.SharedInstance().m_pszMissionList[i]).GetPopUpType() == Mission.PopUpType.Mission_CharacterSelect))
 			{
 				EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_MISSION_SELECT_BACK);
 				return;

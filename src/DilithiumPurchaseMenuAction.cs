@@ -241,7 +241,7 @@ public class DilithiumPurchaseMenuAction : MonoBehaviour {
 					// timer at the end.
 					for(int i=0; i<MissionControl.SharedInstance().m_pszMissionList.Count; i++)
 					{
-						if(MissionControl.SharedInstance().m_pszMissionList[i].GetPopUpType()==_MISSION_POPUP_TYPE.ID_UPDATE_MISSION_INFO)
+						if(MissionControl.SharedInstance().m_pszMissionList[i].GetPopUpType()==Mission.PopUpType.Mission_CharacterSelect)
 						{
 							EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_MISSION_SELECT_BACK);
 							return;

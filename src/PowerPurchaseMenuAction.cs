@@ -218,7 +218,7 @@ public class PowerPurchaseMenuAction : MonoBehaviour
 	{
 		//close popup if active
 		for (int i = 0; i < MissionControl.SharedInstance().m_pszMissionList.Count; i++) {
-			if (MissionControl.SharedInstance ().m_pszMissionList [i].GetPopUpType () == PopUpType.STORY) {
+			if (MissionControl.SharedInstance ().m_pszMissionList [i].GetPopUpType () == Mission.PopUpType.Mission_CharacterSelect) {
 				EventHandler.SharedInstance ().TriggerEvent (EventId.EVENT_MISSION_SELECT_BACK);
 				return;
 			}

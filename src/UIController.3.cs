@@ -525,7 +525,7 @@ public partial class UIController : IEventListener
 			Mission mission = null;
 			for (int num8 = 0; num8 < MissionControl.SharedInstance().m_pszMissionList.Count; num8++)
 			{
-				if (MissionControl.SharedInstance().m_pszMissionList[num8].GetPopUpType() == POPUP_TYPE.OTHERS)
+				if (MissionControl.SharedInstance().m_pszMissionList[num8].GetPopUpType() == Mission.PopUpType.Mission_CharacterSelect)
 				{
 					mission = MissionControl.SharedInstance().m_pszMissionList[num8];
 					break;
@@ -585,7 +585,7 @@ public partial class UIController : IEventListener
 				}
 			}
 			// The selection loop above can leave mission null when no entry in the mission list
-			// has POPUP_TYPE.OTHERS. The null check above guards only the officer block, so this
+			// is in officer selection (Mission_CharacterSelect). The null check above guards only the officer block, so this
 			// call also needs such a mission to be in the list.
 			bool flag = mission.refreshMissionCostDetails(gameObject3.transform.FindChild("BottomAnchor/Menu/CostPanel"));
 			SetMainMenuColliders(true);
@@ -1192,11 +1192,11 @@ public partial class UIController : IEventListener
 			{
 				OfficersMenuAction.RestoreAllAvatars();
 			}
-			// Only the first mission with POPUP_TYPE.OTHERS has its popup hidden, because the loop
+			// Only the first mission in officer selection (Mission_CharacterSelect) has its popup hidden, because the loop
 			// stops at the first match.
 			for (int n = 0; n < MissionControl.SharedInstance().m_pszMissionList.Count; n++)
 			{
-				if (MissionControl.SharedInstance().m_pszMissionList[n].GetPopUpType() == POPUP_TYPE.OTHERS)
+				if (MissionControl.SharedInstance().m_pszMissionList[n].GetPopUpType() == Mission.PopUpType.Mission_CharacterSelect)
 				{
 					MissionControl.SharedInstance().m_pszMissionList[n].m_MissionInfoPopUp.SetActive(false);
 					break;
@@ -1240,7 +1240,7 @@ public partial class UIController : IEventListener
 			}
 			for (int num2 = 0; num2 < MissionControl.SharedInstance().m_pszMissionList.Count; num2++)
 			{
-				if (MissionControl.SharedInstance().m_pszMissionList[num2].GetPopUpType() == POPUP_TYPE.OTHERS)
+				if (MissionControl.SharedInstance().m_pszMissionList[num2].GetPopUpType() == Mission.PopUpType.Mission_CharacterSelect)
 				{
 					MissionControl.SharedInstance().m_pszMissionList[num2].m_MissionInfoPopUp.SetActive(false);
 					break;
@@ -1283,7 +1283,7 @@ public partial class UIController : IEventListener
 			}
 			for (int num4 = 0; num4 < MissionControl.SharedInstance().m_pszMissionList.Count; num4++)
 			{
-				if (MissionControl.SharedInstance().m_pszMissionList[num4].GetPopUpType() == POPUP_TYPE.OTHERS)
+				if (MissionControl.SharedInstance().m_pszMissionList[num4].GetPopUpType() == Mission.PopUpType.Mission_CharacterSelect)
 				{
 					MissionControl.SharedInstance().m_pszMissionList[num4].m_MissionInfoPopUp.SetActive(false);
 					break;
@@ -1327,7 +1327,7 @@ public partial class UIController : IEventListener
 			}
 			for (int num6 = 0; num6 < MissionControl.SharedInstance().m_pszMissionList.Count; num6++)
 			{
-				if (MissionControl.SharedInstance().m_pszMissionList[num6].GetPopUpType() == POPUP_TYPE.OTHERS)
+				if (MissionControl.SharedInstance().m_pszMissionList[num6].GetPopUpType() == Mission.PopUpType.Mission_CharacterSelect)
 				{
 					MissionControl.SharedInstance().m_pszMissionList[num6].m_MissionInfoPopUp.SetActive(false);
 					break;

@@ -1,0 +1,111 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Does the engine's part at launch: makes the objects of the loader scene that run by themselves,
+/// makes the game scene's when the game loads it, and runs frames. Nothing of the game's own logic is
+/// here; the scenes themselves are absent, so every other lookup gives the engine's placeholder.
+/// </summary>
+public static class GameStart
+{
+	/// <summary>
+	/// Begins a fresh run of the game: a clean engine, then the loader scene.
+	/// </summary>
+	public static void Boot()
+	{
+		EngineHost.Reset();
+		EngineHost.LevelLoaded += OnLevelLoaded;
+		CreateLoaderScene();
+	}
+
+	/// <summary>
+	/// Brings up the game server's stand-in on a free port of this machine and points the program's
+	/// web requests at it through the standard proxy setting. Returns the server.
+	/// </summary>
+	public static GameServer StartServer(string postsRoot)
+	{
+		GameServer server = new GameServer(Path.Combine("stubs", "server", "files"), postsRoot, Path.Combine("Assets", "Bundles"));
+		int port = server.Start();
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+		return server;
+	}
+
+	/// <summary>
+	/// Runs frames until the player quits or the count is reached (0: no limit). Returns the frames run.
+	/// </summary>
+	public static int Run(int frames)
+	{
+		int n = 0;
+		while (!EngineHost.QuitRequested && (frames <= 0 || n < frames))
+		{
+			EngineHost.RunFrame();
+			n++;
+		}
+		return n;
+	}
+
+	static void CreateLoaderScene()
+	{
+		GameObject driver = GameObject.Find("MainDriver");
+		driver.GetComponent<MainDriver>();
+		driver.GetComponent<BundleDownloader>();
+		driver.GetComponent<SocialConnect>();
+		driver.GetComponent<MediaPlayerBehavior>();
+		driver.GetComponent<AsynchrounousLoader>();
+		GameObject.Find("NativeXHandler").GetComponent<NativeXHandler>();
+		GameObject.Find("Root/Camera/Panel").GetComponent<NoNetworkPopUpAction>();
+		GameObject.Find("Billing").GetComponent<IAPEvents_Callbacks>();
+		GameObject.Find("VideoAds").GetComponent<VideoAdsHandler>();
+		GameObject.Find("GameConstants").GetComponent<GameConstants>();
+	}
+
+	static void OnLevelLoaded(int index, string name)
+	{
+		if (index == (int)SceneID.SCENE_GAME)
+		{
+			CreateGameScene();
+		}
+	}
+
+	static void CreateGameScene()
+	{
+		GameObject camera = GameObject.Find("Main Camera");
+		camera.tag = "MainCamera";
+		camera.GetComponent<Camera>();
+		camera.GetComponent<ViewDrag>();
+		camera.GetComponent<Zoom>();
+
+		GameObject.Find("GameUI/Camera/Anchor/TextAnnouncement").GetComponent<OfferManager>();
+		GameObject.Find("GameUI/Camera/Anchor/ImageAnnouncement").GetComponent<OfferManager>();
+		GameObject.Find("GameUI/Camera/Anchor/FederationRoom").GetComponent<VIPRoomAction>();
+		GameObject.Find("GameUI/Camera/Anchor/TrexilianCantina").GetComponent<VIPRoomAction>();
+
+		OTTileMap tileMap = GameObject.Find("TileMap").GetComponent<OTTileMap>();
+		LoadTileMap(tileMap, Path.Combine(Application.dataPath, "TileMap.txt"));
+	}
+
+	/// <summary>
+	/// The scene's tile map: one line a column of the ship, one tile type a row, column-major as the
+	/// kit stores its layer.
+	/// </summary>
+	static void LoadTileMap(OTTileMap tileMap, string path)
+	{
+		string[] columns = File.ReadAllLines(path);
+		int rows = columns[0].Split(' ').Length;
+		int[] tiles = new int[rows * columns.Length];
+		for (int c = 0; c < columns.Length; c++)
+		{
+			string[] row = columns[c].Split(' ');
+			for (int r = 0; r < rows; r++)
+			{
+				tiles[rows * c + r] = int.Parse(row[r]);
+			}
+		}
+		tileMap.mapSize = new Vector2(rows, columns.Length);
+		tileMap.mapTileSize = new Vector2(180, 120);
+		OTTileMapLayer layer = new OTTileMapLayer();
+		layer.tiles = tiles;
+		tileMap.layers = new OTTileMapLayer[] { layer };
+	}
+}

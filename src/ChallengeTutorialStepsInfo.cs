@@ -10,8 +10,9 @@ using UnityEngine;
 /// none), "fireCharecterId" (1 makes an enemy fire), "iconType" (an ECubeType number, -1 for none),
 /// "trigger" ("progressBarUpdate", "stopTimerPopUp", "StopTutorial" or empty), "triggerType"
 /// ("officerHeal" or empty) and "triggerValue". Positions are written "x,y" or "{x, y}".
+/// A value: before any step is read, TutorialController's touch handler reads index 0 from it.
 /// </summary>
-public class ChallengeTutorialStepsInfo
+public struct ChallengeTutorialStepsInfo
 {
 	public int tutorialIndex;
 	public string description;

@@ -684,7 +684,8 @@ public class STChallenge : IEventListener
 
 	/// <summary>
 	/// Without a story, officer codes take the officer's avatar (made if there is none), "Crew" a
-	/// default crew member and any other code a new avatar of that code.
+	/// default crew member and any other code a new avatar of that code; the avatars made here go
+	/// when the challenge ends.
 	/// </summary>
 	private void LoadCharactersWithoutStory()
 	{
@@ -708,15 +709,19 @@ public class STChallenge : IEventListener
 				if (code == "Crew")
 				{
 					avatar = CharacterControl.SharedInstance().InitAvatar((Tile)null, EAvatarRole.CREW, "default", true);
+				}
+				else
+				{
+					avatar = CharacterControl.SharedInstance().InitAvatar(code, true);
+				}
+				if (avatar.GetAvatarRole() == EAvatarRole.CREW)
+				{
+					// A crew member fighting here is no crew of the ship.
 					CharacterControl.SharedInstance().m_pszCrewAvatarList.Remove(avatar);
 					CharacterControl.SharedInstance().m_pszFreeCrewAvatarList.Remove(avatar);
 					CharacterControl.SharedInstance().m_pszBusyCrewAvatarList.Remove(avatar);
 					CharacterControl.SharedInstance().m_pszAvatarList.Remove(avatar);
 					EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_CREW_REMOVED);
-				}
-				else
-				{
-					avatar = CharacterControl.SharedInstance().InitAvatar(code, true);
 				}
 				if (avatar.GetAvatarRole() != EAvatarRole.ALIEN)
 				{

@@ -76,13 +76,67 @@ public static class GameStart
 		camera.GetComponent<ViewDrag>();
 		camera.GetComponent<Zoom>();
 
-		GameObject.Find("GameUI/Camera/Anchor/TextAnnouncement").GetComponent<OfferManager>();
-		GameObject.Find("GameUI/Camera/Anchor/ImageAnnouncement").GetComponent<OfferManager>();
-		GameObject.Find("GameUI/Camera/Anchor/FederationRoom").GetComponent<VIPRoomAction>();
-		GameObject.Find("GameUI/Camera/Anchor/TrexilianCantina").GetComponent<VIPRoomAction>();
+		// panels the scene holds hidden until the game shows them
+		foreach (string panel in HiddenPanels)
+		{
+			Hidden("GameUI/Camera/Anchor/" + panel);
+		}
+		Hidden("GameUI/Camera/Anchor/TextAnnouncement").GetComponent<OfferManager>();
+		Hidden("GameUI/Camera/Anchor/ImageAnnouncement").GetComponent<OfferManager>();
+		Hidden("GameUI/Camera/Anchor/FederationRoom").GetComponent<VIPRoomAction>();
+		Hidden("GameUI/Camera/Anchor/TrexilianCantina").GetComponent<VIPRoomAction>();
+
+		// the sprite kit's atlases and animations of the uniforms, which the scene holds
+		foreach (string atlas in UniformAtlases)
+		{
+			GameObject.Find("OT/Containers/" + atlas).GetComponent<OTSpriteAtlasCocos2D>();
+		}
+		foreach (string part in new string[] { "body", "hands", "leg", "logo" })
+		{
+			foreach (string uniform in new string[] { "officer", "femaleofficer", "WOK_male", "WOK_female", "TNG_male", "TNG_female" })
+			{
+				GameObject.Find("OT/Animations/" + uniform + "_" + part).GetComponent<OTAnimation>();
+			}
+		}
+		GameObject.Find("OT/Animations/officer_sleeves").GetComponent<OTAnimation>();
+		GameObject.Find("OT/Animations/femaleofficer_sleeves").GetComponent<OTAnimation>();
+
+		// the avatar prefabs: a head, a body of five parts and legs, each an animating sprite
+		foreach (string avatar in new string[] { "OfficerMale", "OfficerFemale", "CrewMale", "CrewFemale", "Alien" })
+		{
+			GameObject prefab = Resources.Load<GameObject>("Avatars/Prefabs/" + avatar);
+			prefab.transform.FindChild("Head/Sprite").GetComponent<OTAnimatingSprite>();
+			for (int i = 0; i < 5; i++)
+			{
+				prefab.transform.FindChild("Body/Sprite" + i).GetComponent<OTAnimatingSprite>();
+			}
+			prefab.transform.FindChild("Legs/Sprite").GetComponent<OTAnimatingSprite>();
+		}
 
 		OTTileMap tileMap = GameObject.Find("TileMap").GetComponent<OTTileMap>();
 		LoadTileMap(tileMap, Path.Combine(Application.dataPath, "TileMap.txt"));
+	}
+
+	static readonly string[] UniformAtlases = { "officer_body", "femaleofficer_body", "WOK_male", "WOK_female", "TNG_male", "TNG_female" };
+
+	static readonly string[] HiddenPanels = {
+		"DeviceBackButton", "MainMenuPanel", "StorePanel", "VIPOfficersScreen", "ExplorationMapPanel",
+		"Challenge_1_4_1_Panel", "Challenge_1_5_0_Panel", "Challenge_1_5_3_Panel", "Challenge_1_4_3_Panel",
+		"StarBase", "EmptyRoomClickPanel", "PopUpPanel", "OfficerClickPanel", "CharacterInfoPanel",
+		"NoOfficersPanel", "CommandPanel", "ResearchPanel", "PowerPanel", "DilithiumPurchasePanel", "MenuScreen",
+		"MenuSettings", "MenuSocial", "Gallery", "SickOfficersScreen", "CreditsPanel", "ContactUsPanel",
+		"SendMessagePanel", "NotificationsPanel", "SpecialUniformScreen", "ShipsScreen", "ShipsSeriesScreen",
+		"Achievements", "RoomScreenInfo", "SpecialRoomScreenInfo", "CharacterTrainScreen", "TrainOfficers",
+		"AwayMissionCharacterSelectionScreen", "DeconstructionScreenInfo", "MiniGamePanel",
+		"DestructionforCrewQuarter", "HolodeckRoomScreen", "CheatChallenges", "NextGenerationPackScreen",
+		"NextGenerationInfoScreen", "OriginalSeriesInfoScreen", "AssignmentsScreen", "RateTheApp"
+	};
+
+	static GameObject Hidden(string path)
+	{
+		GameObject panel = GameObject.Find(path);
+		panel.SetActive(false);
+		return panel;
 	}
 
 	/// <summary>

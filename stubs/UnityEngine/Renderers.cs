@@ -8,7 +8,21 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled { get; set; } = true;
-		public Material material { get; set; }
+		private Material m_material;
+
+		/// The renderer's own material; as in the engine there always is one.
+		public Material material
+		{
+			get
+			{
+				if (m_material == null)
+				{
+					m_material = new Material();
+				}
+				return m_material;
+			}
+			set { m_material = value; }
+		}
 		public int sortingOrder { get; set; }
 		public int sortingLayerID { get; set; }
 		public string sortingLayerName { get; set; } = "Default";

@@ -29,7 +29,9 @@ namespace UnityEngine
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			string full = Path.Combine(Application.dataPath, "Resources", path);
-			string key = full + "|" + (systemTypeInstance == null ? string.Empty : systemTypeInstance.FullName);
+			// an untyped load of a prefab is the same asset as a load of the prefab's GameObject
+			Type keyType = systemTypeInstance == typeof(GameObject) ? null : systemTypeInstance;
+			string key = full + "|" + (keyType == null ? string.Empty : keyType.FullName);
 			Object asset;
 			if (s_loaded.TryGetValue(key, out asset) && asset != null)
 			{

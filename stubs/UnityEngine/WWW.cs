@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's WWW: reads file:// URLs and plain paths from disk at once, and fetches
 // http(s) URLs with the framework's HTTP client (the default handler, so http_proxy is honoured) on a
-// background task; isDone turns true when the reply is in. A folder <name>.unity3d or a zip of one gives
+// background task; the first isDone asked waits for the reply, so a request takes no game time. A folder <name>.unity3d or a zip of one gives
 // an assetBundle; LoadFromCacheOrDownload keeps bundles in Caching by URL and version.
 using System;
 using System.IO;
@@ -17,6 +17,7 @@ namespace UnityEngine
 
 		private readonly string m_url;
 		private volatile bool m_isDone;
+		private Task m_task;
 		private byte[] m_bytes = new byte[0];
 		private string m_error;
 		private string m_bundlePath;
@@ -82,7 +83,7 @@ namespace UnityEngine
 				www.m_isDone = true;
 				return www;
 			}
-			Task.Run(delegate
+			www.m_task = Task.Run(delegate
 			{
 				www.Fetch(null);
 				if (www.m_error == null)
@@ -106,7 +107,7 @@ namespace UnityEngine
 			string local = LocalPath(m_url);
 			if (local == null)
 			{
-				Task.Run(delegate
+				m_task = Task.Run(delegate
 				{
 					Fetch(content);
 					m_bundleFromBytes = true;
@@ -178,10 +179,18 @@ namespace UnityEngine
 			get { return m_url; }
 		}
 
-		/// True once the reply (or the failure) is in.
+		/// True once the reply (or the failure) is in; asking waits for it.
 		public bool isDone
 		{
-			get { return m_isDone; }
+			get
+			{
+				// a request takes no game time: the first frame that asks waits for the reply
+				if (!m_isDone && m_task != null)
+				{
+					m_task.Wait(TimeSpan.FromSeconds(30));
+				}
+				return m_isDone;
+			}
 		}
 
 		/// 1 when done, else 0 (the size of a reply is not known before it is in).

@@ -1,0 +1,109 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game for a test as start/ does, in a state as fresh as a new process: the game's
+/// static fields are set back to their first values, the engine is emptied and the saved game lives
+/// in a folder of the test's own. One server stand-in serves every test, reached through http_proxy.
+/// </summary>
+public static class TestGame
+{
+	static GameServer s_Server;
+	static int s_Port;
+	public static string Root;
+	public static string Posts;
+
+	static TestGame()
+	{
+		string dir = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(dir, "Game.sln")))
+		{
+			dir = Path.GetDirectoryName(dir);
+		}
+		Root = dir;
+		Directory.SetCurrentDirectory(Root);
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Root, "Assets"));
+		Posts = Path.Combine(Path.GetTempPath(), "game-tests-posts-" + Guid.NewGuid().ToString("N"));
+		s_Server = GameStart.StartServer(Posts);
+		s_Port = int.Parse(Environment.GetEnvironmentVariable("http_proxy").Substring("http://127.0.0.1:".Length));
+	}
+
+	/// <summary>Takes the server stand-in down, or brings it back up on the same port.</summary>
+	public static void ServerUp(bool up)
+	{
+		if (!up)
+		{
+			s_Server.Stop();
+		}
+		else
+		{
+			s_Server = new GameServer(Path.Combine("stubs", "server", "files"), Posts, Path.Combine("Assets", "Bundles"));
+			s_Server.Start(s_Port);
+		}
+	}
+
+	/// <summary>
+	/// A new start of the game on the saved game in persistentDir (a new empty folder when null).
+	/// Returns the folder.
+	/// </summary>
+	public static string Start(string persistentDir = null)
+	{
+		EngineHost.Reset();
+		ResetStatics(typeof(MainDriver).Assembly);
+		if (persistentDir == null)
+		{
+			persistentDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		}
+		Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", persistentDir);
+		GameStart.Boot();
+		return persistentDir;
+	}
+
+	/// <summary>Runs frames until the condition holds; false when it never did within maxFrames.</summary>
+	public static bool RunUntil(Func<bool> condition, int maxFrames)
+	{
+		for (int i = 0; i < maxFrames; i++)
+		{
+			if (condition())
+			{
+				return true;
+			}
+			EngineHost.RunFrame();
+		}
+		return condition();
+	}
+
+	/// <summary>Every static field of the game's classes back to the value a new process gives it.</summary>
+	static void ResetStatics(Assembly assembly)
+	{
+		foreach (Type type in assembly.GetTypes())
+		{
+			if (type.IsGenericTypeDefinition)
+			{
+				continue;
+			}
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (!field.IsLiteral && !field.IsInitOnly)
+				{
+					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+				}
+			}
+			if (type.TypeInitializer != null)
+			{
+				// the static constructor runs once a process; a call of its own runs it again
+				DynamicMethod rerun = new DynamicMethod("rerun", null, Type.EmptyTypes, type.Module, true);
+				ILGenerator il = rerun.GetILGenerator();
+				il.Emit(OpCodes.Call, type.TypeInitializer);
+				il.Emit(OpCodes.Ret);
+				((Action)rerun.CreateDelegate(typeof(Action)))();
+			}
+		}
+	}
+}

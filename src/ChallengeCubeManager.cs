@@ -5,7 +5,8 @@ using UnityEngine;
 /// The cubes of a running challenge (STChallenge.GetCubeManager): it sends waves of cubes onto the
 /// screen as the scenario says, lets them go when their life is over, and keeps the count of the
 /// cubes the player collected. Combat challenges get attack and defense cubes (at most 12 of each
-/// held, the slots of their screen's bars); the others get neutral (energy) cubes. Every change of
+/// held, the slots of their screen's bars; an energy cube a tutorial sends them counts for both);
+/// the others get neutral (energy) cubes. Every change of
 /// a count is announced: EVENT_ATTACK_CUBE_COLLECTED, EVENT_DEFENSE_CUBE_COLLECTED and
 /// EVENT_NEUTRAL_CUBE_COLLECTED carry the new count, EVENT_ATTACK_ACTION_USED and
 /// EVENT_DEFENSE_ACTION_USED the counts "Before" and "After", EVENT_CHALLENGE_CUBESUSED the number
@@ -212,15 +213,6 @@ public class ChallengeCubeManager
 	}
 
 	/// <summary>
-	/// True while cube destruction is paused and no cube is left on the screen: the player took
-	/// every cube the tutorial sent.
-	/// </summary>
-	public bool AreTutorialCubesCollected()
-	{
-		return m_bDestructionPaused && m_pszCubes.Count == 0;
-	}
-
-	/// <summary>
 	/// The cube the given object (or one of its parents) shows, or null.
 	/// </summary>
 	public ChallengeCube FindCube(GameObject _Object)
@@ -267,6 +259,21 @@ public class ChallengeCubeManager
 				}
 				break;
 			default:
+				if (m_Challenge.IsCombatChallenge())
+				{
+					// Energy charges both bars of a combat challenge.
+					if (m_iAttackCubes < MAX_HELD_CUBES)
+					{
+						m_iAttackCubes++;
+						EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_ATTACK_CUBE_COLLECTED, m_iAttackCubes);
+					}
+					if (m_iDefenseCubes < MAX_HELD_CUBES)
+					{
+						m_iDefenseCubes++;
+						EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_DEFENSE_CUBE_COLLECTED, m_iDefenseCubes);
+					}
+					break;
+				}
 				m_iNeutralCubes++;
 				EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_NEUTRAL_CUBE_COLLECTED, m_iNeutralCubes);
 				break;

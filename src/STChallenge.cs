@@ -13,11 +13,12 @@ using UnityEngine;
 /// ChallengeUI (menus 1_4_0 / 1_4_3).
 ///
 /// Combat: the officers (character codes containing "oc110") and the enemies (the other codes)
-/// have health. Cubes come in waves; an attack costs 5 attack cubes (character combat: tap an
-/// enemy and every standing officer fires a phaser at it; space combat: tap the crosshair and the
-/// ship fires at the first standing enemy), a heal costs 5 defense cubes (tap an officer). Every
-/// timeIntervalForEnemyAttack seconds an enemy fires at an officer. When no enemy stands the
-/// challenge is won, when no officer stands it is lost (through ChallengeUI2014.InvokeResult).
+/// have health. Cubes come in waves (an energy cube counts for both attack and defense); an attack
+/// costs 5 attack cubes (character combat: tap an enemy and every standing officer fires a phaser
+/// at it; space combat: tap an enemy ship, or the crosshair for the first one standing, and the
+/// ship fires), a heal costs 5 defense cubes (tap an officer). Every timeIntervalForEnemyAttack
+/// seconds an enemy fires at an officer. When no enemy stands the challenge is won, when no officer
+/// stands it is lost (through ChallengeUI2014.InvokeResult).
 ///
 /// Energy: neutral cubes come in waves and the screen spends them on progress and repairs; every
 /// damageTime seconds the enemy adds damage on the screen; the screen wins the challenge when its
@@ -27,7 +28,11 @@ using UnityEngine;
 /// The challenge's own data (its entity) may name its stories: "storyFile" (a story file of the
 /// stories bundle), "storyId" (the opening story; the file's first story when missing),
 /// "successStoryId" and "failureStoryId" (closing stories; none when missing). Without a story the
-/// characters are made from their codes and the start overlay comes at once.
+/// characters simply take the stage: the officers on the left, the others facing them.
+///
+/// In the opening mission and the new-challenge tutorial the player's actions move the tutorial
+/// on (EVENT_TUTORIAL_NEXT_STEP): an attack, a heal, and a tap on a step that only shows a message;
+/// a tap on a step that sends cubes starts the tutorial's cube timer.
 /// </summary>
 public class STChallenge : IEventListener
 {
@@ -39,6 +44,12 @@ public class STChallenge : IEventListener
 
 	/** Health of each character of an energy challenge, where no scenario gives one */
 	private const int DEFAULT_HEALTH = 100;
+
+	/** The stage story of a challenge without a story: its background number names no image */
+	private const string STAGE_BACKGROUND = "C0";
+
+	/** The idle animation the characters stand in on the stage */
+	private const string STAGE_ANIMATION = "o637";
 
 	public bool m_ChallengeOver;
 	public ChallengeStory m_ChallengeStory;
@@ -101,8 +112,8 @@ public class STChallenge : IEventListener
 	}
 
 	/// <summary>
-	/// Builds the stage and plays the opening story, or, without one, makes the characters and
-	/// shows the start overlay.
+	/// Builds the stage and plays the opening story (the stage story when the challenge has none);
+	/// the start overlay comes when it ends.
 	/// </summary>
 	public void Start()
 	{
@@ -133,18 +144,53 @@ public class STChallenge : IEventListener
 			openingStory = storyId >= 0 ? m_StoryFile.GetStory(storyId) : (m_StoryFile.Stories.Count > 0 ? m_StoryFile.Stories[0] : null);
 		}
 
-		if (openingStory != null && openingStory.Scenes.Count > 0)
+		if (openingStory == null || openingStory.Scenes.Count == 0)
 		{
-			m_eState = EChallengeState.INTRODUCTION;
-			m_ChallengeStory = new ChallengeStory(m_ChallengeRoot, m_AvatarHolder, m_Background, m_pszCharacterCodes, this);
-			m_ChallengeStory.LoadBackgroundAndCharacters(openingStory);
-			MatchHealthToCharacters();
+			openingStory = GetStageStory();
 		}
-		else
+		m_eState = EChallengeState.INTRODUCTION;
+		m_ChallengeStory = new ChallengeStory(m_ChallengeRoot, m_AvatarHolder, m_Background, m_pszCharacterCodes, this);
+		m_ChallengeStory.LoadBackgroundAndCharacters(openingStory);
+		MatchHealthToCharacters();
+	}
+
+	/// <summary>
+	/// A one-second scene that puts every character on the stage, standing: the officers ("of1",
+	/// "of2", ...) on the left, the others ("en1", ...) facing them on the right.
+	/// </summary>
+	private StoryData GetStageStory()
+	{
+		ArrayList characters = new ArrayList();
+		int officers = 0;
+		int others = 0;
+		for (int i = 0; i < m_pszCharacterCodes.Count; i++)
 		{
-			LoadCharactersWithoutStory();
-			ShowStartOverlay();
+			Hashtable character = new Hashtable();
+			character["AnimationType"] = STAGE_ANIMATION;
+			if (m_pszCharacterCodes[i].Contains("oc110"))
+			{
+				officers++;
+				character["OfficerId"] = "of" + officers;
+				character["EndLoc"] = (2 + 6 * officers) + ",30";
+			}
+			else
+			{
+				others++;
+				character["OfficerId"] = "en" + others;
+				character["EndLoc"] = (28 + 6 * others) + ",26";
+				character["isFlipped"] = "1";
+			}
+			characters.Add(character);
 		}
+		Hashtable scene = new Hashtable();
+		scene["SceneDuration"] = "1";
+		scene["Characters"] = characters;
+		ArrayList scenes = new ArrayList();
+		scenes.Add(scene);
+		Hashtable story = new Hashtable();
+		story["background_image_id"] = STAGE_BACKGROUND;
+		story["Scenes"] = scenes;
+		return new StoryData(story);
 	}
 
 	/// <summary>
@@ -152,10 +198,7 @@ public class STChallenge : IEventListener
 	/// </summary>
 	public void Update()
 	{
-		if (m_ChallengeStory != null)
-		{
-			m_ChallengeStory.Update();
-		}
+		m_ChallengeStory.Update();
 		if (m_CubeManager != null && m_eState == EChallengeState.IN_CHALLENGE)
 		{
 			m_CubeManager.Update();
@@ -284,10 +327,6 @@ public class STChallenge : IEventListener
 
 	public List<SceneCharacterBind> GetSceneCharacterBindList()
 	{
-		if (m_ChallengeStory == null || m_ChallengeStory.GetSceneCharacterBind() == null)
-		{
-			return new List<SceneCharacterBind>();
-		}
 		return m_ChallengeStory.GetSceneCharacterBind();
 	}
 
@@ -374,10 +413,7 @@ public class STChallenge : IEventListener
 		{
 			m_CubeManager.SetFrozen(true);
 		}
-		if (m_ChallengeStory != null && m_ChallengeStory.GetSceneCharacterBind() != null)
-		{
-			m_ChallengeStory.PauseScene();
-		}
+		m_ChallengeStory.PauseScene();
 	}
 
 	/// <summary>
@@ -403,10 +439,7 @@ public class STChallenge : IEventListener
 		{
 			m_CubeManager.SetFrozen(false);
 		}
-		if (m_ChallengeStory != null && m_ChallengeStory.GetSceneCharacterBind() != null)
-		{
-			m_ChallengeStory.ResumeScene();
-		}
+		m_ChallengeStory.ResumeScene();
 	}
 
 	/// <summary>
@@ -517,7 +550,7 @@ public class STChallenge : IEventListener
 
 		StoryData closingStory = null;
 		int storyId = _Success ? m_iSuccessStoryId : m_iFailureStoryId;
-		if (m_StoryFile != null && m_ChallengeStory != null && storyId >= 0)
+		if (m_StoryFile != null && storyId >= 0)
 		{
 			closingStory = m_StoryFile.GetStory(storyId);
 		}
@@ -583,20 +616,14 @@ public class STChallenge : IEventListener
 		DestroySpeechBubble();
 
 		List<Avatar> characters = GetAllChallengeCharactersList();
-		if (m_ChallengeStory != null)
+		foreach (Avatar avatar in m_ChallengeStory.GetStoryCharacters())
 		{
-			if (m_ChallengeStory.GetStoryCharacters() != null)
+			if (!characters.Contains(avatar))
 			{
-				foreach (Avatar avatar in m_ChallengeStory.GetStoryCharacters())
-				{
-					if (!characters.Contains(avatar))
-					{
-						characters.Add(avatar);
-					}
-				}
+				characters.Add(avatar);
 			}
-			m_ChallengeStory.Destroy();
 		}
+		m_ChallengeStory.Destroy();
 		for (int i = 0; i < characters.Count; i++)
 		{
 			Avatar avatar = characters[i];
@@ -680,60 +707,6 @@ public class STChallenge : IEventListener
 		{
 			box.enabled = _Enabled;
 		}
-	}
-
-	/// <summary>
-	/// Without a story, officer codes take the officer's avatar (made if there is none), "Crew" a
-	/// default crew member and any other code a new avatar of that code; the avatars made here go
-	/// when the challenge ends.
-	/// </summary>
-	private void LoadCharactersWithoutStory()
-	{
-		for (int i = 0; i < m_pszCharacterCodes.Count; i++)
-		{
-			string code = m_pszCharacterCodes[i];
-			Avatar avatar = null;
-			if (code.Contains("oc110"))
-			{
-				avatar = Avatar.GetAvatarByOfficerCode(code.Contains("-") ? code.Split('-')[1] : code);
-				if (avatar == null)
-				{
-					avatar = CharacterControl.SharedInstance().InitAvatar(code, true);
-					avatar.SetAvatarRole(EAvatarRole.INDIVIDUAL_AVATAR);
-				}
-				avatar.SaveStateToHolder();
-				m_pszOfficers.Add(avatar);
-			}
-			else
-			{
-				if (code == "Crew")
-				{
-					avatar = CharacterControl.SharedInstance().InitAvatar((Tile)null, EAvatarRole.CREW, "default", true);
-				}
-				else
-				{
-					avatar = CharacterControl.SharedInstance().InitAvatar(code, true);
-				}
-				if (avatar.GetAvatarRole() == EAvatarRole.CREW)
-				{
-					// A crew member fighting here is no crew of the ship.
-					CharacterControl.SharedInstance().m_pszCrewAvatarList.Remove(avatar);
-					CharacterControl.SharedInstance().m_pszFreeCrewAvatarList.Remove(avatar);
-					CharacterControl.SharedInstance().m_pszBusyCrewAvatarList.Remove(avatar);
-					CharacterControl.SharedInstance().m_pszAvatarList.Remove(avatar);
-					EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_CREW_REMOVED);
-				}
-				if (avatar.GetAvatarRole() != EAvatarRole.ALIEN)
-				{
-					avatar.SetAvatarRole(EAvatarRole.INDIVIDUAL_AVATAR);
-				}
-				avatar.SaveStateToHolder();
-				m_pszEnemies.Add(avatar);
-			}
-			avatar.SetIsAvatarInChallengeMode(true);
-			avatar.GetAvatarGameObject().transform.parent = m_AvatarHolder.transform;
-		}
-		MatchHealthToCharacters();
 	}
 
 	/// <summary>
@@ -836,7 +809,7 @@ public class STChallenge : IEventListener
 		}
 		Avatar shooter = m_pszEnemies[shooters[Random.Range(0, shooters.Count)]];
 		int target = targets[Random.Range(0, targets.Count)];
-		if (m_ChallengeInfo.challengeType != EChallengeType.SPACE_COMBAT && m_ChallengeStory != null)
+		if (m_ChallengeInfo.challengeType != EChallengeType.SPACE_COMBAT)
 		{
 			m_ChallengeStory.FirePhaser(shooter, m_pszOfficers[target], 1);
 		}
@@ -932,37 +905,18 @@ public class STChallenge : IEventListener
 			{
 				continue;
 			}
-			if (m_ChallengeStory != null)
-			{
-				m_ChallengeStory.FirePhaser(m_pszOfficers[i], m_pszEnemies[_Index], attackLevel);
-			}
-			else
-			{
-				DamageEnemy(_Index, GetOfficerShotDamage(m_pszOfficers[i], attackLevel));
-			}
+			m_ChallengeStory.FirePhaser(m_pszOfficers[i], m_pszEnemies[_Index], attackLevel);
 		}
 		NextTutorialStep();
 	}
 
 	/// <summary>
-	/// Space combat: the crosshair was tapped; the ship fires at the first standing enemy with
-	/// every standing officer's shot, for 5 attack cubes. The viewscreen plays the explosion.
+	/// Space combat: the ship fires at the enemy with every standing officer's shot, for 5 attack
+	/// cubes. The viewscreen plays the explosion.
 	/// </summary>
-	private void AttackWithShip()
+	private void AttackWithShip(int _Target)
 	{
-		if (m_CubeManager == null || m_CubeManager.GetAttackCubesCount() < CUBES_PER_ACTION || !m_AllowShowCrosshair)
-		{
-			return;
-		}
-		int target = -1;
-		for (int i = 0; i < m_pszEnemies.Count && target < 0; i++)
-		{
-			if (GetHealth(m_pszEnemiesHealth, i) > 0)
-			{
-				target = i;
-			}
-		}
-		if (target < 0)
+		if (m_CubeManager == null || m_CubeManager.GetAttackCubesCount() < CUBES_PER_ACTION || GetHealth(m_pszEnemiesHealth, _Target) <= 0)
 		{
 			return;
 		}
@@ -978,11 +932,8 @@ public class STChallenge : IEventListener
 				damage += GetOfficerShotDamage(m_pszOfficers[i], attackLevel);
 			}
 		}
-		if (m_ChallengeStory != null)
-		{
-			m_ChallengeStory.m_PlayExplosion = true;
-		}
-		DamageEnemy(target, damage);
+		m_ChallengeStory.m_PlayExplosion = true;
+		DamageEnemy(_Target, damage);
 		NextTutorialStep();
 	}
 
@@ -1010,13 +961,63 @@ public class STChallenge : IEventListener
 
 	/// <summary>
 	/// In the opening mission and the new-challenge tutorial, the player's action moves the
-	/// tutorial on.
+	/// tutorial on. Once the opening mission's tutorial shows its last step, the cubes come again
+	/// and every character can be tapped, so the player can finish the challenge.
 	/// </summary>
 	private void NextTutorialStep()
 	{
-		if (!MainDriver.g_bIsIntroMissionFinished)
+		if (MainDriver.g_bIsIntroMissionFinished)
 		{
-			EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_TUTORIAL_NEXT_STEP);
+			return;
+		}
+		EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_TUTORIAL_NEXT_STEP);
+		if (TutorialController.b_IsChallengeTutorial && MainDriver.g_pszChallengeTutorialInfo != null &&
+			TutorialController.getSharedInstance().currentStepCount >= MainDriver.g_pszChallengeTutorialInfo.Count - 1)
+		{
+			if (m_CubeManager != null)
+			{
+				m_CubeManager.ResumeCubeGeneration();
+			}
+			enableRemainColliders();
+		}
+	}
+
+	/// <summary>
+	/// A tap nothing of the challenge took, while a challenge tutorial runs: on a step that only
+	/// shows a message (or before the first step) it moves the tutorial on; on a step that sends
+	/// cubes it starts the tutorial's cube timer, as TutorialController does for its own
+	/// "progressBarUpdate" steps. Steps with a trigger or pointing at a character wait for their
+	/// own action.
+	/// </summary>
+	private void OnTutorialTap()
+	{
+		if (MainDriver.g_bIsIntroMissionFinished || !(TutorialController.b_IsChallengeTutorial || TutorialController.b_isNewChallengeTutorial))
+		{
+			return;
+		}
+		ChallengeTutorialStepsInfo step = TutorialController.getSharedInstance().m_challengeTutorialInfo;
+		if (step.charecterId == null)
+		{
+			NextTutorialStep();
+			return;
+		}
+		if (!string.IsNullOrEmpty(step.trigger) || !string.IsNullOrEmpty(step.triggerType) || int.Parse(step.charecterId) >= 0)
+		{
+			return;
+		}
+		if (step.iconType < 0)
+		{
+			NextTutorialStep();
+		}
+		else if (IsCombatChallenge())
+		{
+			ChallengeUI2014 challengeUI = GetChallengeMenu().GetComponent<ChallengeUI2014>();
+			if (challengeUI.m_tutorialTimer == null && !challengeUI.IsInvoking("InvokeEvent"))
+			{
+				challengeUI.m_tutorialTimer = TimerController.SharedInstance().AddTimer(2f, Const.NOTIFICATION_TYPE.NONE, null);
+				TutorialController.getSharedInstance().dismissTutorialView();
+				EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_TIMER_DESTROYED, challengeUI.m_tutorialTimer);
+			}
 		}
 	}
 
@@ -1030,21 +1031,21 @@ public class STChallenge : IEventListener
 		{
 			return;
 		}
-		if (IsCombatChallenge() && m_ChallengeInfo.challengeType == EChallengeType.SPACE_COMBAT && IsCrosshairTapped(_Position))
+		bool isSpaceCombat = IsCombatChallenge() && m_ChallengeInfo.challengeType == EChallengeType.SPACE_COMBAT;
+		if (isSpaceCombat && IsCrosshairTapped(_Position))
 		{
-			AttackWithShip();
+			if (m_AllowShowCrosshair)
+			{
+				AttackWithShip(m_pszEnemiesHealth.FindIndex(x => x > 0));
+			}
 			return;
 		}
 
 		RaycastHit hit;
-		if (!Physics.Raycast(Camera.main.ScreenPointToRay(_Position), out hit, Mathf.Infinity))
+		if (Physics.Raycast(Camera.main.ScreenPointToRay(_Position), out hit, Mathf.Infinity))
 		{
-			return;
-		}
-		GameObject tapped = hit.collider.gameObject;
-		if (m_CubeManager != null)
-		{
-			ChallengeCube cube = m_CubeManager.FindCube(tapped);
+			GameObject tapped = hit.collider.gameObject;
+			ChallengeCube cube = m_CubeManager != null ? m_CubeManager.FindCube(tapped) : null;
 			if (cube != null)
 			{
 				if (m_CubeManager.CollectCube(cube))
@@ -1053,34 +1054,34 @@ public class STChallenge : IEventListener
 				}
 				return;
 			}
-		}
-		if (!IsCombatChallenge())
-		{
-			return;
-		}
-		for (Transform t = tapped.transform; t != null; t = t.parent)
-		{
-			int enemy = m_pszEnemies.FindIndex(x => x.GetAvatarGameObject() == t.gameObject);
-			if (enemy >= 0)
+			for (Transform t = tapped.transform; t != null && IsCombatChallenge(); t = t.parent)
 			{
-				if (m_ChallengeInfo.challengeType != EChallengeType.SPACE_COMBAT)
+				int enemy = m_pszEnemies.FindIndex(x => x.GetAvatarGameObject() == t.gameObject);
+				if (enemy >= 0)
 				{
-					AttackEnemy(enemy);
+					if (isSpaceCombat)
+					{
+						AttackWithShip(enemy);
+					}
+					else
+					{
+						AttackEnemy(enemy);
+					}
+					return;
 				}
-				return;
-			}
-			int officer = m_pszOfficers.FindIndex(x => x.GetAvatarGameObject() == t.gameObject);
-			if (officer >= 0)
-			{
-				HealOfficer(officer);
-				return;
+				int officer = m_pszOfficers.FindIndex(x => x.GetAvatarGameObject() == t.gameObject);
+				if (officer >= 0)
+				{
+					HealOfficer(officer);
+					return;
+				}
 			}
 		}
+		OnTutorialTap();
 	}
 
 	/// <summary>
-	/// Space combat shows the crosshair once 5 attack cubes are held; the tutorial moves on once
-	/// its cubes are all taken.
+	/// Space combat shows the crosshair once 5 attack cubes are held.
 	/// </summary>
 	private void OnCubeCollected()
 	{
@@ -1088,10 +1089,6 @@ public class STChallenge : IEventListener
 			m_AllowShowCrosshair && m_CubeManager.GetAttackCubesCount() >= CUBES_PER_ACTION)
 		{
 			ShowCrosshair(true);
-		}
-		if (m_CubeManager.AreTutorialCubesCollected())
-		{
-			NextTutorialStep();
 		}
 	}
 

@@ -13,6 +13,12 @@ public class StartTests
 		return Object.FindObjectsOfType<UILabel>().Any(label => label.text == text);
 	}
 
+	static bool LoaderGone()
+	{
+		GameObject loader = MainDriver.GetSharedInstance().m_ptrLoaderUiRoot;
+		return loader != null && !loader.activeSelf;
+	}
+
 	[Fact]
 	public void FirstStartLoadsTheGameAndBeginsTheIntroChallengeTutorial()
 	{
@@ -28,5 +34,48 @@ public class StartTests
 		Assert.True(TestGame.RunUntil(() => ChallengeControl.SharedInstance().GetCurrentChallenge() != null, 100));
 		Assert.True(TutorialController.b_IsChallengeTutorial);
 		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void StartWithASavedGameReachesTheShipViewWithTheSavedRoomsOfficersAndHud()
+	{
+		string saved = TestGame.Start();
+		Assert.True(TestGame.RunUntil(() => Shows("CAPTAIN'S LOG"), 3000));
+		// the player's progress, saved through the game's own saved game: a room, the opening
+		// mission and ship tutorial done, a level and its resources
+		Tile tile = Map.m_pszTileArray.Find(t => t.getRow() == 24 && t.getCol() == 3);
+		tile.m_RoomData = UIController.GetSharedInstance().GetBaseRoom("o1863");
+		SessionManager.SharedInstance().AddPlacedObject(tile);
+		SessionManager.SharedInstance().updateOpeningMissionStatus(true);
+		SessionManager.SharedInstance().updateTutorialStatus(-1);
+		HUDdisplay.g_icurrentLevel = 3;
+		HUDdisplay.g_iCommand = 4321;
+		SessionManager.SharedInstance().UpdateHUDDetailsKey();
+
+		TestGame.Start(saved);
+		Assert.True(TestGame.RunUntil(() => LoaderGone(), 3000), string.Join("\n", EngineHost.Exceptions));
+
+		Tile restored = Map.m_pszTileArray.Find(t => t.getRow() == 24 && t.getCol() == 3);
+		Assert.Equal("o1863", Map.GetRoomCodefromOTFrameName(restored));
+		Assert.NotEmpty(CharacterControl.SharedInstance().m_pszOfficerAvatarList);
+		Assert.Equal(3, HUDdisplay.g_icurrentLevel);
+		Assert.True(Shows("4321"));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void StartWithTheServerDownShowsTheNoNetworkPopup()
+	{
+		TestGame.ServerUp(false);
+		try
+		{
+			TestGame.Start();
+			Assert.True(TestGame.RunUntil(() => BundleDownloader.GetSharedInstance().m_ptrPopupdisplay != null, 600), string.Join("\n", EngineHost.Exceptions));
+			Assert.Empty(EngineHost.Exceptions);
+		}
+		finally
+		{
+			TestGame.ServerUp(true);
+		}
 	}
 }

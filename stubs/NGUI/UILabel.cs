@@ -1,4 +1,4 @@
-// Stand-in for the UI kit's UILabel: a widget that shows a line of text.
+// Stand-in for the UI kit's UILabel: a widget that shows a line of text (on the console).
 using UnityEngine;
 
 /// Keeps its text and font settings; nothing is drawn.
@@ -9,11 +9,20 @@ public class UILabel : UIWidget
 	FontStyle mFontStyle = FontStyle.Normal;
 	Font mTrueTypeFont;
 
-	/// Text shown; null reads back as empty, as in the kit.
+	/// Text shown; null reads back as empty, as in the kit. A new text is written to the console,
+	/// which stands for the screen.
 	public string text
 	{
 		get { return mText; }
-		set { mText = value ?? ""; }
+		set
+		{
+			string shown = value ?? "";
+			if (shown != mText && shown.Length > 0)
+			{
+				System.Console.WriteLine("[" + name + "] " + shown);
+			}
+			mText = shown;
+		}
 	}
 
 	/// Font size in pixels.

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -7,23 +6,11 @@ using Xunit;
 /// sequence, as start/ runs it with the server stand-in up or down.
 public class StartTests
 {
-	/// True when a label of the running game shows the text.
-	public static bool Shows(string text)
-	{
-		return Object.FindObjectsOfType<UILabel>().Any(label => label.text == text);
-	}
-
-	static bool LoaderGone()
-	{
-		GameObject loader = MainDriver.GetSharedInstance().m_ptrLoaderUiRoot;
-		return loader != null && !loader.activeSelf;
-	}
-
 	[Fact]
 	public void FirstStartLoadsTheGameAndBeginsTheIntroChallengeTutorial()
 	{
 		string saved = TestGame.Start();
-		Assert.True(TestGame.RunUntil(() => Shows("CAPTAIN'S LOG"), 3000), string.Join("\n", EngineHost.Exceptions));
+		Assert.True(TestGame.RunUntil(() => TestGame.Shows("CAPTAIN'S LOG"), 3000), string.Join("\n", EngineHost.Exceptions));
 
 		Assert.Equal(Const.g_sTotalRows * Const.g_sTotalCols, Map.m_pszTileArray.Count);
 		Assert.True(File.Exists(Path.Combine(saved, "Tutorial", "TutorialSteps.plist")));
@@ -39,27 +26,13 @@ public class StartTests
 	[Fact]
 	public void StartWithASavedGameReachesTheShipViewWithTheSavedRoomsOfficersAndHud()
 	{
-		string saved = TestGame.Start();
-		Assert.True(TestGame.RunUntil(() => Shows("CAPTAIN'S LOG"), 3000));
-		// the player's progress, saved through the game's own saved game: a room, the opening
-		// mission and ship tutorial done, a level and its resources
-		Tile tile = Map.m_pszTileArray.Find(t => t.getRow() == 24 && t.getCol() == 3);
-		tile.m_RoomData = UIController.GetSharedInstance().GetBaseRoom("o1863");
-		SessionManager.SharedInstance().AddPlacedObject(tile);
-		SessionManager.SharedInstance().updateOpeningMissionStatus(true);
-		SessionManager.SharedInstance().updateTutorialStatus(-1);
-		HUDdisplay.g_icurrentLevel = 3;
-		HUDdisplay.g_iCommand = 4321;
-		SessionManager.SharedInstance().UpdateHUDDetailsKey();
-
-		TestGame.Start(saved);
-		Assert.True(TestGame.RunUntil(() => LoaderGone(), 3000), string.Join("\n", EngineHost.Exceptions));
+		TestGame.StartOnShipView();
 
 		Tile restored = Map.m_pszTileArray.Find(t => t.getRow() == 24 && t.getCol() == 3);
 		Assert.Equal("o1863", Map.GetRoomCodefromOTFrameName(restored));
 		Assert.NotEmpty(CharacterControl.SharedInstance().m_pszOfficerAvatarList);
 		Assert.Equal(3, HUDdisplay.g_icurrentLevel);
-		Assert.True(Shows("4321"));
+		Assert.True(TestGame.Shows("4321"));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
 using UnityEngine;
@@ -63,6 +64,48 @@ public static class TestGame
 		Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", persistentDir);
 		GameStart.Boot();
 		return persistentDir;
+	}
+
+	/// <summary>True when a label of the running game shows the text.</summary>
+	public static bool Shows(string text)
+	{
+		return UnityEngine.Object.FindObjectsOfType<UILabel>().Any(label => label.text == text);
+	}
+
+	/// <summary>True once the loader's screen is gone and the game shows.</summary>
+	public static bool LoaderGone()
+	{
+		GameObject loader = MainDriver.GetSharedInstance().m_ptrLoaderUiRoot;
+		return loader != null && !loader.activeSelf;
+	}
+
+	/// <summary>
+	/// A saved game past the opening mission: a first start up to the intro challenge's captain's
+	/// log, then, through the game's own saved game, a Command Center on tile (24,3), the opening
+	/// mission and ship tutorial done, level 3 with 4321 command. Returns its folder.
+	/// </summary>
+	public static string NewSavedGame()
+	{
+		string saved = Start();
+		Assert.True(RunUntil(() => Shows("CAPTAIN'S LOG"), 3000), string.Join("\n", EngineHost.Exceptions));
+		Tile tile = Map.m_pszTileArray.Find(t => t.getRow() == 24 && t.getCol() == 3);
+		tile.m_RoomData = UIController.GetSharedInstance().GetBaseRoom("o1863");
+		SessionManager.SharedInstance().AddPlacedObject(tile);
+		SessionManager.SharedInstance().updateOpeningMissionStatus(true);
+		SessionManager.SharedInstance().updateTutorialStatus(-1);
+		HUDdisplay.g_icurrentLevel = 3;
+		HUDdisplay.g_iCommand = 4321;
+		SessionManager.SharedInstance().UpdateHUDDetailsKey();
+		return saved;
+	}
+
+	/// <summary>A start on a new saved game (NewSavedGame) run to the ship view. Returns its folder.</summary>
+	public static string StartOnShipView()
+	{
+		string saved = NewSavedGame();
+		Start(saved);
+		Assert.True(RunUntil(LoaderGone, 3000), string.Join("\n", EngineHost.Exceptions));
+		return saved;
 	}
 
 	/// <summary>Runs frames until the condition holds; false when it never did within maxFrames.</summary>

@@ -72,7 +72,8 @@ public static class GameStart
 	{
 		GameObject camera = GameObject.Find("Main Camera");
 		camera.tag = "MainCamera";
-		camera.GetComponent<Camera>();
+		// the ship lies at z 100 and the game puts the camera at z -1000: the scene's far plane reaches it
+		camera.GetComponent<Camera>().farClipPlane = 2000f;
 		camera.GetComponent<ViewDrag>();
 		camera.GetComponent<Zoom>();
 

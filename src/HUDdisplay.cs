@@ -425,6 +425,8 @@ public class HUDdisplay : IEventListener
             m_levelData = obj;
 
             SessionManager.SharedInstance().UpdateHUDDetailsKey();
+            // A new game's first call has nothing to restore; later level-ups only increment.
+            loadOnce = true;
         }
         else
         {

@@ -488,8 +488,8 @@ public class STChallenge : IEventListener
 	}
 
 	/// <summary>
-	/// The start overlay: the cubes are made ready and the challenge's screen shows its overlay,
-	/// waiting for the player to start.
+	/// The start overlay: the cubes are made ready, the stage is saved, and the challenge's screen
+	/// shows its overlay, waiting for the player to start.
 	/// </summary>
 	private void ShowStartOverlay()
 	{
@@ -497,6 +497,13 @@ public class STChallenge : IEventListener
 		if (m_CubeManager == null)
 		{
 			m_CubeManager = new ChallengeCubeManager(this);
+		}
+		// The screens' start puts every character back to the state saved last: the stage as the
+		// opening story left it.
+		List<Avatar> characters = GetAllChallengeCharactersList();
+		for (int i = 0; i < characters.Count; i++)
+		{
+			characters[i].SaveStateToHolder();
 		}
 
 		UIController.GetSharedInstance().SetState(GetChallengeUIState());

@@ -250,7 +250,7 @@ public class Utility {
 	
 	public static void ZipFiles(string[] fileToZip,string zipFileName){
 		using(AndroidJavaClass ajc = new AndroidJavaClass("com.zipzap.zipunzippackage.ZipManager")){       
-			ajc.CallStatic("unzip", fileToZip,zipFileName);
+			ajc.CallStatic("zip", fileToZip,zipFileName);
 		}
 	}
 

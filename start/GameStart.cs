@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 
 /// <summary>
@@ -40,6 +41,8 @@ public static class GameStart
 		while (!EngineHost.QuitRequested && (frames <= 0 || n < frames))
 		{
 			EngineHost.RunFrame();
+			// a frame takes a moment of real time, so the game's worker threads keep up with it
+			Thread.Sleep(1);
 			n++;
 		}
 		return n;

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -118,6 +119,9 @@ public static class TestGame
 				return true;
 			}
 			EngineHost.RunFrame();
+			// a frame takes a moment of real time, so the game's worker threads (the game info's
+			// parse) keep up with its frames as on a device
+			Thread.Sleep(1);
 		}
 		return condition();
 	}

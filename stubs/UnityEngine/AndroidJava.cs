@@ -77,9 +77,9 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// The game's zip plugin class, com.zipzap.zipunzippackage.ZipManager. Its one method,
-	/// "unzip", takes (zip file, folder) to extract a zip into a folder, overwriting files, or
-	/// (file paths, zip file) to write those files into a new zip, each entry named by its file name.
+	/// The game's zip plugin class, com.zipzap.zipunzippackage.ZipManager: "unzip" (zip file,
+	/// folder) extracts a zip into a folder, overwriting files; "zip" (file paths, zip file) writes
+	/// those files into a new zip, each entry named by its file name.
 	/// </summary>
 	internal static class ZipManagerPlugin
 	{
@@ -87,16 +87,11 @@ namespace UnityEngine
 
 		public static void CallStatic(string methodName, object[] args)
 		{
-			if (methodName != "unzip" || args == null || args.Length != 2)
+			if (methodName == "zip")
 			{
-				return;
+				Zip((string[])args[0], (string)args[1]);
 			}
-			string[] files = args[0] as string[];
-			if (files != null)
-			{
-				Zip(files, (string)args[1]);
-			}
-			else
+			else if (methodName == "unzip")
 			{
 				ZipFile.ExtractToDirectory((string)args[0], (string)args[1], true);
 			}

@@ -25,6 +25,7 @@ public class CreditsButtonAction : MonoBehaviour, IEventListener {
     void Start()
     {
         m_ptrDraggableCreditPanel = transform.FindChild("Credits_Draggable").gameObject;
+        SetCreditValues();
         RegisterEvents();
     }
 

@@ -84,6 +84,38 @@ public static class GameStart
 		{
 			Hidden("GameUI/Camera/Anchor/" + panel);
 		}
+		// the scripts the scene's panels carry, which nothing else adds
+		Script<MainMenuAction>("MainMenuPanel");
+		Script<MenuButtonAction>("MenuScreen");
+		Script<MenuSettingsButtonAction>("MenuSettings");
+		Script<MenuSocialScreen>("MenuSocial");
+		Script<CreditsButtonAction>("CreditsPanel");
+		Script<ContactUsButtonAction>("ContactUsPanel");
+		Script<SendMessageActions>("SendMessagePanel");
+		Script<NotificationsAction>("NotificationsPanel");
+		Script<AchievementsMenuAction>("Achievements");
+		Script<AssignmentsMenuAction>("AssignmentsScreen");
+		Script<CommandMenuAction>("CommandPanel");
+		Script<ResearchScreenMenuAction>("ResearchPanel");
+		Script<PowerPurchaseMenuAction>("PowerPanel");
+		Script<DilithiumPurchaseMenuAction>("DilithiumPurchasePanel");
+		Script<StoreMenuAction>("StorePanel");
+		Script<DeviceBackbutton>("DeviceBackButton");
+		Script<NoOfficersMenuActions>("NoOfficersPanel");
+		Script<VIPOfficersMenuAction>("VIPOfficersScreen");
+		Script<AwayMissionCharacterSelect>("AwayMissionCharacterSelectionScreen");
+		Script<CheatChallengesClickAction>("CheatChallenges");
+		Script<DeconstructionScreenMenuAction>("DeconstructionScreenInfo");
+		Script<NextGenerationScreenMenuAction>("NextGenerationPackScreen");
+		Script<NextGenerationInfoMenuAction>("NextGenerationInfoScreen");
+		Script<OriginalSeriesInfoAction>("OriginalSeriesInfoScreen");
+		Script<ShipScreenMenuAction>("ShipsScreen");
+		Script<ShipSeriesScreen>("ShipsSeriesScreen");
+		Script<UniformsScreenAction>("SpecialUniformScreen");
+		Script<RateTheAppButtonAction>("RateTheApp");
+		Script<GalleryScreenAction>("Gallery");
+		Script<OfficersMenuAction>("OfficerClickPanel");
+		Script<PopUpAction>("PopUpPanel");
 		Hidden("GameUI/Camera/Anchor/TextAnnouncement").GetComponent<OfferManager>();
 		Hidden("GameUI/Camera/Anchor/ImageAnnouncement").GetComponent<OfferManager>();
 		Hidden("GameUI/Camera/Anchor/FederationRoom").GetComponent<VIPRoomAction>();
@@ -134,6 +166,11 @@ public static class GameStart
 		"DestructionforCrewQuarter", "HolodeckRoomScreen", "CheatChallenges", "NextGenerationPackScreen",
 		"NextGenerationInfoScreen", "OriginalSeriesInfoScreen", "AssignmentsScreen", "RateTheApp"
 	};
+
+	static void Script<T>(string panel) where T : Component
+	{
+		GameObject.Find("GameUI/Camera/Anchor/" + panel).GetComponent<T>();
+	}
 
 	static GameObject Hidden(string path)
 	{

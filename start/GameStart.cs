@@ -51,7 +51,8 @@ public static class GameStart
 	static void CreateLoaderScene()
 	{
 		GameObject driver = GameObject.Find("MainDriver");
-		driver.GetComponent<MainDriver>();
+		// the driver's two room atlases, prefabs the scene names
+		driver.GetComponent<MainDriver>().roomAtlases = new UIAtlas[] { Resources.Load<GameObject>("UI/Atlases/RoomsAtlas1").GetComponent<UIAtlas>(), Resources.Load<GameObject>("UI/Atlases/RoomsAtlas2").GetComponent<UIAtlas>() };
 		driver.GetComponent<BundleDownloader>();
 		driver.GetComponent<SocialConnect>();
 		driver.GetComponent<MediaPlayerBehavior>();
@@ -117,6 +118,16 @@ public static class GameStart
 		Script<GalleryScreenAction>("Gallery");
 		Script<OfficersMenuAction>("OfficerClickPanel");
 		Script<PopUpAction>("PopUpPanel");
+		// the UI camera looks at its widgets from in front of them, as the kit's cameras do
+		GameObject.Find("GameUI/Camera").GetComponent<Camera>().nearClipPlane = -10f;
+		// the build menu's room card is a widget; its "!" button, off the card's middle, takes taps too
+		GameObject card = Resources.Load<GameObject>("UI/Prefabs/ItemOne");
+		card.layer = LayerMask.NameToLayer("NGUI");
+		GameObject exclaim = card.transform.FindChild("Exclamation").gameObject;
+		exclaim.layer = card.layer;
+		exclaim.tag = "Exclaim";
+		exclaim.transform.localPosition = new Vector3(120f, 120f, 0f);
+		exclaim.GetComponent<BoxCollider>();
 		Hidden("GameUI/Camera/Anchor/TextAnnouncement").GetComponent<OfferManager>();
 		Hidden("GameUI/Camera/Anchor/ImageAnnouncement").GetComponent<OfferManager>();
 		Hidden("GameUI/Camera/Anchor/FederationRoom").GetComponent<VIPRoomAction>();
@@ -158,7 +169,7 @@ public static class GameStart
 	static readonly string[] HiddenPanels = {
 		"DeviceBackButton", "MainMenuPanel", "StorePanel", "VIPOfficersScreen", "ExplorationMapPanel",
 		"Challenge_1_4_1_Panel", "Challenge_1_5_0_Panel", "Challenge_1_5_3_Panel", "Challenge_1_4_3_Panel",
-		"StarBase", "EmptyRoomClickPanel", "PopUpPanel", "OfficerClickPanel", "CharacterInfoPanel",
+		"StarBase", "EmptyRoomClickPanel", "OfficerClickPanel", "CharacterInfoPanel",
 		"NoOfficersPanel", "CommandPanel", "ResearchPanel", "PowerPanel", "DilithiumPurchasePanel", "MenuScreen",
 		"MenuSettings", "MenuSocial", "Gallery", "SickOfficersScreen", "CreditsPanel", "ContactUsPanel",
 		"SendMessagePanel", "NotificationsPanel", "SpecialUniformScreen", "ShipsScreen", "ShipsSeriesScreen",

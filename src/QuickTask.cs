@@ -389,7 +389,6 @@ public class QuickTask : IEventListener
 	{
 		if (avatar.GetSpeechBubble() != null)
 		{
-			avatar.GetSpeechBubble().transform.parent = null;
 			Object.Destroy(avatar.GetSpeechBubble());
 			avatar.SetSpeechBubble(null);
 		}

@@ -73,6 +73,8 @@ public static class GameStart
 
 	static void CreateGameScene()
 	{
+		// the billing listener answers the store's replies to the purchases made in this scene
+		GameObject.Find("Billing").GetComponent<IAPEvents_Callbacks>();
 		GameObject camera = GameObject.Find("Main Camera");
 		camera.tag = "MainCamera";
 		camera.GetComponent<Camera>();
@@ -136,7 +138,8 @@ public static class GameStart
 		GameObject.Find("OT/Animations/officer_sleeves").GetComponent<OTAnimation>();
 		GameObject.Find("OT/Animations/femaleofficer_sleeves").GetComponent<OTAnimation>();
 
-		// the avatar prefabs: a head, a body of five parts and legs, each an animating sprite
+		// the avatar prefabs: a head, a body of five parts and legs, each an animating sprite; the crew's
+		// legs are parts of the body (Avatar tints the body's "leg" parts), so the crew have no Legs
 		foreach (string avatar in new string[] { "OfficerMale", "OfficerFemale", "CrewMale", "CrewFemale", "Alien" })
 		{
 			GameObject prefab = Resources.Load<GameObject>("Avatars/Prefabs/" + avatar);
@@ -145,7 +148,10 @@ public static class GameStart
 			{
 				prefab.transform.FindChild("Body/Sprite" + i).GetComponent<OTAnimatingSprite>();
 			}
-			prefab.transform.FindChild("Legs/Sprite").GetComponent<OTAnimatingSprite>();
+			if (!avatar.StartsWith("Crew"))
+			{
+				prefab.transform.FindChild("Legs/Sprite").GetComponent<OTAnimatingSprite>();
+			}
 		}
 
 		OTTileMap tileMap = GameObject.Find("TileMap").GetComponent<OTTileMap>();
@@ -155,9 +161,9 @@ public static class GameStart
 	static readonly string[] UniformAtlases = { "officer_body", "femaleofficer_body", "WOK_male", "WOK_female", "TNG_male", "TNG_female" };
 
 	static readonly string[] HiddenPanels = {
-		"DeviceBackButton", "MainMenuPanel", "StorePanel", "VIPOfficersScreen", "ExplorationMapPanel",
+		"MainMenuPanel", "StorePanel", "VIPOfficersScreen", "ExplorationMapPanel",
 		"Challenge_1_4_1_Panel", "Challenge_1_5_0_Panel", "Challenge_1_5_3_Panel", "Challenge_1_4_3_Panel",
-		"StarBase", "EmptyRoomClickPanel", "PopUpPanel", "OfficerClickPanel", "CharacterInfoPanel",
+		"StarBase", "EmptyRoomClickPanel", "OfficerClickPanel", "CharacterInfoPanel",
 		"NoOfficersPanel", "CommandPanel", "ResearchPanel", "PowerPanel", "DilithiumPurchasePanel", "MenuScreen",
 		"MenuSettings", "MenuSocial", "Gallery", "SickOfficersScreen", "CreditsPanel", "ContactUsPanel",
 		"SendMessagePanel", "NotificationsPanel", "SpecialUniformScreen", "ShipsScreen", "ShipsSeriesScreen",

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// The start (shared/design.md "The start"): from the loader scene's objects through the loading
-/// sequence, as start/ runs it with the server stand-in up or down.
+/// sequence, as start/ runs it; with the server stand-in down, see PopupTests.
 public class StartTests
 {
 	[Fact]
@@ -34,21 +34,5 @@ public class StartTests
 		Assert.Equal(3, HUDdisplay.g_icurrentLevel);
 		Assert.True(TestGame.Shows("4321"));
 		Assert.Empty(EngineHost.Exceptions);
-	}
-
-	[Fact]
-	public void StartWithTheServerDownShowsTheNoNetworkPopup()
-	{
-		TestGame.ServerUp(false);
-		try
-		{
-			TestGame.Start();
-			Assert.True(TestGame.RunUntil(() => BundleDownloader.GetSharedInstance().m_ptrPopupdisplay != null, 600), string.Join("\n", EngineHost.Exceptions));
-			Assert.Empty(EngineHost.Exceptions);
-		}
-		finally
-		{
-			TestGame.ServerUp(true);
-		}
 	}
 }

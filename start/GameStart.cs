@@ -74,6 +74,8 @@ public static class GameStart
 
 	static void CreateGameScene()
 	{
+		// the billing listener answers the store's replies to the purchases made in this scene
+		GameObject.Find("Billing").GetComponent<IAPEvents_Callbacks>();
 		GameObject camera = GameObject.Find("Main Camera");
 		camera.tag = "MainCamera";
 		// the ship lies at z 100 and the game puts the camera at z -1000: the scene's far plane reaches it
@@ -148,7 +150,8 @@ public static class GameStart
 		GameObject.Find("OT/Animations/officer_sleeves").GetComponent<OTAnimation>();
 		GameObject.Find("OT/Animations/femaleofficer_sleeves").GetComponent<OTAnimation>();
 
-		// the avatar prefabs: a head, a body of five parts and legs, each an animating sprite
+		// the avatar prefabs: a head, a body of five parts and legs, each an animating sprite; the crew's
+		// legs are parts of the body (Avatar tints the body's "leg" parts), so the crew have no Legs
 		foreach (string avatar in new string[] { "OfficerMale", "OfficerFemale", "CrewMale", "CrewFemale", "Alien" })
 		{
 			GameObject prefab = Resources.Load<GameObject>("Avatars/Prefabs/" + avatar);
@@ -157,7 +160,10 @@ public static class GameStart
 			{
 				prefab.transform.FindChild("Body/Sprite" + i).GetComponent<OTAnimatingSprite>();
 			}
-			prefab.transform.FindChild("Legs/Sprite").GetComponent<OTAnimatingSprite>();
+			if (!avatar.StartsWith("Crew"))
+			{
+				prefab.transform.FindChild("Legs/Sprite").GetComponent<OTAnimatingSprite>();
+			}
 		}
 
 		OTTileMap tileMap = GameObject.Find("TileMap").GetComponent<OTTileMap>();
@@ -167,7 +173,7 @@ public static class GameStart
 	static readonly string[] UniformAtlases = { "officer_body", "femaleofficer_body", "WOK_male", "WOK_female", "TNG_male", "TNG_female" };
 
 	static readonly string[] HiddenPanels = {
-		"DeviceBackButton", "MainMenuPanel", "StorePanel", "VIPOfficersScreen", "ExplorationMapPanel",
+		"MainMenuPanel", "StorePanel", "VIPOfficersScreen", "ExplorationMapPanel",
 		"Challenge_1_4_1_Panel", "Challenge_1_5_0_Panel", "Challenge_1_5_3_Panel", "Challenge_1_4_3_Panel",
 		"StarBase", "EmptyRoomClickPanel", "OfficerClickPanel", "CharacterInfoPanel",
 		"NoOfficersPanel", "CommandPanel", "ResearchPanel", "PowerPanel", "DilithiumPurchasePanel", "MenuScreen",

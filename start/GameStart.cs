@@ -130,6 +130,15 @@ public static class GameStart
 		exclaim.tag = "Exclaim";
 		exclaim.transform.localPosition = new Vector3(120f, 120f, 0f);
 		exclaim.GetComponent<BoxCollider>();
+		// the room menus' close buttons, which the back key takes over
+		Button<MainMenuAction>("MainMenuPanel/Anchor - Bottom/Panel/btn_Close", "OnClickMoveRoomClose");
+		Button<MainMenuAction>("MainMenuPanel/Anchor - Bottom/PanelStaticRooms/btn_Close", "OnClickStaticRoomClose");
+		Button<MainMenuAction>("MainMenuPanel/Anchor - Bottom/PanelConstruct/btn_Close", "OnClickRoomConstructClose");
+		Button<HandleRoomMove>("MainMenuPanel/Anchor - Bottom/PanelDamage/btn_Close", "OnClickClose");
+		Button<HandleRoomMove>("MainMenuPanel/Anchor - Bottom/PanelRepair/btn_Close", "OnClickClose");
+		Button<EmptyRoomClickAction>("EmptyRoomClickPanel/Anchor - Bottom/Panel/btn_exit", "OnClickExit");
+		// the build menu's bottom bar (its exit button) sits below the cards
+		GameObject.Find("GameUI/Camera/Anchor/EmptyRoomClickPanel/Anchor - Bottom").transform.localPosition = new Vector3(0f, -280f, 0f);
 		Hidden("GameUI/Camera/Anchor/TextAnnouncement").GetComponent<OfferManager>();
 		Hidden("GameUI/Camera/Anchor/ImageAnnouncement").GetComponent<OfferManager>();
 		Hidden("GameUI/Camera/Anchor/FederationRoom").GetComponent<VIPRoomAction>();
@@ -166,6 +175,9 @@ public static class GameStart
 			}
 		}
 
+		// the ship's room images: a tile (scaled 0.02 by 0.06) shows one 180 by 120 units
+		GameObject.Find("OT/Containers/ShipRooms").GetComponent<OTSpriteAtlasCocos2D>().sceneFrameSize = new Vector2(9000f, 2000f);
+
 		OTTileMap tileMap = GameObject.Find("TileMap").GetComponent<OTTileMap>();
 		LoadTileMap(tileMap, Path.Combine(Application.dataPath, "TileMap.txt"));
 	}
@@ -188,6 +200,16 @@ public static class GameStart
 	static void Script<T>(string panel) where T : Component
 	{
 		GameObject.Find("GameUI/Camera/Anchor/" + panel).GetComponent<T>();
+	}
+
+	/// <summary>
+	/// A button of a panel of the game UI whose click calls a method of the panel's script.
+	/// </summary>
+	static void Button<T>(string path, string method) where T : MonoBehaviour
+	{
+		Transform anchor = GameObject.Find("GameUI/Camera/Anchor").transform;
+		T script = anchor.FindChild(path.Substring(0, path.IndexOf('/'))).GetComponent<T>();
+		anchor.FindChild(path).GetComponent<UIButton>().onClick.Add(new EventDelegate(script, method));
 	}
 
 	static GameObject Hidden(string path)

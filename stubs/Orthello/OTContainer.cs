@@ -21,6 +21,10 @@ public class OTContainer : MonoBehaviour
 		public OTContainer container;
 	}
 
+	/// <summary>For a container standing for a scene atlas: the size in pixels of its frames' images, as
+	/// the scene's atlas has them (zero: not known).</summary>
+	public Vector2 sceneFrameSize;
+
 	/// <summary>The frames, in container order.</summary>
 	protected List<Frame> m_Frames = new List<Frame>();
 	/// <summary>The container's texture.</summary>

@@ -55,6 +55,7 @@ public class OTSprite : MonoBehaviour
 		{
 			m_iFrameIndex = value;
 			m_strFrameName = null;
+			FitCollider();
 		}
 	}
 
@@ -76,6 +77,7 @@ public class OTSprite : MonoBehaviour
 			{
 				m_iFrameIndex = index;
 				m_strFrameName = null;
+				FitCollider();
 			}
 			else
 			{
@@ -188,6 +190,19 @@ public class OTSprite : MonoBehaviour
 			{
 				box.enabled = value;
 			}
+			FitCollider();
+		}
+	}
+
+	/// <summary>The kit draws a frame's image at its size in pixels, scaled by the sprite's size; a
+	/// collidable sprite's box covers that image (known here for the scene's atlases that give it).</summary>
+	private void FitCollider()
+	{
+		BoxCollider box = m_bCollidable ? GetComponent<BoxCollider>() : null;
+		Vector2 image = m_SpriteContainer != null ? m_SpriteContainer.sceneFrameSize : Vector2.zero;
+		if (box != null && image.x > 0f && image.y > 0f)
+		{
+			box.size = new Vector3(image.x, image.y, 1f);
 		}
 	}
 

@@ -745,6 +745,7 @@ public class PopUpAction : MonoBehaviour
 	
 	public void OnClickQuitGamePopUpYes()
 	{
+		Application.Quit();
 		EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_QUIT_GAME_POPUP_YES);	
 	}
 	public void OnClickQuitGamePopUpNo()

@@ -116,6 +116,9 @@ public static class GameStart
 		Script<GalleryScreenAction>("Gallery");
 		Script<OfficersMenuAction>("OfficerClickPanel");
 		Script<PopUpAction>("PopUpPanel");
+		// the HUD's detail pop-ups, shown by their buttons
+		Hidden("GameUI/Camera/Anchor/MainMenuPanel/Anchor - Top/Panel/HudTopShape_05a/XPDetails");
+		Hidden("GameUI/Camera/Anchor/MainMenuPanel/Anchor - Top/Panel/HudTopShape_06/CrewDetails");
 		Hidden("GameUI/Camera/Anchor/TextAnnouncement").GetComponent<OfferManager>();
 		Hidden("GameUI/Camera/Anchor/ImageAnnouncement").GetComponent<OfferManager>();
 		Hidden("GameUI/Camera/Anchor/FederationRoom").GetComponent<VIPRoomAction>();
@@ -157,7 +160,7 @@ public static class GameStart
 	static readonly string[] HiddenPanels = {
 		"DeviceBackButton", "MainMenuPanel", "StorePanel", "VIPOfficersScreen", "ExplorationMapPanel",
 		"Challenge_1_4_1_Panel", "Challenge_1_5_0_Panel", "Challenge_1_5_3_Panel", "Challenge_1_4_3_Panel",
-		"StarBase", "EmptyRoomClickPanel", "PopUpPanel", "OfficerClickPanel", "CharacterInfoPanel",
+		"StarBase", "EmptyRoomClickPanel", "OfficerClickPanel", "CharacterInfoPanel",
 		"NoOfficersPanel", "CommandPanel", "ResearchPanel", "PowerPanel", "DilithiumPurchasePanel", "MenuScreen",
 		"MenuSettings", "MenuSocial", "Gallery", "SickOfficersScreen", "CreditsPanel", "ContactUsPanel",
 		"SendMessagePanel", "NotificationsPanel", "SpecialUniformScreen", "ShipsScreen", "ShipsSeriesScreen",

@@ -634,6 +634,11 @@ public class MainDriver :MonoBehaviour, IEventListener {
         Analytics.Instance.onSessionEnd(Analytics.ANALYTICS_TYPE.ALL_ANALYTICS);
        // Reminders fire after 3600 s (1 hour) and 86400 s (24 hours). Each carries the current
        // level's assignment count as text.
+       // Before the loader goes there is nothing to remind of (and no assignments to count).
+       if (!m_bCanScheduleNotifications)
+       {
+           return;
+       }
        Utility.scheduleNotification(Const.NOTIFICATION_TYPE.HOUR_1, 3600, AssignmentManager.GetSharedInstance().GetCurrentLevelAssignments(HUDdisplay.GetCurrentLevel()).Count.ToString(),Const.NOTIFICATION_HOUR_1_ID.ToString());
        Utility.scheduleNotification(Const.NOTIFICATION_TYPE.HOUR_24, 86400, AssignmentManager.GetSharedInstance().GetCurrentLevelAssignments(HUDdisplay.GetCurrentLevel()).Count.ToString(), Const.NOTIFICATION_HOUR_24_ID.ToString());		
 	}    
@@ -1030,7 +1035,7 @@ public class MainDriver :MonoBehaviour, IEventListener {
 				UIController.GetSharedInstance().OnClickdeviceBackButton();
 			}
 
-			if (!m_pauseGame)
+			if (!m_pauseGame && bInitOnce)
 			{
 				// The shared timers only advance while the game is not paused. Timers such as
 				// mapLoadTimer therefore stall during a pause.

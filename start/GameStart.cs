@@ -116,6 +116,7 @@ public static class GameStart
 		Script<GalleryScreenAction>("Gallery");
 		Script<OfficersMenuAction>("OfficerClickPanel");
 		Script<PopUpAction>("PopUpPanel");
+		Script<HintLoopBehaviour>("HintLoop");
 		// the HUD's detail pop-ups, shown by their buttons
 		Hidden("GameUI/Camera/Anchor/MainMenuPanel/Anchor - Top/Panel/HudTopShape_05a/XPDetails");
 		Hidden("GameUI/Camera/Anchor/MainMenuPanel/Anchor - Top/Panel/HudTopShape_06/CrewDetails");

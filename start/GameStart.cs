@@ -118,6 +118,10 @@ public static class GameStart
 		Script<GalleryScreenAction>("Gallery");
 		Script<OfficersMenuAction>("OfficerClickPanel");
 		Script<PopUpAction>("PopUpPanel");
+		Script<HintLoopBehaviour>("HintLoop");
+		// the HUD's detail pop-ups, shown by their buttons
+		Hidden("GameUI/Camera/Anchor/MainMenuPanel/Anchor - Top/Panel/HudTopShape_05a/XPDetails");
+		Hidden("GameUI/Camera/Anchor/MainMenuPanel/Anchor - Top/Panel/HudTopShape_06/CrewDetails");
 		Hidden("GameUI/Camera/Anchor/TextAnnouncement").GetComponent<OfferManager>();
 		Hidden("GameUI/Camera/Anchor/ImageAnnouncement").GetComponent<OfferManager>();
 		Hidden("GameUI/Camera/Anchor/FederationRoom").GetComponent<VIPRoomAction>();

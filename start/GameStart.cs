@@ -120,6 +120,10 @@ public static class GameStart
 		Script<GalleryScreenAction>("Gallery");
 		Script<OfficersMenuAction>("OfficerClickPanel");
 		Script<PopUpAction>("PopUpPanel");
+		Script<HintLoopBehaviour>("HintLoop");
+		// the HUD's detail pop-ups, shown by their buttons
+		Hidden("GameUI/Camera/Anchor/MainMenuPanel/Anchor - Top/Panel/HudTopShape_05a/XPDetails");
+		Hidden("GameUI/Camera/Anchor/MainMenuPanel/Anchor - Top/Panel/HudTopShape_06/CrewDetails");
 		// the UI camera looks at its widgets from in front of them, as the kit's cameras do
 		GameObject.Find("GameUI/Camera").GetComponent<Camera>().nearClipPlane = -10f;
 		// the build menu's room card is a widget; its "!" button, off the card's middle, takes taps too

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -37,6 +38,19 @@ public class ShipJobTests
 			.First(g => g.tag == "Roomscroll" && g.transform.FindChild("code").GetComponent<UILabel>().text == roomCode);
 	}
 
+	/// Points at a button of the UI and clicks it, as the kit delivers a click to the button under the finger.
+	public static void Click(GameObject button)
+	{
+		Touch touch = new Touch();
+		Vector3 screen = UIController.camera_nui.WorldToScreenPoint(button.transform.position);
+		touch.position = new Vector2(screen.x, screen.y);
+		touch.phase = TouchPhase.Stationary;
+		EngineHost.QueueTouch(touch);
+		TestGame.RunUntil(() => false, 1);
+		button.SendMessage("OnClick");
+		TestGame.RunUntil(() => false, 2);
+	}
+
 	/// Clicks the shown button that runs the handler (a popup's YES, NO, OK).
 	public static void Press(string handler)
 	{
@@ -60,6 +74,14 @@ public class ShipJobTests
 			Thread.Sleep(2);
 		}
 		return condition();
+	}
+
+	/// Lets seconds of a game timer pass: the game's timers run on the wall clock, so the timer's start
+	/// moves back.
+	public static void Elapse(Timer timer, float seconds)
+	{
+		FieldInfo start = typeof(Timer).GetField("m_Start", BindingFlags.NonPublic | BindingFlags.Instance);
+		start.SetValue(timer, ((DateTime)start.GetValue(timer)).AddSeconds(-seconds));
 	}
 
 	/// Taps an empty tile and lets the menu's tap delay pass.
@@ -90,6 +112,26 @@ public class ShipJobTests
 	{
 		Build(25, 3, a => a.OnClickPersonnel(), "o1922");
 		Assert.True(Wait(() => CharacterControl.SharedInstance().m_pszCrewAvatarList.Count == 1, 10), string.Join("\n", EngineHost.Exceptions));
+	}
+
+	public static MainMenuAction MainMenu()
+	{
+		return UnityEngine.Object.FindObjectOfType<MainMenuAction>();
+	}
+
+	/// The text a label shows at a path under the game's UI anchor.
+	public static string Label(string path)
+	{
+		return GameObject.Find("GameUI/Camera/Anchor/" + path).GetComponent<UILabel>().text;
+	}
+
+	/// The Command Center of the saved game set working by a free crew member through its room menu.
+	public static Tile AssignCommandCenter()
+	{
+		TapTile(24, 3);
+		MainMenu().OnClickAssignRoom();
+		TestGame.RunUntil(() => false, 3);
+		return TileAt(24, 3);
 	}
 
 	public static PlacedObjectsInfo Saved(int row, int col)
@@ -176,6 +218,105 @@ public class ShipJobTests
 		Assert.Equal(9, HUDdisplay.g_iDilithium);
 		Assert.NotEqual(Tile.ETileState.Constructing, lab.getTileState());
 		Assert.Equal(lab.TileStateToTaskNameCode(), Saved(28, 3).TaskName);
+		NoErrors();
+	}
+
+	// ---- B2 ----
+
+	[Fact]
+	public void TheCardsInfoButtonShowsTheRoomsCostTimeAndWhyItIsLocked()
+	{
+		TestGame.StartOnShipView();
+		OpenBuildMenu(25, 3);
+		UnityEngine.Object.FindObjectOfType<EmptyRoomClickAction>().OnClickOperations();
+		TestGame.RunUntil(() => false, 2);
+
+		Click(Card("o1887").transform.FindChild("Exclamation").gameObject);
+
+		Assert.Equal(UIController.EUIState.SpecialRoomScreenInfo, State());
+		Assert.Equal("Science Lab", Label("SpecialRoomScreenInfo/Pannel/UpgradeDetail_Left/Text_Name"));
+		Assert.Equal("100", Label("SpecialRoomScreenInfo/Pannel/UpgradeDetail_Bottom/BottomPannel_01/BottomPannel_01a/Numeric"));
+		Assert.Equal("00:01:00", Label("SpecialRoomScreenInfo/Pannel/UpgradeDetail_Bottom/BottomPannel_02/Numeric_Time"));
+		// a science lab needs two command centers first
+		Assert.Equal("LOCKED", Label("SpecialRoomScreenInfo/Pannel/UpgradeDetail_Bottom/BottomPannel_05/Text_Build"));
+		UnityEngine.Object.FindObjectOfType<SpecialRoomScreenInfoAction>().OnClickBackBuild();
+		TestGame.RunUntil(() => false, 2);
+		Assert.Equal(UIController.EUIState.EmptyRoomClickMenu, State());
+		NoErrors();
+	}
+
+	// ---- B5 ----
+
+	[Fact]
+	public void AnAssignedCrewMemberWorksTheRoomAndATapCollectsWhatItMade()
+	{
+		TestGame.StartOnShipView();
+		BuildCrewQuarters();
+
+		Tile center = AssignCommandCenter();
+		Assert.Equal(Tile.ETileState.ResourceAssign, center.getTileState());
+		Assert.Equal(center.TileStateToTaskNameCode(), Saved(24, 3).TaskName);
+		Assert.Empty(CharacterControl.SharedInstance().m_pszFreeCrewAvatarList);
+		// a tenth of the three minutes' cycle later the room shows what it has made
+		ResourceRoom room = (ResourceRoom)center.m_ptrICurrentRoom;
+		Elapse(room.GetTileTimer(), 45);
+		TestGame.RunUntil(() => room.m_ptrIcon != null, 5);
+		int command = HUDdisplay.g_iCommand;
+
+		TapTile(24, 3);
+
+		// a quarter of the cycle's 20 command
+		Assert.Equal(command + 5, HUDdisplay.g_iCommand);
+		Assert.Null(room.m_ptrIcon);
+		NoErrors();
+	}
+
+	// ---- B6 ----
+
+	[Fact]
+	public void ABoostDoublesTheRoomForSixHoursAndCostsTheDilithiumOfTheCycleLeft()
+	{
+		TestGame.StartOnShipView();
+		BuildCrewQuarters();
+		Tile center = AssignCommandCenter();
+		// the working room's menu prices the boost at the cycle's three minutes
+		TapTile(24, 3);
+		Assert.Equal("1", Label("MainMenuPanel/Anchor - Bottom/Panel/borderboost/lbl_SpeedupCnt"));
+
+		MainMenu().OnClickBoost();
+		TestGame.RunUntil(() => false, 2);
+		Press("OnClickBoostConfirmationYes");
+
+		Assert.Equal(2, center.m_bboost6Henable);
+		Assert.Equal(21600000f, center.m_ptrboosttimer.GetDuration());
+		Assert.Equal(9, HUDdisplay.g_iDilithium);
+		Assert.Equal(2, Saved(24, 3).boostUpgradeRate);
+		NoErrors();
+	}
+
+	// ---- B7 ----
+
+	[Fact]
+	public void AnUpgradeChargesItsCostAndTheRoomReachesTheNextLevelWhenItsTimerEnds()
+	{
+		TestGame.StartOnShipView();
+		BuildCrewQuarters();
+		Tile center = TileAt(24, 3);
+
+		TapTile(24, 3);
+		MainMenu().OnClickRoomUpgrade();
+		TestGame.RunUntil(() => false, 2);
+		Assert.Equal("UPGRADE - LEVEL 1", Label("SpecialRoomScreenInfo/Pannel/UpgradeDetail_Left/Text_Upgrade"));
+		UnityEngine.Object.FindObjectOfType<SpecialRoomScreenInfoAction>().OnClickUpgrade();
+		TestGame.RunUntil(() => false, 3);
+
+		Assert.Equal(Tile.ETileState.Upgrading, center.getTileState());
+		Assert.Equal(4321 - 150 - 200, HUDdisplay.g_iCommand);
+		Assert.Equal(center.TileStateToTaskNameCode(), Saved(24, 3).TaskName);
+		Elapse(center.timeToupgrade, 600);
+		Assert.True(Wait(() => center.getTileState() == Tile.ETileState.Occupied, 5));
+		Assert.Equal(2, center.getUpgradeLevel());
+		Assert.Equal(2, Saved(24, 3).level_id);
 		NoErrors();
 	}
 }

@@ -16,7 +16,7 @@ public class DataTests
 	static void StartToCaptainsLog()
 	{
 		TestGame.Start();
-		Assert.True(TestGame.RunUntil(() => TestGame.Shows("CAPTAIN'S LOG"), 3000), string.Join("\n", EngineHost.Exceptions));
+		Assert.True(TestGame.RunUntil(() => TestGame.Shows("CAPTAIN'S LOG") && BundleDownloader.GetSharedInstance().bIsDownloadComplete, 3000), string.Join("\n", EngineHost.Exceptions));
 	}
 
 	/// The amounts of a cost, for messages that say what differs.

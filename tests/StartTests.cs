@@ -10,13 +10,13 @@ public class StartTests
 	public void FirstStartLoadsTheGameAndBeginsTheIntroChallengeTutorial()
 	{
 		string saved = TestGame.Start();
-		Assert.True(TestGame.RunUntil(() => TestGame.Shows("CAPTAIN'S LOG"), 3000), string.Join("\n", EngineHost.Exceptions));
+		Assert.True(TestGame.RunUntil(() => TestGame.Shows("CAPTAIN'S LOG") && BundleDownloader.GetSharedInstance().bIsDownloadComplete, 3000), string.Join("\n", EngineHost.Exceptions));
 
 		Assert.Equal(Const.g_sTotalRows * Const.g_sTotalCols, Map.m_pszTileArray.Count);
 		Assert.True(File.Exists(Path.Combine(saved, "Tutorial", "TutorialSteps.plist")));
 		Assert.False(SessionManager.SharedInstance().getOpeningMissionStatus());
 
-		// a tap through the captain's log starts the intro challenge
+		// a tap through the captain's log (read while the last bundles arrive) starts the intro challenge
 		EngineHost.QueueClick(new Vector2(Screen.width / 2, Screen.height / 2));
 		Assert.True(TestGame.RunUntil(() => ChallengeControl.SharedInstance().GetCurrentChallenge() != null, 100));
 		Assert.True(TutorialController.b_IsChallengeTutorial);

@@ -51,7 +51,8 @@ public static class GameStart
 	static void CreateLoaderScene()
 	{
 		GameObject driver = GameObject.Find("MainDriver");
-		driver.GetComponent<MainDriver>();
+		// the driver's two room atlases, prefabs the scene names
+		driver.GetComponent<MainDriver>().roomAtlases = new UIAtlas[] { Resources.Load<GameObject>("UI/Atlases/RoomsAtlas1").GetComponent<UIAtlas>(), Resources.Load<GameObject>("UI/Atlases/RoomsAtlas2").GetComponent<UIAtlas>() };
 		driver.GetComponent<BundleDownloader>();
 		driver.GetComponent<SocialConnect>();
 		driver.GetComponent<MediaPlayerBehavior>();
@@ -77,7 +78,8 @@ public static class GameStart
 		GameObject.Find("Billing").GetComponent<IAPEvents_Callbacks>();
 		GameObject camera = GameObject.Find("Main Camera");
 		camera.tag = "MainCamera";
-		camera.GetComponent<Camera>();
+		// the ship lies at z 100 and the game puts the camera at z -1000: the scene's far plane reaches it
+		camera.GetComponent<Camera>().farClipPlane = 2000f;
 		camera.GetComponent<ViewDrag>();
 		camera.GetComponent<Zoom>();
 
@@ -122,6 +124,25 @@ public static class GameStart
 		// the HUD's detail pop-ups, shown by their buttons
 		Hidden("GameUI/Camera/Anchor/MainMenuPanel/Anchor - Top/Panel/HudTopShape_05a/XPDetails");
 		Hidden("GameUI/Camera/Anchor/MainMenuPanel/Anchor - Top/Panel/HudTopShape_06/CrewDetails");
+		// the UI camera looks at its widgets from in front of them, as the kit's cameras do
+		GameObject.Find("GameUI/Camera").GetComponent<Camera>().nearClipPlane = -10f;
+		// the build menu's room card is a widget; its "!" button, off the card's middle, takes taps too
+		GameObject card = Resources.Load<GameObject>("UI/Prefabs/ItemOne");
+		card.layer = LayerMask.NameToLayer("NGUI");
+		GameObject exclaim = card.transform.FindChild("Exclamation").gameObject;
+		exclaim.layer = card.layer;
+		exclaim.tag = "Exclaim";
+		exclaim.transform.localPosition = new Vector3(120f, 120f, 0f);
+		exclaim.GetComponent<BoxCollider>();
+		// the room menus' close buttons, which the back key takes over
+		Button<MainMenuAction>("MainMenuPanel/Anchor - Bottom/Panel/btn_Close", "OnClickMoveRoomClose");
+		Button<MainMenuAction>("MainMenuPanel/Anchor - Bottom/PanelStaticRooms/btn_Close", "OnClickStaticRoomClose");
+		Button<MainMenuAction>("MainMenuPanel/Anchor - Bottom/PanelConstruct/btn_Close", "OnClickRoomConstructClose");
+		Button<HandleRoomMove>("MainMenuPanel/Anchor - Bottom/PanelDamage/btn_Close", "OnClickClose");
+		Button<HandleRoomMove>("MainMenuPanel/Anchor - Bottom/PanelRepair/btn_Close", "OnClickClose");
+		Button<EmptyRoomClickAction>("EmptyRoomClickPanel/Anchor - Bottom/Panel/btn_exit", "OnClickExit");
+		// the build menu's bottom bar (its exit button) sits below the cards
+		GameObject.Find("GameUI/Camera/Anchor/EmptyRoomClickPanel/Anchor - Bottom").transform.localPosition = new Vector3(0f, -280f, 0f);
 		Hidden("GameUI/Camera/Anchor/TextAnnouncement").GetComponent<OfferManager>();
 		Hidden("GameUI/Camera/Anchor/ImageAnnouncement").GetComponent<OfferManager>();
 		Hidden("GameUI/Camera/Anchor/FederationRoom").GetComponent<VIPRoomAction>();
@@ -158,6 +179,9 @@ public static class GameStart
 			}
 		}
 
+		// the ship's room images: a tile (scaled 0.02 by 0.06) shows one 180 by 120 units
+		GameObject.Find("OT/Containers/ShipRooms").GetComponent<OTSpriteAtlasCocos2D>().sceneFrameSize = new Vector2(9000f, 2000f);
+
 		OTTileMap tileMap = GameObject.Find("TileMap").GetComponent<OTTileMap>();
 		LoadTileMap(tileMap, Path.Combine(Application.dataPath, "TileMap.txt"));
 	}
@@ -180,6 +204,16 @@ public static class GameStart
 	static void Script<T>(string panel) where T : Component
 	{
 		GameObject.Find("GameUI/Camera/Anchor/" + panel).GetComponent<T>();
+	}
+
+	/// <summary>
+	/// A button of a panel of the game UI whose click calls a method of the panel's script.
+	/// </summary>
+	static void Button<T>(string path, string method) where T : MonoBehaviour
+	{
+		Transform anchor = GameObject.Find("GameUI/Camera/Anchor").transform;
+		T script = anchor.FindChild(path.Substring(0, path.IndexOf('/'))).GetComponent<T>();
+		anchor.FindChild(path).GetComponent<UIButton>().onClick.Add(new EventDelegate(script, method));
 	}
 
 	static GameObject Hidden(string path)

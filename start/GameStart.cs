@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
@@ -48,7 +49,8 @@ public static class GameStart
 	static void CreateLoaderScene()
 	{
 		GameObject driver = GameObject.Find("MainDriver");
-		driver.GetComponent<MainDriver>();
+		// the driver's two room atlases, prefabs the scene names
+		driver.GetComponent<MainDriver>().roomAtlases = new UIAtlas[] { Resources.Load<GameObject>("UI/Atlases/RoomsAtlas1").GetComponent<UIAtlas>(), Resources.Load<GameObject>("UI/Atlases/RoomsAtlas2").GetComponent<UIAtlas>() };
 		driver.GetComponent<BundleDownloader>();
 		driver.GetComponent<SocialConnect>();
 		driver.GetComponent<MediaPlayerBehavior>();
@@ -70,6 +72,8 @@ public static class GameStart
 
 	static void CreateGameScene()
 	{
+		// the billing listener answers the store's replies to the purchases made in this scene
+		GameObject.Find("Billing").GetComponent<IAPEvents_Callbacks>();
 		GameObject camera = GameObject.Find("Main Camera");
 		camera.tag = "MainCamera";
 		camera.GetComponent<Camera>();
@@ -81,6 +85,20 @@ public static class GameStart
 		{
 			Hidden("GameUI/Camera/Anchor/" + panel);
 		}
+		// the back key's object holds the router of back clicks that the screens reach as DeviceBackbutton.Instance
+		GameObject.Find("GameUI/Camera/Anchor/DeviceBackButton").GetComponent<DeviceBackbutton>();
+		// the purchase screens' and the gallery's scripts and their back buttons, which the back key takes over
+		Button<CommandMenuAction>("CommandPanel/Purachase_Right/Rightpannel_04", "OnClickExit");
+		Button<ResearchScreenMenuAction>("ResearchPanel/Purachase_Right/Rightpannel_04", "OnClickExit");
+		Button<PowerPurchaseMenuAction>("PowerPanel/Purachase_Right/Rightpannel_04", "OnClickExit");
+		Button<DilithiumPurchaseMenuAction>("DilithiumPurchasePanel/Purachase_Right/Rightpannel_04", "OnClickExit");
+		Button<GalleryScreenAction>("Gallery/TopAnchor/TopPanel06", "OnClickBack");
+		Button<GalleryScreenAction>("Gallery/TopAnchor/TopPanel07", "OnClickFullImageBack");
+		// the rate prompt's script, which listens for the prompt while its panel shows
+		Hidden("GameUI/Camera/Anchor/RateTheApp").GetComponent<RateTheAppButtonAction>();
+		// the ship info screens' labels hold the code of the ship each screen sells
+		GameObject.Find("GameUI/Camera/Anchor/NextGenerationInfoScreen/Anchor_Center/lblShipCode").GetComponent<UILabel>().text = Const.SHIP_TNG_CODE;
+		GameObject.Find("GameUI/Camera/Anchor/OriginalSeriesInfoScreen/Anchor_Center/lblShipCode").GetComponent<UILabel>().text = Const.SHIP_TOS_CODE;
 		Hidden("GameUI/Camera/Anchor/TextAnnouncement").GetComponent<OfferManager>();
 		Hidden("GameUI/Camera/Anchor/ImageAnnouncement").GetComponent<OfferManager>();
 		Hidden("GameUI/Camera/Anchor/FederationRoom").GetComponent<VIPRoomAction>();
@@ -113,6 +131,12 @@ public static class GameStart
 			prefab.transform.FindChild("Legs/Sprite").GetComponent<OTAnimatingSprite>();
 		}
 
+		// the video ad popup prefab: its script, which its claim and exit buttons call
+		GameObject videoAdPopup = Resources.Load<GameObject>("UI/Prefabs/PopUps/VideoAdPopup");
+		VideoAdPopupBehaviour videoAd = videoAdPopup.GetComponent<VideoAdPopupBehaviour>();
+		videoAdPopup.transform.FindChild("Buttons/Btn_Claim").GetComponent<UIButton>().onClick = new List<EventDelegate> { new EventDelegate(videoAd, "OnClickClaim") };
+		videoAdPopup.transform.FindChild("Buttons/Btn_Exit").GetComponent<UIButton>().onClick = new List<EventDelegate> { new EventDelegate(videoAd, "OnClickOk") };
+
 		OTTileMap tileMap = GameObject.Find("TileMap").GetComponent<OTTileMap>();
 		LoadTileMap(tileMap, Path.Combine(Application.dataPath, "TileMap.txt"));
 	}
@@ -120,7 +144,7 @@ public static class GameStart
 	static readonly string[] UniformAtlases = { "officer_body", "femaleofficer_body", "WOK_male", "WOK_female", "TNG_male", "TNG_female" };
 
 	static readonly string[] HiddenPanels = {
-		"DeviceBackButton", "MainMenuPanel", "StorePanel", "VIPOfficersScreen", "ExplorationMapPanel",
+		"MainMenuPanel", "StorePanel", "VIPOfficersScreen", "ExplorationMapPanel",
 		"Challenge_1_4_1_Panel", "Challenge_1_5_0_Panel", "Challenge_1_5_3_Panel", "Challenge_1_4_3_Panel",
 		"StarBase", "EmptyRoomClickPanel", "PopUpPanel", "OfficerClickPanel", "CharacterInfoPanel",
 		"NoOfficersPanel", "CommandPanel", "ResearchPanel", "PowerPanel", "DilithiumPurchasePanel", "MenuScreen",
@@ -131,6 +155,16 @@ public static class GameStart
 		"DestructionforCrewQuarter", "HolodeckRoomScreen", "CheatChallenges", "NextGenerationPackScreen",
 		"NextGenerationInfoScreen", "OriginalSeriesInfoScreen", "AssignmentsScreen", "RateTheApp"
 	};
+
+	/// <summary>
+	/// A button of a panel of the game UI whose click calls a method of the panel's script.
+	/// </summary>
+	static void Button<T>(string path, string method) where T : MonoBehaviour
+	{
+		Transform anchor = GameObject.Find("GameUI/Camera/Anchor").transform;
+		T script = anchor.FindChild(path.Substring(0, path.IndexOf('/'))).GetComponent<T>();
+		anchor.FindChild(path).GetComponent<UIButton>().onClick.Add(new EventDelegate(script, method));
+	}
 
 	static GameObject Hidden(string path)
 	{

@@ -108,7 +108,11 @@ public static class TestGame
 		return saved;
 	}
 
-	/// <summary>Runs frames until the condition holds; false when it never did within maxFrames.</summary>
+	/// <summary>
+	/// Runs frames until the condition holds; false when it never did within maxFrames. Past the
+	/// first frames each frame lasts a millisecond, as an engine's frames take time, so that the
+	/// game's own worker threads (the game data's parse) keep up on a busy machine.
+	/// </summary>
 	public static bool RunUntil(Func<bool> condition, int maxFrames)
 	{
 		for (int i = 0; i < maxFrames; i++)
@@ -118,6 +122,10 @@ public static class TestGame
 				return true;
 			}
 			EngineHost.RunFrame();
+			if (i >= 30)
+			{
+				System.Threading.Thread.Sleep(1);
+			}
 		}
 		return condition();
 	}

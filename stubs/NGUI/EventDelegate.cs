@@ -6,6 +6,7 @@ using System.Runtime.ExceptionServices;
 using UnityEngine;
 
 /// Calls its target's method by name (public or not, no parameters), as the kit does.
+[Serializable]
 public class EventDelegate
 {
 	MonoBehaviour mTarget;

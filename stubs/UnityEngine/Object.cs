@@ -227,6 +227,8 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>An element of a serializable class (a kit's EventDelegate) is copied too, its references
+		/// pointed at the copies, as the engine copies serialized data.</summary>
 		private static void RemapList(IList list, Dictionary<Object, Object> map)
 		{
 			for (int i = 0; i < list.Count; i++)
@@ -237,7 +239,26 @@ namespace UnityEngine
 				{
 					list[i] = mapped;
 				}
+				else if (ReferenceEquals(o, null) && list[i] != null && list[i].GetType().IsClass && list[i].GetType().IsSerializable && !(list[i] is string))
+				{
+					list[i] = CopySerializable(list[i], map);
+				}
 			}
+		}
+
+		private static object CopySerializable(object item, Dictionary<Object, Object> map)
+		{
+			object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(item, null);
+			foreach (FieldInfo f in copy.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				Object value = f.GetValue(copy) as Object;
+				Object mapped;
+				if (!ReferenceEquals(value, null) && map.TryGetValue(value, out mapped))
+				{
+					f.SetValue(copy, mapped);
+				}
+			}
+			return copy;
 		}
 	}
 }

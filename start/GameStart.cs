@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 
 /// <summary>
@@ -41,6 +42,8 @@ public static class GameStart
 		while (!EngineHost.QuitRequested && (frames <= 0 || n < frames))
 		{
 			EngineHost.RunFrame();
+			// a frame takes a moment of real time, so the game's worker threads keep up with it
+			Thread.Sleep(1);
 			n++;
 		}
 		return n;
@@ -85,17 +88,45 @@ public static class GameStart
 		{
 			Hidden("GameUI/Camera/Anchor/" + panel);
 		}
-		// the back key's object holds the router of back clicks that the screens reach as DeviceBackbutton.Instance
-		GameObject.Find("GameUI/Camera/Anchor/DeviceBackButton").GetComponent<DeviceBackbutton>();
-		// the purchase screens' and the gallery's scripts and their back buttons, which the back key takes over
+		// the scripts the scene's panels carry, which nothing else adds
+		Script<MainMenuAction>("MainMenuPanel");
+		Script<MenuButtonAction>("MenuScreen");
+		Script<MenuSettingsButtonAction>("MenuSettings");
+		Script<MenuSocialScreen>("MenuSocial");
+		Script<CreditsButtonAction>("CreditsPanel");
+		Script<ContactUsButtonAction>("ContactUsPanel");
+		Script<SendMessageActions>("SendMessagePanel");
+		Script<NotificationsAction>("NotificationsPanel");
+		Script<AchievementsMenuAction>("Achievements");
+		Script<AssignmentsMenuAction>("AssignmentsScreen");
+		Script<CommandMenuAction>("CommandPanel");
+		Script<ResearchScreenMenuAction>("ResearchPanel");
+		Script<PowerPurchaseMenuAction>("PowerPanel");
+		Script<DilithiumPurchaseMenuAction>("DilithiumPurchasePanel");
+		Script<StoreMenuAction>("StorePanel");
+		Script<DeviceBackbutton>("DeviceBackButton");
+		Script<NoOfficersMenuActions>("NoOfficersPanel");
+		Script<VIPOfficersMenuAction>("VIPOfficersScreen");
+		Script<AwayMissionCharacterSelect>("AwayMissionCharacterSelectionScreen");
+		Script<CheatChallengesClickAction>("CheatChallenges");
+		Script<DeconstructionScreenMenuAction>("DeconstructionScreenInfo");
+		Script<NextGenerationScreenMenuAction>("NextGenerationPackScreen");
+		Script<NextGenerationInfoMenuAction>("NextGenerationInfoScreen");
+		Script<OriginalSeriesInfoAction>("OriginalSeriesInfoScreen");
+		Script<ShipScreenMenuAction>("ShipsScreen");
+		Script<ShipSeriesScreen>("ShipsSeriesScreen");
+		Script<UniformsScreenAction>("SpecialUniformScreen");
+		Script<RateTheAppButtonAction>("RateTheApp");
+		Script<GalleryScreenAction>("Gallery");
+		Script<OfficersMenuAction>("OfficerClickPanel");
+		Script<PopUpAction>("PopUpPanel");
+		// the purchase screens' and the gallery's back buttons, which the back key takes over
 		Button<CommandMenuAction>("CommandPanel/Purachase_Right/Rightpannel_04", "OnClickExit");
 		Button<ResearchScreenMenuAction>("ResearchPanel/Purachase_Right/Rightpannel_04", "OnClickExit");
 		Button<PowerPurchaseMenuAction>("PowerPanel/Purachase_Right/Rightpannel_04", "OnClickExit");
 		Button<DilithiumPurchaseMenuAction>("DilithiumPurchasePanel/Purachase_Right/Rightpannel_04", "OnClickExit");
 		Button<GalleryScreenAction>("Gallery/TopAnchor/TopPanel06", "OnClickBack");
 		Button<GalleryScreenAction>("Gallery/TopAnchor/TopPanel07", "OnClickFullImageBack");
-		// the rate prompt's script, which listens for the prompt while its panel shows
-		Hidden("GameUI/Camera/Anchor/RateTheApp").GetComponent<RateTheAppButtonAction>();
 		// the ship info screens' labels hold the code of the ship each screen sells
 		GameObject.Find("GameUI/Camera/Anchor/NextGenerationInfoScreen/Anchor_Center/lblShipCode").GetComponent<UILabel>().text = Const.SHIP_TNG_CODE;
 		GameObject.Find("GameUI/Camera/Anchor/OriginalSeriesInfoScreen/Anchor_Center/lblShipCode").GetComponent<UILabel>().text = Const.SHIP_TOS_CODE;
@@ -119,7 +150,8 @@ public static class GameStart
 		GameObject.Find("OT/Animations/officer_sleeves").GetComponent<OTAnimation>();
 		GameObject.Find("OT/Animations/femaleofficer_sleeves").GetComponent<OTAnimation>();
 
-		// the avatar prefabs: a head, a body of five parts and legs, each an animating sprite
+		// the avatar prefabs: a head, a body of five parts and legs, each an animating sprite; the crew's
+		// legs are parts of the body (Avatar tints the body's "leg" parts), so the crew have no Legs
 		foreach (string avatar in new string[] { "OfficerMale", "OfficerFemale", "CrewMale", "CrewFemale", "Alien" })
 		{
 			GameObject prefab = Resources.Load<GameObject>("Avatars/Prefabs/" + avatar);
@@ -128,7 +160,10 @@ public static class GameStart
 			{
 				prefab.transform.FindChild("Body/Sprite" + i).GetComponent<OTAnimatingSprite>();
 			}
-			prefab.transform.FindChild("Legs/Sprite").GetComponent<OTAnimatingSprite>();
+			if (!avatar.StartsWith("Crew"))
+			{
+				prefab.transform.FindChild("Legs/Sprite").GetComponent<OTAnimatingSprite>();
+			}
 		}
 
 		// the video ad popup prefab: its script, which its claim and exit buttons call
@@ -146,7 +181,7 @@ public static class GameStart
 	static readonly string[] HiddenPanels = {
 		"MainMenuPanel", "StorePanel", "VIPOfficersScreen", "ExplorationMapPanel",
 		"Challenge_1_4_1_Panel", "Challenge_1_5_0_Panel", "Challenge_1_5_3_Panel", "Challenge_1_4_3_Panel",
-		"StarBase", "EmptyRoomClickPanel", "PopUpPanel", "OfficerClickPanel", "CharacterInfoPanel",
+		"StarBase", "EmptyRoomClickPanel", "OfficerClickPanel", "CharacterInfoPanel",
 		"NoOfficersPanel", "CommandPanel", "ResearchPanel", "PowerPanel", "DilithiumPurchasePanel", "MenuScreen",
 		"MenuSettings", "MenuSocial", "Gallery", "SickOfficersScreen", "CreditsPanel", "ContactUsPanel",
 		"SendMessagePanel", "NotificationsPanel", "SpecialUniformScreen", "ShipsScreen", "ShipsSeriesScreen",
@@ -155,6 +190,11 @@ public static class GameStart
 		"DestructionforCrewQuarter", "HolodeckRoomScreen", "CheatChallenges", "NextGenerationPackScreen",
 		"NextGenerationInfoScreen", "OriginalSeriesInfoScreen", "AssignmentsScreen", "RateTheApp"
 	};
+
+	static void Script<T>(string panel) where T : Component
+	{
+		GameObject.Find("GameUI/Camera/Anchor/" + panel).GetComponent<T>();
+	}
 
 	/// <summary>
 	/// A button of a panel of the game UI whose click calls a method of the panel's script.

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -108,11 +109,7 @@ public static class TestGame
 		return saved;
 	}
 
-	/// <summary>
-	/// Runs frames until the condition holds; false when it never did within maxFrames. Past the
-	/// first frames each frame lasts a millisecond, as an engine's frames take time, so that the
-	/// game's own worker threads (the game data's parse) keep up on a busy machine.
-	/// </summary>
+	/// <summary>Runs frames until the condition holds; false when it never did within maxFrames.</summary>
 	public static bool RunUntil(Func<bool> condition, int maxFrames)
 	{
 		for (int i = 0; i < maxFrames; i++)
@@ -122,10 +119,9 @@ public static class TestGame
 				return true;
 			}
 			EngineHost.RunFrame();
-			if (i >= 30)
-			{
-				System.Threading.Thread.Sleep(1);
-			}
+			// a frame takes a moment of real time, so the game's worker threads (the game info's
+			// parse) keep up with its frames as on a device
+			Thread.Sleep(1);
 		}
 		return condition();
 	}

@@ -33,6 +33,8 @@ public static class Screens
 	{
 		TestGame.Start(saved);
 		Assert.True(TestGame.RunUntil(TestGame.LoaderGone, 3000), string.Join("\n", EngineHost.Exceptions));
+		// the HUD shown with the ship view starts on the next frame
+		Frames();
 	}
 
 	/// <summary>A panel under the game UI's anchor.</summary>

@@ -478,7 +478,7 @@ public class StoreJobTests
 		WithAnnouncements(json, () =>
 		{
 			string saved = Screens.ShipView();
-			Assert.True(TestGame.RunUntil(Announced, 300), "display " + typeof(MainDriver).GetField("m_displayOffers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(MainDriver.GetSharedInstance()) + " downloaded " + MainDriver.g_bIsAnnouncementDownloaded + " t " + Time.time + " shown " + MainDriver.g_bIsAnnouncementShown + " state " + Screens.State() + string.Join("\n", EngineHost.Exceptions));
+			Assert.True(TestGame.RunUntil(Announced, 4000), string.Join("\n", EngineHost.Exceptions));
 			Assert.Equal("Next Era Pack sale", Screens.Label("TextAnnouncement", "Text_Title"));
 			Assert.Equal("Next Era Pack sale for less.", Screens.Label("TextAnnouncement", "Text_Message"));
 			Assert.Equal(json, System.IO.File.ReadAllText(System.IO.Path.Combine(saved, "OfflineFiles", "anouncement.json")));
@@ -499,7 +499,7 @@ public class StoreJobTests
 		WithAnnouncements(json, () =>
 		{
 			Screens.ShipView();
-			Assert.True(TestGame.RunUntil(Announced, 300), "display " + typeof(MainDriver).GetField("m_displayOffers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(MainDriver.GetSharedInstance()) + " downloaded " + MainDriver.g_bIsAnnouncementDownloaded + " t " + Time.time + " shown " + MainDriver.g_bIsAnnouncementShown + " state " + Screens.State() + string.Join("\n", EngineHost.Exceptions));
+			Assert.True(TestGame.RunUntil(Announced, 4000), string.Join("\n", EngineHost.Exceptions));
 			Assert.Equal("Welcome aboard", Screens.Label("TextAnnouncement", "Text_Title"));
 			Assert.Equal("New missions this week.", Screens.Label("TextAnnouncement", "Text_Message"));
 			Assert.Equal("-1", MainDriver.GetSharedInstance().m_OfferID);

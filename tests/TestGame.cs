@@ -58,6 +58,7 @@ public static class TestGame
 	{
 		EngineHost.Reset();
 		ResetStatics(typeof(MainDriver).Assembly);
+		ClearStaticEvents(typeof(EngineHost).Assembly);
 		if (persistentDir == null)
 		{
 			persistentDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
@@ -124,6 +125,24 @@ public static class TestGame
 			Thread.Sleep(1);
 		}
 		return condition();
+	}
+
+	/// <summary>
+	/// The listeners of the stand-ins' static events (the SDKs' callbacks) dropped, as in a new
+	/// process: the game's earlier start subscribed its helpers to them.
+	/// </summary>
+	static void ClearStaticEvents(Assembly assembly)
+	{
+		foreach (Type type in assembly.GetTypes())
+		{
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !type.IsGenericTypeDefinition)
+				{
+					field.SetValue(null, null);
+				}
+			}
+		}
 	}
 
 	/// <summary>Every static field of the game's classes back to the value a new process gives it.</summary>

@@ -127,6 +127,8 @@ public static class GameStart
 		Button<DilithiumPurchaseMenuAction>("DilithiumPurchasePanel/Purachase_Right/Rightpannel_04", "OnClickExit");
 		Button<GalleryScreenAction>("Gallery/TopAnchor/TopPanel06", "OnClickBack");
 		Button<GalleryScreenAction>("Gallery/TopAnchor/TopPanel07", "OnClickFullImageBack");
+		// the HUD's ship view button, which the back key takes over on the exploration map
+		Button<MainMenuAction>("MainMenuPanel/Anchor - Top/Panel/HudTopShape_07a", "OnClickExplorationExit");
 		// the ship info screens' labels hold the code of the ship each screen sells
 		GameObject.Find("GameUI/Camera/Anchor/NextGenerationInfoScreen/Anchor_Center/lblShipCode").GetComponent<UILabel>().text = Const.SHIP_TNG_CODE;
 		GameObject.Find("GameUI/Camera/Anchor/OriginalSeriesInfoScreen/Anchor_Center/lblShipCode").GetComponent<UILabel>().text = Const.SHIP_TOS_CODE;

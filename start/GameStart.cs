@@ -120,6 +120,10 @@ public static class GameStart
 		Script<GalleryScreenAction>("Gallery");
 		Script<OfficersMenuAction>("OfficerClickPanel");
 		Script<PopUpAction>("PopUpPanel");
+		Script<HintLoopBehaviour>("HintLoop");
+		// the HUD's detail pop-ups, shown by their buttons
+		Hidden("GameUI/Camera/Anchor/MainMenuPanel/Anchor - Top/Panel/HudTopShape_05a/XPDetails");
+		Hidden("GameUI/Camera/Anchor/MainMenuPanel/Anchor - Top/Panel/HudTopShape_06/CrewDetails");
 		// the purchase screens' and the gallery's back buttons, which the back key takes over
 		Button<CommandMenuAction>("CommandPanel/Purachase_Right/Rightpannel_04", "OnClickExit");
 		Button<ResearchScreenMenuAction>("ResearchPanel/Purachase_Right/Rightpannel_04", "OnClickExit");

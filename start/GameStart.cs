@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using UnityEngine;
@@ -143,6 +144,18 @@ public static class GameStart
 		Button<EmptyRoomClickAction>("EmptyRoomClickPanel/Anchor - Bottom/Panel/btn_exit", "OnClickExit");
 		// the build menu's bottom bar (its exit button) sits below the cards
 		GameObject.Find("GameUI/Camera/Anchor/EmptyRoomClickPanel/Anchor - Bottom").transform.localPosition = new Vector3(0f, -280f, 0f);
+		// the purchase screens' and the gallery's back buttons, which the back key takes over
+		Button<CommandMenuAction>("CommandPanel/Purachase_Right/Rightpannel_04", "OnClickExit");
+		Button<ResearchScreenMenuAction>("ResearchPanel/Purachase_Right/Rightpannel_04", "OnClickExit");
+		Button<PowerPurchaseMenuAction>("PowerPanel/Purachase_Right/Rightpannel_04", "OnClickExit");
+		Button<DilithiumPurchaseMenuAction>("DilithiumPurchasePanel/Purachase_Right/Rightpannel_04", "OnClickExit");
+		Button<GalleryScreenAction>("Gallery/TopAnchor/TopPanel06", "OnClickBack");
+		Button<GalleryScreenAction>("Gallery/TopAnchor/TopPanel07", "OnClickFullImageBack");
+		// the HUD's ship view button, which the back key takes over on the exploration map
+		Button<MainMenuAction>("MainMenuPanel/Anchor - Top/Panel/HudTopShape_07a", "OnClickExplorationExit");
+		// the ship info screens' labels hold the code of the ship each screen sells
+		GameObject.Find("GameUI/Camera/Anchor/NextGenerationInfoScreen/Anchor_Center/lblShipCode").GetComponent<UILabel>().text = Const.SHIP_TNG_CODE;
+		GameObject.Find("GameUI/Camera/Anchor/OriginalSeriesInfoScreen/Anchor_Center/lblShipCode").GetComponent<UILabel>().text = Const.SHIP_TOS_CODE;
 		Hidden("GameUI/Camera/Anchor/TextAnnouncement").GetComponent<OfferManager>();
 		Hidden("GameUI/Camera/Anchor/ImageAnnouncement").GetComponent<OfferManager>();
 		Hidden("GameUI/Camera/Anchor/FederationRoom").GetComponent<VIPRoomAction>();
@@ -181,6 +194,11 @@ public static class GameStart
 
 		// the ship's room images: a tile (scaled 0.02 by 0.06) shows one 180 by 120 units
 		GameObject.Find("OT/Containers/ShipRooms").GetComponent<OTSpriteAtlasCocos2D>().sceneFrameSize = new Vector2(9000f, 2000f);
+		// the video ad popup prefab: its script, which its claim and exit buttons call
+		GameObject videoAdPopup = Resources.Load<GameObject>("UI/Prefabs/PopUps/VideoAdPopup");
+		VideoAdPopupBehaviour videoAd = videoAdPopup.GetComponent<VideoAdPopupBehaviour>();
+		videoAdPopup.transform.FindChild("Buttons/Btn_Claim").GetComponent<UIButton>().onClick = new List<EventDelegate> { new EventDelegate(videoAd, "OnClickClaim") };
+		videoAdPopup.transform.FindChild("Buttons/Btn_Exit").GetComponent<UIButton>().onClick = new List<EventDelegate> { new EventDelegate(videoAd, "OnClickOk") };
 
 		OTTileMap tileMap = GameObject.Find("TileMap").GetComponent<OTTileMap>();
 		LoadTileMap(tileMap, Path.Combine(Application.dataPath, "TileMap.txt"));

@@ -239,7 +239,7 @@ public class QuickTask : IEventListener
 	private static Cost GetRoomCycle(Tile room)
 	{
 		RoomCost roomCost = RoomCostHelper.GetSharedInstance().GetBaseRoomCost(room.m_ptrICurrentRoom.m_ptrIRoomInfo.roomCode, HUDdisplay.GetCurrentLevel());
-		if (roomCost == null || roomCost.Upgrade.Count == 0)
+		if (roomCost.Upgrade == null || roomCost.Upgrade.Count == 0)
 		{
 			return Cost.zero;
 		}

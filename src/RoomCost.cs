@@ -4,9 +4,10 @@ using System.Collections.Generic;
 /// <summary>
 /// One row of a room's cost table: what building the room costs from player level levelId on,
 /// plus its per-upgrade-level lists. Rooms keep a list of rows, and RoomCostHelper picks the row
-/// with the highest levelId not above the player's level.
+/// with the highest levelId not above the player's level. It is a value: the game changes the copy
+/// a lookup hands it (the holodeck's unlock price) for one display or purchase only.
 /// </summary>
-public class RoomCost
+public struct RoomCost
 {
 	/// <summary>The lowest player level this row applies to.</summary>
 	public int levelId;

@@ -130,6 +130,7 @@ public static class GameStart
 		// the build menu's room card is a widget; its "!" button, off the card's middle, takes taps too
 		GameObject card = Resources.Load<GameObject>("UI/Prefabs/ItemOne");
 		card.layer = LayerMask.NameToLayer("NGUI");
+		card.GetComponent<BoxCollider>();
 		GameObject exclaim = card.transform.FindChild("Exclamation").gameObject;
 		exclaim.layer = card.layer;
 		exclaim.tag = "Exclaim";
@@ -142,6 +143,10 @@ public static class GameStart
 		Button<HandleRoomMove>("MainMenuPanel/Anchor - Bottom/PanelDamage/btn_Close", "OnClickClose");
 		Button<HandleRoomMove>("MainMenuPanel/Anchor - Bottom/PanelRepair/btn_Close", "OnClickClose");
 		Button<EmptyRoomClickAction>("EmptyRoomClickPanel/Anchor - Bottom/Panel/btn_exit", "OnClickExit");
+		// the HUD's anchors hold it to the top and bottom edges of the screen (UI pixels)
+		Transform hud = GameObject.Find("GameUI/Camera/Anchor/MainMenuPanel").transform;
+		hud.FindChild("Anchor - Top").localPosition = new Vector3(0f, Screen.height / 2f, 0f);
+		hud.FindChild("Anchor - Bottom").localPosition = new Vector3(0f, -Screen.height / 2f, 0f);
 		// the build menu's bottom bar (its exit button) sits below the cards
 		GameObject.Find("GameUI/Camera/Anchor/EmptyRoomClickPanel/Anchor - Bottom").transform.localPosition = new Vector3(0f, -280f, 0f);
 		// the purchase screens' and the gallery's back buttons, which the back key takes over

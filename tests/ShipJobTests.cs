@@ -319,4 +319,164 @@ public class ShipJobTests
 		Assert.Equal(2, Saved(24, 3).level_id);
 		NoErrors();
 	}
+
+	// ---- B8 ----
+
+	[Fact]
+	public void AMovedRoomLeavesItsTileForTheEmptyOneTappedAndIsSavedThere()
+	{
+		TestGame.StartOnShipView();
+
+		TapTile(24, 3);
+		UnityEngine.Object.FindObjectOfType<HandleRoomMove>().OnClickMove();
+		TestGame.RunUntil(() => false, 2);
+		Assert.True(Map.g_benableRoomMove);
+		TapTile(28, 3);
+		TestGame.RunUntil(() => false, 3);
+
+		Assert.False(Map.g_benableRoomMove);
+		Assert.Equal(Tile.ETileType.Empty, TileAt(24, 3).getTileType());
+		Assert.Null(Saved(24, 3));
+		Assert.Equal("o1863", Map.GetRoomCodefromOTFrameName(TileAt(28, 3)));
+		Assert.Equal("o1863", Saved(28, 3).code);
+		NoErrors();
+	}
+
+	// ---- B9 ----
+
+	[Fact]
+	public void ADeconstructedRoomGivesBackHalfItsPriceAndFreesItsTile()
+	{
+		TestGame.StartOnShipView();
+		int research = HUDdisplay.g_iResearch;
+
+		TapTile(24, 3);
+		MainMenu().OnClickInfo();
+		TestGame.RunUntil(() => false, 2);
+		UnityEngine.Object.FindObjectOfType<SpecialRoomScreenInfoAction>().OnClickDeconstruct();
+		TestGame.RunUntil(() => false, 2);
+		Assert.Equal(UIController.EUIState.DeconstructionScreen, State());
+		Assert.Equal("Command Center", Label("DeconstructionScreenInfo/CenterAnchor/Text-RoomName"));
+		UnityEngine.Object.FindObjectOfType<DeconstructionScreenMenuAction>().OnClickDeconstruction();
+		TestGame.RunUntil(() => false, 3);
+
+		// a Command Center costs 100 research and 100 power
+		Assert.Equal(research + 50, HUDdisplay.g_iResearch);
+		Assert.Equal(Tile.ETileType.Empty, TileAt(24, 3).getTileType());
+		Assert.Null(Saved(24, 3));
+		Assert.Equal(0, (int)Map.m_pszRoomcount["o1863"]);
+		NoErrors();
+	}
+
+	// ---- B10 ----
+
+	[Fact]
+	public void ADamagedRoomIsRepairedForItsPriceAndWorksAgainWhenTheRepairIsSpedUp()
+	{
+		TestGame.StartOnShipView();
+		BuildCrewQuarters();
+		Tile center = TileAt(24, 3);
+		// a lost red alert damages rooms
+		Hashtable damage = new Hashtable();
+		damage.Add("damagedRoomsTile", new System.Collections.Generic.List<Tile> { center });
+		EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_INITIATE_DAMAGEDROOMS, damage);
+		int command = HUDdisplay.g_iCommand;
+
+		TapTile(24, 3);
+		Assert.Equal("COMMAND CENTER - LEVEL 1", Label("MainMenuPanel/Anchor - Bottom/PanelDamage/lbl_RoomName"));
+		MainMenu().OnClickRoomRepair();
+		TestGame.RunUntil(() => false, 2);
+		Assert.True(TestGame.Shows("REPAIR CONFIRMATION"));
+		Press("OnClickRepairInitate");
+
+		Assert.Equal(Tile.ETileState.Repairing, center.getTileState());
+		Assert.Equal(command - 50, HUDdisplay.g_iCommand);
+		Assert.Equal(center.TileStateToTaskNameCode(), Saved(24, 3).TaskName);
+		Assert.True(Wait(() => center.getAssignedAvatar() != null && center.getAssignedAvatar().GetCurrentOccupiedTile() == center, 30));
+		TapTile(24, 3);
+		UnityEngine.Object.FindObjectOfType<HandleRoomMove>().OnClickRepairSpeeUp();
+		TestGame.RunUntil(() => false, 2);
+		Press("OnClickRepairingSpeedUppopUpyes");
+		TestGame.RunUntil(() => false, 5);
+
+		Assert.Equal(Tile.ETileState.Occupied, center.getTileState());
+		Assert.Equal(9, HUDdisplay.g_iDilithium);
+		NoErrors();
+	}
+
+	// ---- B11 ----
+
+	/// The expansion popup's text and price at its path.
+	static string Expansion(string path)
+	{
+		return Label("PopUpPanel/Anchor - Center/PopupTypeExpansion(Clone)/InsufficientFund_Center/lbl_Expansion/" + path);
+	}
+
+	[Fact]
+	public void AnExpansionChargesItsPriceOpensItsTilesAndIsReplayedOnTheNextStart()
+	{
+		string saved = TestGame.StartOnShipView();
+		HUDdisplay.g_iResearch = 1000;
+		// the first expansion is the ship as built: it costs nothing and opens no new tile
+		TapTile(23, 3);
+		Assert.Equal("Your current Expansion Level is 1.", Expansion("lbl_currentLevel"));
+		Press("OnClickExpandYes");
+		Assert.Equal(Tile.ETileType.Expand, TileAt(23, 3).getTileType());
+
+		TapTile(23, 3);
+		Assert.Equal("Your current Expansion Level is 2.", Expansion("lbl_currentLevel"));
+		Assert.Equal("600", Expansion("tex_Commd/lbl_Commd"));
+		Press("OnClickExpandYes");
+
+		Assert.Equal(4321 - 600, HUDdisplay.g_iCommand);
+		Assert.Equal(1000 - 600, HUDdisplay.g_iResearch);
+		Assert.Equal(Tile.ETileType.Empty, TileAt(23, 3).getTileType());
+		Assert.Equal(Tile.ETileType.Expand, TileAt(20, 3).getTileType());
+		Assert.Equal(2, int.Parse(SessionManager.SharedInstance().RetrieveHUDDetailsValue()["ExpansionLevel"].ToString()));
+
+		TestGame.Start(saved);
+		Assert.True(TestGame.RunUntil(TestGame.LoaderGone, 3000));
+		TestGame.RunUntil(() => false, 10);
+		Assert.Equal(Tile.ETileType.Empty, TileAt(23, 3).getTileType());
+		NoErrors();
+	}
+
+	// ---- B12 ----
+
+	[Fact]
+	public void AFixedRoomShowsItsNameAndItsCloseButtonBringsBackTheShip()
+	{
+		TestGame.StartOnShipView();
+
+		TapTile(28, 1);
+
+		Assert.Equal(UIController.EUIState.StaticRoomsMenu, State());
+		Assert.Equal("BRIDGE", Label("MainMenuPanel/Anchor - Bottom/PanelStaticRooms/lbl_Crew"));
+		Press("OnClickStaticRoomClose");
+		Assert.Equal(UIController.EUIState.Normal, State());
+		NoErrors();
+	}
+
+	// ---- B13 ----
+
+	[Fact]
+	public void TheHolodeckUnlocksForTwentyDilithiumAndThenBuildsLikeAnyRoom()
+	{
+		TestGame.StartOnShipView();
+		BuildCrewQuarters();
+		HUDdisplay.g_iDilithium = 30;
+
+		TapRoomCard(28, 3, a => a.OnClickScience(), "o1925");
+		Assert.True(TestGame.Shows("Unlock Holodeck with 20 Dilithium or by Connecting to Facebook and Liking the \"Star Trek Trexels\" page."));
+		Press("OnClickHolodeckDilithiumPurchase");
+		Press("OnClickHolodeckunlockDilYes");
+
+		Assert.True(UIController.GetSharedInstance().isHolodeckUnlock);
+		Assert.Equal(10, HUDdisplay.g_iDilithium);
+		Assert.True(SessionManager.SharedInstance().GetHolodeckUnlockStatus());
+		Build(28, 3, a => a.OnClickScience(), "o1925");
+		Assert.Equal(Tile.ETileState.Constructing, TileAt(28, 3).getTileState());
+		Assert.Equal("o1925", Saved(28, 3).code);
+		NoErrors();
+	}
 }

@@ -479,4 +479,78 @@ public class ShipJobTests
 		Assert.Equal("o1925", Saved(28, 3).code);
 		NoErrors();
 	}
+
+	// ---- B14 ----
+
+	static Touch Finger(int id, float x, float y, TouchPhase phase, float dx = 0f)
+	{
+		Touch touch = new Touch();
+		touch.fingerId = id;
+		touch.position = new Vector2(x, y);
+		touch.deltaPosition = new Vector2(dx, 0f);
+		touch.phase = phase;
+		return touch;
+	}
+
+	[Fact]
+	public void TwoFingersSpreadingZoomInAndADragPansTheShipWithinItsBounds()
+	{
+		TestGame.StartOnShipView();
+		Camera camera = Camera.main;
+		float size = camera.orthographicSize;
+
+		EngineHost.QueueTouch(Finger(0, 400, 300, TouchPhase.Began), Finger(1, 600, 300, TouchPhase.Began));
+		EngineHost.QueueTouch(Finger(0, 300, 300, TouchPhase.Moved, -100), Finger(1, 700, 300, TouchPhase.Moved, 100));
+		EngineHost.QueueTouch(Finger(0, 300, 300, TouchPhase.Ended), Finger(1, 700, 300, TouchPhase.Ended));
+		TestGame.RunUntil(() => false, 4);
+		Assert.Equal(size / 2, camera.orthographicSize, 1);
+
+		float x = camera.transform.position.x;
+		EngineHost.QueueTouch(Finger(0, 512, 300, TouchPhase.Began));
+		EngineHost.QueueTouch(Finger(0, 412, 300, TouchPhase.Moved, -100));
+		EngineHost.QueueTouch(Finger(0, 412, 300, TouchPhase.Ended));
+		TestGame.RunUntil(() => false, 4);
+		// the ship follows the finger: the view moves the other way, by the finger's path in the world
+		float worldPerPixel = 2 * camera.orthographicSize / Screen.height;
+		Assert.Equal(x + 100 * worldPerPixel, camera.transform.position.x, 1);
+
+		// long drags stop at the ship's edge
+		for (int i = 0; i < 2; i++)
+		{
+			EngineHost.QueueTouch(Finger(0, 900, 300, TouchPhase.Began));
+			EngineHost.QueueTouch(Finger(0, 100, 300, TouchPhase.Moved, -800));
+			EngineHost.QueueTouch(Finger(0, 100, 300, TouchPhase.Ended));
+			TestGame.RunUntil(() => false, 4);
+		}
+		Assert.Equal(3800, camera.transform.position.x, 1);
+		NoErrors();
+	}
+
+	// ---- B15 ----
+
+	[Fact]
+	public void AnOfficerDoneWithHisHourAtHisPostTakesAQuickTaskInAFreeRoomAndATapCollectsItsReward()
+	{
+		TestGame.StartOnShipView();
+		Tile center = TileAt(24, 3);
+		// the captain's hour at his post runs out, and he takes the free Command Center for a quick task
+		Avatar worker = Avatar.GetAssignedOfficerAtRank(EOfficerRank.captain);
+		Assert.True(Wait(() => worker.GetQuickTaskTimer() != null, 10));
+		Assert.Equal(3600000f, worker.GetQuickTaskTimer().GetDuration());
+		Elapse(worker.GetQuickTaskTimer(), 3600);
+		Assert.True(Wait(() => worker.GetQuickTaskTile() == center, 5), string.Join("\n", EngineHost.Exceptions));
+		Assert.NotNull(worker.GetQuickTask());
+		Assert.NotNull(worker.GetSpeechBubble());
+		// one production cycle later the reward lies in the room
+		Elapse(worker.GetQuickTaskRingTimer(), 180);
+		Assert.True(Wait(() => Map.GetSharedInstance().CheckQuicktaskRewards(center), 5));
+		int command = HUDdisplay.g_iCommand;
+
+		TapTile(24, 3);
+
+		Assert.Equal(command + 20, HUDdisplay.g_iCommand);
+		Assert.False(Map.GetSharedInstance().CheckQuicktaskRewards(center));
+		Assert.Null(worker.GetQuickTask());
+		NoErrors();
+	}
 }

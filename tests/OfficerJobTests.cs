@@ -1,0 +1,115 @@
+using System;
+using System.Collections;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// Officers and crew (jobs C1-C9), from the ship view of a saved game (the eight default officers
+/// at their ranks, 10 dilithium): the officers, recruit, sick bay, transporter and starbase screens
+/// driven through the handlers their buttons name, and what the game saves and shows.
+public class OfficerJobTests
+{
+	/// The script a panel of the game's UI carries.
+	static T Panel<T>(string panel) where T : Component
+	{
+		return GameObject.Find("GameUI/Camera/Anchor/" + panel).GetComponent<T>();
+	}
+
+	static CharacterInfoClickAction CharacterInfo()
+	{
+		return Panel<CharacterInfoClickAction>("CharacterInfoPanel");
+	}
+
+	static SickCrewPanelMenuAction OfficerTabs()
+	{
+		return Panel<SickCrewPanelMenuAction>("SickOfficersScreen");
+	}
+
+	static void Run()
+	{
+		TestGame.RunUntil(() => false, 3);
+	}
+
+	static UIController.EUIState State()
+	{
+		return UIController.GetSharedInstance().GetCurrentUIState();
+	}
+
+	/// The codes of the officers the saved game keeps in one of its officer lists, by rank.
+	static string SavedOfficers(string list)
+	{
+		Hashtable ranks = SessionManager.SharedInstance().GetOfficerDetailsSession()[list] as Hashtable;
+		return string.Join(",", ranks.Values.Cast<object>().SelectMany(v => v is ICollection ? ((ICollection)v).Cast<object>() : new object[] { v }));
+	}
+
+	/// Recruits Ensign Duarte (security, 5 dilithium) from the officers screen's recruits tab.
+	static void RecruitDuarte()
+	{
+		ShipJobTests.MainMenu().OnClickOfficers();
+		Run();
+		OfficerTabs().OnClickRecruits();
+		Run();
+		CharacterInfo().OnClickDilithiumPurchase();
+		Run();
+		ShipJobTests.Press("OnClickOfficerRecruitPopupOK");
+		Run();
+	}
+
+	// ---- C3 ----
+
+	[Fact]
+	public void ARecruitedOfficerCostsHisDilithiumAndJoinsTheReserve()
+	{
+		TestGame.StartOnShipView();
+		ShipJobTests.MainMenu().OnClickOfficers();
+		Run();
+		OfficerTabs().OnClickRecruits();
+		Run();
+		Assert.Equal(UIController.EUIState.RecruitScreen, State());
+		Assert.Equal("Ensign Duarte", ShipJobTests.Label("CharacterInfoPanel/CharacterInfoScreen_Left/Text_CharacterName"));
+		Assert.Equal("5 DILITHIUM ", ShipJobTests.Label("CharacterInfoPanel/CharacterRecruitScreenBottom/CIBDilithium_Pannel/Text_Assign"));
+
+		CharacterInfo().OnClickDilithiumPurchase();
+		Run();
+		Assert.True(TestGame.Shows("Do you want to purchase officer ENSIGN DUARTE for 5 Dilithium?"));
+		ShipJobTests.Press("OnClickOfficerRecruitPopupOK");
+		Run();
+
+		Assert.Equal(5, HUDdisplay.g_iDilithium);
+		Avatar duarte = Avatar.GetReservedOfficersList().Single();
+		Assert.Equal("Ensign Duarte", duarte.GetAvatarGameObject().name);
+		Assert.Contains("o1840", SavedOfficers("ReserveOfficers"));
+		ShipJobTests.NoErrors();
+	}
+
+	// ---- C1, C2 ----
+
+	[Fact]
+	public void TheOfficersScreenListsTheRanksAndAReserveOfficerAssignedTakesHisRankOnTheNextStartToo()
+	{
+		string saved = TestGame.StartOnShipView();
+		RecruitDuarte();
+
+		ShipJobTests.MainMenu().OnClickOfficers();
+		Run();
+		Assert.Equal(UIController.EUIState.OfficersScreen, State());
+		Assert.Equal("L.Kowal", ShipJobTests.Label("OfficerClickPanel/BottomPannel/BottomPannelTop_Normal/AvatarTopShape_06/Text_Security"));
+		OfficerTabs().OnClickReserve();
+		Run();
+		Assert.Equal("Ensign Duarte", ShipJobTests.Label("CharacterInfoPanel/CharacterInfoScreen_Left/Text_CharacterName"));
+		Assert.Equal("6", ShipJobTests.Label("CharacterInfoPanel/CharacterInfoScreen_Center/Text_Combat/Numeric_42"));
+		CharacterInfo().OnClickAssign();
+		Run();
+
+		Assert.Equal(UIController.EUIState.OfficersScreen, State());
+		Assert.Equal("E.Duarte", ShipJobTests.Label("OfficerClickPanel/BottomPannel/BottomPannelTop_Normal/AvatarTopShape_06/Text_Security"));
+		Assert.Equal("Lieutenant Kowal", Avatar.GetReservedOfficersList().Single().GetAvatarGameObject().name);
+		Assert.Contains("o1840", SavedOfficers("ActiveOfficers"));
+		Assert.Contains("o1836", SavedOfficers("ReserveOfficers"));
+
+		TestGame.Start(saved);
+		Assert.True(TestGame.RunUntil(TestGame.LoaderGone, 3000));
+		Assert.Equal("Ensign Duarte", Avatar.GetAssignedOfficerAtRank(EOfficerRank.security).GetAvatarGameObject().name);
+		ShipJobTests.NoErrors();
+	}
+}

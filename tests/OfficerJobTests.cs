@@ -112,4 +112,91 @@ public class OfficerJobTests
 		Assert.Equal("Ensign Duarte", Avatar.GetAssignedOfficerAtRank(EOfficerRank.security).GetAvatarGameObject().name);
 		ShipJobTests.NoErrors();
 	}
+
+	// ---- C7 ----
+
+	[Fact]
+	public void TheTransporterRoomOpensTheVipScreenWithNoVipYetAndItsStarbaseButtonOnTheAvailableTab()
+	{
+		TestGame.StartOnShipView();
+
+		ShipJobTests.TapTile(31, 4);
+
+		Assert.Equal(UIController.EUIState.VIPofficersScreen, State());
+		Transform screen = GameObject.Find("GameUI/Camera/Anchor/VIPOfficersScreen").transform;
+		Assert.True(screen.FindChild("CenterAnchor/NoVIPsAvailable").gameObject.activeSelf);
+		Assert.False(screen.FindChild("BottomAnchor/Bottom Panel06").GetComponent<UIButton>().enabled);
+		Panel<VIPOfficersMenuAction>("VIPOfficersScreen").OnClickAvailableVips();
+		Run();
+		Assert.True(screen.FindChild("BottomAnchor/Bottom Panel08").gameObject.activeSelf);
+		Assert.False(screen.FindChild("BottomAnchor/Bottom Panel06").gameObject.activeSelf);
+		Panel<VIPOfficersMenuAction>("VIPOfficersScreen").OnClickExit();
+		Run();
+		Assert.NotEqual(UIController.EUIState.VIPofficersScreen, State());
+		ShipJobTests.NoErrors();
+	}
+
+	// ---- C5 ----
+
+	[Fact]
+	public void SickCrewLieInTheSickBayAndAnInstantHealForADilithiumSendsThemBackToWork()
+	{
+		TestGame.StartOnShipView();
+		ShipJobTests.BuildCrewQuarters();
+		Avatar crew = CharacterControl.SharedInstance().m_pszCrewAvatarList[0];
+		// a lost red alert makes crew sick and sends them to the sick bay
+		crew.SetAvatarAsSick(true);
+		EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_SHOWSICKCREW_INSICKBAY);
+		Run();
+		Assert.DoesNotContain(crew, CharacterControl.SharedInstance().m_pszFreeCrewAvatarList);
+		Assert.Single(SessionManager.SharedInstance().GetSickCrews());
+
+		ShipJobTests.TapTile(28, 9);
+		Assert.Equal("1", ShipJobTests.Label("MainMenuPanel/Anchor - Bottom/SickbayPanel/BottomAnchor/BottomPanel04/Text:3"));
+		OfficerTabs().OnClickInstantHeal();
+		Run();
+		Assert.True(TestGame.Shows("Do you want to heal all the crew instantly for 1 dilithium? "));
+		ShipJobTests.Press("OnClickInstantHealyes");
+		Run();
+
+		Assert.False(crew.GetAvatarIsSick());
+		Assert.Contains(crew, CharacterControl.SharedInstance().m_pszFreeCrewAvatarList);
+		Assert.Equal(9, HUDdisplay.g_iDilithium);
+		Assert.Empty(SessionManager.SharedInstance().GetSickCrews());
+		ShipJobTests.NoErrors();
+	}
+
+	// ---- C6 ----
+
+	[Fact]
+	public void ASickOfficerIsHealedAtOnceForTheDilithiumOfHisHealingTimeLeft()
+	{
+		TestGame.StartOnShipView();
+		Avatar helmsman = Avatar.GetAssignedOfficerAtRank(EOfficerRank.helmsman);
+		// a failed mission injures the officers sent on it for half an hour
+		helmsman.m_ptrOfficerHealtimer = TimerController.SharedInstance().AddTimer(Const.g_SOfficerHealing_Time, Const.NOTIFICATION_TYPE.NONE, null);
+		helmsman.SetAvatarAsSick(true);
+		SessionManager.SharedInstance().SaveOfficerProcessTime(helmsman);
+		Assert.Contains("o1831", SavedOfficers("SickOfficers"));
+
+		ShipJobTests.MainMenu().OnClickOfficers();
+		Run();
+		OfficerTabs().OnClickSick();
+		Run();
+		Assert.Equal(UIController.EUIState.SickOfficersScreen, State());
+		Assert.Equal("L.Okafor", ShipJobTests.Label("SickOfficersScreen/BottomPannel/BottomPannelTop_Normal/AvatarTopShape_01/Text"));
+		OfficerTabs().OnClickOfficer1();
+		Run();
+		Assert.Equal("6 DILITHIUM ", ShipJobTests.Label("CharacterInfoPanel/CharacterSickScreenBottom/CIBDilithium_Pannel/Text_Assign"));
+		CharacterInfo().OnClickHealOfficer();
+		Run();
+		ShipJobTests.Press("OnClickOfficerSickPopupOK");
+		Run();
+
+		Assert.False(helmsman.GetAvatarIsSick());
+		Assert.Equal(4, HUDdisplay.g_iDilithium);
+		Assert.DoesNotContain("o1831", SavedOfficers("SickOfficers"));
+		Assert.Contains("o1831", SavedOfficers("ActiveOfficers"));
+		ShipJobTests.NoErrors();
+	}
 }

@@ -79,7 +79,11 @@ public static class GameStart
 		camera.GetComponent<ViewDrag>();
 		camera.GetComponent<Zoom>();
 
-		// panels the scene holds hidden until the game shows them
+		// the UI root scales its pixels into the UI camera's view of height 2, as the kit's root does
+		GameObject.Find("GameUI").transform.localScale = Vector3.one * (2f / Screen.height);
+		GameObject.Find("GameUI/Camera").GetComponent<Camera>().orthographicSize = 1f;
+
+		// panels the scene holds hidden until the game shows them (the popups' panel and the back key's are always on)
 		foreach (string panel in HiddenPanels)
 		{
 			Hidden("GameUI/Camera/Anchor/" + panel);
@@ -116,16 +120,53 @@ public static class GameStart
 			prefab.transform.FindChild("Legs/Sprite").GetComponent<OTAnimatingSprite>();
 		}
 
+		WireSceneButtons();
+
 		OTTileMap tileMap = GameObject.Find("TileMap").GetComponent<OTTileMap>();
 		LoadTileMap(tileMap, Path.Combine(Application.dataPath, "TileMap.txt"));
+	}
+
+	/// <summary>
+	/// The star map's scrolling backdrop, the back key's handler (always on, as the popups' panel), and the scene's buttons whose click the game reads back from their onClick list (a back button
+	/// takes over the screen's exit), wired to their handlers as the scene holds them.
+	/// </summary>
+	static void WireSceneButtons()
+	{
+		Transform anchor = GameObject.Find("GameUI/Camera/Anchor").transform;
+		anchor.FindChild("ExplorationMapPanel").gameObject.GetComponent<ExplorationPanelParallaxControl>();
+		anchor.FindChild("DeviceBackButton").gameObject.GetComponent<DeviceBackbutton>();
+		AssignmentsMenuAction assignments = anchor.FindChild("AssignmentsScreen").gameObject.GetComponent<AssignmentsMenuAction>();
+		Button(assignments, "Center Anchor/ExitBG", "OnClickExit");
+		Button(assignments, "Center Anchor/ExitBGExploration", "OnClickExitExploration");
+		MainMenuAction menu = anchor.FindChild("MainMenuPanel").gameObject.GetComponent<MainMenuAction>();
+		// the HUD's anchors hold it to the top and bottom edges of the screen (UI pixels)
+		menu.transform.FindChild("Anchor - Top").localPosition = new Vector3(0f, Screen.height / 2f, 0f);
+		menu.transform.FindChild("Anchor - Bottom").localPosition = new Vector3(0f, -Screen.height / 2f, 0f);
+		Button(menu, "Anchor - Top/Panel/HudTopShape_07a", "OnClickExplorationExit");
+		Button(menu, "Anchor - Bottom/PannelUnexplored/BottomPannel_04", "OnClickExplorationEngage");
+		Button(menu, "Anchor - Bottom/PannelUnexplored/BottomPannel_05", "OnClickSystemExit");
+		Button(menu, "Anchor - Bottom/PannelProbing/BottomPannel_04", "OnClickProbingSpeedUp");
+		Button(menu, "Anchor - Bottom/PannelProbing/BottomPannel_05", "OnClickSystemExit");
+		// a locked sector's purchase panel: unlock with resources above, probe at once with dilithium below
+		Transform purchase = Resources.Load<GameObject>("Exploration/Prefabs/LockedScreenPurchase").transform;
+		purchase.FindChild("CenterMidPanel2").GetComponent<BoxCollider>().size = new Vector3(300f, 100f, 1f);
+		purchase.FindChild("CenterBotPanel").localPosition = new Vector3(0f, -150f, 0f);
+		purchase.FindChild("CenterBotPanel").GetComponent<BoxCollider>().size = new Vector3(300f, 100f, 1f);
+		// an assignment row is tapped on its collider (UI pixels)
+		Resources.Load<GameObject>("UI/Prefabs/AssignmentsItem").GetComponent<BoxCollider>().size = new Vector3(900f, 70f, 1f);
+	}
+
+	static void Button(MonoBehaviour handler, string path, string method)
+	{
+		handler.transform.FindChild(path).GetComponent<UIButton>().onClick.Add(new EventDelegate(handler, method));
 	}
 
 	static readonly string[] UniformAtlases = { "officer_body", "femaleofficer_body", "WOK_male", "WOK_female", "TNG_male", "TNG_female" };
 
 	static readonly string[] HiddenPanels = {
-		"DeviceBackButton", "MainMenuPanel", "StorePanel", "VIPOfficersScreen", "ExplorationMapPanel",
+		"MainMenuPanel", "StorePanel", "VIPOfficersScreen", "ExplorationMapPanel",
 		"Challenge_1_4_1_Panel", "Challenge_1_5_0_Panel", "Challenge_1_5_3_Panel", "Challenge_1_4_3_Panel",
-		"StarBase", "EmptyRoomClickPanel", "PopUpPanel", "OfficerClickPanel", "CharacterInfoPanel",
+		"StarBase", "EmptyRoomClickPanel", "OfficerClickPanel", "CharacterInfoPanel",
 		"NoOfficersPanel", "CommandPanel", "ResearchPanel", "PowerPanel", "DilithiumPurchasePanel", "MenuScreen",
 		"MenuSettings", "MenuSocial", "Gallery", "SickOfficersScreen", "CreditsPanel", "ContactUsPanel",
 		"SendMessagePanel", "NotificationsPanel", "SpecialUniformScreen", "ShipsScreen", "ShipsSeriesScreen",

@@ -335,7 +335,8 @@ namespace UnityEngine
 			{
 				if (go.m_IsPlaceholder)
 				{
-					return go.m_Transform.Find(rest).gameObject;
+					Transform made = go.m_Transform.Find(rest);
+					return made != null ? made.gameObject : null;
 				}
 			}
 			if (candidates.Count > 0)
@@ -343,7 +344,8 @@ namespace UnityEngine
 				return null;
 			}
 			GameObject root = CreatePlaceholder(parts[0], null);
-			return rest.Length == 0 ? root : root.m_Transform.Find(rest).gameObject;
+			Transform path = rest.Length == 0 ? root.m_Transform : root.m_Transform.Find(rest);
+			return path != null ? path.gameObject : null;
 		}
 
 		/// <summary>The first active object with the tag, or null.</summary>

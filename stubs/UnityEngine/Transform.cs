@@ -78,7 +78,8 @@ namespace UnityEngine
 			return m_Children[index];
 		}
 
-		/// <summary>The descendant at a name or path "A/B"; under a placeholder a missing one is made there.</summary>
+		/// <summary>The descendant at a name or path "A/B"; under a placeholder a missing one is made there, unless it
+		/// is a copy made at run time ("...(Clone)"), which no scene holds.</summary>
 		public Transform Find(string name)
 		{
 			Transform current = this;
@@ -91,7 +92,7 @@ namespace UnityEngine
 				Transform next = current.ChildNamed(part);
 				if (next == null)
 				{
-					if (!current.gameObject.m_IsPlaceholder)
+					if (!current.gameObject.m_IsPlaceholder || part.EndsWith("(Clone)"))
 					{
 						return null;
 					}

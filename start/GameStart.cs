@@ -152,6 +152,11 @@ public static class GameStart
 		purchase.FindChild("CenterMidPanel2").GetComponent<BoxCollider>().size = new Vector3(300f, 100f, 1f);
 		purchase.FindChild("CenterBotPanel").localPosition = new Vector3(0f, -150f, 0f);
 		purchase.FindChild("CenterBotPanel").GetComponent<BoxCollider>().size = new Vector3(300f, 100f, 1f);
+		// the success popup's buttons stand apart on its right side
+		Transform success = Resources.Load<GameObject>("UI/Prefabs/PopUps/MissionSuccessPopUp").transform;
+		success.FindChild("Anchor - Right/btn_Accept").localPosition = new Vector3(300f, -150f, 0f);
+		success.FindChild("Anchor - Right/btn_Share").localPosition = new Vector3(300f, 0f, 0f);
+		success.FindChild("Anchor - Right/Rightpannel_03").localPosition = new Vector3(300f, 150f, 0f);
 		// an assignment row is tapped on its collider (UI pixels)
 		Resources.Load<GameObject>("UI/Prefabs/AssignmentsItem").GetComponent<BoxCollider>().size = new Vector3(900f, 70f, 1f);
 	}

@@ -73,6 +73,8 @@ public static class GameStart
 
 	static void CreateGameScene()
 	{
+		// the billing listener answers the store's replies to the purchases made in this scene
+		GameObject.Find("Billing").GetComponent<IAPEvents_Callbacks>();
 		GameObject camera = GameObject.Find("Main Camera");
 		camera.tag = "MainCamera";
 		camera.GetComponent<Camera>();
@@ -83,11 +85,47 @@ public static class GameStart
 		GameObject.Find("GameUI").transform.localScale = Vector3.one * (2f / Screen.height);
 		GameObject.Find("GameUI/Camera").GetComponent<Camera>().orthographicSize = 1f;
 
-		// panels the scene holds hidden until the game shows them (the popups' panel and the back key's are always on)
+		// panels the scene holds hidden until the game shows them
 		foreach (string panel in HiddenPanels)
 		{
 			Hidden("GameUI/Camera/Anchor/" + panel);
 		}
+		// the scripts the scene's panels carry, which nothing else adds
+		Script<MainMenuAction>("MainMenuPanel");
+		Script<MenuButtonAction>("MenuScreen");
+		Script<MenuSettingsButtonAction>("MenuSettings");
+		Script<MenuSocialScreen>("MenuSocial");
+		Script<CreditsButtonAction>("CreditsPanel");
+		Script<ContactUsButtonAction>("ContactUsPanel");
+		Script<SendMessageActions>("SendMessagePanel");
+		Script<NotificationsAction>("NotificationsPanel");
+		Script<AchievementsMenuAction>("Achievements");
+		Script<AssignmentsMenuAction>("AssignmentsScreen");
+		Script<CommandMenuAction>("CommandPanel");
+		Script<ResearchScreenMenuAction>("ResearchPanel");
+		Script<PowerPurchaseMenuAction>("PowerPanel");
+		Script<DilithiumPurchaseMenuAction>("DilithiumPurchasePanel");
+		Script<StoreMenuAction>("StorePanel");
+		Script<DeviceBackbutton>("DeviceBackButton");
+		Script<NoOfficersMenuActions>("NoOfficersPanel");
+		Script<VIPOfficersMenuAction>("VIPOfficersScreen");
+		Script<AwayMissionCharacterSelect>("AwayMissionCharacterSelectionScreen");
+		Script<CheatChallengesClickAction>("CheatChallenges");
+		Script<DeconstructionScreenMenuAction>("DeconstructionScreenInfo");
+		Script<NextGenerationScreenMenuAction>("NextGenerationPackScreen");
+		Script<NextGenerationInfoMenuAction>("NextGenerationInfoScreen");
+		Script<OriginalSeriesInfoAction>("OriginalSeriesInfoScreen");
+		Script<ShipScreenMenuAction>("ShipsScreen");
+		Script<ShipSeriesScreen>("ShipsSeriesScreen");
+		Script<UniformsScreenAction>("SpecialUniformScreen");
+		Script<RateTheAppButtonAction>("RateTheApp");
+		Script<GalleryScreenAction>("Gallery");
+		Script<OfficersMenuAction>("OfficerClickPanel");
+		Script<PopUpAction>("PopUpPanel");
+		Script<HintLoopBehaviour>("HintLoop");
+		// the HUD's detail pop-ups, shown by their buttons
+		Hidden("GameUI/Camera/Anchor/MainMenuPanel/Anchor - Top/Panel/HudTopShape_05a/XPDetails");
+		Hidden("GameUI/Camera/Anchor/MainMenuPanel/Anchor - Top/Panel/HudTopShape_06/CrewDetails");
 		Hidden("GameUI/Camera/Anchor/TextAnnouncement").GetComponent<OfferManager>();
 		Hidden("GameUI/Camera/Anchor/ImageAnnouncement").GetComponent<OfferManager>();
 		Hidden("GameUI/Camera/Anchor/FederationRoom").GetComponent<VIPRoomAction>();
@@ -108,7 +146,8 @@ public static class GameStart
 		GameObject.Find("OT/Animations/officer_sleeves").GetComponent<OTAnimation>();
 		GameObject.Find("OT/Animations/femaleofficer_sleeves").GetComponent<OTAnimation>();
 
-		// the avatar prefabs: a head, a body of five parts and legs, each an animating sprite
+		// the avatar prefabs: a head, a body of five parts and legs, each an animating sprite; the crew's
+		// legs are parts of the body (Avatar tints the body's "leg" parts), so the crew have no Legs
 		foreach (string avatar in new string[] { "OfficerMale", "OfficerFemale", "CrewMale", "CrewFemale", "Alien" })
 		{
 			GameObject prefab = Resources.Load<GameObject>("Avatars/Prefabs/" + avatar);
@@ -117,7 +156,10 @@ public static class GameStart
 			{
 				prefab.transform.FindChild("Body/Sprite" + i).GetComponent<OTAnimatingSprite>();
 			}
-			prefab.transform.FindChild("Legs/Sprite").GetComponent<OTAnimatingSprite>();
+			if (!avatar.StartsWith("Crew"))
+			{
+				prefab.transform.FindChild("Legs/Sprite").GetComponent<OTAnimatingSprite>();
+			}
 		}
 
 		WireSceneButtons();
@@ -127,14 +169,14 @@ public static class GameStart
 	}
 
 	/// <summary>
-	/// The star map's scrolling backdrop, the back key's handler (always on, as the popups' panel), and the scene's buttons whose click the game reads back from their onClick list (a back button
-	/// takes over the screen's exit), wired to their handlers as the scene holds them.
+	/// The star map's scrolling backdrop, the scene's buttons whose click the game reads back from
+	/// their onClick list (a back button takes over the screen's exit) wired to their handlers, and
+	/// the layout of the prefabs whose buttons are told apart by a tap.
 	/// </summary>
 	static void WireSceneButtons()
 	{
 		Transform anchor = GameObject.Find("GameUI/Camera/Anchor").transform;
 		anchor.FindChild("ExplorationMapPanel").gameObject.GetComponent<ExplorationPanelParallaxControl>();
-		anchor.FindChild("DeviceBackButton").gameObject.GetComponent<DeviceBackbutton>();
 		AssignmentsMenuAction assignments = anchor.FindChild("AssignmentsScreen").gameObject.GetComponent<AssignmentsMenuAction>();
 		Button(assignments, "Center Anchor/ExitBG", "OnClickExit");
 		Button(assignments, "Center Anchor/ExitBGExploration", "OnClickExitExploration");
@@ -180,6 +222,11 @@ public static class GameStart
 		"DestructionforCrewQuarter", "HolodeckRoomScreen", "CheatChallenges", "NextGenerationPackScreen",
 		"NextGenerationInfoScreen", "OriginalSeriesInfoScreen", "AssignmentsScreen", "RateTheApp"
 	};
+
+	static void Script<T>(string panel) where T : Component
+	{
+		GameObject.Find("GameUI/Camera/Anchor/" + panel).GetComponent<T>();
+	}
 
 	static GameObject Hidden(string path)
 	{

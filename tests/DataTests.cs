@@ -236,7 +236,7 @@ public class DataTests
 	public void TheSectorsChainFromTheStarbaseAndEachSystemHoldsItsTasks()
 	{
 		StartToCaptainsLog();
-		Assert.Equal(new[] { "Starbase", "Trexelian Sector 002", "Trexelian Sector 003", "Trexelian Sector 004", "Trexelian Sector 005", "Trexelian Sector 006" }, ExplorationInfo.ExplorationInfoCollection.Select(x => x.label));
+		Assert.Equal(new[] { "Trexelian Sector 001", "Trexelian Sector 002", "Trexelian Sector 003", "Trexelian Sector 004", "Trexelian Sector 005", "Trexelian Sector 006" }, ExplorationInfo.ExplorationInfoCollection.Select(x => x.label));
 
 		ExplorationInfo sector = ExplorationInfo.GetExplorationFromStringCode("oc7-o31");
 		QuadrantSystemInfo tauCeti = sector.GetQuadrantSystemFromStringCode("oc29-o1552");

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -126,5 +127,81 @@ public static class JobPlayer
 	public static ExplorationMapMenuAction StarSystem(string name)
 	{
 		return GameObject.Find(Grid + "Trexelian Sector 002/" + name).GetComponent<ExplorationMapMenuAction>();
+	}
+
+	/// Probes Tau Ceti from the open star map as the player does (engage, speed up with dilithium,
+	/// accept), making it ready for its missions; returns it.
+	public static ExplorationMapMenuAction ProbeTauCeti()
+	{
+		ExplorationMapMenuAction tau = StarSystem("Tau Ceti");
+		Click(tau.gameObject);
+		Click(Bottom + "PannelUnexplored/BottomPannel_04");
+		Click(tau.gameObject);
+		Click(Bottom + "PannelProbing/BottomPannel_04");
+		Click(Popup(), "InsufficientFund_Center/Btn_Ok");
+		Tap(Existing("GameUI/Camera/Anchor/ExplorationSuccess/Anchor - Right/btn_Accept"));
+		Assert.Equal(ESystemStatus.MISSION_READY, tau.GetSystemStatus());
+		return tau;
+	}
+
+	/// The red alert of a probed Tau Ceti, after the system's episode (raised as the episode raises
+	/// its end): the alert's briefing engaged and its challenge's opening story tapped through to
+	/// the start overlay. Returns the challenge.
+	public static STChallenge EngageTauCetiRedAlert()
+	{
+		StartWithSectorTwoExplored();
+		ExplorationMapMenuAction tau = ProbeTauCeti();
+		Hashtable episodeDone = new Hashtable();
+		episodeDone["Episode"] = tau.GetCurrentTask();
+		episodeDone["Success"] = true;
+		EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_EPISODE_COMPLETED, episodeDone);
+		Settle();
+		Click(tau.gameObject);
+		Assert.True(TestGame.Shows("Boarders on deck 5!"));
+		Tap(Existing("GameUI/Camera/Anchor/RedAlert/Rightpannel/btn_Engage"));
+		STChallenge challenge = ChallengeControl.SharedInstance().GetCurrentChallenge();
+		TapThrough(() => challenge.GetState() == EChallengeState.IDLE, 40);
+		return challenge;
+	}
+
+	/// Taps the middle of the screen, a moment apart, until the condition holds (a story scene
+	/// moves on with each tap).
+	public static void TapThrough(Func<bool> condition, int maxTaps)
+	{
+		for (int i = 0; i < maxTaps && !condition(); i++)
+		{
+			EngineHost.QueueClick(new Vector2(Screen.width / 2, Screen.height / 2));
+			Settle();
+		}
+		Assert.True(condition(), string.Join("\n", EngineHost.Exceptions));
+	}
+
+	/// The energy challenge's screen.
+	public static ChallengeUI EnergyScreen()
+	{
+		return UIController.GetSharedInstance().m_ptrChallengeMenu_1_4_0.GetComponent<ChallengeUI>();
+	}
+
+	/// Plays an energy challenge as a player does: taps the icons that come and spends each on
+	/// progress, until it is won or the seconds run out.
+	public static void PlayEnergyChallenge(STChallenge challenge, double seconds)
+	{
+		DateTime end = DateTime.Now.AddSeconds(seconds);
+		while (DateTime.Now < end && challenge.GetState() == EChallengeState.IN_CHALLENGE)
+		{
+			GameObject cubes = GameObject.Find("ChallengeCubes");
+			if (challenge.GetCubeManager() != null && challenge.GetCubeManager().GetNeutralCubesCount() >= 1)
+			{
+				EnergyScreen().AttackButton();
+				// the bar fills and the banner shows in the game's own time
+				TestGame.RunUntil(() => challenge.GetState() != EChallengeState.IN_CHALLENGE, 100);
+			}
+			else if (cubes != null && cubes.transform.childCount > 0)
+			{
+				Vector3 cube = Camera.main.WorldToScreenPoint(cubes.transform.GetChild(0).position);
+				EngineHost.QueueClick(new Vector2(cube.x, cube.y));
+			}
+			Settle();
+		}
 	}
 }

@@ -1,0 +1,53 @@
+using System.Threading;
+using UnityEngine;
+using Xunit;
+using static JobPlayer;
+
+/// A challenge's own controls (jobs F2, F3) in a red alert of a probed Tau Ceti, as its screen's
+/// buttons run them: paused, resumed and aborted, which loses the alert; icons bought with
+/// dilithium, refused when the player has too little. (A challenge won and lost is in
+/// MissionJobTests; the pause rules of both screens are in ChallengeTests.)
+public class ChallengeJobTests
+{
+	[Fact]
+	public void APausedChallengeHoldsItsClockAndAnAbortedOneLosesTheAlert()
+	{
+		STChallenge challenge = EngageTauCetiRedAlert();
+		EnergyScreen().StartButton();
+		Settle();
+		EnergyScreen().PauseButton();
+		Assert.Equal(EChallengeState.PAUSED, challenge.GetState());
+		Assert.True(TestGame.Shows("RESUME MISSION"));
+		float remaining = challenge.GetRemainingTime().GetTimeRemaining();
+		Thread.Sleep(300);
+		Settle();
+		Assert.Equal(remaining, challenge.GetRemainingTime().GetTimeRemaining());
+
+		EnergyScreen().PauseButton();
+		Assert.Equal(EChallengeState.IN_CHALLENGE, challenge.GetState());
+		EnergyScreen().ExitButton();
+		Assert.Null(ChallengeControl.SharedInstance().GetCurrentChallenge());
+		Assert.True(RedAlertControl.SharedInstance().GetCurrentRedAlert().Abort);
+		Run(() => Existing("GameUI/Camera/Anchor/RedAlertFailure") != null, 10);
+		Assert.True(TestGame.Shows("The boarders escape."));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void DilithiumBuysTenIconsUnlessThePlayerHasLessThanTwo()
+	{
+		STChallenge challenge = EngageTauCetiRedAlert();
+		EnergyScreen().StartButton();
+		Settle();
+		int dilithium = HUDdisplay.g_iDilithium;
+		EnergyScreen().DilithiumButton();
+		Assert.Equal(dilithium - 2, HUDdisplay.g_iDilithium);
+		Assert.Equal(10, challenge.GetCubeManager().GetNeutralCubesCount() + GameObject.Find("ChallengeCubes").transform.childCount);
+
+		HUDdisplay.g_iDilithium = 1;
+		EnergyScreen().DilithiumButton();
+		Assert.Equal(1, HUDdisplay.g_iDilithium);
+		Assert.False(EnergyScreen().transform.FindChild("Anchor - Top/Panel/SpendDilithium").GetComponent<UIButton>().enabled);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+}

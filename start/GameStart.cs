@@ -84,6 +84,10 @@ public static class GameStart
 		camera.GetComponent<ViewDrag>();
 		camera.GetComponent<Zoom>();
 
+		// the UI root scales its pixels into the UI camera's view of height 2, as the kit's root does
+		GameObject.Find("GameUI").transform.localScale = Vector3.one * (2f / Screen.height);
+		GameObject.Find("GameUI/Camera").GetComponent<Camera>().orthographicSize = 1f;
+
 		// panels the scene holds hidden until the game shows them
 		foreach (string panel in HiddenPanels)
 		{
@@ -199,9 +203,49 @@ public static class GameStart
 		VideoAdPopupBehaviour videoAd = videoAdPopup.GetComponent<VideoAdPopupBehaviour>();
 		videoAdPopup.transform.FindChild("Buttons/Btn_Claim").GetComponent<UIButton>().onClick = new List<EventDelegate> { new EventDelegate(videoAd, "OnClickClaim") };
 		videoAdPopup.transform.FindChild("Buttons/Btn_Exit").GetComponent<UIButton>().onClick = new List<EventDelegate> { new EventDelegate(videoAd, "OnClickOk") };
+		WireSceneButtons();
 
 		OTTileMap tileMap = GameObject.Find("TileMap").GetComponent<OTTileMap>();
 		LoadTileMap(tileMap, Path.Combine(Application.dataPath, "TileMap.txt"));
+	}
+
+	/// <summary>
+	/// The star map's scrolling backdrop, the scene's buttons whose click the game reads back from
+	/// their onClick list (a back button takes over the screen's exit) wired to their handlers, and
+	/// the layout of the prefabs whose buttons are told apart by a tap.
+	/// </summary>
+	static void WireSceneButtons()
+	{
+		Transform anchor = GameObject.Find("GameUI/Camera/Anchor").transform;
+		anchor.FindChild("ExplorationMapPanel").gameObject.GetComponent<ExplorationPanelParallaxControl>();
+		AssignmentsMenuAction assignments = anchor.FindChild("AssignmentsScreen").gameObject.GetComponent<AssignmentsMenuAction>();
+		Button(assignments, "Center Anchor/ExitBG", "OnClickExit");
+		Button(assignments, "Center Anchor/ExitBGExploration", "OnClickExitExploration");
+		MainMenuAction menu = anchor.FindChild("MainMenuPanel").gameObject.GetComponent<MainMenuAction>();
+		// the HUD's anchors hold it to the top and bottom edges of the screen (UI pixels)
+		menu.transform.FindChild("Anchor - Top").localPosition = new Vector3(0f, Screen.height / 2f, 0f);
+		menu.transform.FindChild("Anchor - Bottom").localPosition = new Vector3(0f, -Screen.height / 2f, 0f);
+		Button(menu, "Anchor - Bottom/PannelUnexplored/BottomPannel_04", "OnClickExplorationEngage");
+		Button(menu, "Anchor - Bottom/PannelUnexplored/BottomPannel_05", "OnClickSystemExit");
+		Button(menu, "Anchor - Bottom/PannelProbing/BottomPannel_04", "OnClickProbingSpeedUp");
+		Button(menu, "Anchor - Bottom/PannelProbing/BottomPannel_05", "OnClickSystemExit");
+		// a locked sector's purchase panel: unlock with resources above, probe at once with dilithium below
+		Transform purchase = Resources.Load<GameObject>("Exploration/Prefabs/LockedScreenPurchase").transform;
+		purchase.FindChild("CenterMidPanel2").GetComponent<BoxCollider>().size = new Vector3(300f, 100f, 1f);
+		purchase.FindChild("CenterBotPanel").localPosition = new Vector3(0f, -150f, 0f);
+		purchase.FindChild("CenterBotPanel").GetComponent<BoxCollider>().size = new Vector3(300f, 100f, 1f);
+		// the success popup's buttons stand apart on its right side
+		Transform success = Resources.Load<GameObject>("UI/Prefabs/PopUps/MissionSuccessPopUp").transform;
+		success.FindChild("Anchor - Right/btn_Accept").localPosition = new Vector3(300f, -150f, 0f);
+		success.FindChild("Anchor - Right/btn_Share").localPosition = new Vector3(300f, 0f, 0f);
+		success.FindChild("Anchor - Right/Rightpannel_03").localPosition = new Vector3(300f, 150f, 0f);
+		// an assignment row is tapped on its collider (UI pixels)
+		Resources.Load<GameObject>("UI/Prefabs/AssignmentsItem").GetComponent<BoxCollider>().size = new Vector3(900f, 70f, 1f);
+	}
+
+	static void Button(MonoBehaviour handler, string path, string method)
+	{
+		handler.transform.FindChild(path).GetComponent<UIButton>().onClick.Add(new EventDelegate(handler, method));
 	}
 
 	static readonly string[] UniformAtlases = { "officer_body", "femaleofficer_body", "WOK_male", "WOK_female", "TNG_male", "TNG_female" };
@@ -229,9 +273,9 @@ public static class GameStart
 	/// </summary>
 	static void Button<T>(string path, string method) where T : MonoBehaviour
 	{
-		Transform anchor = GameObject.Find("GameUI/Camera/Anchor").transform;
-		T script = anchor.FindChild(path.Substring(0, path.IndexOf('/'))).GetComponent<T>();
-		anchor.FindChild(path).GetComponent<UIButton>().onClick.Add(new EventDelegate(script, method));
+		int panel = path.IndexOf('/');
+		T script = GameObject.Find("GameUI/Camera/Anchor/" + path.Substring(0, panel)).GetComponent<T>();
+		Button(script, path.Substring(panel + 1), method);
 	}
 
 	static GameObject Hidden(string path)

@@ -140,6 +140,11 @@ public static class GameStart
 		GameObject.Find("OT/Animations/officer_sleeves").GetComponent<OTAnimation>();
 		GameObject.Find("OT/Animations/femaleofficer_sleeves").GetComponent<OTAnimation>();
 
+		// the cheat screen's row prefab: its collider, tagged as the screen's tap looks for it
+		GameObject cheatRow = Resources.Load<GameObject>("UI/Prefabs/challengeItem");
+		cheatRow.tag = "Cheat";
+		cheatRow.GetComponent<BoxCollider>().size = new Vector3(800, 120, 1);
+
 		// the avatar prefabs: a head, a body of five parts and legs, each an animating sprite
 		foreach (string avatar in new string[] { "OfficerMale", "OfficerFemale", "CrewMale", "CrewFemale", "Alien" })
 		{

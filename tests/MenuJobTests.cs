@@ -8,14 +8,20 @@ using Xunit;
 /// the ship view of a saved game through the handlers their buttons name, the back key and taps.
 public class MenuJobTests
 {
-	/// A start on a saved game's ship view, run until the start's last step (the offers, a second
-	/// after the officers load), after which nothing of the start changes the screen.
+	/// A start on a saved game's ship view, run until the start's last step.
 	public static string ShipView()
 	{
 		string saved = TestGame.StartOnShipView();
+		StartDone();
+		return saved;
+	}
+
+	/// Runs until the start's last step (the offers, a second after the officers load), after which
+	/// nothing of the start changes the screen.
+	public static void StartDone()
+	{
 		System.Reflection.FieldInfo offers = typeof(MainDriver).GetField("m_displayOffers", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 		Assert.True(TestGame.RunUntil(() => (bool)offers.GetValue(MainDriver.GetSharedInstance()), 3000));
-		return saved;
 	}
 
 	static GameObject Panel(string name)

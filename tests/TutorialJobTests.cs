@@ -87,4 +87,157 @@ public class TutorialJobTests
 		Assert.False(hints.m_bIsHintLoopRunning);
 		Assert.Empty(EngineHost.Exceptions);
 	}
+
+	static void Tap(Vector2 screen)
+	{
+		EngineHost.QueueClick(screen);
+	}
+
+	static void TapMiddle()
+	{
+		Tap(new Vector2(Screen.width / 2, Screen.height / 2));
+	}
+
+	/// A tap on something of the challenge's stage (a cube, a ship, an officer).
+	static void TapOnStage(GameObject target)
+	{
+		Vector3 screen = Camera.main.WorldToScreenPoint(target.transform.position);
+		Tap(new Vector2(screen.x, screen.y));
+	}
+
+	/// What the intro challenge shows: its state, step, cubes on the stage and in hand, and health.
+	static string Shown(STChallenge challenge, List<ChallengeCube> cubes)
+	{
+		return challenge.GetState() + " " + TutorialController.getSharedInstance().currentStepCount + " " + cubes.Count + " "
+			+ challenge.GetCubeManager()?.GetAttackCubesCount() + " " + challenge.GetCubeManager()?.GetDefenseCubesCount() + " "
+			+ string.Join(",", challenge.GetAllEnemiesHealthList()) + " " + string.Join(",", challenge.GetAllOfficersHealthList());
+	}
+
+	/// Plays the opening mission's challenge as its tutorial asks, from the start overlay to the
+	/// last enemy: Start Mission, then each step's action (collect the icons sent, tap the ship or
+	/// officer pointed at, tap to go on), then attacks on the ships left once the tutorial ends.
+	static void PlayIntroChallenge()
+	{
+		STChallenge challenge = ChallengeControl.SharedInstance().GetCurrentChallenge();
+		ChallengeUI2014 screen = UIController.GetSharedInstance().m_ptrChallengeMenu_1_5_0.GetComponent<ChallengeUI2014>();
+		FieldInfo cubesField = typeof(ChallengeCubeManager).GetField("m_pszCubes", BindingFlags.Instance | BindingFlags.NonPublic);
+		TutorialController tutorial = TutorialController.getSharedInstance();
+		List<ChallengeCube> Cubes()
+		{
+			return challenge.GetCubeManager() == null ? new List<ChallengeCube>() : (List<ChallengeCube>)cubesField.GetValue(challenge.GetCubeManager());
+		}
+		for (int i = 0; i < 400 && ChallengeControl.SharedInstance().GetCurrentChallenge() == challenge; i++)
+		{
+			List<ChallengeCube> cubes = Cubes();
+			ChallengeTutorialStepsInfo step = tutorial.m_challengeTutorialInfo;
+			bool tutorialOver = tutorial.currentStepCount >= MainDriver.g_pszChallengeTutorialInfo.Count - 1;
+			if (challenge.GetState() == EChallengeState.IDLE && screen.transform.FindChild("ChallengeOverlay").gameObject.activeSelf)
+			{
+				screen.OnClickStartChallenge();
+			}
+			else if (challenge.GetState() != EChallengeState.IN_CHALLENGE)
+			{
+				TapMiddle();
+			}
+			else if (tutorialOver && challenge.GetCubeManager() != null && challenge.GetCubeManager().GetAttackCubesCount() >= STChallenge.CUBES_PER_ACTION)
+			{
+				TapOnStage(challenge.GetAllEnemiesList()[challenge.GetAllEnemiesHealthList().FindIndex(h => h > 0)].GetAvatarGameObject());
+			}
+			else if (cubes.Count > 0)
+			{
+				TapOnStage(cubes[0].GetGameObject());
+			}
+			else if (step.trigger == "officerHeal")
+			{
+				TapOnStage(challenge.GetAllOfficersList()[step.fireCharecterId].GetAvatarGameObject());
+			}
+			else if (step.charecterId != null && int.Parse(step.charecterId) >= 0)
+			{
+				TapOnStage(challenge.GetAllEnemiesList()[int.Parse(step.charecterId)].GetAvatarGameObject());
+			}
+			else if (!tutorialOver)
+			{
+				TapMiddle();
+			}
+			string before = Shown(challenge, cubes);
+			TestGame.RunUntil(() => ChallengeControl.SharedInstance().GetCurrentChallenge() != challenge || Shown(challenge, Cubes()) != before, 120);
+		}
+	}
+
+	[Fact]
+	public void TheOpeningMissionPlaysThroughItsTutorialToTheShipTutorial()
+	{
+		TestGame.Start();
+		Assert.True(TestGame.RunUntil(() => TestGame.Shows("CAPTAIN'S LOG"), 3000), string.Join("\n", EngineHost.Exceptions));
+		TapMiddle();
+		Assert.True(TestGame.RunUntil(() => ChallengeControl.SharedInstance().GetCurrentChallenge() != null, 100));
+		Assert.True(TutorialController.b_IsChallengeTutorial);
+
+		// a tenth of a second a frame while it plays: the same play in fewer frames
+		float frameStep = EngineHost.FrameStep;
+		EngineHost.FrameStep = 0.1f;
+		try
+		{
+			PlayIntroChallenge();
+		}
+		finally
+		{
+			EngineHost.FrameStep = frameStep;
+		}
+		Assert.Null(ChallengeControl.SharedInstance().GetCurrentChallenge());
+		Assert.Equal(MainDriver.g_pszChallengeTutorialInfo.Count - 1, TutorialController.getSharedInstance().m_challengeTutorialInfo.tutorialIndex);
+		// the ship's destruction plays, then Starfleet's message
+		Assert.True(TestGame.RunUntil(() => TestGame.Shows("INCOMING MESSAGE"), 300), string.Join("\n", EngineHost.Exceptions));
+		Assert.Equal(0, SessionManager.SharedInstance().getCurrentTutorialStatus());
+		Assert.True(TestGame.Shows("Greetings, Admiral. Approximately 16 hours ago, the USS Valiant was destroyed by an unknown attacker, deep within a mysterious area of space known as the Trexelian Expanse."));
+
+		// five pages of the message, then the ship tutorial begins on the ship
+		for (int page = 0; page < 5; page++)
+		{
+			TapMiddle();
+			TestGame.RunUntil(() => false, 3);
+		}
+		Assert.True(TestGame.RunUntil(() => TestGame.Shows("Welcome aboard, Captain. This is your ship."), 3000), string.Join("\n", EngineHost.Exceptions));
+		Assert.True(MainDriver.g_bIsShipTutorialRunning && MainDriver.g_bIsIntroMissionFinished);
+		Assert.True(SessionManager.SharedInstance().getOpeningMissionStatus());
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	/// A saved game past the opening mission whose ship tutorial stopped at the given stage, started.
+	static void StartInShipTutorialStage(int stage)
+	{
+		string saved = TestGame.NewSavedGame();
+		SessionManager.SharedInstance().updateTutorialStatus(stage);
+		TestGame.Start(saved);
+		Assert.True(TestGame.RunUntil(TestGame.LoaderGone, 3000), string.Join("\n", EngineHost.Exceptions));
+		MenuJobTests.StartDone();
+	}
+
+	[Fact]
+	public void TheShipTutorialResumesAtItsSavedStageAndTheAssignmentsButtonEndsIt()
+	{
+		StartInShipTutorialStage(5);
+		Assert.True(TestGame.RunUntil(() => TestGame.Shows("Assignments tell you what to do next. Tap the assignments button."), 300));
+		Assert.True(MainDriver.g_bIsShipTutorialRunning);
+
+		GameObject.Find("GameUI/Camera/Anchor/MainMenuPanel").GetComponent<MainMenuAction>().OnClickAssignments();
+		TestGame.RunUntil(() => false, 2);
+		Assert.False(MainDriver.g_bIsShipTutorialRunning);
+		Assert.Equal(-1, SessionManager.SharedInstance().getCurrentTutorialStatus());
+		Assert.False(TestGame.Shows("Assignments tell you what to do next. Tap the assignments button."));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void BeforeItsLastStageTheAssignmentsButtonLeavesTheShipTutorialRunning()
+	{
+		StartInShipTutorialStage(0);
+		Assert.True(TestGame.RunUntil(() => TestGame.Shows("Welcome aboard, Captain. This is your ship."), 300));
+		GameObject.Find("GameUI/Camera/Anchor/MainMenuPanel").GetComponent<MainMenuAction>().OnClickAssignments();
+		TestGame.RunUntil(() => false, 2);
+		Assert.True(MainDriver.g_bIsShipTutorialRunning);
+		Assert.Equal(0, SessionManager.SharedInstance().getCurrentTutorialStatus());
+		Assert.NotEqual(UIController.EUIState.AssignmentsScreen, UIController.GetSharedInstance().GetCurrentUIState());
+		Assert.Empty(EngineHost.Exceptions);
+	}
 }

@@ -4,8 +4,9 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// Jobs K5 (the opening mission's tutorial), K6 (the ship-building tutorial), K7 (the
-/// new-challenge tutorial) and K8 (hint loops), from a first start or a saved game's ship view.
+/// Jobs K5 (the opening mission's tutorial, played through its intro challenge), K6 (the
+/// ship-building tutorial: resumed at its saved stage, ended by the assignments button) and K8
+/// (hint loops), from a first start or a saved game's ship view.
 public class TutorialJobTests
 {
 	static string HintText()

@@ -125,6 +125,8 @@ public static class GameStart
 		Script<GalleryScreenAction>("Gallery");
 		Script<OfficersMenuAction>("OfficerClickPanel");
 		Script<PopUpAction>("PopUpPanel");
+		Script<OfficerScrollMenuAction>("TrainOfficers");
+		Script<OfficerTrainingMenuAction>("CharacterTrainScreen");
 		Script<HintLoopBehaviour>("HintLoop");
 		// the HUD's detail pop-ups, shown by their buttons
 		Hidden("GameUI/Camera/Anchor/MainMenuPanel/Anchor - Top/Panel/HudTopShape_05a/XPDetails");
@@ -146,6 +148,8 @@ public static class GameStart
 		Button<MainMenuAction>("MainMenuPanel/Anchor - Bottom/PanelConstruct/btn_Close", "OnClickRoomConstructClose");
 		Button<HandleRoomMove>("MainMenuPanel/Anchor - Bottom/PanelDamage/btn_Close", "OnClickClose");
 		Button<HandleRoomMove>("MainMenuPanel/Anchor - Bottom/PanelRepair/btn_Close", "OnClickClose");
+		Button<HandleRoomMove>("MainMenuPanel/Anchor - Bottom/PanelUpgrade/btn_Close", "OnClickClose");
+		Button<HandleRoomMove>("MainMenuPanel/Anchor - Bottom/PanelTrains/btn_Close", "OnClickClose");
 		Button<EmptyRoomClickAction>("EmptyRoomClickPanel/Anchor - Bottom/Panel/btn_exit", "OnClickExit");
 		// the HUD's anchors hold it to the top and bottom edges of the screen (UI pixels)
 		Transform hud = GameObject.Find("GameUI/Camera/Anchor/MainMenuPanel").transform;

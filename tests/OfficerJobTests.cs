@@ -199,4 +199,52 @@ public class OfficerJobTests
 		Assert.Contains("o1831", SavedOfficers("ActiveOfficers"));
 		ShipJobTests.NoErrors();
 	}
+
+	// ---- C4 ----
+
+	/// The training an officer is saved at, from the saved game's officer entries.
+	static string SavedTraining(Avatar officer)
+	{
+		Hashtable purchased = SessionManager.SharedInstance().GetOfficerDetailsSession()["PurchasedOfiicerCodes"] as Hashtable;
+		return ((Hashtable)purchased[officer.GetOfficerInfo().code])["trainingCode"].ToString();
+	}
+
+	[Fact]
+	public void AnOfficerTrainsInTheTrainingRoomForItsPriceAndItsEndLeadsToTheTrainingChallenge()
+	{
+		TestGame.StartOnShipView();
+		ShipJobTests.BuildCrewQuarters();
+		ShipJobTests.Build(28, 3, a => a.OnClickPersonnel(), "o1921");
+		Tile room = ShipJobTests.TileAt(28, 3);
+		ShipJobTests.Elapse(room.timeToconstruct, 120);
+		Assert.True(ShipJobTests.Wait(() => room.getTileState() == Tile.ETileState.Occupied, 5));
+		int command = HUDdisplay.g_iCommand;
+
+		ShipJobTests.TapTile(28, 3);
+		Assert.Equal(UIController.EUIState.OfficerTrainingScreen, State());
+		Panel<OfficerScrollMenuAction>("TrainOfficers").OnClickNext();
+		Run();
+		Assert.Equal(UIController.EUIState.OfficerTrainScreenInfo, State());
+		Assert.Equal("TRAINS IN :00:10:00", ShipJobTests.Label("CharacterTrainScreen/Bottom_Pannel/BottomPannel_03/Text_Trains In"));
+		Panel<OfficerTrainingMenuAction>("CharacterTrainScreen").OnClickTrain();
+		Run();
+
+		Assert.Equal(Tile.ETileState.UnderTraining, room.getTileState());
+		Assert.Equal(command - 100, HUDdisplay.g_iCommand);
+		Avatar trainee = room.getAssignedAvatar();
+		Assert.Equal("o803", SavedTraining(trainee));
+		// ten minutes later the officer is ready for the holographic training
+		ShipJobTests.Elapse(room.timeTotrain, 600);
+		Assert.True(ShipJobTests.Wait(() => room.getTileState() == Tile.ETileState.TrainingCompleted, 5));
+		// (the training room's assignment is done: its reward first)
+		ShipJobTests.Press("OnClickAssignmentInitiateRewards");
+		TestGame.RunUntil(() => false, 10);
+		ShipJobTests.TapTile(28, 3);
+		TestGame.RunUntil(() => false, 10);
+		Assert.True(TestGame.Shows("Training Success"));
+		EngineHost.QueueClick(new Vector2(Screen.width / 2, Screen.height / 2));
+		TestGame.RunUntil(() => false, 5);
+		Assert.NotNull(ChallengeControl.SharedInstance().GetCurrentChallenge());
+		ShipJobTests.NoErrors();
+	}
 }

@@ -247,4 +247,28 @@ public class OfficerJobTests
 		Assert.NotNull(ChallengeControl.SharedInstance().GetCurrentChallenge());
 		ShipJobTests.NoErrors();
 	}
+
+	// ---- rules the officers rest on ----
+
+	[Fact]
+	public void ARecruitIsRefusedWithTooLittleDilithium()
+	{
+		TestGame.StartOnShipView();
+		HUDdisplay.g_iDilithium = 4;
+		ShipJobTests.MainMenu().OnClickOfficers();
+		Run();
+		OfficerTabs().OnClickRecruits();
+		Run();
+
+		CharacterInfo().OnClickDilithiumPurchase();
+		Run();
+
+		Assert.False(ShipJobTests.ShowsButton("OnClickOfficerRecruitPopupOK"));
+		Assert.True(TestGame.Shows("Please acquire more Dilithium from Store to proceed further."));
+		ShipJobTests.Press("OnClickOKpopup");
+		Assert.Empty(Avatar.GetReservedOfficersList());
+		Assert.Equal(4, HUDdisplay.g_iDilithium);
+		Assert.DoesNotContain("o1840", SavedOfficers("ReserveOfficers"));
+		ShipJobTests.NoErrors();
+	}
 }

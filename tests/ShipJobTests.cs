@@ -56,7 +56,8 @@ public class ShipJobTests
 	{
 		UIButton button = UnityEngine.Object.FindObjectsOfType<UIButton>().Last(b => b.onClick.Any(d => d.methodName == handler));
 		button.gameObject.SendMessage("OnClick");
-		TestGame.RunUntil(() => false, 2);
+		// a moment of real time, as before a player's next touch (the popup goes a tenth of a second later)
+		JobPlayer.Settle();
 	}
 
 	public static bool ShowsButton(string handler)
@@ -551,6 +552,90 @@ public class ShipJobTests
 		Assert.Equal(command + 20, HUDdisplay.g_iCommand);
 		Assert.False(Map.GetSharedInstance().CheckQuicktaskRewards(center));
 		Assert.Null(worker.GetQuickTask());
+		NoErrors();
+	}
+
+	// ---- rules the rooms rest on ----
+
+	[Fact]
+	public void TheBuildMenuRefusesARoomTooDearAndOneWithNoFreeCrew()
+	{
+		TestGame.StartOnShipView();
+		// crew quarters cost 150 command
+		HUDdisplay.g_iCommand = 100;
+		TapRoomCard(28, 3, a => a.OnClickPersonnel(), "o1922");
+		Assert.True(TestGame.Shows("You don't have enough resouces to place Room."));
+		Press("OnClickOKpopup");
+		HUDdisplay.g_iCommand = 4321;
+
+		// a second Command Center needs a crew member to build it, and the ship has none yet
+		Build(28, 3, a => a.OnClickOperations(), "o1863");
+		Assert.True(Wait(() => TestGame.Shows("FREE CREW REQUIRED"), 3));
+		Assert.Equal(Tile.ETileType.Empty, TileAt(28, 3).getTileType());
+		Assert.Null(Saved(28, 3));
+		Assert.Equal(4321, HUDdisplay.g_iCommand);
+		NoErrors();
+	}
+
+	[Fact]
+	public void AnExpansionWaitsForItsLevelAndItsPrice()
+	{
+		TestGame.StartOnShipView();
+		TapTile(23, 3);
+		Press("OnClickExpandYes");
+
+		// the second expansion opens at level 2 and costs 600 research
+		HUDdisplay.g_icurrentLevel = 1;
+		TapTile(23, 3);
+		Assert.True(TestGame.Shows("You have to reach Level 2 to Unlock."));
+		Press("OnClickPopUpOK");
+		HUDdisplay.g_icurrentLevel = 3;
+		TapTile(23, 3);
+		Assert.True(TestGame.Shows("You don't have enough resources to Expand the Buildable Area!"));
+		Assert.Equal("100", Expansion("tex_reserch/lbl_Research"));
+		Press("OnClickPopUpOK");
+
+		Assert.Equal(Tile.ETileType.Expand, TileAt(23, 3).getTileType());
+		Assert.Equal(500, HUDdisplay.g_iResearch);
+		Assert.Equal(2, MapExpansions.GetSharedInstance().Expansionlevel);
+		NoErrors();
+	}
+
+	[Fact]
+	public void DilithiumBuysAreRefusedWithTooLittleDilithium()
+	{
+		TestGame.StartOnShipView();
+		// the holodeck's 20 dilithium with 10
+		TapRoomCard(28, 3, a => a.OnClickScience(), "o1925");
+		Press("OnClickHolodeckDilithiumPurchase");
+		Press("OnClickHolodeckunlockDilYes");
+		Assert.True(TestGame.Shows("Please acquire more Dilithium from Store to unlock the Holodeck."));
+		Assert.False(UIController.GetSharedInstance().isHolodeckUnlock);
+		Assert.Equal(10, HUDdisplay.g_iDilithium);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ABoostIsRefusedWithNoDilithiumAndAnUpgradeBeforeItsLevel()
+	{
+		TestGame.StartOnShipView();
+		HUDdisplay.g_iDilithium = 0;
+		TapTile(24, 3);
+		MainMenu().OnClickBoost();
+		TestGame.RunUntil(() => false, 2);
+		Assert.True(TestGame.Shows("Please purchase more Dilithium to proceed further."));
+		Assert.Equal(1, TileAt(24, 3).m_bboost6Henable);
+		Press("OnClickInSufficientDilithiumPopupOk");
+
+		// a Command Center's second level needs the player's level 2
+		HUDdisplay.g_icurrentLevel = 1;
+		MainMenu().OnClickRoomUpgrade();
+		TestGame.RunUntil(() => false, 2);
+		UnityEngine.Object.FindObjectOfType<SpecialRoomScreenInfoAction>().OnClickUpgrade();
+		TestGame.RunUntil(() => false, 2);
+		Assert.Equal(Tile.ETileState.Occupied, TileAt(24, 3).getTileState());
+		Assert.Equal(4321, HUDdisplay.g_iCommand);
+		Assert.True(PopUp.g_PopupExists);
 		NoErrors();
 	}
 }

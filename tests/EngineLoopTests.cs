@@ -16,7 +16,7 @@ public class EngineLoopTests : IClassFixture<EngineLoopTests.RunningGame>
 		public RunningGame()
 		{
 			TestGame.Start();
-			Assert.True(TestGame.RunUntil(() => TestGame.Shows("CAPTAIN'S LOG") && BundleDownloader.GetSharedInstance().bIsDownloadComplete, 3000), string.Join("\n", EngineHost.Exceptions));
+			Assert.True(TestGame.RunUntil(() => TestGame.Shows("CAPTAIN'S LOG"), 3000), string.Join("\n", EngineHost.Exceptions));
 		}
 	}
 

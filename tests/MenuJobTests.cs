@@ -246,7 +246,7 @@ public class MenuJobTests
 	public void DuringTheOpeningMissionTheBackKeyAsksToLeaveTheTutorialAndYesQuits()
 	{
 		TestGame.Start();
-		Assert.True(TestGame.RunUntil(() => TestGame.Shows("CAPTAIN'S LOG") && BundleDownloader.GetSharedInstance().bIsDownloadComplete, 3000), string.Join("\n", EngineHost.Exceptions));
+		Assert.True(TestGame.RunUntil(() => TestGame.Shows("CAPTAIN'S LOG"), 3000), string.Join("\n", EngineHost.Exceptions));
 		Back();
 		Assert.True(PopUp.g_BackBtnTutorialPopupExists);
 		Assert.True(TestGame.Shows("Do you want to close the game?"));

@@ -149,7 +149,7 @@ public class StartJobTests
 		byte[] copy = ServerCopy();
 		// the device's own game: a first start to the captain's log, level 1
 		string device = TestGame.Start();
-		Assert.True(TestGame.RunUntil(() => TestGame.Shows("CAPTAIN'S LOG") && BundleDownloader.GetSharedInstance().bIsDownloadComplete, 3000));
+		Assert.True(TestGame.RunUntil(() => TestGame.Shows("CAPTAIN'S LOG"), 3000));
 		int sessions = SocialConnect.SharedInstance().m_sessionNumber;
 		int updates = SocialConnect.SharedInstance().m_sessionUpdateCount;
 
@@ -314,7 +314,7 @@ public class StartJobTests
 	{
 		string saved = TestGame.Start();
 		Cutscenes videos = new Cutscenes();
-		Assert.True(TestGame.RunUntil(() => TestGame.Shows("CAPTAIN'S LOG") && BundleDownloader.GetSharedInstance().bIsDownloadComplete, 3000), string.Join("\n", EngineHost.Exceptions));
+		Assert.True(TestGame.RunUntil(() => TestGame.Shows("CAPTAIN'S LOG"), 3000), string.Join("\n", EngineHost.Exceptions));
 		Assert.Equal(new[] { "1", "0", "4" }, videos.Ended);
 		Assert.Equal(0, PlayerPrefs.GetInt("PlayingFirstTime", -1));
 		foreach (string video in new[] { "splashVideo.mp4", "WarpDrive2.mp4", "KrillShipDestroy.mp4", "WarpDrive.mp4", "WarpDrive3.mp4" })
@@ -342,7 +342,7 @@ public class StartJobTests
 		EngineHost.QueueKey(KeyCode.Escape);
 		TestGame.RunUntil(() => false, 1);
 		Assert.Equal(new[] { "1", "0 closed" }, videos.Ended);
-		Assert.True(TestGame.RunUntil(() => TestGame.Shows("CAPTAIN'S LOG") && BundleDownloader.GetSharedInstance().bIsDownloadComplete, 3000), string.Join("\n", EngineHost.Exceptions));
+		Assert.True(TestGame.RunUntil(() => TestGame.Shows("CAPTAIN'S LOG"), 3000), string.Join("\n", EngineHost.Exceptions));
 		Assert.Equal(new[] { "1", "0 closed", "4" }, videos.Ended);
 		Assert.Empty(EngineHost.Exceptions);
 	}

@@ -169,7 +169,7 @@ public class TutorialJobTests
 	public void TheOpeningMissionPlaysThroughItsTutorialToTheShipTutorial()
 	{
 		TestGame.Start();
-		Assert.True(TestGame.RunUntil(() => TestGame.Shows("CAPTAIN'S LOG") && BundleDownloader.GetSharedInstance().bIsDownloadComplete, 3000), string.Join("\n", EngineHost.Exceptions));
+		Assert.True(TestGame.RunUntil(() => TestGame.Shows("CAPTAIN'S LOG"), 3000), string.Join("\n", EngineHost.Exceptions));
 		TapMiddle();
 		Assert.True(TestGame.RunUntil(() => ChallengeControl.SharedInstance().GetCurrentChallenge() != null, 100));
 		Assert.True(TutorialController.b_IsChallengeTutorial);

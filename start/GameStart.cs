@@ -199,6 +199,21 @@ public static class GameStart
 		success.FindChild("Anchor - Right/btn_Accept").localPosition = new Vector3(300f, -150f, 0f);
 		success.FindChild("Anchor - Right/btn_Share").localPosition = new Vector3(300f, 0f, 0f);
 		success.FindChild("Anchor - Right/Rightpannel_03").localPosition = new Vector3(300f, 150f, 0f);
+		// the start popup of an episode or a mission, and the captain's log: accept below, reject above
+		foreach (string prefab in new string[] { "UI/Prefabs/PopUps/StartEpisodePopup", "UI/Prefabs/PopUps/Captains Log" })
+		{
+			Transform start = Resources.Load<GameObject>(prefab).transform;
+			start.FindChild("Anchor - Right/btn_Accept").localPosition = new Vector3(300f, -150f, 0f);
+			start.FindChild("Anchor - Right/btn_Reject").localPosition = new Vector3(300f, 0f, 0f);
+		}
+		// a mission's officer screen: its menu below the row of officer cards, each card with its info button
+		Transform missionInfo = Resources.Load<GameObject>("UI/Prefabs/PopUps/MissionInfo").transform;
+		missionInfo.FindChild("BottomAnchor/ScrollPanel/ScrollViewForOfficers").localPosition = new Vector3(-400f, 0f, 0f);
+		missionInfo.FindChild("BottomAnchor/Menu/Exit").localPosition = new Vector3(-300f, -250f, 0f);
+		missionInfo.FindChild("BottomAnchor/Menu/Engage").localPosition = new Vector3(300f, -250f, 0f);
+		Transform officerCard = Resources.Load<GameObject>("UI/Prefabs/MissionOfficerItem").transform;
+		officerCard.GetComponent<BoxCollider>().size = new Vector3(260f, 200f, 1f);
+		officerCard.FindChild("Btn_Info").localPosition = new Vector3(100f, 130f, 0f);
 		// an assignment row is tapped on its collider (UI pixels)
 		Resources.Load<GameObject>("UI/Prefabs/AssignmentsItem").GetComponent<BoxCollider>().size = new Vector3(900f, 70f, 1f);
 	}

@@ -55,4 +55,74 @@ public class MissionJobTests
 		Assert.Equal(0, HUDdisplay.g_iXP);
 		Assert.Empty(EngineHost.Exceptions);
 	}
+
+	/// A saved game whose second sector is explored and two officers are in reserve, at the star
+	/// map with Tau Ceti probed and its episode and red alert done (raised as they end): its
+	/// mission is next.
+	static ExplorationMapMenuAction TauCetiAtItsMission()
+	{
+		string saved = StartWithSectorTwoExplored();
+		foreach (string code in new[] { "o1833", "o1835" })
+		{
+			SessionManager.SharedInstance().SaveReservedOfficer(Avatar.GetAvatarByOfficerCode(code));
+		}
+		TestGame.Start(saved);
+		Run(TestGame.LoaderGone, 3000);
+		OpenStarMap();
+		ExplorationMapMenuAction tau = ProbeTauCeti();
+		Hashtable episodeDone = new Hashtable();
+		episodeDone["Episode"] = tau.GetCurrentTask();
+		episodeDone["Success"] = true;
+		EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_EPISODE_COMPLETED, episodeDone);
+		Hashtable alertDone = new Hashtable();
+		alertDone["RedAlert"] = tau.GetCurrentTask();
+		alertDone["Success"] = true;
+		EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_REDALERT_COMPLETED, alertDone);
+		Settle();
+		Assert.IsType<MissionInfo>(tau.GetCurrentTask());
+		return tau;
+	}
+
+	[Fact]
+	public void AMissionWithTwoChosenOfficersReportsAfterItsTimeAndItsRewardFinishesTheSystem()
+	{
+		ExplorationMapMenuAction tau = TauCetiAtItsMission();
+		Click(tau.gameObject);
+		Assert.True(TestGame.Shows("Send officers to survey the nebula."));
+		Tap(Existing("GameUI/Camera/Anchor/StartMission/Anchor - Right/btn_Accept"));
+		Mission mission = MissionControl.SharedInstance().m_pszMissionList[0];
+		Assert.Equal(2, mission.GetMissionOfficers().Count);
+		Tap(Existing("GameUI/Camera/Anchor/MissionInfo/BottomAnchor/Menu/Engage"));
+		// engage waits for its two officers
+		Assert.Equal(ESystemStatus.MISSION_READY, tau.GetSystemStatus());
+		foreach (MissionOfficers card in mission.GetMissionOfficers())
+		{
+			Tap(card.infoItem);
+		}
+		Assert.True(TestGame.Shows("SELECTED OFFICERS: 2/2"));
+		int power = HUDdisplay.g_iPower;
+		Tap(Existing("GameUI/Camera/Anchor/MissionInfo/BottomAnchor/Menu/Engage"));
+		Assert.Equal(ESystemStatus.MISSION_ACTIVE, tau.GetSystemStatus());
+		Assert.Equal(power - 50, HUDdisplay.g_iPower);
+		Assert.Equal("InProgress", SessionManager.SharedInstance().GetExplorationMissionStatus("o1600")["Status"].ToString());
+
+		// 600 s of the mission's cost time make a 10 s timer
+		Wait(() => tau.GetSystemStatus() == ESystemStatus.REPORT_READY, 12);
+		Click(tau.gameObject);
+		Assert.True(TestGame.Shows("The survey is complete.\n1 Science skill points awarded to officers."));
+		int science = Avatar.GetAvatarByOfficerCode("o1833").GetOfficerInfo().Science;
+		Tap(Existing("GameUI/Camera/Anchor/MissionSuccess/Anchor - Right/btn_Accept"));
+		Assert.Equal(science + 1, Avatar.GetAvatarByOfficerCode("o1833").GetOfficerInfo().Science);
+		UIController.GetSharedInstance().m_ptrOfficersInfoPanel.GetComponent<CharacterInfoClickAction>().OnClickCollect();
+		Settle();
+
+		// the mission was the system's last task (job E8)
+		Assert.Equal(ESystemStatus.COMPLETE, tau.GetSystemStatus());
+		Assert.Equal("RewardRecieved", SessionManager.SharedInstance().GetExplorationMissionStatus("o1600")["Status"].ToString());
+		int research = HUDdisplay.g_iResearch;
+		Wait(() => HUDdisplay.g_iResearch >= research + 150, 15);
+		Click(tau.gameObject);
+		Assert.Equal(UIController.EUIState.ExplorationSystemCompleted, UIController.GetSharedInstance().GetCurrentUIState());
+		Assert.Empty(EngineHost.Exceptions);
+	}
 }

@@ -194,17 +194,21 @@ public static class GameStart
 		purchase.FindChild("CenterMidPanel2").GetComponent<BoxCollider>().size = new Vector3(300f, 100f, 1f);
 		purchase.FindChild("CenterBotPanel").localPosition = new Vector3(0f, -150f, 0f);
 		purchase.FindChild("CenterBotPanel").GetComponent<BoxCollider>().size = new Vector3(300f, 100f, 1f);
-		// the success popup's buttons stand apart on its right side
-		Transform success = Resources.Load<GameObject>("UI/Prefabs/PopUps/MissionSuccessPopUp").transform;
-		success.FindChild("Anchor - Right/btn_Accept").localPosition = new Vector3(300f, -150f, 0f);
-		success.FindChild("Anchor - Right/btn_Share").localPosition = new Vector3(300f, 0f, 0f);
-		success.FindChild("Anchor - Right/Rightpannel_03").localPosition = new Vector3(300f, 150f, 0f);
-		// the start popup of an episode or a mission, and the captain's log: accept below, reject above
+		// the success and failure popups' buttons stand apart on their right side
+		foreach (string prefab in new string[] { "UI/Prefabs/PopUps/MissionSuccessPopUp", "UI/Prefabs/PopUps/MissionFailurePopUp" })
+		{
+			Transform result = Resources.Load<GameObject>(prefab).transform;
+			Place(result, "Anchor - Right/btn_Accept", 300f, -150f);
+			Place(result, "Anchor - Right/btn_Share", 300f, 0f);
+			Place(result, "Anchor - Right/Rightpannel_03", 300f, 150f);
+		}
+		// the start popup of an episode, a mission or an away mission, and the captain's log: accept
+		// below, reject above
 		foreach (string prefab in new string[] { "UI/Prefabs/PopUps/StartEpisodePopup", "UI/Prefabs/PopUps/Captains Log" })
 		{
 			Transform start = Resources.Load<GameObject>(prefab).transform;
-			start.FindChild("Anchor - Right/btn_Accept").localPosition = new Vector3(300f, -150f, 0f);
-			start.FindChild("Anchor - Right/btn_Reject").localPosition = new Vector3(300f, 0f, 0f);
+			Place(start, "Anchor - Right/btn_Accept", 300f, -150f);
+			Place(start, "Anchor - Right/btn_Reject", 300f, 0f);
 		}
 		// a mission's officer screen: its menu below the row of officer cards, each card with its info button
 		Transform missionInfo = Resources.Load<GameObject>("UI/Prefabs/PopUps/MissionInfo").transform;
@@ -214,8 +218,24 @@ public static class GameStart
 		Transform officerCard = Resources.Load<GameObject>("UI/Prefabs/MissionOfficerItem").transform;
 		officerCard.GetComponent<BoxCollider>().size = new Vector3(260f, 200f, 1f);
 		officerCard.FindChild("Btn_Info").localPosition = new Vector3(100f, 130f, 0f);
+		// the away team's screen: its engage and exit buttons apart at its bottom
+		Transform awayTeam = anchor.FindChild("AwayMissionCharacterSelectionScreen");
+		Place(awayTeam, "BottomAnchor/btn_Accept", 300f, -250f);
+		Place(awayTeam, "BottomAnchor/btn_Reject", -300f, -250f);
 		// an assignment row is tapped on its collider (UI pixels)
 		Resources.Load<GameObject>("UI/Prefabs/AssignmentsItem").GetComponent<BoxCollider>().size = new Vector3(900f, 70f, 1f);
+	}
+
+	/// <summary>
+	/// A button of a prefab or panel at its place (UI pixels) with its tap box, on the kit's layer
+	/// as the kit's widgets are.
+	/// </summary>
+	static void Place(Transform root, string path, float x, float y)
+	{
+		Transform button = root.FindChild(path);
+		button.localPosition = new Vector3(x, y, 0f);
+		button.gameObject.layer = LayerMask.NameToLayer("NGUI");
+		button.GetComponent<BoxCollider>().size = new Vector3(200f, 100f, 1f);
 	}
 
 	static void Button(MonoBehaviour handler, string path, string method)

@@ -133,7 +133,13 @@ public static class JobPlayer
 	/// accept), making it ready for its missions; returns it.
 	public static ExplorationMapMenuAction ProbeTauCeti()
 	{
-		ExplorationMapMenuAction tau = StarSystem("Tau Ceti");
+		return ProbeSystem("Tau Ceti");
+	}
+
+	/// Probes a system of the second sector as ProbeTauCeti does; returns it.
+	public static ExplorationMapMenuAction ProbeSystem(string name)
+	{
+		ExplorationMapMenuAction tau = StarSystem(name);
 		Click(tau.gameObject);
 		Click(Bottom + "PannelUnexplored/BottomPannel_04");
 		Click(tau.gameObject);

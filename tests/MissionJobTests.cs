@@ -125,4 +125,60 @@ public class MissionJobTests
 		Assert.Equal(UIController.EUIState.ExplorationSystemCompleted, UIController.GetSharedInstance().GetCurrentUIState());
 		Assert.Empty(EngineHost.Exceptions);
 	}
+
+	[Fact]
+	public void AnAwayTeamBeamsDownExploresThePlanetsNodesAndBringsItsOfficerRewardHome()
+	{
+		StartWithSectorTwoExplored();
+		ExplorationMapMenuAction kepler = ProbeSystem("Kepler");
+		Click(kepler.gameObject);
+		Assert.True(TestGame.Shows("Beam down to the outpost on Kepler IV."));
+		Tap(Existing("GameUI/Camera/Anchor/StartAwayMission/Anchor - Right/btn_Accept"));
+		// the cutscene plays, then the mission's intro runs its 5 s to the away team's screen
+		Wait(() => UIController.GetSharedInstance().GetCurrentUIState() == UIController.EUIState.AwayMissionCharacterSelectionScreen, 7);
+		AwayMission mission = AwayMissionControl.SharedInstance().GetCurrentAwayMission();
+		Settle();
+		Settle();
+		Settle();
+		// the mission's ranks (captain, engineer, security) are chosen; engage beams them down
+		Tap(GameObject.Find("GameUI/Camera/Anchor/AwayMissionCharacterSelectionScreen/BottomAnchor/btn_Accept"));
+		Wait(() => mission.m_CurrentState == EAwayMissionStates.StartStory, 5);
+		// the landing story (job F4) is tapped through to the planet's map
+		TapThrough(() => mission.m_CurrentState == EAwayMissionStates.PlanetaryBackground, 40);
+
+		Transform map = GameObject.Find("PlanetBackground").transform;
+		Assert.False(map.FindChild("o1411").gameObject.activeSelf);
+		ExploreNode(mission, map.FindChild("o1410"));
+		Assert.True(map.FindChild("o1411").gameObject.activeSelf);
+		// the gate's dialogue, its log, then its challenge
+		ExploreNode(mission, map.FindChild("o1411"));
+		STChallenge challenge = ChallengeControl.SharedInstance().GetCurrentChallenge();
+		TapThrough(() => challenge.GetState() == EChallengeState.IDLE, 40);
+		EnergyScreen().StartButton();
+		PlayEnergyChallenge(challenge, 10);
+		Assert.Equal(EChallengeState.SUCCESS, challenge.GetState());
+		Wait(() => mission.m_CurrentState == EAwayMissionStates.PopUp, 3);
+		Assert.True(TestGame.Shows("The gate is open."));
+		Tap(Existing("GameUI/Camera/Anchor/CaptainsLog/Anchor - Right/btn_Accept"));
+
+		Wait(() => mission.m_CurrentState == EAwayMissionStates.AwayMissionComplete, 3);
+		Assert.True(TestGame.Shows("The outpost is secured."));
+		Tap(Existing("GameUI/Camera/Anchor/AwayMissionFail/Anchor - Right/btn_Accept"));
+		Assert.Null(AwayMissionControl.SharedInstance().GetCurrentAwayMission());
+		Assert.IsType<OfficerStoryInfo>(kepler.GetCurrentTask());
+		Assert.NotNull(Avatar.GetAvatarByOfficerCode("o1850"));
+		Assert.NotNull(SessionManager.SharedInstance().GetFinishedChallengesList()["oc13-o1400"]);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	/// Taps a node of the away mission's map and reads its dialogue and log through to the log's
+	/// accept.
+	static void ExploreNode(AwayMission mission, Transform node)
+	{
+		Vector3 point = Camera.main.WorldToScreenPoint(node.position);
+		EngineHost.QueueClick(new Vector2(point.x, point.y));
+		Settle();
+		TapThrough(() => mission.m_CurrentState == EAwayMissionStates.PopUp, 20);
+		Tap(Existing("GameUI/Camera/Anchor/CaptainsLog/Anchor - Right/btn_Accept"));
+	}
 }

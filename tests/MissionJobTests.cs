@@ -137,20 +137,34 @@ public class MissionJobTests
 		// the cutscene plays, then the mission's intro runs its 5 s to the away team's screen
 		Wait(() => UIController.GetSharedInstance().GetCurrentUIState() == UIController.EUIState.AwayMissionCharacterSelectionScreen, 7);
 		AwayMission mission = AwayMissionControl.SharedInstance().GetCurrentAwayMission();
+		BeamDownAndExploreKeplerIV(mission);
+		Wait(() => mission.m_CurrentState == EAwayMissionStates.AwayMissionComplete, 3);
+		Assert.True(TestGame.Shows("The outpost is secured."));
+		Tap(Existing("GameUI/Camera/Anchor/AwayMissionFail/Anchor - Right/btn_Accept"));
+		Assert.Null(AwayMissionControl.SharedInstance().GetCurrentAwayMission());
+		Assert.IsType<OfficerStoryInfo>(kepler.GetCurrentTask());
+		Assert.NotNull(Avatar.GetAvatarByOfficerCode("o1850"));
+		Assert.NotNull(SessionManager.SharedInstance().GetFinishedChallengesList()["oc13-o1400"]);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	/// From the away team's screen of the Kepler IV away mission: the mission's ranks engaged and
+	/// beamed down, the landing story (job F4) tapped through, the landing site's log read, the
+	/// gate's dialogue and log read and its challenge won, the gate's success log accepted.
+	static void BeamDownAndExploreKeplerIV(AwayMission mission)
+	{
 		Settle();
 		Settle();
 		Settle();
 		// the mission's ranks (captain, engineer, security) are chosen; engage beams them down
 		Tap(GameObject.Find("GameUI/Camera/Anchor/AwayMissionCharacterSelectionScreen/BottomAnchor/btn_Accept"));
 		Wait(() => mission.m_CurrentState == EAwayMissionStates.StartStory, 5);
-		// the landing story (job F4) is tapped through to the planet's map
 		TapThrough(() => mission.m_CurrentState == EAwayMissionStates.PlanetaryBackground, 40);
 
 		Transform map = GameObject.Find("PlanetBackground").transform;
 		Assert.False(map.FindChild("o1411").gameObject.activeSelf);
 		ExploreNode(mission, map.FindChild("o1410"));
 		Assert.True(map.FindChild("o1411").gameObject.activeSelf);
-		// the gate's dialogue, its log, then its challenge
 		ExploreNode(mission, map.FindChild("o1411"));
 		STChallenge challenge = ChallengeControl.SharedInstance().GetCurrentChallenge();
 		TapThrough(() => challenge.GetState() == EChallengeState.IDLE, 40);
@@ -160,15 +174,6 @@ public class MissionJobTests
 		Wait(() => mission.m_CurrentState == EAwayMissionStates.PopUp, 3);
 		Assert.True(TestGame.Shows("The gate is open."));
 		Tap(Existing("GameUI/Camera/Anchor/CaptainsLog/Anchor - Right/btn_Accept"));
-
-		Wait(() => mission.m_CurrentState == EAwayMissionStates.AwayMissionComplete, 3);
-		Assert.True(TestGame.Shows("The outpost is secured."));
-		Tap(Existing("GameUI/Camera/Anchor/AwayMissionFail/Anchor - Right/btn_Accept"));
-		Assert.Null(AwayMissionControl.SharedInstance().GetCurrentAwayMission());
-		Assert.IsType<OfficerStoryInfo>(kepler.GetCurrentTask());
-		Assert.NotNull(Avatar.GetAvatarByOfficerCode("o1850"));
-		Assert.NotNull(SessionManager.SharedInstance().GetFinishedChallengesList()["oc13-o1400"]);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	/// Taps a node of the away mission's map and reads its dialogue and log through to the log's
@@ -180,5 +185,42 @@ public class MissionJobTests
 		Settle();
 		TapThrough(() => mission.m_CurrentState == EAwayMissionStates.PopUp, 20);
 		Tap(Existing("GameUI/Camera/Anchor/CaptainsLog/Anchor - Right/btn_Accept"));
+	}
+
+	[Fact]
+	public void AnEpisodePlaysItsLogStoryChallengeAndAwayMissionInTurnAndMovesTheSystemOn()
+	{
+		StartWithSectorTwoExplored();
+		ExplorationMapMenuAction tau = ProbeTauCeti();
+		Click(tau.gameObject);
+		Assert.True(TestGame.Shows("A Saurian vessel hails your ship."));
+		Tap(Existing("GameUI/Camera/Anchor/StartEpisode/Anchor - Right/btn_Accept"));
+		// the cutscene, then the episode's intro runs its 5 s to the captain's log
+		Wait(() => Existing("GameUI/Camera/Anchor/CaptainsLog") != null, 7);
+		Assert.True(TestGame.Shows("Captain's log. We answer a hail from a Saurian vessel."));
+		Tap(Existing("GameUI/Camera/Anchor/CaptainsLog/Anchor - Right/btn_Accept"));
+
+		// the story scene (job F4) is tapped through to the diplomacy challenge, which is won
+		TapThrough(() => ChallengeControl.SharedInstance().GetCurrentChallenge() != null, 40);
+		STChallenge challenge = ChallengeControl.SharedInstance().GetCurrentChallenge();
+		Assert.Equal("o1202", challenge.GetChallengeInfo().code);
+		TapThrough(() => challenge.GetState() == EChallengeState.IDLE, 40);
+		EnergyScreen().StartButton();
+		PlayEnergyChallenge(challenge, 10);
+		Assert.Equal(EChallengeState.SUCCESS, challenge.GetState());
+
+		// the away mission comes next
+		Wait(() => UIController.GetSharedInstance().GetCurrentUIState() == UIController.EUIState.AwayMissionCharacterSelectionScreen, 7);
+		AwayMission mission = AwayMissionControl.SharedInstance().GetCurrentAwayMission();
+		BeamDownAndExploreKeplerIV(mission);
+		// in an episode the away mission ends with its map; the episode shows the result
+		Wait(() => EpisodeControl.SharedInstance().GetCurrentEpisode().m_PopupType == Episode.PopupType.Episode_Success, 3);
+		Assert.True(TestGame.Shows("The Saurians agree to talk."));
+		Tap(Existing("GameUI/Camera/Anchor/EpisodeSuccess/Anchor - Right/btn_Accept"));
+		Assert.Null(EpisodeControl.SharedInstance().GetCurrentEpisode());
+		Assert.IsType<RedAlertInfo>(tau.GetCurrentTask());
+		Assert.NotNull(SessionManager.SharedInstance().GetFinishedChallengesList()["oc11-o1121"]);
+		Assert.Equal("o1300", SessionManager.SharedInstance().GetQuadrantSystemStatus("o1552")["systemCurrentTaskCode"].ToString());
+		Assert.Empty(EngineHost.Exceptions);
 	}
 }

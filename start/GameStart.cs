@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using UnityEngine;
@@ -51,7 +52,8 @@ public static class GameStart
 	static void CreateLoaderScene()
 	{
 		GameObject driver = GameObject.Find("MainDriver");
-		driver.GetComponent<MainDriver>();
+		// the driver's two room atlases, prefabs the scene names
+		driver.GetComponent<MainDriver>().roomAtlases = new UIAtlas[] { Resources.Load<GameObject>("UI/Atlases/RoomsAtlas1").GetComponent<UIAtlas>(), Resources.Load<GameObject>("UI/Atlases/RoomsAtlas2").GetComponent<UIAtlas>() };
 		driver.GetComponent<BundleDownloader>();
 		driver.GetComponent<SocialConnect>();
 		driver.GetComponent<MediaPlayerBehavior>();
@@ -77,7 +79,8 @@ public static class GameStart
 		GameObject.Find("Billing").GetComponent<IAPEvents_Callbacks>();
 		GameObject camera = GameObject.Find("Main Camera");
 		camera.tag = "MainCamera";
-		camera.GetComponent<Camera>();
+		// the ship lies at z 100 and the game puts the camera at z -1000: the scene's far plane reaches it
+		camera.GetComponent<Camera>().farClipPlane = 2000f;
 		camera.GetComponent<ViewDrag>();
 		camera.GetComponent<Zoom>();
 
@@ -126,6 +129,37 @@ public static class GameStart
 		// the HUD's detail pop-ups, shown by their buttons
 		Hidden("GameUI/Camera/Anchor/MainMenuPanel/Anchor - Top/Panel/HudTopShape_05a/XPDetails");
 		Hidden("GameUI/Camera/Anchor/MainMenuPanel/Anchor - Top/Panel/HudTopShape_06/CrewDetails");
+		// the UI camera looks at its widgets from in front of them, as the kit's cameras do
+		GameObject.Find("GameUI/Camera").GetComponent<Camera>().nearClipPlane = -10f;
+		// the build menu's room card is a widget; its "!" button, off the card's middle, takes taps too
+		GameObject card = Resources.Load<GameObject>("UI/Prefabs/ItemOne");
+		card.layer = LayerMask.NameToLayer("NGUI");
+		GameObject exclaim = card.transform.FindChild("Exclamation").gameObject;
+		exclaim.layer = card.layer;
+		exclaim.tag = "Exclaim";
+		exclaim.transform.localPosition = new Vector3(120f, 120f, 0f);
+		exclaim.GetComponent<BoxCollider>();
+		// the room menus' close buttons, which the back key takes over
+		Button<MainMenuAction>("MainMenuPanel/Anchor - Bottom/Panel/btn_Close", "OnClickMoveRoomClose");
+		Button<MainMenuAction>("MainMenuPanel/Anchor - Bottom/PanelStaticRooms/btn_Close", "OnClickStaticRoomClose");
+		Button<MainMenuAction>("MainMenuPanel/Anchor - Bottom/PanelConstruct/btn_Close", "OnClickRoomConstructClose");
+		Button<HandleRoomMove>("MainMenuPanel/Anchor - Bottom/PanelDamage/btn_Close", "OnClickClose");
+		Button<HandleRoomMove>("MainMenuPanel/Anchor - Bottom/PanelRepair/btn_Close", "OnClickClose");
+		Button<EmptyRoomClickAction>("EmptyRoomClickPanel/Anchor - Bottom/Panel/btn_exit", "OnClickExit");
+		// the build menu's bottom bar (its exit button) sits below the cards
+		GameObject.Find("GameUI/Camera/Anchor/EmptyRoomClickPanel/Anchor - Bottom").transform.localPosition = new Vector3(0f, -280f, 0f);
+		// the purchase screens' and the gallery's back buttons, which the back key takes over
+		Button<CommandMenuAction>("CommandPanel/Purachase_Right/Rightpannel_04", "OnClickExit");
+		Button<ResearchScreenMenuAction>("ResearchPanel/Purachase_Right/Rightpannel_04", "OnClickExit");
+		Button<PowerPurchaseMenuAction>("PowerPanel/Purachase_Right/Rightpannel_04", "OnClickExit");
+		Button<DilithiumPurchaseMenuAction>("DilithiumPurchasePanel/Purachase_Right/Rightpannel_04", "OnClickExit");
+		Button<GalleryScreenAction>("Gallery/TopAnchor/TopPanel06", "OnClickBack");
+		Button<GalleryScreenAction>("Gallery/TopAnchor/TopPanel07", "OnClickFullImageBack");
+		// the HUD's ship view button, which the back key takes over on the exploration map
+		Button<MainMenuAction>("MainMenuPanel/Anchor - Top/Panel/HudTopShape_07a", "OnClickExplorationExit");
+		// the ship info screens' labels hold the code of the ship each screen sells
+		GameObject.Find("GameUI/Camera/Anchor/NextGenerationInfoScreen/Anchor_Center/lblShipCode").GetComponent<UILabel>().text = Const.SHIP_TNG_CODE;
+		GameObject.Find("GameUI/Camera/Anchor/OriginalSeriesInfoScreen/Anchor_Center/lblShipCode").GetComponent<UILabel>().text = Const.SHIP_TOS_CODE;
 		Hidden("GameUI/Camera/Anchor/TextAnnouncement").GetComponent<OfferManager>();
 		Hidden("GameUI/Camera/Anchor/ImageAnnouncement").GetComponent<OfferManager>();
 		Hidden("GameUI/Camera/Anchor/FederationRoom").GetComponent<VIPRoomAction>();
@@ -146,6 +180,11 @@ public static class GameStart
 		GameObject.Find("OT/Animations/officer_sleeves").GetComponent<OTAnimation>();
 		GameObject.Find("OT/Animations/femaleofficer_sleeves").GetComponent<OTAnimation>();
 
+		// the cheat screen's row prefab: its collider, tagged as the screen's tap looks for it
+		GameObject cheatRow = Resources.Load<GameObject>("UI/Prefabs/challengeItem");
+		cheatRow.tag = "Cheat";
+		cheatRow.GetComponent<BoxCollider>().size = new Vector3(800, 120, 1);
+
 		// the avatar prefabs: a head, a body of five parts and legs, each an animating sprite; the crew's
 		// legs are parts of the body (Avatar tints the body's "leg" parts), so the crew have no Legs
 		foreach (string avatar in new string[] { "OfficerMale", "OfficerFemale", "CrewMale", "CrewFemale", "Alien" })
@@ -162,6 +201,13 @@ public static class GameStart
 			}
 		}
 
+		// the ship's room images: a tile (scaled 0.02 by 0.06) shows one 180 by 120 units
+		GameObject.Find("OT/Containers/ShipRooms").GetComponent<OTSpriteAtlasCocos2D>().sceneFrameSize = new Vector2(9000f, 2000f);
+		// the video ad popup prefab: its script, which its claim and exit buttons call
+		GameObject videoAdPopup = Resources.Load<GameObject>("UI/Prefabs/PopUps/VideoAdPopup");
+		VideoAdPopupBehaviour videoAd = videoAdPopup.GetComponent<VideoAdPopupBehaviour>();
+		videoAdPopup.transform.FindChild("Buttons/Btn_Claim").GetComponent<UIButton>().onClick = new List<EventDelegate> { new EventDelegate(videoAd, "OnClickClaim") };
+		videoAdPopup.transform.FindChild("Buttons/Btn_Exit").GetComponent<UIButton>().onClick = new List<EventDelegate> { new EventDelegate(videoAd, "OnClickOk") };
 		WireSceneButtons();
 
 		OTTileMap tileMap = GameObject.Find("TileMap").GetComponent<OTTileMap>();
@@ -184,7 +230,6 @@ public static class GameStart
 		// the HUD's anchors hold it to the top and bottom edges of the screen (UI pixels)
 		menu.transform.FindChild("Anchor - Top").localPosition = new Vector3(0f, Screen.height / 2f, 0f);
 		menu.transform.FindChild("Anchor - Bottom").localPosition = new Vector3(0f, -Screen.height / 2f, 0f);
-		Button(menu, "Anchor - Top/Panel/HudTopShape_07a", "OnClickExplorationExit");
 		Button(menu, "Anchor - Bottom/PannelUnexplored/BottomPannel_04", "OnClickExplorationEngage");
 		Button(menu, "Anchor - Bottom/PannelUnexplored/BottomPannel_05", "OnClickSystemExit");
 		Button(menu, "Anchor - Bottom/PannelProbing/BottomPannel_04", "OnClickProbingSpeedUp");
@@ -261,6 +306,16 @@ public static class GameStart
 	static void Script<T>(string panel) where T : Component
 	{
 		GameObject.Find("GameUI/Camera/Anchor/" + panel).GetComponent<T>();
+	}
+
+	/// <summary>
+	/// A button of a panel of the game UI whose click calls a method of the panel's script.
+	/// </summary>
+	static void Button<T>(string path, string method) where T : MonoBehaviour
+	{
+		int panel = path.IndexOf('/');
+		T script = GameObject.Find("GameUI/Camera/Anchor/" + path.Substring(0, panel)).GetComponent<T>();
+		Button(script, path.Substring(panel + 1), method);
 	}
 
 	static GameObject Hidden(string path)

@@ -5,8 +5,9 @@ using static JobPlayer;
 
 /// A challenge's own controls (jobs F2, F3) in a red alert of a probed Tau Ceti, as its screen's
 /// buttons run them: paused, resumed and aborted, which loses the alert; icons bought with
-/// dilithium, refused when the player has too little. (A challenge won and lost is in
-/// MissionJobTests; the pause rules of both screens are in ChallengeTests.)
+/// dilithium, refused when the player has too little. The holodeck (job F5) lists the challenges
+/// finished. (A challenge won and lost is in MissionJobTests; the pause rules of both screens are
+/// in ChallengeTests.)
 public class ChallengeJobTests
 {
 	[Fact]
@@ -48,6 +49,29 @@ public class ChallengeJobTests
 		EnergyScreen().DilithiumButton();
 		Assert.Equal(1, HUDdisplay.g_iDilithium);
 		Assert.False(EnergyScreen().transform.FindChild("Anchor - Top/Panel/SpendDilithium").GetComponent<UIButton>().enabled);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void TheHolodeckListsTheFinishedChallengesWithTheirSystemAndCosts()
+	{
+		string saved = TestGame.NewSavedGame();
+		Tile holodeck = Map.m_pszTileArray.Find(t => t.getRow() == 28 && t.getCol() == 3);
+		holodeck.m_RoomData = UIController.GetSharedInstance().GetBaseRoom("o1925");
+		SessionManager.SharedInstance().AddPlacedObject(holodeck);
+		// the red alert of Tau Ceti was won
+		QuadrantSystemInfo tau = ExplorationInfo.GetExplorationFromStringCode("oc7-o31").GetQuadrantSystemFromStringCode("oc29-o1552");
+		SessionManager.SharedInstance().SaveFinishedChallenge(new RedAlertInfo(HashTableRetrieval.GetHashTableFromStringCode("oc12-o1300")), tau);
+		TestGame.Start(saved);
+		Run(TestGame.LoaderGone, 3000);
+		Settle();
+
+		ShipJobTests.TapTile(28, 3);
+		Assert.Equal(UIController.EUIState.HolodeckRoomMenu, UIController.GetSharedInstance().GetCurrentUIState());
+		Assert.True(TestGame.Shows("RED ALERT"));
+		Assert.True(TestGame.Shows("Intruder Alert"));
+		Assert.True(TestGame.Shows("Tau Ceti"));
+		Assert.False(GameObject.Find("GameUI/Camera/Anchor/HolodeckRoomScreen/CenterPanel/NoChallenges").GetComponent<UILabel>().enabled);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }

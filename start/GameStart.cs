@@ -267,6 +267,25 @@ public static class GameStart
 		Transform awayTeam = anchor.FindChild("AwayMissionCharacterSelectionScreen");
 		Place(awayTeam, "BottomAnchor/btn_Accept", 300f, -250f);
 		Place(awayTeam, "BottomAnchor/btn_Reject", -300f, -250f);
+		// the mini game: its HUD buttons, the ship's trigger that takes in the rewards (on the ship, left
+		// of the view), the asteroid it shoots and the rewards it pulls in (world units)
+		Button(menu, "Anchor - Bottom/HudBottomPanel/HudBottomShape_01", "OnClickMiniGamePlay");
+		Button(menu, "Anchor - Bottom/HudBottomPanel/HudBottomShape_01b", "OnClickMiniGameExit");
+		GameObject shipTrigger = Resources.Load<GameObject>("MiniGame/Prefabs/SpaceShip/SpaceShipTrigger");
+		shipTrigger.transform.position = new Vector3(-600f, 0f, 0f);
+		shipTrigger.GetComponent<SpaceShipTrigger>();
+		shipTrigger.GetComponent<Rigidbody>();
+		shipTrigger.GetComponent<BoxCollider>().isTrigger = true;
+		shipTrigger.GetComponent<BoxCollider>().size = new Vector3(200f, 200f, 10f);
+		GameObject asteroid = Resources.Load<GameObject>("MiniGame/Prefabs/Asteroids/asteroid");
+		asteroid.GetComponent<Asteroid>().SpriteImage = new Sprite[0];
+		asteroid.GetComponent<Asteroid>().type = Asteroid.EAsteroidType.None;
+		asteroid.GetComponent<SpriteRenderer>();
+		asteroid.GetComponent<BoxCollider>().size = new Vector3(120f, 120f, 10f);
+		foreach (string reward in new string[] { "Dilithium_old", "Command_old", "Research_old", "Power_old" })
+		{
+			Resources.Load<GameObject>("UI/Prefabs/Powers/" + reward).GetComponent<SpriteRenderer>();
+		}
 		// an assignment row is tapped on its collider (UI pixels)
 		Resources.Load<GameObject>("UI/Prefabs/AssignmentsItem").GetComponent<BoxCollider>().size = new Vector3(900f, 70f, 1f);
 	}

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's Collider, BoxCollider and Rigidbody: they keep their settings; Physics.Raycast reads the boxes.
+// Stand-in for the Unity engine's Collider, BoxCollider and Rigidbody: they keep their settings; Physics.Raycast reads the
+// boxes, and the player loop sends OnTriggerEnter when a trigger box comes to overlap another (one side with a Rigidbody).
 namespace UnityEngine
 {
 	/// <summary>A shape rays can hit.</summary>

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's player loop: the host (start program, tests) runs frames with it and sends it
-// pause, focus, quit and input; it keeps the scene's objects and runs their messages, coroutines and Invoke timers.
+// pause, focus, quit and input; it keeps the scene's objects and runs their messages, coroutines, Invoke timers and
+// trigger contacts.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -74,6 +75,7 @@ namespace UnityEngine
 			}
 			RunInvokes();
 			RunCoroutines(false);
+			RunTriggers();
 			float dt = Time.deltaTime;
 			foreach (Component c in s_Ticking.ToArray())
 			{
@@ -167,6 +169,7 @@ namespace UnityEngine
 			s_Coroutines.Clear();
 			s_Invokes.Clear();
 			s_Destroys.Clear();
+			s_Touching.Clear();
 			s_PendingLevel = -1;
 			s_PendingOperation = null;
 			s_QuitSent = false;
@@ -339,6 +342,88 @@ namespace UnityEngine
 					CallMessage(b, message, arg, hasArg);
 				}
 			}
+		}
+
+		// ---- triggers ----
+
+		private static HashSet<KeyValuePair<Collider, Collider>> s_Touching = new HashSet<KeyValuePair<Collider, Collider>>();
+
+		/// <summary>OnTriggerEnter(other) to the scripts of both objects when two enabled boxes of active objects
+		/// come to overlap, one of them a trigger and one of the two objects with a Rigidbody, as the engine's
+		/// physics sends it.</summary>
+		private static void RunTriggers()
+		{
+			List<BoxCollider> boxes = new List<BoxCollider>();
+			List<BoxCollider> triggers = new List<BoxCollider>();
+			HashSet<GameObject> bodies = new HashSet<GameObject>();
+			foreach (GameObject go in SceneObjects())
+			{
+				if (go.activeInHierarchy)
+				{
+					foreach (Component c in go.m_Components)
+					{
+						BoxCollider box = c as BoxCollider;
+						if (box != null && box.enabled && !box.m_Destroyed)
+						{
+							boxes.Add(box);
+							if (box.isTrigger)
+							{
+								triggers.Add(box);
+							}
+						}
+						if (c is Rigidbody)
+						{
+							bodies.Add(go);
+						}
+					}
+				}
+			}
+			HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
+			foreach (BoxCollider a in triggers)
+			{
+				foreach (BoxCollider b in boxes)
+				{
+					if (a == b || (b.isTrigger && touching.Contains(new KeyValuePair<Collider, Collider>(b, a))))
+					{
+						continue;
+					}
+					if ((bodies.Contains(a.gameObject) || bodies.Contains(b.gameObject)) && Overlap(a, b))
+					{
+						KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(a, b);
+						touching.Add(pair);
+						if (!s_Touching.Contains(pair) && !s_Touching.Contains(new KeyValuePair<Collider, Collider>(b, a)))
+						{
+							SendTrigger(a.gameObject, b);
+							SendTrigger(b.gameObject, a);
+						}
+					}
+				}
+			}
+			s_Touching = touching;
+		}
+
+		private static void SendTrigger(GameObject go, Collider other)
+		{
+			foreach (Component c in go.m_Components.ToArray())
+			{
+				MonoBehaviour b = c as MonoBehaviour;
+				if (b != null && Runs(b))
+				{
+					CallMessage(b, "OnTriggerEnter", other, true);
+				}
+			}
+		}
+
+		/// <summary>Whether the world boxes of two colliders overlap (in x and y; depth is not compared, as
+		/// the game's 2D scenes stack their objects in z).</summary>
+		private static bool Overlap(BoxCollider a, BoxCollider b)
+		{
+			Vector3 pa = a.transform.position, sa = a.transform.lossyScale;
+			Vector3 pb = b.transform.position, sb = b.transform.lossyScale;
+			float ax = pa.x + a.center.x * sa.x, ay = pa.y + a.center.y * sa.y;
+			float bx = pb.x + b.center.x * sb.x, by = pb.y + b.center.y * sb.y;
+			return Math.Abs(ax - bx) * 2f <= Math.Abs(a.size.x * sa.x) + Math.Abs(b.size.x * sb.x)
+				&& Math.Abs(ay - by) * 2f <= Math.Abs(a.size.y * sa.y) + Math.Abs(b.size.y * sb.y);
 		}
 
 		// ---- destruction ----

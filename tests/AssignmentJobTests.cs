@@ -20,6 +20,22 @@ public class AssignmentJobTests
 
 	/// A saved game (TestGame.NewSavedGame) with a training room built at (28,3) and the given XP,
 	/// started up to the ship view.
+	/// A saved game (TestGame.NewSavedGame) at the level with the assignments done, started up to
+	/// the ship view.
+	static void StartWithAssignmentsDone(int level, params string[] codes)
+	{
+		string saved = TestGame.NewSavedGame();
+		foreach (string code in codes)
+		{
+			SessionManager.SharedInstance().SaveCompletedAssignment(AssignmentManager.GetSharedInstance().GetAssignmentData(code));
+		}
+		HUDdisplay.g_icurrentLevel = level;
+		SessionManager.SharedInstance().UpdateHUDDetailsKey();
+		TestGame.Start(saved);
+		Run(TestGame.LoaderGone, 3000);
+		Settle();
+	}
+
 	static string StartWithATrainingRoom(int xp)
 	{
 		string saved = TestGame.NewSavedGame();
@@ -102,5 +118,62 @@ public class AssignmentJobTests
 		Run(TestGame.LoaderGone, 3000);
 		Assert.Equal(4, HUDdisplay.g_icurrentLevel);
 		Assert.Equal(610, HUDdisplay.g_iXP);
+	}
+
+	[Fact]
+	public void TheListHoldsTheAssignmentsOfReachedLevelsWhoseParentIsDone()
+	{
+		// Tau Ceti's exploration (e248) is done: its children of level 2 show, the level 3 one not
+		StartWithAssignmentsDone(2, "e287", "e31", "e222", "e248");
+		UIController.GetSharedInstance().m_ptrMainMenu.GetComponent<MainMenuAction>().OnClickAssignments();
+		Settle();
+		Assert.True(TestGame.Shows("Build two command centers"));
+		Assert.True(TestGame.Shows("Play the episode A Message from Vrel"));
+		Assert.True(TestGame.Shows("Like us on Facebook"));
+		Assert.False(TestGame.Shows("Recruit an officer"));
+		Assert.False(TestGame.Shows("Explore the Tau Ceti system"));
+		Assert.Equal("4", GameObject.Find("GameUI/Camera/Anchor/MainMenuPanel/Anchor - Top/Panel/HudTopShape_08/Text_AssignmentNo").GetComponent<UILabel>().text);
+		Assert.Contains(AssignmentManager.GetSharedInstance().GetCurrentLevelAssignments(3), a => a.code == "e69");
+
+		// closing the list saves nothing and gives the ship back
+		Click("GameUI/Camera/Anchor/AssignmentsScreen/Center Anchor/ExitBG");
+		Assert.False(UIController.GetSharedInstance().m_ptrAssignmentsPanel.activeSelf);
+		Assert.Empty(SessionManager.SharedInstance().GetPendingAssignments());
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void AcceptingAnExplorationAssignmentOpensTheStarMap()
+	{
+		StartWithAssignmentsDone(3, "e287", "e31", "e222");
+		UIController.GetSharedInstance().m_ptrMainMenu.GetComponent<MainMenuAction>().OnClickAssignments();
+		Settle();
+		Tap(GameObject.Find("GameUI/Camera/Anchor/AssignmentsScreen/Center Anchor/DraggablePanel/Assignmente248"));
+		Assert.True(TestGame.Shows("Explore the Tau Ceti system."));
+		Click(AssignmentPopup + "/Right/btn_Accept");
+		Assert.Equal(UIController.EUIState.ExplorationMap, UIController.GetSharedInstance().GetCurrentUIState());
+		Assert.Equal(2, ExplorationControl.SharedInstance().getPageNumber());
+		Assert.True(AssignmentManager.GetSharedInstance().isAccepted("e248"));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void ALevelUpToEveryFifthLevelFromThreeBringsTheRatePrompt()
+	{
+		string saved = TestGame.NewSavedGame();
+		Tile tile = Map.m_pszTileArray.Find(t => t.getRow() == 28 && t.getCol() == 3);
+		tile.m_RoomData = UIController.GetSharedInstance().GetBaseRoom("o1921");
+		SessionManager.SharedInstance().AddPlacedObject(tile);
+		HUDdisplay.g_icurrentLevel = 7;
+		HUDdisplay.g_iXP = 2790;
+		SessionManager.SharedInstance().UpdateHUDDetailsKey();
+		TestGame.Start(saved);
+		Run(TestGame.LoaderGone, 3000);
+		Wait(PopupOpen, 4);
+		Click(AssignmentPopup + "/Right/btn_Accept");
+		// 2810 XP pass level 7's 2800: level 8 is 3 + 5
+		Wait(() => HUDdisplay.g_icurrentLevel == 8, 8);
+		Wait(() => UIController.GetSharedInstance().g_ptrRateTheAppPanel.activeSelf, 15);
+		Assert.Empty(EngineHost.Exceptions);
 	}
 }

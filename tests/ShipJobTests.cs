@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -37,6 +38,19 @@ public class ShipJobTests
 			.First(g => g.tag == "Roomscroll" && g.transform.FindChild("code").GetComponent<UILabel>().text == roomCode);
 	}
 
+	/// Points at a button of the UI and clicks it, as the kit delivers a click to the button under the finger.
+	public static void Click(GameObject button)
+	{
+		Touch touch = new Touch();
+		Vector3 screen = UIController.camera_nui.WorldToScreenPoint(button.transform.position);
+		touch.position = new Vector2(screen.x, screen.y);
+		touch.phase = TouchPhase.Stationary;
+		EngineHost.QueueTouch(touch);
+		TestGame.RunUntil(() => false, 1);
+		button.SendMessage("OnClick");
+		TestGame.RunUntil(() => false, 2);
+	}
+
 	/// Clicks the shown button that runs the handler (a popup's YES, NO, OK).
 	public static void Press(string handler)
 	{
@@ -60,6 +74,14 @@ public class ShipJobTests
 			Thread.Sleep(2);
 		}
 		return condition();
+	}
+
+	/// Lets seconds of a game timer pass: the game's timers run on the wall clock, so the timer's start
+	/// moves back.
+	public static void Elapse(Timer timer, float seconds)
+	{
+		FieldInfo start = typeof(Timer).GetField("m_Start", BindingFlags.NonPublic | BindingFlags.Instance);
+		start.SetValue(timer, ((DateTime)start.GetValue(timer)).AddSeconds(-seconds));
 	}
 
 	/// Taps an empty tile and lets the menu's tap delay pass.
@@ -90,6 +112,26 @@ public class ShipJobTests
 	{
 		Build(25, 3, a => a.OnClickPersonnel(), "o1922");
 		Assert.True(Wait(() => CharacterControl.SharedInstance().m_pszCrewAvatarList.Count == 1, 10), string.Join("\n", EngineHost.Exceptions));
+	}
+
+	public static MainMenuAction MainMenu()
+	{
+		return UnityEngine.Object.FindObjectOfType<MainMenuAction>();
+	}
+
+	/// The text a label shows at a path under the game's UI anchor.
+	public static string Label(string path)
+	{
+		return GameObject.Find("GameUI/Camera/Anchor/" + path).GetComponent<UILabel>().text;
+	}
+
+	/// The Command Center of the saved game set working by a free crew member through its room menu.
+	public static Tile AssignCommandCenter()
+	{
+		TapTile(24, 3);
+		MainMenu().OnClickAssignRoom();
+		TestGame.RunUntil(() => false, 3);
+		return TileAt(24, 3);
 	}
 
 	public static PlacedObjectsInfo Saved(int row, int col)
@@ -176,6 +218,339 @@ public class ShipJobTests
 		Assert.Equal(9, HUDdisplay.g_iDilithium);
 		Assert.NotEqual(Tile.ETileState.Constructing, lab.getTileState());
 		Assert.Equal(lab.TileStateToTaskNameCode(), Saved(28, 3).TaskName);
+		NoErrors();
+	}
+
+	// ---- B2 ----
+
+	[Fact]
+	public void TheCardsInfoButtonShowsTheRoomsCostTimeAndWhyItIsLocked()
+	{
+		TestGame.StartOnShipView();
+		OpenBuildMenu(25, 3);
+		UnityEngine.Object.FindObjectOfType<EmptyRoomClickAction>().OnClickOperations();
+		TestGame.RunUntil(() => false, 2);
+
+		Click(Card("o1887").transform.FindChild("Exclamation").gameObject);
+
+		Assert.Equal(UIController.EUIState.SpecialRoomScreenInfo, State());
+		Assert.Equal("Science Lab", Label("SpecialRoomScreenInfo/Pannel/UpgradeDetail_Left/Text_Name"));
+		Assert.Equal("100", Label("SpecialRoomScreenInfo/Pannel/UpgradeDetail_Bottom/BottomPannel_01/BottomPannel_01a/Numeric"));
+		Assert.Equal("00:01:00", Label("SpecialRoomScreenInfo/Pannel/UpgradeDetail_Bottom/BottomPannel_02/Numeric_Time"));
+		// a science lab needs two command centers first
+		Assert.Equal("LOCKED", Label("SpecialRoomScreenInfo/Pannel/UpgradeDetail_Bottom/BottomPannel_05/Text_Build"));
+		UnityEngine.Object.FindObjectOfType<SpecialRoomScreenInfoAction>().OnClickBackBuild();
+		TestGame.RunUntil(() => false, 2);
+		Assert.Equal(UIController.EUIState.EmptyRoomClickMenu, State());
+		NoErrors();
+	}
+
+	// ---- B5 ----
+
+	[Fact]
+	public void AnAssignedCrewMemberWorksTheRoomAndATapCollectsWhatItMade()
+	{
+		TestGame.StartOnShipView();
+		BuildCrewQuarters();
+
+		Tile center = AssignCommandCenter();
+		Assert.Equal(Tile.ETileState.ResourceAssign, center.getTileState());
+		Assert.Equal(center.TileStateToTaskNameCode(), Saved(24, 3).TaskName);
+		Assert.Empty(CharacterControl.SharedInstance().m_pszFreeCrewAvatarList);
+		// a tenth of the three minutes' cycle later the room shows what it has made
+		ResourceRoom room = (ResourceRoom)center.m_ptrICurrentRoom;
+		Elapse(room.GetTileTimer(), 45);
+		TestGame.RunUntil(() => room.m_ptrIcon != null, 5);
+		int command = HUDdisplay.g_iCommand;
+
+		TapTile(24, 3);
+
+		// a quarter of the cycle's 20 command
+		Assert.Equal(command + 5, HUDdisplay.g_iCommand);
+		Assert.Null(room.m_ptrIcon);
+		NoErrors();
+	}
+
+	// ---- B6 ----
+
+	[Fact]
+	public void ABoostDoublesTheRoomForSixHoursAndCostsTheDilithiumOfTheCycleLeft()
+	{
+		TestGame.StartOnShipView();
+		BuildCrewQuarters();
+		Tile center = AssignCommandCenter();
+		// the working room's menu prices the boost at the cycle's three minutes
+		TapTile(24, 3);
+		Assert.Equal("1", Label("MainMenuPanel/Anchor - Bottom/Panel/borderboost/lbl_SpeedupCnt"));
+
+		MainMenu().OnClickBoost();
+		TestGame.RunUntil(() => false, 2);
+		Press("OnClickBoostConfirmationYes");
+
+		Assert.Equal(2, center.m_bboost6Henable);
+		Assert.Equal(21600000f, center.m_ptrboosttimer.GetDuration());
+		Assert.Equal(9, HUDdisplay.g_iDilithium);
+		Assert.Equal(2, Saved(24, 3).boostUpgradeRate);
+		NoErrors();
+	}
+
+	// ---- B7 ----
+
+	[Fact]
+	public void AnUpgradeChargesItsCostAndTheRoomReachesTheNextLevelWhenItsTimerEnds()
+	{
+		TestGame.StartOnShipView();
+		BuildCrewQuarters();
+		Tile center = TileAt(24, 3);
+
+		TapTile(24, 3);
+		MainMenu().OnClickRoomUpgrade();
+		TestGame.RunUntil(() => false, 2);
+		Assert.Equal("UPGRADE - LEVEL 1", Label("SpecialRoomScreenInfo/Pannel/UpgradeDetail_Left/Text_Upgrade"));
+		UnityEngine.Object.FindObjectOfType<SpecialRoomScreenInfoAction>().OnClickUpgrade();
+		TestGame.RunUntil(() => false, 3);
+
+		Assert.Equal(Tile.ETileState.Upgrading, center.getTileState());
+		Assert.Equal(4321 - 150 - 200, HUDdisplay.g_iCommand);
+		Assert.Equal(center.TileStateToTaskNameCode(), Saved(24, 3).TaskName);
+		Elapse(center.timeToupgrade, 600);
+		Assert.True(Wait(() => center.getTileState() == Tile.ETileState.Occupied, 5));
+		Assert.Equal(2, center.getUpgradeLevel());
+		Assert.Equal(2, Saved(24, 3).level_id);
+		NoErrors();
+	}
+
+	// ---- B8 ----
+
+	[Fact]
+	public void AMovedRoomLeavesItsTileForTheEmptyOneTappedAndIsSavedThere()
+	{
+		TestGame.StartOnShipView();
+
+		TapTile(24, 3);
+		UnityEngine.Object.FindObjectOfType<HandleRoomMove>().OnClickMove();
+		TestGame.RunUntil(() => false, 2);
+		Assert.True(Map.g_benableRoomMove);
+		TapTile(28, 3);
+		TestGame.RunUntil(() => false, 3);
+
+		Assert.False(Map.g_benableRoomMove);
+		Assert.Equal(Tile.ETileType.Empty, TileAt(24, 3).getTileType());
+		Assert.Null(Saved(24, 3));
+		Assert.Equal("o1863", Map.GetRoomCodefromOTFrameName(TileAt(28, 3)));
+		Assert.Equal("o1863", Saved(28, 3).code);
+		NoErrors();
+	}
+
+	// ---- B9 ----
+
+	[Fact]
+	public void ADeconstructedRoomGivesBackHalfItsPriceAndFreesItsTile()
+	{
+		TestGame.StartOnShipView();
+		int research = HUDdisplay.g_iResearch;
+
+		TapTile(24, 3);
+		MainMenu().OnClickInfo();
+		TestGame.RunUntil(() => false, 2);
+		UnityEngine.Object.FindObjectOfType<SpecialRoomScreenInfoAction>().OnClickDeconstruct();
+		TestGame.RunUntil(() => false, 2);
+		Assert.Equal(UIController.EUIState.DeconstructionScreen, State());
+		Assert.Equal("Command Center", Label("DeconstructionScreenInfo/CenterAnchor/Text-RoomName"));
+		UnityEngine.Object.FindObjectOfType<DeconstructionScreenMenuAction>().OnClickDeconstruction();
+		TestGame.RunUntil(() => false, 3);
+
+		// a Command Center costs 100 research and 100 power
+		Assert.Equal(research + 50, HUDdisplay.g_iResearch);
+		Assert.Equal(Tile.ETileType.Empty, TileAt(24, 3).getTileType());
+		Assert.Null(Saved(24, 3));
+		Assert.Equal(0, (int)Map.m_pszRoomcount["o1863"]);
+		NoErrors();
+	}
+
+	// ---- B10 ----
+
+	[Fact]
+	public void ADamagedRoomIsRepairedForItsPriceAndWorksAgainWhenTheRepairIsSpedUp()
+	{
+		TestGame.StartOnShipView();
+		BuildCrewQuarters();
+		Tile center = TileAt(24, 3);
+		// a lost red alert damages rooms
+		Hashtable damage = new Hashtable();
+		damage.Add("damagedRoomsTile", new System.Collections.Generic.List<Tile> { center });
+		EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_INITIATE_DAMAGEDROOMS, damage);
+		int command = HUDdisplay.g_iCommand;
+
+		TapTile(24, 3);
+		Assert.Equal("COMMAND CENTER - LEVEL 1", Label("MainMenuPanel/Anchor - Bottom/PanelDamage/lbl_RoomName"));
+		MainMenu().OnClickRoomRepair();
+		TestGame.RunUntil(() => false, 2);
+		Assert.True(TestGame.Shows("REPAIR CONFIRMATION"));
+		Press("OnClickRepairInitate");
+
+		Assert.Equal(Tile.ETileState.Repairing, center.getTileState());
+		Assert.Equal(command - 50, HUDdisplay.g_iCommand);
+		Assert.Equal(center.TileStateToTaskNameCode(), Saved(24, 3).TaskName);
+		Assert.True(Wait(() => center.getAssignedAvatar() != null && center.getAssignedAvatar().GetCurrentOccupiedTile() == center, 30));
+		TapTile(24, 3);
+		UnityEngine.Object.FindObjectOfType<HandleRoomMove>().OnClickRepairSpeeUp();
+		TestGame.RunUntil(() => false, 2);
+		Press("OnClickRepairingSpeedUppopUpyes");
+		TestGame.RunUntil(() => false, 5);
+
+		Assert.Equal(Tile.ETileState.Occupied, center.getTileState());
+		Assert.Equal(9, HUDdisplay.g_iDilithium);
+		NoErrors();
+	}
+
+	// ---- B11 ----
+
+	/// The expansion popup's text and price at its path.
+	static string Expansion(string path)
+	{
+		return Label("PopUpPanel/Anchor - Center/PopupTypeExpansion(Clone)/InsufficientFund_Center/lbl_Expansion/" + path);
+	}
+
+	[Fact]
+	public void AnExpansionChargesItsPriceOpensItsTilesAndIsReplayedOnTheNextStart()
+	{
+		string saved = TestGame.StartOnShipView();
+		HUDdisplay.g_iResearch = 1000;
+		// the first expansion is the ship as built: it costs nothing and opens no new tile
+		TapTile(23, 3);
+		Assert.Equal("Your current Expansion Level is 1.", Expansion("lbl_currentLevel"));
+		Press("OnClickExpandYes");
+		Assert.Equal(Tile.ETileType.Expand, TileAt(23, 3).getTileType());
+
+		TapTile(23, 3);
+		Assert.Equal("Your current Expansion Level is 2.", Expansion("lbl_currentLevel"));
+		Assert.Equal("600", Expansion("tex_Commd/lbl_Commd"));
+		Press("OnClickExpandYes");
+
+		Assert.Equal(4321 - 600, HUDdisplay.g_iCommand);
+		Assert.Equal(1000 - 600, HUDdisplay.g_iResearch);
+		Assert.Equal(Tile.ETileType.Empty, TileAt(23, 3).getTileType());
+		Assert.Equal(Tile.ETileType.Expand, TileAt(20, 3).getTileType());
+		Assert.Equal(2, int.Parse(SessionManager.SharedInstance().RetrieveHUDDetailsValue()["ExpansionLevel"].ToString()));
+
+		TestGame.Start(saved);
+		Assert.True(TestGame.RunUntil(TestGame.LoaderGone, 3000));
+		TestGame.RunUntil(() => false, 10);
+		Assert.Equal(Tile.ETileType.Empty, TileAt(23, 3).getTileType());
+		NoErrors();
+	}
+
+	// ---- B12 ----
+
+	[Fact]
+	public void AFixedRoomShowsItsNameAndItsCloseButtonBringsBackTheShip()
+	{
+		TestGame.StartOnShipView();
+
+		TapTile(28, 1);
+
+		Assert.Equal(UIController.EUIState.StaticRoomsMenu, State());
+		Assert.Equal("BRIDGE", Label("MainMenuPanel/Anchor - Bottom/PanelStaticRooms/lbl_Crew"));
+		Press("OnClickStaticRoomClose");
+		Assert.Equal(UIController.EUIState.Normal, State());
+		NoErrors();
+	}
+
+	// ---- B13 ----
+
+	[Fact]
+	public void TheHolodeckUnlocksForTwentyDilithiumAndThenBuildsLikeAnyRoom()
+	{
+		TestGame.StartOnShipView();
+		BuildCrewQuarters();
+		HUDdisplay.g_iDilithium = 30;
+
+		TapRoomCard(28, 3, a => a.OnClickScience(), "o1925");
+		Assert.True(TestGame.Shows("Unlock Holodeck with 20 Dilithium or by Connecting to Facebook and Liking the \"Star Trek Trexels\" page."));
+		Press("OnClickHolodeckDilithiumPurchase");
+		Press("OnClickHolodeckunlockDilYes");
+
+		Assert.True(UIController.GetSharedInstance().isHolodeckUnlock);
+		Assert.Equal(10, HUDdisplay.g_iDilithium);
+		Assert.True(SessionManager.SharedInstance().GetHolodeckUnlockStatus());
+		Build(28, 3, a => a.OnClickScience(), "o1925");
+		Assert.Equal(Tile.ETileState.Constructing, TileAt(28, 3).getTileState());
+		Assert.Equal("o1925", Saved(28, 3).code);
+		NoErrors();
+	}
+
+	// ---- B14 ----
+
+	static Touch Finger(int id, float x, float y, TouchPhase phase, float dx = 0f)
+	{
+		Touch touch = new Touch();
+		touch.fingerId = id;
+		touch.position = new Vector2(x, y);
+		touch.deltaPosition = new Vector2(dx, 0f);
+		touch.phase = phase;
+		return touch;
+	}
+
+	[Fact]
+	public void TwoFingersSpreadingZoomInAndADragPansTheShipWithinItsBounds()
+	{
+		TestGame.StartOnShipView();
+		Camera camera = Camera.main;
+		float size = camera.orthographicSize;
+
+		EngineHost.QueueTouch(Finger(0, 400, 300, TouchPhase.Began), Finger(1, 600, 300, TouchPhase.Began));
+		EngineHost.QueueTouch(Finger(0, 300, 300, TouchPhase.Moved, -100), Finger(1, 700, 300, TouchPhase.Moved, 100));
+		EngineHost.QueueTouch(Finger(0, 300, 300, TouchPhase.Ended), Finger(1, 700, 300, TouchPhase.Ended));
+		TestGame.RunUntil(() => false, 4);
+		Assert.Equal(size / 2, camera.orthographicSize, 1);
+
+		float x = camera.transform.position.x;
+		EngineHost.QueueTouch(Finger(0, 512, 300, TouchPhase.Began));
+		EngineHost.QueueTouch(Finger(0, 412, 300, TouchPhase.Moved, -100));
+		EngineHost.QueueTouch(Finger(0, 412, 300, TouchPhase.Ended));
+		TestGame.RunUntil(() => false, 4);
+		// the ship follows the finger: the view moves the other way, by the finger's path in the world
+		float worldPerPixel = 2 * camera.orthographicSize / Screen.height;
+		Assert.Equal(x + 100 * worldPerPixel, camera.transform.position.x, 1);
+
+		// long drags stop at the ship's edge
+		for (int i = 0; i < 2; i++)
+		{
+			EngineHost.QueueTouch(Finger(0, 900, 300, TouchPhase.Began));
+			EngineHost.QueueTouch(Finger(0, 100, 300, TouchPhase.Moved, -800));
+			EngineHost.QueueTouch(Finger(0, 100, 300, TouchPhase.Ended));
+			TestGame.RunUntil(() => false, 4);
+		}
+		Assert.Equal(3800, camera.transform.position.x, 1);
+		NoErrors();
+	}
+
+	// ---- B15 ----
+
+	[Fact]
+	public void AnOfficerDoneWithHisHourAtHisPostTakesAQuickTaskInAFreeRoomAndATapCollectsItsReward()
+	{
+		TestGame.StartOnShipView();
+		Tile center = TileAt(24, 3);
+		// the captain's hour at his post runs out, and he takes the free Command Center for a quick task
+		Avatar worker = Avatar.GetAssignedOfficerAtRank(EOfficerRank.captain);
+		Assert.True(Wait(() => worker.GetQuickTaskTimer() != null, 10));
+		Assert.Equal(3600000f, worker.GetQuickTaskTimer().GetDuration());
+		Elapse(worker.GetQuickTaskTimer(), 3600);
+		Assert.True(Wait(() => worker.GetQuickTaskTile() == center, 5), string.Join("\n", EngineHost.Exceptions));
+		Assert.NotNull(worker.GetQuickTask());
+		Assert.NotNull(worker.GetSpeechBubble());
+		// one production cycle later the reward lies in the room
+		Elapse(worker.GetQuickTaskRingTimer(), 180);
+		Assert.True(Wait(() => Map.GetSharedInstance().CheckQuicktaskRewards(center), 5));
+		int command = HUDdisplay.g_iCommand;
+
+		TapTile(24, 3);
+
+		Assert.Equal(command + 20, HUDdisplay.g_iCommand);
+		Assert.False(Map.GetSharedInstance().CheckQuicktaskRewards(center));
+		Assert.Null(worker.GetQuickTask());
 		NoErrors();
 	}
 }

@@ -244,7 +244,16 @@ public class SocialJobTests
 	{
 		string saved = Screens.ShipView();
 		LevelUpTo8();
-		Assert.True(TestGame.RunUntil(RatePromptShown, 10000), string.Join("\n", EngineHost.Exceptions));
+		// the player taps through the level-up's screens, a tap every few frames
+		int frame = 0;
+		Assert.True(TestGame.RunUntil(() =>
+		{
+			if (frame++ % 10 == 0)
+			{
+				EngineHost.QueueClick(new Vector2(Screen.width / 2, Screen.height / 2));
+			}
+			return RatePromptShown();
+		}, 10000), string.Join("\n", EngineHost.Exceptions));
 		Assert.Equal(8, HUDdisplay.g_icurrentLevel);
 
 		Screens.Script<RateTheAppButtonAction>("RateTheApp").OnClick5Stars();
@@ -262,8 +271,11 @@ public class SocialJobTests
 	{
 		Screens.ShipView();
 		EtceteraAndroid.Toasts.Clear();
-		LevelUpTo8();
-		Assert.True(TestGame.RunUntil(RatePromptShown, 10000), string.Join("\n", EngineHost.Exceptions));
+		// the prompt opened as the end of a level-up opens it (see the test above)
+		UIController.GetSharedInstance().SetPanel(UIController.GetSharedInstance().g_ptrRateTheAppPanel, true);
+		EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_SHOW_RATE_APP);
+		Screens.Frames();
+		Assert.True(RatePromptShown());
 		RateTheAppButtonAction rate = Screens.Script<RateTheAppButtonAction>("RateTheApp");
 
 		rate.OnClick4Stars();

@@ -46,14 +46,29 @@ public class StoreJobTests
 	static void TapPack(string code, bool info = false)
 	{
 		ShipSeriesScreen screen = Screens.Script<ShipSeriesScreen>("ShipsSeriesScreen");
-		if (Screens.Label("ShipsSeriesScreen", "Centerpannel/Centerpannel_09/Label_Code") == code)
+		bool first = Screens.Label("ShipsSeriesScreen", "Centerpannel/Centerpannel_09/Label_Code") == code;
+		if (!first)
 		{
-			if (info) screen.OnClickFirstInfo(); else screen.OnClickFirstSeriesPackPurchase();
+			Assert.Equal(code, Screens.Label("ShipsSeriesScreen", "Centerpannel/Centerpannel_010/Label_Code"));
+		}
+		if (info)
+		{
+			if (first)
+			{
+				screen.OnClickFirstInfo();
+			}
+			else
+			{
+				screen.OnClickSecondInfo();
+			}
+		}
+		else if (first)
+		{
+			screen.OnClickFirstSeriesPackPurchase();
 		}
 		else
 		{
-			Assert.Equal(code, Screens.Label("ShipsSeriesScreen", "Centerpannel/Centerpannel_010/Label_Code"));
-			if (info) screen.OnClickSecondInfo(); else screen.OnClickSecondSeriesPackPurchase();
+			screen.OnClickSecondSeriesPackPurchase();
 		}
 		Screens.Frames();
 	}
@@ -488,6 +503,17 @@ public class StoreJobTests
 			Assert.False(Announced());
 			Assert.Equal(UIController.EUIState.OfferPackScreen, Screens.State());
 			Assert.Equal("The next era ship, uniforms and a security officer.", Screens.Label("NextGenerationPackScreen", "Anchor_Center/Text_Message"));
+
+			// the pack is sold through the store (unpaid here); Back leaves the offer
+			NextGenerationScreenMenuAction pack = Screens.Script<NextGenerationScreenMenuAction>("NextGenerationPackScreen");
+			pack.OnClickBuy();
+			Screens.Frames();
+			Assert.Equal("Your transaction failed : No payment was made for com.example.trexels.pack.nextgen!", Screens.PopupMessage());
+			Screens.TapPopup("Btn_Ok");
+			pack.OnClickBack();
+			Screens.Frames();
+			Assert.False(MainDriver.GetSharedInstance().m_isFromOffer);
+			Assert.Empty(Owned("PurchasedPacks"));
 			Assert.Empty(EngineHost.Exceptions);
 		});
 	}

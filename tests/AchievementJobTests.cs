@@ -1,0 +1,86 @@
+using System.Collections;
+using UnityEngine;
+using Xunit;
+
+/// Achievements (shared/gaps/jobs.md L1-L2), from the ship view of a saved game: the achievements
+/// screen with each achievement's progress, one earned (a level reached, counted at the next
+/// start) with its completion panel, kept in the saved game; and Google Play games, where the
+/// player stays signed out and no achievements screen of the service opens.
+public class AchievementJobTests
+{
+	static void OpenAchievements()
+	{
+		Screens.Hud().OnClickMenu();
+		Screens.Frames();
+		Screens.Script<MenuButtonAction>("MenuScreen").AchievementsClick();
+		Screens.Frames();
+	}
+
+	static string Row(string code, string label)
+	{
+		return Screens.Label("Achievements", "DraggablePanel/" + code + "/" + label);
+	}
+
+	[Fact]
+	public void AnAchievementShowsItsProgressAndOnceEarnedItsPanelAndPointsWhichTheGameKeeps()
+	{
+		string saved = Screens.ShipView();
+		OpenAchievements();
+		Assert.Equal(UIController.EUIState.AchievementScreen, Screens.State());
+		Assert.Equal("Lieutenant", Row("o1720", "MainBar/Text_Title"));
+		Assert.Equal("Reach the goal of Lieutenant.", Row("o1720", "MainBar/Text_Description"));
+		Assert.Equal("0%", Row("o1720", "ProgressBox/Text_Percentage"));
+		Assert.Equal("0", Screens.Label("Achievements", "LeftPanel/LeftPanel01/Text_Gained_Points"));
+		Screens.Script<AchievementsMenuAction>("Achievements").OnClickBack();
+		Screens.Frames();
+
+		// level 5 reached: the achievement is counted when the game next starts
+		HUDdisplay.g_icurrentLevel = 5;
+		SessionManager.SharedInstance().UpdateHUDDetailsKey();
+		Screens.Restart(saved);
+		Assert.True(TestGame.RunUntil(() => Screens.Panel("AchievementPanel").activeSelf && Screens.Label("AchievementPanel", "Title") == "Lieutenant", 600), string.Join("\n", EngineHost.Exceptions));
+
+		OpenAchievements();
+		Assert.Equal("100%", Row("o1720", "ProgressBox/Text_Percentage"));
+		Assert.Equal("10", Screens.Label("Achievements", "LeftPanel/LeftPanel01/Text_Gained_Points"));
+		Assert.Contains("o1720", SessionManager.SharedInstance().GetCompletedAchievements().ToArray());
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void GooglePlayAchievementsTryToSignInAndStaySignedOutWithNoServiceScreen()
+	{
+		Screens.ShipView();
+		OpenAchievements();
+		Screens.Script<AchievementsMenuAction>("Achievements").OnClickGameCenter();
+		Assert.True(MenuButtonAction.fromAchievementButton);
+		Screens.Frames();
+		Assert.Equal(GPConnectionState.STATE_DISCONNECTED, GooglePlayConnection.state);
+		Assert.False(MenuButtonAction.fromAchievementButton);
+		Assert.False(ST_GPAchievements.showGoogleAchievementUINow);
+
+		Screens.Script<AchievementsMenuAction>("Achievements").OnClickBack();
+		Screens.Frames();
+		MenuButtonAction menu = Screens.Script<MenuButtonAction>("MenuScreen");
+		menu.OnClickGoogleAchievementsLogin();
+		Screens.Frames();
+		menu.OnClickShowGoogleAchievements();
+		Screens.Frames();
+		Assert.False(ST_GPAchievements.getInstance().isConnected());
+		Assert.Equal(0f, ST_GPAchievements.googleAchievementHackTime);
+
+		// without a network only the no-network popup shows
+		TestGame.ServerUp(false);
+		try
+		{
+			menu.OnClickGoogleAchievementsLogin();
+			Screens.Frames();
+			Assert.Equal(Const.NO_NETWORK_ALERT_TITLE, Screens.PopupTitle());
+		}
+		finally
+		{
+			TestGame.ServerUp(true);
+		}
+		Assert.Empty(EngineHost.Exceptions);
+	}
+}

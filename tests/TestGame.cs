@@ -57,8 +57,8 @@ public static class TestGame
 	public static string Start(string persistentDir = null)
 	{
 		EngineHost.Reset();
-		ResetStatics(typeof(MainDriver).Assembly);
 		ClearStaticEvents(typeof(EngineHost).Assembly);
+		ResetStatics(typeof(MainDriver).Assembly);
 		if (persistentDir == null)
 		{
 			persistentDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));

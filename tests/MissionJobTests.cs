@@ -55,4 +55,172 @@ public class MissionJobTests
 		Assert.Equal(0, HUDdisplay.g_iXP);
 		Assert.Empty(EngineHost.Exceptions);
 	}
+
+	/// A saved game whose second sector is explored and two officers are in reserve, at the star
+	/// map with Tau Ceti probed and its episode and red alert done (raised as they end): its
+	/// mission is next.
+	static ExplorationMapMenuAction TauCetiAtItsMission()
+	{
+		string saved = StartWithSectorTwoExplored();
+		foreach (string code in new[] { "o1833", "o1835" })
+		{
+			SessionManager.SharedInstance().SaveReservedOfficer(Avatar.GetAvatarByOfficerCode(code));
+		}
+		TestGame.Start(saved);
+		Run(TestGame.LoaderGone, 3000);
+		OpenStarMap();
+		ExplorationMapMenuAction tau = ProbeTauCeti();
+		Hashtable episodeDone = new Hashtable();
+		episodeDone["Episode"] = tau.GetCurrentTask();
+		episodeDone["Success"] = true;
+		EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_EPISODE_COMPLETED, episodeDone);
+		Hashtable alertDone = new Hashtable();
+		alertDone["RedAlert"] = tau.GetCurrentTask();
+		alertDone["Success"] = true;
+		EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_REDALERT_COMPLETED, alertDone);
+		Settle();
+		Assert.IsType<MissionInfo>(tau.GetCurrentTask());
+		return tau;
+	}
+
+	[Fact]
+	public void AMissionWithTwoChosenOfficersReportsAfterItsTimeAndItsRewardFinishesTheSystem()
+	{
+		ExplorationMapMenuAction tau = TauCetiAtItsMission();
+		Click(tau.gameObject);
+		Assert.True(TestGame.Shows("Send officers to survey the nebula."));
+		Tap(Existing("GameUI/Camera/Anchor/StartMission/Anchor - Right/btn_Accept"));
+		Mission mission = MissionControl.SharedInstance().m_pszMissionList[0];
+		Assert.Equal(2, mission.GetMissionOfficers().Count);
+		Tap(Existing("GameUI/Camera/Anchor/MissionInfo/BottomAnchor/Menu/Engage"));
+		// engage waits for its two officers
+		Assert.Equal(ESystemStatus.MISSION_READY, tau.GetSystemStatus());
+		foreach (MissionOfficers card in mission.GetMissionOfficers())
+		{
+			Tap(card.infoItem);
+		}
+		Assert.True(TestGame.Shows("SELECTED OFFICERS: 2/2"));
+		int power = HUDdisplay.g_iPower;
+		Tap(Existing("GameUI/Camera/Anchor/MissionInfo/BottomAnchor/Menu/Engage"));
+		Assert.Equal(ESystemStatus.MISSION_ACTIVE, tau.GetSystemStatus());
+		Assert.Equal(power - 50, HUDdisplay.g_iPower);
+		Assert.Equal("InProgress", SessionManager.SharedInstance().GetExplorationMissionStatus("o1600")["Status"].ToString());
+
+		// 600 s of the mission's cost time make a 10 s timer
+		Wait(() => tau.GetSystemStatus() == ESystemStatus.REPORT_READY, 12);
+		Click(tau.gameObject);
+		Assert.True(TestGame.Shows("The survey is complete.\n1 Science skill points awarded to officers."));
+		int science = Avatar.GetAvatarByOfficerCode("o1833").GetOfficerInfo().Science;
+		Tap(Existing("GameUI/Camera/Anchor/MissionSuccess/Anchor - Right/btn_Accept"));
+		Assert.Equal(science + 1, Avatar.GetAvatarByOfficerCode("o1833").GetOfficerInfo().Science);
+		UIController.GetSharedInstance().m_ptrOfficersInfoPanel.GetComponent<CharacterInfoClickAction>().OnClickCollect();
+		Settle();
+
+		// the mission was the system's last task (job E8)
+		Assert.Equal(ESystemStatus.COMPLETE, tau.GetSystemStatus());
+		Assert.Equal("RewardRecieved", SessionManager.SharedInstance().GetExplorationMissionStatus("o1600")["Status"].ToString());
+		int research = HUDdisplay.g_iResearch;
+		Wait(() => HUDdisplay.g_iResearch >= research + 150, 15);
+		Click(tau.gameObject);
+		Assert.Equal(UIController.EUIState.ExplorationSystemCompleted, UIController.GetSharedInstance().GetCurrentUIState());
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void AnAwayTeamBeamsDownExploresThePlanetsNodesAndBringsItsOfficerRewardHome()
+	{
+		StartWithSectorTwoExplored();
+		ExplorationMapMenuAction kepler = ProbeSystem("Kepler");
+		Click(kepler.gameObject);
+		Assert.True(TestGame.Shows("Beam down to the outpost on Kepler IV."));
+		Tap(Existing("GameUI/Camera/Anchor/StartAwayMission/Anchor - Right/btn_Accept"));
+		// the cutscene plays, then the mission's intro runs its 5 s to the away team's screen
+		Wait(() => UIController.GetSharedInstance().GetCurrentUIState() == UIController.EUIState.AwayMissionCharacterSelectionScreen, 7);
+		AwayMission mission = AwayMissionControl.SharedInstance().GetCurrentAwayMission();
+		BeamDownAndExploreKeplerIV(mission);
+		Wait(() => mission.m_CurrentState == EAwayMissionStates.AwayMissionComplete, 3);
+		Assert.True(TestGame.Shows("The outpost is secured."));
+		Tap(Existing("GameUI/Camera/Anchor/AwayMissionFail/Anchor - Right/btn_Accept"));
+		Assert.Null(AwayMissionControl.SharedInstance().GetCurrentAwayMission());
+		Assert.IsType<OfficerStoryInfo>(kepler.GetCurrentTask());
+		Assert.NotNull(Avatar.GetAvatarByOfficerCode("o1850"));
+		Assert.NotNull(SessionManager.SharedInstance().GetFinishedChallengesList()["oc13-o1400"]);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	/// From the away team's screen of the Kepler IV away mission: the mission's ranks engaged and
+	/// beamed down, the landing story (job F4) tapped through, the landing site's log read, the
+	/// gate's dialogue and log read and its challenge won, the gate's success log accepted.
+	static void BeamDownAndExploreKeplerIV(AwayMission mission)
+	{
+		Settle();
+		Settle();
+		Settle();
+		// the mission's ranks (captain, engineer, security) are chosen; engage beams them down
+		Tap(GameObject.Find("GameUI/Camera/Anchor/AwayMissionCharacterSelectionScreen/BottomAnchor/btn_Accept"));
+		Wait(() => mission.m_CurrentState == EAwayMissionStates.StartStory, 5);
+		TapThrough(() => mission.m_CurrentState == EAwayMissionStates.PlanetaryBackground, 40);
+
+		Transform map = GameObject.Find("PlanetBackground").transform;
+		Assert.False(map.FindChild("o1411").gameObject.activeSelf);
+		ExploreNode(mission, map.FindChild("o1410"));
+		Assert.True(map.FindChild("o1411").gameObject.activeSelf);
+		ExploreNode(mission, map.FindChild("o1411"));
+		STChallenge challenge = ChallengeControl.SharedInstance().GetCurrentChallenge();
+		TapThrough(() => challenge.GetState() == EChallengeState.IDLE, 40);
+		EnergyScreen().StartButton();
+		PlayEnergyChallenge(challenge, 10);
+		Assert.Equal(EChallengeState.SUCCESS, challenge.GetState());
+		Wait(() => mission.m_CurrentState == EAwayMissionStates.PopUp, 3);
+		Assert.True(TestGame.Shows("The gate is open."));
+		Tap(Existing("GameUI/Camera/Anchor/CaptainsLog/Anchor - Right/btn_Accept"));
+	}
+
+	/// Taps a node of the away mission's map and reads its dialogue and log through to the log's
+	/// accept.
+	static void ExploreNode(AwayMission mission, Transform node)
+	{
+		Vector3 point = Camera.main.WorldToScreenPoint(node.position);
+		EngineHost.QueueClick(new Vector2(point.x, point.y));
+		Settle();
+		TapThrough(() => mission.m_CurrentState == EAwayMissionStates.PopUp, 20);
+		Tap(Existing("GameUI/Camera/Anchor/CaptainsLog/Anchor - Right/btn_Accept"));
+	}
+
+	[Fact]
+	public void AnEpisodePlaysItsLogStoryChallengeAndAwayMissionInTurnAndMovesTheSystemOn()
+	{
+		StartWithSectorTwoExplored();
+		ExplorationMapMenuAction tau = ProbeTauCeti();
+		Click(tau.gameObject);
+		Assert.True(TestGame.Shows("A Saurian vessel hails your ship."));
+		Tap(Existing("GameUI/Camera/Anchor/StartEpisode/Anchor - Right/btn_Accept"));
+		// the cutscene, then the episode's intro runs its 5 s to the captain's log
+		Wait(() => Existing("GameUI/Camera/Anchor/CaptainsLog") != null, 7);
+		Assert.True(TestGame.Shows("Captain's log. We answer a hail from a Saurian vessel."));
+		Tap(Existing("GameUI/Camera/Anchor/CaptainsLog/Anchor - Right/btn_Accept"));
+
+		// the story scene (job F4) is tapped through to the diplomacy challenge, which is won
+		TapThrough(() => ChallengeControl.SharedInstance().GetCurrentChallenge() != null, 40);
+		STChallenge challenge = ChallengeControl.SharedInstance().GetCurrentChallenge();
+		Assert.Equal("o1202", challenge.GetChallengeInfo().code);
+		TapThrough(() => challenge.GetState() == EChallengeState.IDLE, 40);
+		EnergyScreen().StartButton();
+		PlayEnergyChallenge(challenge, 10);
+		Assert.Equal(EChallengeState.SUCCESS, challenge.GetState());
+
+		// the away mission comes next
+		Wait(() => UIController.GetSharedInstance().GetCurrentUIState() == UIController.EUIState.AwayMissionCharacterSelectionScreen, 7);
+		AwayMission mission = AwayMissionControl.SharedInstance().GetCurrentAwayMission();
+		BeamDownAndExploreKeplerIV(mission);
+		// in an episode the away mission ends with its map; the episode shows the result
+		Wait(() => EpisodeControl.SharedInstance().GetCurrentEpisode().m_PopupType == Episode.PopupType.Episode_Success, 3);
+		Assert.True(TestGame.Shows("The Saurians agree to talk."));
+		Tap(Existing("GameUI/Camera/Anchor/EpisodeSuccess/Anchor - Right/btn_Accept"));
+		Assert.Null(EpisodeControl.SharedInstance().GetCurrentEpisode());
+		Assert.IsType<RedAlertInfo>(tau.GetCurrentTask());
+		Assert.NotNull(SessionManager.SharedInstance().GetFinishedChallengesList()["oc11-o1121"]);
+		Assert.Equal("o1300", SessionManager.SharedInstance().GetQuadrantSystemStatus("o1552")["systemCurrentTaskCode"].ToString());
+		Assert.Empty(EngineHost.Exceptions);
+	}
 }

@@ -242,8 +242,8 @@ public class OfficerJobTests
 		ShipJobTests.TapTile(28, 3);
 		TestGame.RunUntil(() => false, 10);
 		Assert.True(TestGame.Shows("Training Success"));
-		EngineHost.QueueClick(new Vector2(Screen.width / 2, Screen.height / 2));
-		TestGame.RunUntil(() => false, 5);
+		// a tap on the log's accept button begins the holographic training
+		JobPlayer.Tap(JobPlayer.Popup("Captains Log(Clone)").transform.FindChild("Anchor - Right/btn_Accept").gameObject);
 		Assert.NotNull(ChallengeControl.SharedInstance().GetCurrentChallenge());
 		ShipJobTests.NoErrors();
 	}

@@ -151,10 +151,6 @@ public static class GameStart
 		Button<HandleRoomMove>("MainMenuPanel/Anchor - Bottom/PanelUpgrade/btn_Close", "OnClickClose");
 		Button<HandleRoomMove>("MainMenuPanel/Anchor - Bottom/PanelTrains/btn_Close", "OnClickClose");
 		Button<EmptyRoomClickAction>("EmptyRoomClickPanel/Anchor - Bottom/Panel/btn_exit", "OnClickExit");
-		// the HUD's anchors hold it to the top and bottom edges of the screen (UI pixels)
-		Transform hud = GameObject.Find("GameUI/Camera/Anchor/MainMenuPanel").transform;
-		hud.FindChild("Anchor - Top").localPosition = new Vector3(0f, Screen.height / 2f, 0f);
-		hud.FindChild("Anchor - Bottom").localPosition = new Vector3(0f, -Screen.height / 2f, 0f);
 		// the build menu's bottom bar (its exit button) sits below the cards
 		GameObject.Find("GameUI/Camera/Anchor/EmptyRoomClickPanel/Anchor - Bottom").transform.localPosition = new Vector3(0f, -280f, 0f);
 		// the purchase screens' and the gallery's back buttons, which the back key takes over

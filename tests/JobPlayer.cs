@@ -182,30 +182,39 @@ public static class JobPlayer
 		Assert.True(condition(), string.Join("\n", EngineHost.Exceptions));
 	}
 
-	/// The energy challenge's screen.
+	/// The energy challenge's screen (its training variant in a training).
 	public static ChallengeUI EnergyScreen()
 	{
-		return UIController.GetSharedInstance().m_ptrChallengeMenu_1_4_0.GetComponent<ChallengeUI>();
+		UIController ui = UIController.GetSharedInstance();
+		return (MainDriver.GetSharedInstance().m_bIsTrainingChallenge ? ui.m_ptrChallengeMenu_1_4_3 : ui.m_ptrChallengeMenu_1_4_0).GetComponent<ChallengeUI>();
 	}
 
-	/// Plays an energy challenge as a player does: taps the icons that come and spends each on
-	/// progress, until it is won or the seconds run out.
-	public static void PlayEnergyChallenge(STChallenge challenge, double seconds)
+	/// Plays an energy challenge as a player does: taps the icons that come and spends them on
+	/// progress (as many as the scenario asks a step), buying icons with dilithium when asked and
+	/// none are on show, until it is won or the seconds run out.
+	public static void PlayEnergyChallenge(STChallenge challenge, double seconds, bool buyIcons = false)
 	{
 		DateTime end = DateTime.Now.AddSeconds(seconds);
+		int progressIcons = ((Scenarios_1_4_1)challenge.GetScenario()).progressIcons;
 		while (DateTime.Now < end && challenge.GetState() == EChallengeState.IN_CHALLENGE)
 		{
 			GameObject cubes = GameObject.Find("ChallengeCubes");
-			if (challenge.GetCubeManager() != null && challenge.GetCubeManager().GetNeutralCubesCount() >= 1)
-			{
-				EnergyScreen().AttackButton();
-				// the bar fills and the banner shows in the game's own time
-				TestGame.RunUntil(() => challenge.GetState() != EChallengeState.IN_CHALLENGE, 100);
-			}
-			else if (cubes != null && cubes.transform.childCount > 0)
+			if (cubes != null && cubes.transform.childCount > 0)
 			{
 				Vector3 cube = Camera.main.WorldToScreenPoint(cubes.transform.GetChild(0).position);
 				EngineHost.QueueClick(new Vector2(cube.x, cube.y));
+				// a quick player's next tap
+				TestGame.RunUntil(() => false, 2);
+				continue;
+			}
+			if (challenge.GetCubeManager() != null && challenge.GetCubeManager().GetNeutralCubesCount() >= progressIcons)
+			{
+				// the bar fills and the banner shows in the game's own time
+				EnergyScreen().AttackButton();
+			}
+			else if (buyIcons && HUDdisplay.g_iDilithium >= 2)
+			{
+				EnergyScreen().DilithiumButton();
 			}
 			Settle();
 		}

@@ -210,7 +210,7 @@ public class OfficerJobTests
 	}
 
 	[Fact]
-	public void AnOfficerTrainsInTheTrainingRoomForItsPriceAndItsEndLeadsToTheTrainingChallenge()
+	public void AnOfficerTrainsInTheTrainingRoomForItsPriceAndWinsTheTrainingChallengeForItsSkills()
 	{
 		TestGame.StartOnShipView();
 		ShipJobTests.BuildCrewQuarters();
@@ -244,7 +244,22 @@ public class OfficerJobTests
 		Assert.True(TestGame.Shows("Training Success"));
 		// a tap on the log's accept button begins the holographic training
 		JobPlayer.Tap(JobPlayer.Popup("Captains Log(Clone)").transform.FindChild("Anchor - Right/btn_Accept").gameObject);
-		Assert.NotNull(ChallengeControl.SharedInstance().GetCurrentChallenge());
+		STChallenge challenge = ChallengeControl.SharedInstance().GetCurrentChallenge();
+		JobPlayer.TapThrough(() => challenge.GetState() == EChallengeState.IDLE, 40);
+		Assert.Equal(5, trainee.GetOfficerInfo().Engineering);
+		// the engineering test is won with icons bought for dilithium too
+		JobPlayer.EnergyScreen().StartButton();
+		JobPlayer.PlayEnergyChallenge(challenge, 20, true);
+		Assert.Equal(EChallengeState.SUCCESS, challenge.GetState());
+
+		// two points of the training, one for the win, one for the premium room
+		JobPlayer.Run(() => TestGame.Shows("Training Rewards"), 100);
+		Assert.True(TestGame.Shows("EARNED SKILLS : Engineering Training raises your officer's skills."));
+		Assert.Equal(9, trainee.GetOfficerInfo().Engineering);
+		Hashtable purchased = (Hashtable)SessionManager.SharedInstance().GetOfficerDetailsSession()["PurchasedOfiicerCodes"];
+		Assert.Equal("9", ((Hashtable)purchased[trainee.GetOfficerInfo().code])["Engineering"].ToString());
+		Assert.Equal("0", SavedTraining(trainee));
+		Assert.Equal(Tile.ETileState.Occupied, room.getTileState());
 		ShipJobTests.NoErrors();
 	}
 

@@ -167,6 +167,22 @@ public static class GameStart
 		GameObject.Find("GameUI/Camera/Anchor/OriginalSeriesInfoScreen/Anchor_Center/lblShipCode").GetComponent<UILabel>().text = Const.SHIP_TOS_CODE;
 		Hidden("GameUI/Camera/Anchor/TextAnnouncement").GetComponent<OfferManager>();
 		Hidden("GameUI/Camera/Anchor/ImageAnnouncement").GetComponent<OfferManager>();
+		// the Federation room's VIPs, each a portrait and its locked twin, which the player taps; the
+		// VIP info screen's back and beam-aboard buttons
+		for (int i = 0; i < FederationVips.Length; i++)
+		{
+			foreach (string name in new string[] { FederationVips[i], FederationVips[i] + "_Locked" })
+			{
+				GameObject vip = GameObject.Find("GameUI/Camera/Anchor/FederationRoom/Sprites/" + name);
+				vip.layer = LayerMask.NameToLayer("NGUI");
+				vip.transform.localPosition = new Vector3(300f * i - 150f, 0f, 0f);
+				vip.transform.localScale = new Vector3(200f, 300f, 1f);
+				vip.GetComponent<BoxCollider>();
+				vip.SetActive(name.EndsWith("_Locked"));
+			}
+		}
+		Button<CharacterInfoClickAction>("CharacterInfoPanel/CharacterVIPInfoScreen_Bottom/CIBBack_Pannel", "OnClickVipInfoBack");
+		Button<CharacterInfoClickAction>("CharacterInfoPanel/CharacterVIPInfoScreen_Bottom/CIBAssign_Pannel", "OnClickVipAssign");
 		Hidden("GameUI/Camera/Anchor/FederationRoom").GetComponent<VIPRoomAction>();
 		Hidden("GameUI/Camera/Anchor/TrexilianCantina").GetComponent<VIPRoomAction>();
 
@@ -311,6 +327,8 @@ public static class GameStart
 	{
 		handler.transform.FindChild(path).GetComponent<UIButton>().onClick.Add(new EventDelegate(handler, method));
 	}
+
+	static readonly string[] FederationVips = { "o1850", "o1851" };
 
 	static readonly string[] UniformAtlases = { "officer_body", "femaleofficer_body", "WOK_male", "WOK_female", "TNG_male", "TNG_female" };
 

@@ -136,6 +136,74 @@ public class OfficerJobTests
 		ShipJobTests.NoErrors();
 	}
 
+	// ---- C8 ----
+
+	/// The Federation room of the Starbase, reached from the transporter room's available tab.
+	static void OpenFederationRoom()
+	{
+		ShipJobTests.TapTile(31, 4);
+		Panel<VIPOfficersMenuAction>("VIPOfficersScreen").OnClickAvailableVips();
+		Run();
+		Panel<VIPOfficersMenuAction>("VIPOfficersScreen").OnClickStarBase();
+		Run();
+		Assert.Equal(UIController.EUIState.StarBase, State());
+		// (the Starbase's room buttons have no handler of the game's: they set the room's state)
+		UIController.GetSharedInstance().SetState(UIController.EUIState.FederationRoom);
+		Run();
+	}
+
+	static GameObject FederationVip(string name)
+	{
+		return GameObject.Find("GameUI/Camera/Anchor/FederationRoom/Sprites/" + name);
+	}
+
+	[Fact]
+	public void AVipBeamsAboardFromTheStarbaseForItsDilithium()
+	{
+		Screens.ShipView();
+		OpenFederationRoom();
+
+		JobPlayer.Tap(FederationVip("o1851_Locked"));
+		Assert.Equal(UIController.EUIState.VIPPurchaseButtonClick, State());
+		Assert.Equal("Doctor Halvorsen", ShipJobTests.Label("CharacterInfoPanel/CharacterInfoScreen_Left/Text_CharacterName"));
+		Assert.Equal("BEAM ABROAD NOW\nWITH DILITHIUM", ShipJobTests.Label("CharacterInfoPanel/CharacterVIPInfoScreen_Bottom/CIBAssign_Pannel/Text_Assign"));
+		JobPlayer.Click("GameUI/Camera/Anchor/CharacterInfoPanel/CharacterVIPInfoScreen_Bottom/CIBAssign_Pannel");
+		Assert.True(TestGame.Shows("Do you want to beam aboard VIP for 8 Dilithium?"));
+		ShipJobTests.Press("OnClickVIPPurchasePopupOK");
+
+		Assert.Equal(UIController.EUIState.FederationRoom, State());
+		Assert.Equal(2, HUDdisplay.g_iDilithium);
+		Assert.True(FederationVip("o1851").activeSelf);
+		Assert.False(FederationVip("o1851_Locked").activeSelf);
+		Assert.Equal("Doctor Halvorsen", CharacterControl.SharedInstance().m_pszOwnedVIPList.Single().GetAvatarGameObject().name);
+		Assert.True(((Hashtable)SessionManager.SharedInstance().GetOfficerDetailsSession()["OwnedVIPCodes"]).ContainsKey("o1851"));
+		ShipJobTests.NoErrors();
+	}
+
+	[Fact]
+	public void AVipIsRefusedWithTooLittleDilithiumAndOneNotForSaleTellsWhereToFreeIt()
+	{
+		Screens.ShipView();
+		HUDdisplay.g_iDilithium = 7;
+		OpenFederationRoom();
+
+		JobPlayer.Tap(FederationVip("o1851_Locked"));
+		JobPlayer.Click("GameUI/Camera/Anchor/CharacterInfoPanel/CharacterVIPInfoScreen_Bottom/CIBAssign_Pannel");
+		Assert.True(TestGame.Shows("Please purchase more Dilithium to unlock this VIP."));
+		Assert.False(ShipJobTests.ShowsButton("OnClickVIPPurchasePopupOK"));
+		ShipJobTests.Press("OnClickLessDilithiumPopUpForOfficers");
+		JobPlayer.Click("GameUI/Camera/Anchor/CharacterInfoPanel/CharacterVIPInfoScreen_Bottom/CIBBack_Pannel");
+		Assert.Equal(UIController.EUIState.FederationRoom, State());
+		Assert.Equal(7, HUDdisplay.g_iDilithium);
+		Assert.Empty(CharacterControl.SharedInstance().m_pszOwnedVIPList);
+
+		JobPlayer.Tap(FederationVip("o1850_Locked"));
+		Assert.True(TestGame.Shows("Explore Kepler IV to free Ambassador Vrel."));
+		Assert.Equal(UIController.EUIState.FederationRoom, State());
+		Assert.Empty(CharacterControl.SharedInstance().m_pszOwnedVIPList);
+		ShipJobTests.NoErrors();
+	}
+
 	// ---- C5 ----
 
 	[Fact]

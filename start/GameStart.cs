@@ -276,6 +276,10 @@ public static class GameStart
 			Place(start, "Anchor - Right/btn_Accept", 300f, -150f);
 			Place(start, "Anchor - Right/btn_Reject", 300f, 0f);
 		}
+		// an officer story's popup: engage and delay apart at its bottom
+		Transform story = Resources.Load<GameObject>("UI/Prefabs/PopUps/StoryInfoPopUp").transform;
+		Place(story, "BottomAnchor/BottomPanel02", 300f, -250f);
+		Place(story, "BottomRightAnchor/BottomPanel01", -300f, -250f);
 		// a mission's officer screen: its menu below the row of officer cards, each card with its info button
 		Transform missionInfo = Resources.Load<GameObject>("UI/Prefabs/PopUps/MissionInfo").transform;
 		missionInfo.FindChild("BottomAnchor/ScrollPanel/ScrollViewForOfficers").localPosition = new Vector3(-400f, 0f, 0f);

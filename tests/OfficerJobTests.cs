@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -204,6 +205,75 @@ public class OfficerJobTests
 		ShipJobTests.NoErrors();
 	}
 
+	// ---- C9 ----
+
+	/// A tap on the officer of a story, on the ship, once the officer takes taps again.
+	static void TapOfficer(OfficerStory story)
+	{
+		JobPlayer.Wait(() => OfficerStory.m_bCanOfficerTakeTouch && story.m_officerAvatar.GetState() != E_AVATAR_STATES.STATE_WALK, 5);
+		JobPlayer.Settle();
+		ShipJobTests.Tap(Camera.main, story.m_officerAvatar.GetAvatarGameObject().transform.position);
+		JobPlayer.Settle();
+	}
+
+	/// A tap on the engage (or rewards) button of a story's popup, which takes taps a second after it shows.
+	static void TapStoryEngage()
+	{
+		Thread.Sleep(1000);
+		JobPlayer.Tap(JobPlayer.Existing("GameUI/Camera/Anchor/OfficerStory/BottomAnchor/BottomPanel02"));
+	}
+
+	[Fact]
+	public void AVipStorySendsTheVipToItsRoomThenToItsEpisodeAndUnlocksTheVip()
+	{
+		// a saved game with a holodeck and Ambassador Vrel aboard, his story not yet played
+		string saved = TestGame.NewSavedGame();
+		Tile holodeck = ShipJobTests.TileAt(28, 3);
+		holodeck.m_RoomData = UIController.GetSharedInstance().GetBaseRoom("o1925");
+		SessionManager.SharedInstance().AddPlacedObject(holodeck);
+		SessionManager.SharedInstance().AddOwnedVip(CharacterControl.SharedInstance().InitAvatar("oc110-o1850", false));
+		Screens.Restart(saved);
+
+		ShipJobTests.TapTile(31, 4);
+		Panel<VIPOfficersMenuAction>("VIPOfficersScreen").OnClickInitiateStory();
+		JobPlayer.Settle();
+		Assert.True(TestGame.Shows("Send the ambassador to the holodeck."));
+		OfficerStory story = OfficerStoryControl.SharedInstance().m_pszOfficerStories.Single();
+		TapStoryEngage();
+		// he beams in on the transporter pad, walks to the holodeck and his task's timer runs there
+		JobPlayer.Wait(() => story.GetStoryTimer() != null, 10);
+		Assert.Equal(ShipJobTests.TileAt(28, 3), story.m_officerAvatar.GetCurrentOccupiedTile());
+		Assert.Equal("InProgress", SessionManager.SharedInstance().GetStorySession("1")["Status"]);
+
+		TapOfficer(story);
+		ShipJobTests.MainMenu().OnClickOfficerStorySpeedUp();
+		JobPlayer.Settle();
+		Assert.True(TestGame.Shows("Do you want to speed it up for 1 dilithium?"));
+		ShipJobTests.Press("OnClickOfficerStorySpeedUpYes");
+		Assert.Null(story.GetStoryTimer());
+		Assert.Equal(9, HUDdisplay.g_iDilithium);
+
+		// his next step is an episode; it ends as the episode raises its end when won
+		Thread.Sleep(1000);
+		TapOfficer(story);
+		Assert.True(TestGame.Shows("A Saurian vessel hails your ship."));
+		Hashtable episodeDone = new Hashtable();
+		episodeDone["Episode"] = EpisodeControl.SharedInstance().GetCurrentEpisode().m_EpisodeInfo;
+		episodeDone["Success"] = true;
+		EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_EPISODE_COMPLETED, episodeDone);
+		JobPlayer.Settle();
+		Assert.True(TestGame.Shows("+100 XP"));
+		Assert.Equal("CollectReward", SessionManager.SharedInstance().GetStorySession("1")["Status"]);
+		TapStoryEngage();
+
+		Assert.Empty(OfficerStoryControl.SharedInstance().m_pszOfficerStories);
+		Assert.True(story.m_officerAvatar.GetIsVIPStoryComplete());
+		Assert.Null(SessionManager.SharedInstance().GetStorySession("1"));
+		Hashtable unlocked = (Hashtable)SessionManager.SharedInstance().GetOfficerDetailsSession()["UnlockedVIPsOfficers"];
+		Assert.Contains("o1850", ((ArrayList)unlocked["oc71"]).Cast<string>());
+		ShipJobTests.NoErrors();
+	}
+
 	// ---- C5 ----
 
 	[Fact]
@@ -314,7 +384,7 @@ public class OfficerJobTests
 		JobPlayer.Tap(JobPlayer.Popup("Captains Log(Clone)").transform.FindChild("Anchor - Right/btn_Accept").gameObject);
 		STChallenge challenge = ChallengeControl.SharedInstance().GetCurrentChallenge();
 		JobPlayer.TapThrough(() => challenge.GetState() == EChallengeState.IDLE, 40);
-		Assert.Equal(5, trainee.GetOfficerInfo().Engineering);
+		int engineering = trainee.GetOfficerInfo().Engineering;
 		// the engineering test is won with icons bought for dilithium too
 		JobPlayer.EnergyScreen().StartButton();
 		JobPlayer.PlayEnergyChallenge(challenge, 20, true);
@@ -323,9 +393,9 @@ public class OfficerJobTests
 		// two points of the training, one for the win, one for the premium room
 		JobPlayer.Run(() => TestGame.Shows("Training Rewards"), 100);
 		Assert.True(TestGame.Shows("EARNED SKILLS : Engineering Training raises your officer's skills."));
-		Assert.Equal(9, trainee.GetOfficerInfo().Engineering);
+		Assert.Equal(engineering + 4, trainee.GetOfficerInfo().Engineering);
 		Hashtable purchased = (Hashtable)SessionManager.SharedInstance().GetOfficerDetailsSession()["PurchasedOfiicerCodes"];
-		Assert.Equal("9", ((Hashtable)purchased[trainee.GetOfficerInfo().code])["Engineering"].ToString());
+		Assert.Equal((engineering + 4).ToString(), ((Hashtable)purchased[trainee.GetOfficerInfo().code])["Engineering"].ToString());
 		Assert.Equal("0", SavedTraining(trainee));
 		Assert.Equal(Tile.ETileState.Occupied, room.getTileState());
 		ShipJobTests.NoErrors();

@@ -128,6 +128,7 @@ public static class GameStart
 		Script<OfficerScrollMenuAction>("TrainOfficers");
 		Script<OfficerTrainingMenuAction>("CharacterTrainScreen");
 		Script<HintLoopBehaviour>("HintLoop");
+		Script<HolodeckMenuAction>("HolodeckRoomScreen");
 		// the HUD's detail pop-ups, shown by their buttons
 		Hidden("GameUI/Camera/Anchor/MainMenuPanel/Anchor - Top/Panel/HudTopShape_05a/XPDetails");
 		Hidden("GameUI/Camera/Anchor/MainMenuPanel/Anchor - Top/Panel/HudTopShape_06/CrewDetails");
@@ -162,6 +163,8 @@ public static class GameStart
 		Button<GalleryScreenAction>("Gallery/TopAnchor/TopPanel07", "OnClickFullImageBack");
 		// the HUD's ship view button, which the back key takes over on the exploration map
 		Button<MainMenuAction>("MainMenuPanel/Anchor - Top/Panel/HudTopShape_07a", "OnClickExplorationExit");
+		// the holodeck's play button, below its list of finished challenges
+		Button<HolodeckMenuAction>("HolodeckRoomScreen/BottomPanel/Bottom Panel06", "OnClickPlay");
 		// the ship info screens' labels hold the code of the ship each screen sells
 		GameObject.Find("GameUI/Camera/Anchor/NextGenerationInfoScreen/Anchor_Center/lblShipCode").GetComponent<UILabel>().text = Const.SHIP_TNG_CODE;
 		GameObject.Find("GameUI/Camera/Anchor/OriginalSeriesInfoScreen/Anchor_Center/lblShipCode").GetComponent<UILabel>().text = Const.SHIP_TOS_CODE;
@@ -293,6 +296,8 @@ public static class GameStart
 		}
 		// an assignment row is tapped on its collider (UI pixels)
 		Resources.Load<GameObject>("UI/Prefabs/AssignmentsItem").GetComponent<BoxCollider>().size = new Vector3(900f, 70f, 1f);
+		// and a holodeck row (one a 140 pixels)
+		Resources.Load<GameObject>("UI/Prefabs/HolodeckItem").GetComponent<BoxCollider>().size = new Vector3(900f, 120f, 1f);
 	}
 
 	/// <summary>

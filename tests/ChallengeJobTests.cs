@@ -6,8 +6,8 @@ using static JobPlayer;
 /// A challenge's own controls (jobs F2, F3) in a red alert of a probed Tau Ceti, as its screen's
 /// buttons run them: paused, resumed and aborted, which loses the alert; icons bought with
 /// dilithium, refused when the player has too little. The holodeck (job F5) lists the challenges
-/// finished. (A challenge won and lost is in MissionJobTests; the pause rules of both screens are
-/// in ChallengeTests.)
+/// finished and replays one for its costs, without the damage of a lost alert. (A challenge won
+/// and lost is in MissionJobTests; the pause rules of both screens are in ChallengeTests.)
 public class ChallengeJobTests
 {
 	[Fact]
@@ -72,6 +72,36 @@ public class ChallengeJobTests
 		Assert.True(TestGame.Shows("Intruder Alert"));
 		Assert.True(TestGame.Shows("Tau Ceti"));
 		Assert.False(GameObject.Find("GameUI/Camera/Anchor/HolodeckRoomScreen/CenterPanel/NoChallenges").GetComponent<UILabel>().enabled);
+
+		// play asks for a row first, then for its 100 power
+		HolodeckMenuAction screen = Screens.Script<HolodeckMenuAction>("HolodeckRoomScreen");
+		Click(screen.gameObject, "BottomPanel/Bottom Panel06");
+		Assert.Equal("Please select one challenge.", Screens.PopupMessage());
+		Screens.TapPopup("Btn_Ok");
+		Tap(Existing("GameUI/Camera/Anchor/HolodeckRoomScreen/CenterPanel/ScrollViewForItems/HolodeckItem(Clone)"));
+		HUDdisplay.g_iPower = 60;
+		Click(screen.gameObject, "BottomPanel/Bottom Panel06");
+		Assert.Equal("You don't have enough resouces to play this challenge.", Screens.PopupMessage());
+		Assert.Null(RedAlertControl.SharedInstance().GetCurrentRedAlert());
+		Screens.TapPopup("Btn_Ok");
+		HUDdisplay.g_iPower = 150;
+		Click(screen.gameObject, "BottomPanel/Bottom Panel06");
+		Assert.Equal(50, HUDdisplay.g_iPower);
+		Assert.True(SessionManager.SharedInstance().isChallengeFromHolodeck);
+		Assert.True(TestGame.Shows("Boarders on deck 5!"));
+
+		// lost on the holodeck: no room is damaged and the ship view comes back
+		Tap(Existing("GameUI/Camera/Anchor/RedAlert/Rightpannel/btn_Engage"));
+		STChallenge challenge = ChallengeControl.SharedInstance().GetCurrentChallenge();
+		TapThrough(() => challenge.GetState() == EChallengeState.IDLE, 40);
+		EnergyScreen().StartButton();
+		EnergyScreen().ExitButton();
+		Run(() => Existing("GameUI/Camera/Anchor/RedAlertFailure") != null, 10);
+		Tile commandCenter = Map.m_pszTileArray.Find(t => t.getRow() == 24 && t.getCol() == 3);
+		Assert.NotEqual(Tile.ETileState.Damaged, commandCenter.getTileState());
+		Tap(Existing("GameUI/Camera/Anchor/RedAlertFailure/RightPanel/btn_Exit"));
+		Assert.Equal(UIController.EUIState.MainMenu, UIController.GetSharedInstance().GetCurrentUIState());
+		Assert.False(SessionManager.SharedInstance().isChallengeFromHolodeck);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }

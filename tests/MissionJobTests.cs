@@ -119,6 +119,13 @@ public class MissionJobTests
 		// the mission was the system's last task (job E8)
 		Assert.Equal(ESystemStatus.COMPLETE, tau.GetSystemStatus());
 		Assert.Equal("RewardRecieved", SessionManager.SharedInstance().GetExplorationMissionStatus("o1600")["Status"].ToString());
+		// its VIP comes aboard, owned with its introduction to play, and brings its linked VIP
+		Assert.True(Avatar.GetAvatarByOfficerCode("o1851").GetVip());
+		Hashtable officers = SessionManager.SharedInstance().GetOfficerDetailsSession();
+		Assert.True(((Hashtable)officers["OwnedVIPCodes"]).ContainsKey("o1851"));
+		Assert.True(((Hashtable)officers["OwnedVIPCodes"]).ContainsKey("o1852"));
+		Assert.Equal(new object[] { "o1851" }, ((ArrayList)officers["InIntroMissionVIPsOfficers"]).ToArray());
+		Assert.Equal(new object[] { "o1852" }, ((ArrayList)((Hashtable)officers["UnlockedVIPsOfficers"])["oc71"]).ToArray());
 		int research = HUDdisplay.g_iResearch;
 		Wait(() => HUDdisplay.g_iResearch >= research + 150, 15);
 		Click(tau.gameObject);

@@ -51,6 +51,17 @@ public class STChallenge : IEventListener
 	/** The idle animation the characters stand in on the stage */
 	private const string STAGE_ANIMATION = "o637";
 
+	/** The music that plays while a challenge of each type is played */
+	private static readonly Dictionary<EChallengeType, SoundManager.ALLSOUNDS> g_PlayMusic = new Dictionary<EChallengeType, SoundManager.ALLSOUNDS>
+	{
+		{ EChallengeType.SPACE_COMBAT, SoundManager.ALLSOUNDS.ID_SpaceCombatChallengeGameplay },
+		{ EChallengeType.CHARACTER_COMBAT, SoundManager.ALLSOUNDS.ID_CharacterCombatChallengeGameplay },
+		{ EChallengeType.DIPLOMACY, SoundManager.ALLSOUNDS.ID_DiplomacyChallengeGameplay },
+		{ EChallengeType.ENGINEERING, SoundManager.ALLSOUNDS.ID_EngineeringChallengeGameplay },
+		{ EChallengeType.MEDICAL, SoundManager.ALLSOUNDS.ID_MedicalChallengeGameplay },
+		{ EChallengeType.SCIENCE, SoundManager.ALLSOUNDS.ID_ScienceChallengeGameplay },
+	};
+
 	public bool m_ChallengeOver;
 	public ChallengeStory m_ChallengeStory;
 	public bool m_AllowShowCrosshair;
@@ -588,26 +599,10 @@ public class STChallenge : IEventListener
 			m_CubeManager.Destroy();
 			m_CubeManager = null;
 		}
-		switch (m_ChallengeInfo.challengeType)
+		SoundManager.ALLSOUNDS music;
+		if (g_PlayMusic.TryGetValue(m_ChallengeInfo.challengeType, out music))
 		{
-			case EChallengeType.SPACE_COMBAT:
-				SoundManager.SharedInstance.stopSound(SoundManager.ALLSOUNDS.ID_SpaceCombatChallengeGameplay, true, false);
-				break;
-			case EChallengeType.CHARACTER_COMBAT:
-				SoundManager.SharedInstance.stopSound(SoundManager.ALLSOUNDS.ID_CharacterCombatChallengeGameplay, true, false);
-				break;
-			case EChallengeType.DIPLOMACY:
-				SoundManager.SharedInstance.stopSound(SoundManager.ALLSOUNDS.ID_DiplomacyChallengeGameplay, true, false);
-				break;
-			case EChallengeType.ENGINEERING:
-				SoundManager.SharedInstance.stopSound(SoundManager.ALLSOUNDS.ID_EngineeringChallengeGameplay, true, false);
-				break;
-			case EChallengeType.MEDICAL:
-				SoundManager.SharedInstance.stopSound(SoundManager.ALLSOUNDS.ID_MedicalChallengeGameplay, true, false);
-				break;
-			case EChallengeType.SCIENCE:
-				SoundManager.SharedInstance.stopSound(SoundManager.ALLSOUNDS.ID_ScienceChallengeGameplay, true, false);
-				break;
+			SoundManager.SharedInstance.stopSound(music, true, false);
 		}
 	}
 

@@ -127,14 +127,13 @@ public class HolodeckMenuAction : MonoBehaviour, IEventListener
 			}
 			break;
 		case EventId.EVENT_AWAY_MISSION_COMPLETED:
+		case EventId.EVENT_EPISODE_COMPLETED:
+		case EventId.EVENT_REDALERT_COMPLETED:
 			// an away mission inside a replayed episode ends before its episode does
-			if (EpisodeControl.SharedInstance().GetCurrentEpisode() != null)
+			if (type == EventId.EVENT_AWAY_MISSION_COMPLETED && EpisodeControl.SharedInstance().GetCurrentEpisode() != null)
 			{
 				break;
 			}
-			goto case EventId.EVENT_EPISODE_COMPLETED;
-		case EventId.EVENT_EPISODE_COMPLETED:
-		case EventId.EVENT_REDALERT_COMPLETED:
 			// the replay is over: the next challenge counts again
 			SessionManager.SharedInstance().isChallengeFromHolodeck = false;
 			EventHandler.SharedInstance().RemoveListener(EventId.EVENT_EPISODE_COMPLETED, this);

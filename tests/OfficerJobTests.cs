@@ -164,7 +164,7 @@ public class OfficerJobTests
 		Screens.ShipView();
 		OpenFederationRoom();
 
-		JobPlayer.Tap(FederationVip("o1851_Locked"));
+		JobPlayer.Tap(FederationVip("o1853_Locked"));
 		Assert.Equal(UIController.EUIState.VIPPurchaseButtonClick, State());
 		Assert.Equal("Doctor Halvorsen", ShipJobTests.Label("CharacterInfoPanel/CharacterInfoScreen_Left/Text_CharacterName"));
 		Assert.Equal("BEAM ABROAD NOW\nWITH DILITHIUM", ShipJobTests.Label("CharacterInfoPanel/CharacterVIPInfoScreen_Bottom/CIBAssign_Pannel/Text_Assign"));
@@ -174,10 +174,10 @@ public class OfficerJobTests
 
 		Assert.Equal(UIController.EUIState.FederationRoom, State());
 		Assert.Equal(2, HUDdisplay.g_iDilithium);
-		Assert.True(FederationVip("o1851").activeSelf);
-		Assert.False(FederationVip("o1851_Locked").activeSelf);
+		Assert.True(FederationVip("o1853").activeSelf);
+		Assert.False(FederationVip("o1853_Locked").activeSelf);
 		Assert.Equal("Doctor Halvorsen", CharacterControl.SharedInstance().m_pszOwnedVIPList.Single().GetAvatarGameObject().name);
-		Assert.True(((Hashtable)SessionManager.SharedInstance().GetOfficerDetailsSession()["OwnedVIPCodes"]).ContainsKey("o1851"));
+		Assert.True(((Hashtable)SessionManager.SharedInstance().GetOfficerDetailsSession()["OwnedVIPCodes"]).ContainsKey("o1853"));
 		ShipJobTests.NoErrors();
 	}
 
@@ -188,7 +188,7 @@ public class OfficerJobTests
 		HUDdisplay.g_iDilithium = 7;
 		OpenFederationRoom();
 
-		JobPlayer.Tap(FederationVip("o1851_Locked"));
+		JobPlayer.Tap(FederationVip("o1853_Locked"));
 		JobPlayer.Click("GameUI/Camera/Anchor/CharacterInfoPanel/CharacterVIPInfoScreen_Bottom/CIBAssign_Pannel");
 		Assert.True(TestGame.Shows("Please purchase more Dilithium to unlock this VIP."));
 		Assert.False(ShipJobTests.ShowsButton("OnClickVIPPurchasePopupOK"));

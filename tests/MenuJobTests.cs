@@ -88,6 +88,12 @@ public class MenuJobTests
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
+	/// True while the ship view's noise loop (its music) plays.
+	static bool ShipNoisePlays()
+	{
+		return UnityEngine.Object.FindObjectsOfType<AudioSource>().Any(source => source.gameObject.name == "AUDIO: ShipNoiseLoop_ShipView" && source.isPlaying);
+	}
+
 	[Fact]
 	public void SettingsAreSavedShownAndReadAgainByTheNextStart()
 	{
@@ -96,11 +102,16 @@ public class MenuJobTests
 		TestGame.RunUntil(() => false, 1);
 		MenuSettingsButtonAction settings = Panel("MenuSettings").GetComponent<MenuSettingsButtonAction>();
 		Assert.Equal("STATUS:ON", Status("MenuSettings", "Music_Status/Text_Status"));
+		Assert.True(ShipNoisePlays());
 
 		settings.OnClickMusic();
 		settings.OnClickSoundeffects();
 		settings.OnClickDoorSounds();
 		settings.OnDilithiumUsage();
+		TestGame.RunUntil(() => false, 1);
+		Assert.False(ShipNoisePlays());
+		// effects off: a button's sound is not played
+		Assert.Null(SoundManager.SharedInstance.playSound(SoundManager.ALLSOUNDS.ID_HUD_Button_Close));
 		Assert.Equal("STATUS:OFF", Status("MenuSettings", "Music_Status/Text_Status"));
 		Assert.Equal("STATUS:OFF", Status("MenuSettings", "DilithiumUsage_Status/Text_Status"));
 		Assert.Equal(new[] { 0, 0, 0, 0 }, new[] { "music", "soundEffects", "doorSound", "dilithiumUsage" }.Select(key => PlayerPrefs.GetInt(key, -1)));
@@ -108,6 +119,7 @@ public class MenuJobTests
 		// music on again: the only one switched back
 		settings.OnClickMusic();
 		Assert.Equal(1, PlayerPrefs.GetInt("music"));
+		Assert.True(ShipNoisePlays());
 
 		TestGame.Start(saved);
 		Assert.True(TestGame.RunUntil(TestGame.LoaderGone, 3000), string.Join("\n", EngineHost.Exceptions));

@@ -550,7 +550,7 @@ public class Episode : IEventListener
 					{
 	        			Hashtable _Hash = new Hashtable();
 						_Hash.Add("Episode", m_EpisodeInfo);
-						_Hash.Add("Code", UIController.GetSharedInstance ().m_pszAssignmentsData[i].code);
+						_Hash.Add("Code", UIController.GetSharedInstance ().m_pszAssignmentsData[i].entities.code);
 						_Hash.Add("Assignment", UIController.GetSharedInstance ().m_pszAssignmentsData[i]);
 						_Hash.Add("Index", i);
 						EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_ASSIGNMENT_ACTIONTYPE_EPISODE, _Hash);

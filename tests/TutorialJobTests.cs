@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 /// Jobs K5 (the opening mission's tutorial, played through its intro challenge), K6 (the
@@ -214,17 +215,136 @@ public class TutorialJobTests
 		MenuJobTests.StartDone();
 	}
 
-	[Fact]
-	public void TheShipTutorialResumesAtItsSavedStageAndTheAssignmentsButtonEndsIt()
+	static string ShipTutorialText()
 	{
-		StartInShipTutorialStage(5);
-		Assert.True(TestGame.RunUntil(() => TestGame.Shows("Assignments tell you what to do next. Tap the assignments button."), 300));
-		Assert.True(MainDriver.g_bIsShipTutorialRunning);
+		return TutorialController.getSharedInstance().m_shipTutorialinfo.popupDescription;
+	}
 
-		GameObject.Find("GameUI/Camera/Anchor/MainMenuPanel").GetComponent<MainMenuAction>().OnClickAssignments();
-		TestGame.RunUntil(() => false, 2);
+	/// A tap on the screen where nothing of the game is.
+	static void TapAside()
+	{
+		Tap(new Vector2(20, Screen.height / 2));
+		JobPlayer.Settle();
+	}
+
+	/// Plays the new-challenge tutorial's energy challenge as a player does: a tap on each step
+	/// up to the one that stops the clock and one to go on, then icons collected and spent on
+	/// progress until it is won.
+	static void PlayNewChallengeTutorial(STChallenge challenge)
+	{
+		TutorialController tutorial = TutorialController.getSharedInstance();
+		for (int i = 0; i < 20 && tutorial.newChallengeStepCount < 15; i++)
+		{
+			TapAside();
+		}
+		Assert.Equal("stopTimerPopUp", tutorial.m_challengeTutorialInfo.trigger);
+		TapAside();
+		JobPlayer.PlayEnergyChallenge(challenge, 20);
+	}
+
+	[Fact]
+	public void TheShipTutorialPlaysFromItsStarMapStageThroughTauCetisEpisodeToTheAssignmentsButton()
+	{
+		// stages 0 to 2 done: the training room built, trained in and collected from, level 1
+		string saved = TestGame.NewSavedGame();
+		SessionManager.SharedInstance().SaveExplorationSectorStatus(ExplorationInfo.ExplorationInfoCollection[1], "statusExplored");
+		foreach (string code in new[] { "e287", "e31", "e222" })
+		{
+			SessionManager.SharedInstance().SaveCompletedAssignment(AssignmentManager.GetSharedInstance().GetAssignmentData(code));
+		}
+		SessionManager.SharedInstance().updateTutorialStatus(3);
+		HUDdisplay.g_icurrentLevel = 1;
+		HUDdisplay.g_iXP = 0;
+		SessionManager.SharedInstance().UpdateHUDDetailsKey();
+		TestGame.Start(saved);
+		JobPlayer.Run(TestGame.LoaderGone, 3000);
+		MenuJobTests.StartDone();
+		Assert.True(TestGame.Shows("This is the star map."));
+		// in the tutorial the back key asks whether to quit the game; no goes on with it
+		EngineHost.QueueKey(KeyCode.Escape);
+		JobPlayer.Settle();
+		Assert.True(TestGame.Shows("Do you want to close the game?"));
+		ShipJobTests.Press("OnClickTutorialPopUpNo");
+		Assert.False(TestGame.Shows("Do you want to close the game?"));
+
+		// stage 3: the star map, Tau Ceti probed and sped up, its exploration's assignment taken
+		JobPlayer.OpenStarMap();
+		TapAside();
+		ExplorationMapMenuAction tau = Object.FindObjectsOfType<ExplorationMapMenuAction>().First(m => m.name == "Tau Ceti");
+		JobPlayer.Click(tau.gameObject);
+		JobPlayer.Click(JobPlayer.Bottom + "PannelUnexplored/BottomPannel_04");
+		JobPlayer.Click(tau.gameObject);
+		JobPlayer.Click(JobPlayer.Bottom + "PannelProbing/BottomPannel_04");
+		JobPlayer.Tap(JobPlayer.Existing("GameUI/Camera/Anchor/ExplorationSuccess/Anchor - Right/btn_Accept"));
+		JobPlayer.Click(JobPlayer.AssignmentPopup + "/Right/btn_Accept");
+		Assert.Equal(ESystemStatus.MISSION_READY, tau.GetSystemStatus());
+
+		// stage 4: Tau Ceti's episode, its challenge, and its away mission to Kepler IV
+		JobPlayer.Click(tau.gameObject);
+		Assert.True(TestGame.Shows("Missions are now available in Tau Ceti."));
+		Assert.True(TestGame.Shows("A Saurian vessel hails your ship."));
+		JobPlayer.Tap(JobPlayer.Existing("GameUI/Camera/Anchor/StartEpisode/Anchor - Right/btn_Accept"));
+		JobPlayer.Wait(() => JobPlayer.Existing("GameUI/Camera/Anchor/CaptainsLog") != null, 7);
+		JobPlayer.Tap(JobPlayer.Existing("GameUI/Camera/Anchor/CaptainsLog/Anchor - Right/btn_Accept"));
+		Assert.Equal(4, SessionManager.SharedInstance().getCurrentTutorialStatus());
+		JobPlayer.TapThrough(() => ChallengeControl.SharedInstance().GetCurrentChallenge() != null, 40);
+		STChallenge challenge = ChallengeControl.SharedInstance().GetCurrentChallenge();
+		JobPlayer.TapThrough(() => challenge.GetState() == EChallengeState.IDLE, 40);
+		JobPlayer.EnergyScreen().StartButton();
+		JobPlayer.PlayEnergyChallenge(challenge, 10);
+		JobPlayer.Wait(() => UIController.GetSharedInstance().GetCurrentUIState() == UIController.EUIState.AwayMissionCharacterSelectionScreen, 7);
+		AwayMission mission = AwayMissionControl.SharedInstance().GetCurrentAwayMission();
+		// the mission's ranks take their places, then engage beams them down
+		JobPlayer.Settle();
+		JobPlayer.Settle();
+		JobPlayer.Settle();
+		JobPlayer.Tap(GameObject.Find("GameUI/Camera/Anchor/AwayMissionCharacterSelectionScreen/BottomAnchor/btn_Accept"));
+		JobPlayer.Wait(() => mission.m_CurrentState == EAwayMissionStates.StartStory, 5);
+		JobPlayer.TapThrough(() => mission.m_CurrentState == EAwayMissionStates.PlanetaryBackground, 40);
+		Transform map = GameObject.Find("PlanetBackground").transform;
+		foreach (string node in new[] { "o1410", "o1411" })
+		{
+			TapOnStage(map.FindChild(node).gameObject);
+			JobPlayer.TapThrough(() => mission.m_CurrentState == EAwayMissionStates.PopUp || mission.m_CurrentState == EAwayMissionStates.Mission, 20);
+			if (mission.m_CurrentState == EAwayMissionStates.PopUp)
+			{
+				JobPlayer.Tap(JobPlayer.Existing("GameUI/Camera/Anchor/CaptainsLog/Anchor - Right/btn_Accept"));
+			}
+		}
+
+		// the gate's challenge, a new type, runs the new-challenge tutorial (job K7)
+		challenge = ChallengeControl.SharedInstance().GetCurrentChallenge();
+		Assert.True(TutorialController.b_isNewChallengeTutorial);
+		JobPlayer.TapThrough(() => challenge.GetState() == EChallengeState.IDLE, 40);
+		JobPlayer.EnergyScreen().StartButton();
+		TapAside();
+		Assert.True(TestGame.Shows("This challenge is played against the clock."));
+		TapAside();
+		Assert.True(TestGame.Shows("The timer shows the time left."));
+		PlayNewChallengeTutorial(challenge);
+		Assert.Equal(EChallengeState.SUCCESS, challenge.GetState());
+		Assert.False(TutorialController.b_isNewChallengeTutorial);
+
+		// the episode ends; its XP bring level 2, whose episode assignment is taken: stage 5
+		JobPlayer.Wait(() => mission.m_CurrentState == EAwayMissionStates.PopUp, 3);
+		JobPlayer.Tap(JobPlayer.Existing("GameUI/Camera/Anchor/CaptainsLog/Anchor - Right/btn_Accept"));
+		JobPlayer.Wait(() => EpisodeControl.SharedInstance().GetCurrentEpisode().m_PopupType == Episode.PopupType.Episode_Success, 5);
+		JobPlayer.Tap(JobPlayer.Existing("GameUI/Camera/Anchor/EpisodeSuccess/Anchor - Right/btn_Accept"));
+		// the exploration assignment's rewards play on the ship, then the level-up screen
+		JobPlayer.Wait(() => JobPlayer.Existing(JobPlayer.AssignmentPopup) != null, 30);
+		Assert.Equal(2, HUDdisplay.g_icurrentLevel);
+		Assert.True(TestGame.Shows("Play the episode A Message from Vrel"));
+		JobPlayer.Click(JobPlayer.AssignmentPopup + "/Right/btn_Accept");
+		Assert.Equal(5, SessionManager.SharedInstance().getCurrentTutorialStatus());
+		// the assignment's rewards play, then the last stage points at the assignments button
+		JobPlayer.Wait(() => TestGame.Shows("Assignments tell you what to do next. Tap the assignments button."), 10);
+
+		// the assignments button ends the tutorial
+		Screens.Hud().OnClickAssignments();
+		JobPlayer.Settle();
 		Assert.False(MainDriver.g_bIsShipTutorialRunning);
 		Assert.Equal(-1, SessionManager.SharedInstance().getCurrentTutorialStatus());
+		Assert.Equal(UIController.EUIState.AssignmentsScreen, UIController.GetSharedInstance().GetCurrentUIState());
 		Assert.False(TestGame.Shows("Assignments tell you what to do next. Tap the assignments button."));
 		Assert.Empty(EngineHost.Exceptions);
 	}

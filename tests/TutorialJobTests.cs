@@ -6,8 +6,9 @@ using Object = UnityEngine.Object;
 using Xunit;
 
 /// Jobs K5 (the opening mission's tutorial, played through its intro challenge), K6 (the
-/// ship-building tutorial: resumed at its saved stage, ended by the assignments button) and K8
-/// (hint loops), from a first start or a saved game's ship view.
+/// ship-building tutorial: played from its star map stage through Tau Ceti's episode to the
+/// assignments button that ends it), K7 (the new-challenge tutorial of that episode's away
+/// mission) and K8 (hint loops), from a first start or a saved game's ship view.
 public class TutorialJobTests
 {
 	static string HintText()

@@ -534,7 +534,7 @@ public class AwayMission : IEventListener {
                 {
                     Hashtable assignmentData = new Hashtable();
                     assignmentData.Add("AwayMission", m_AwayMissionInfo);
-                    assignmentData.Add("Code", UIController.GetSharedInstance().m_pszAssignmentsData[indx].code);
+                    assignmentData.Add("Code", UIController.GetSharedInstance().m_pszAssignmentsData[indx].entities.code);
                     assignmentData.Add("Assignment", UIController.GetSharedInstance().m_pszAssignmentsData[indx]);
                     assignmentData.Add("Index", indx);
 	        	EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_ASSIGNMENT_ACTIONTYPE_AWAYMISSION, assignmentData);

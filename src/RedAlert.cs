@@ -491,7 +491,7 @@ public class RedAlert : IEventListener
             {
                 Hashtable _hashTable = new Hashtable();
                 _hashTable.Add("RedAlert", m_RedAlertInfo);
-                _hashTable.Add("Code", UIController.GetSharedInstance().m_pszAssignmentsData[i].code);
+                _hashTable.Add("Code", UIController.GetSharedInstance().m_pszAssignmentsData[i].entities.code);
                 _hashTable.Add("Assignment", UIController.GetSharedInstance().m_pszAssignmentsData[i]);
                 _hashTable.Add("Index", i);
 

@@ -154,6 +154,11 @@ public static class GameStart
 		Button<EmptyRoomClickAction>("EmptyRoomClickPanel/Anchor - Bottom/Panel/btn_exit", "OnClickExit");
 		// the build menu's bottom bar (its exit button) sits below the cards
 		GameObject.Find("GameUI/Camera/Anchor/EmptyRoomClickPanel/Anchor - Bottom").transform.localPosition = new Vector3(0f, -280f, 0f);
+		// the build menu opens on its personnel tab: one tab's cards show at a time
+		foreach (string tab in new[] { "Operations", "Science", "Security" })
+		{
+			GameObject.Find("GameUI/Camera/Anchor/EmptyRoomClickPanel/Anchor - Center/Panel/ScrollViewFor" + tab).SetActive(false);
+		}
 		// the purchase screens' and the gallery's back buttons, which the back key takes over
 		Button<CommandMenuAction>("CommandPanel/Purachase_Right/Rightpannel_04", "OnClickExit");
 		Button<ResearchScreenMenuAction>("ResearchPanel/Purachase_Right/Rightpannel_04", "OnClickExit");

@@ -6,8 +6,9 @@ using Object = UnityEngine.Object;
 using Xunit;
 
 /// Jobs K5 (the opening mission's tutorial, played through its intro challenge), K6 (the
-/// ship-building tutorial: played from its star map stage through Tau Ceti's episode to the
-/// assignments button that ends it), K7 (the new-challenge tutorial of that episode's away
+/// ship-building tutorial: its room store stage, which builds the training room, to its training
+/// stage; and from its star map stage through Tau Ceti's episode to the assignments button that
+/// ends it), K7 (the new-challenge tutorial of that episode's away
 /// mission) and K8 (hint loops), from a first start or a saved game's ship view.
 public class TutorialJobTests
 {
@@ -241,6 +242,54 @@ public class TutorialJobTests
 		Assert.Equal("stopTimerPopUp", tutorial.m_challengeTutorialInfo.trigger);
 		TapAside();
 		JobPlayer.PlayEnergyChallenge(challenge, 20);
+	}
+
+	[Fact]
+	public void TheShipTutorialBuildsItsTrainingRoomFromItsRoomStoreStageToItsTrainingStage()
+	{
+		// stage 0 done, as a player with crew quarters (a free crew member builds) goes on from it
+		string saved = TestGame.NewSavedGame();
+		Tile quarters = ShipJobTests.TileAt(25, 3);
+		quarters.m_RoomData = UIController.GetSharedInstance().GetBaseRoom("o1922");
+		SessionManager.SharedInstance().AddPlacedObject(quarters);
+		SessionManager.SharedInstance().updateTutorialStatus(1);
+		TestGame.Start(saved);
+		JobPlayer.Run(TestGame.LoaderGone, 3000);
+		MenuJobTests.StartDone();
+		Assert.True(TestGame.Shows("This is the room store."));
+
+		// the empty deck opens the room store on its personnel rooms; the training room is placed
+		ShipJobTests.OpenBuildMenu(28, 3);
+		Assert.True(TestGame.Shows("Open the personnel rooms and pick the training room."));
+		ShipJobTests.Tap(UIController.camera_nui, ShipJobTests.Card("o1921").transform.position);
+		Tile room = ShipJobTests.TileAt(28, 3);
+		Assert.Equal(Tile.ETileState.Constructing, room.getTileState());
+		Assert.Equal("o1921", ShipJobTests.Saved(28, 3).code);
+		Assert.True(TestGame.Shows("Place the room on the empty deck."));
+		TestGame.RunUntil(() => false, 20);
+		ShipJobTests.TapTile(28, 3);
+		Assert.True(TestGame.Shows("Confirm the construction."));
+		// the tutorial's speed-up costs the one dilithium its button shows and finishes the room,
+		// whose assignment is done
+		Screens.Hud().OnClickSpeedUptask();
+		JobPlayer.Wait(() => JobPlayer.Existing(JobPlayer.AssignmentPopup) != null, 3);
+		Assert.Equal(Tile.ETileState.Occupied, room.getTileState());
+		Assert.Equal(9, HUDdisplay.g_iDilithium);
+		Assert.True(TestGame.Shows("Build a training room"));
+		JobPlayer.Click(JobPlayer.AssignmentPopup + "/Right/btn_Accept");
+		// while the tutorial runs its assignments are not saved done one by one
+		Assert.False(SessionManager.SharedInstance().GetCompletedAssignments().ContainsKey("e287"));
+		JobPlayer.Wait(() => TestGame.Shows("Tap the room when it is ready."), 5);
+		Assert.Equal(1, SessionManager.SharedInstance().getCurrentTutorialStatus());
+
+		// the room's training screen, closed, ends the stage: stage 2 begins and is saved
+		ShipJobTests.TapTile(28, 3);
+		Assert.Equal(UIController.EUIState.OfficerTrainingScreen, UIController.GetSharedInstance().GetCurrentUIState());
+		Screens.Script<OfficerScrollMenuAction>("TrainOfficers").OnClickExit();
+		JobPlayer.Settle();
+		Assert.Equal(2, SessionManager.SharedInstance().getCurrentTutorialStatus());
+		Assert.True(TestGame.Shows("Your training room is ready."));
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]

@@ -291,10 +291,11 @@ public static class GameStart
 		Transform officerCard = Resources.Load<GameObject>("UI/Prefabs/MissionOfficerItem").transform;
 		officerCard.GetComponent<BoxCollider>().size = new Vector3(260f, 200f, 1f);
 		officerCard.FindChild("Btn_Info").localPosition = new Vector3(100f, 130f, 0f);
-		// the away team's screen: its engage and exit buttons apart at its bottom
+		// the away team's screen: its engage and exit buttons apart at its bottom, its guest star's box between
 		Transform awayTeam = anchor.FindChild("AwayMissionCharacterSelectionScreen");
 		Place(awayTeam, "BottomAnchor/btn_Accept", 300f, -250f);
 		Place(awayTeam, "BottomAnchor/btn_Reject", -300f, -250f);
+		Place(awayTeam, "GuestAnimation", 0f, -250f);
 		// the mini game: its HUD buttons, the ship's trigger that takes in the rewards (on the ship, left
 		// of the view), the asteroid it shoots and the rewards it pulls in (world units)
 		Button(menu, "Anchor - Bottom/HudBottomPanel/HudBottomShape_01", "OnClickMiniGamePlay");

@@ -198,7 +198,7 @@ public class DataTests
 		}
 		Assert.Equal(new[] { "o1120", "o1121" }, Codes("ScrollViewForEpisodes"));
 		Assert.Equal(new[] { "o1300" }, Codes("ScrollViewForRedalerts"));
-		Assert.Equal(new[] { "o1400" }, Codes("ScrollViewForAwaymissions"));
+		Assert.Equal(new[] { "o1400", "o1401" }, Codes("ScrollViewForAwaymissions"));
 		Assert.True(TestGame.Shows("The Raider Ambush") && TestGame.Shows("Intruder Alert") && TestGame.Shows("Kepler IV"));
 	}
 

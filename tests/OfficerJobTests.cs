@@ -205,6 +205,54 @@ public class OfficerJobTests
 		ShipJobTests.NoErrors();
 	}
 
+	/// The away team's screen, below the game UI's anchor.
+	const string AwayTeam = "GameUI/Camera/Anchor/AwayMissionCharacterSelectionScreen/";
+
+	[Fact]
+	public void AVipWhoseStoryIsDoneIsHiredAtTheStarbaseAsTheAwayTeamsGuestForItsDilithium()
+	{
+		// a saved game (its officers saved at their ranks) with Ambassador Vrel aboard, his story done
+		string saved = Screens.ShipView();
+		Avatar vrel = CharacterControl.SharedInstance().InitAvatar("oc110-o1850", false);
+		SessionManager.SharedInstance().AddOwnedVip(vrel);
+		SessionManager.SharedInstance().AddUnlockedVip(vrel);
+		Screens.Restart(saved);
+		HUDdisplay.g_iDilithium = 25;
+		// an away mission with a free place in its team, run through its intro to the team's screen
+		AwayMissionControl.SharedInstance().StartAwayMission(new AwayMissionInfo(HashTableRetrieval.GetHashTableFromStringCode("oc13-o1401")), null);
+		AwayMission mission = AwayMissionControl.SharedInstance().GetCurrentAwayMission();
+		JobPlayer.Tap(mission.m_AwayMissionPopUp.transform.FindChild("Anchor - Right/btn_Accept").gameObject);
+		JobPlayer.Wait(() => State() == UIController.EUIState.AwayMissionCharacterSelectionScreen, 7);
+		// (the screen takes taps half a second after it shows)
+		JobPlayer.Settle();
+		JobPlayer.Settle();
+		JobPlayer.Settle();
+		JobPlayer.Tap(GameObject.Find(AwayTeam + "GuestAnimation"));
+		Assert.Equal(UIController.EUIState.StarBase, State());
+		// (the Starbase's room buttons have no handler of the game's: they set the room's state)
+		UIController.GetSharedInstance().SetState(UIController.EUIState.FederationRoom);
+		Run();
+		JobPlayer.Tap(FederationVip("o1850"));
+		Assert.Equal("SELECT\nVIP", ShipJobTests.Label("CharacterInfoPanel/CharacterVIPInfoScreen_Bottom/CIBAssign_Pannel/Text_Assign"));
+		JobPlayer.Click("GameUI/Camera/Anchor/CharacterInfoPanel/CharacterVIPInfoScreen_Bottom/CIBAssign_Pannel");
+		Assert.True(TestGame.Shows("Do you want to hire VIP for 20 Dilithium?"));
+		ShipJobTests.Press("OnClickVIPHirePopupOK");
+
+		Assert.Equal(UIController.EUIState.AwayMissionCharacterSelectionScreen, State());
+		Assert.Equal("A.Vrel", GameObject.Find(AwayTeam + "GuestAnimation/Panel/RightBox/Text-GuestStar").GetComponent<TextMesh>().text);
+		Assert.True(TestGame.Shows("SELECTED OFFICERS:(3/3)"));
+		Assert.Equal(25, HUDdisplay.g_iDilithium);
+		// energized, the team beams down with him and his dilithium is paid
+		JobPlayer.Settle();
+		JobPlayer.Settle();
+		JobPlayer.Settle();
+		JobPlayer.Tap(GameObject.Find(AwayTeam + "BottomAnchor/btn_Accept"));
+		JobPlayer.Wait(() => mission.m_CurrentState == EAwayMissionStates.StartStory, 5);
+		Assert.Contains("Ambassador Vrel", mission.m_IntroStory.GetStoryCharacters().Select(a => a.GetAvatarGameObject().name));
+		Assert.Equal(5, HUDdisplay.g_iDilithium);
+		ShipJobTests.NoErrors();
+	}
+
 	// ---- C9 ----
 
 	/// A tap on the officer of a story, on the ship, once the officer takes taps again.

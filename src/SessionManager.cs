@@ -1477,6 +1477,16 @@ public class SessionManager
 				table["PurchasedPacks"] = new ArrayList();
 				table["ExpansionLevel"] = 0;
 				break;
+			case SECTION_PLACED_OBJECTS:
+				// A new ship has crew quarters on the tile Map keeps for them (row 26, column 3):
+				// their crew member builds the first rooms.
+				Hashtable quarters = new Hashtable();
+				quarters["code"] = "o1922";
+				quarters["TaskName"] = 0;
+				quarters["level_id"] = 0;
+				quarters["AvatarID"] = "-1";
+				table["grid 56,3"] = quarters;
+				break;
 			case SECTION_OFFICERS:
 				table[ACTIVE_OFFICERS] = new Hashtable();
 				table[RESERVE_OFFICERS] = new Hashtable();

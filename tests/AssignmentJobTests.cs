@@ -18,8 +18,6 @@ public class AssignmentJobTests
 		return UIController.GetSharedInstance().GetAssignmentInitiatePopup();
 	}
 
-	/// A saved game (TestGame.NewSavedGame) with a training room built at (28,3) and the given XP,
-	/// started up to the ship view.
 	/// A saved game (TestGame.NewSavedGame) at the level with the assignments done, started up to
 	/// the ship view.
 	static void StartWithAssignmentsDone(int level, params string[] codes)
@@ -36,12 +34,16 @@ public class AssignmentJobTests
 		Settle();
 	}
 
-	static string StartWithATrainingRoom(int xp)
+	/// A saved game (TestGame.NewSavedGame) whose captain is chosen (the first assignment), with a
+	/// mess hall built at (28,3), at the given level and XP, started up to the ship view.
+	static string StartWithAMessHall(int level, int xp)
 	{
 		string saved = TestGame.NewSavedGame();
+		SessionManager.SharedInstance().SaveCompletedAssignment(AssignmentManager.GetSharedInstance().GetAssignmentData("e287"));
 		Tile tile = Map.m_pszTileArray.Find(t => t.getRow() == 28 && t.getCol() == 3);
-		tile.m_RoomData = UIController.GetSharedInstance().GetBaseRoom("o1921");
+		tile.m_RoomData = UIController.GetSharedInstance().GetBaseRoom("o1885");
 		SessionManager.SharedInstance().AddPlacedObject(tile);
+		HUDdisplay.g_icurrentLevel = level;
 		HUDdisplay.g_iXP = xp;
 		SessionManager.SharedInstance().UpdateHUDDetailsKey();
 		TestGame.Start(saved);
@@ -54,14 +56,14 @@ public class AssignmentJobTests
 	{
 		string saved = TestGame.StartOnShipView();
 		UIController.GetSharedInstance().m_ptrMainMenu.GetComponent<MainMenuAction>().OnClickAssignments();
-		Run(() => TestGame.Shows("Build a training room"), 5);
+		Run(() => TestGame.Shows("Choose your captain"), 5);
 		Assert.Equal(UIController.EUIState.AssignmentsScreen, UIController.GetSharedInstance().GetCurrentUIState());
 		// an assignment whose parent is not done yet is not listed
-		Assert.False(TestGame.Shows("Train an officer"));
+		Assert.False(TestGame.Shows("Build a mess hall"));
 
 		Tap(GameObject.Find("GameUI/Camera/Anchor/AssignmentsScreen/Center Anchor/DraggablePanel/Assignmente287"));
 		Run(PopupOpen, 5);
-		Assert.True(TestGame.Shows("Build a training room."));
+		Assert.True(TestGame.Shows("Assign a captain to the bridge."));
 		Assert.True(TestGame.Shows("REQUIREMENTS"));
 		Click(AssignmentPopup + "/Right/btn_Accept");
 		Run(() => !PopupOpen(), 5);
@@ -77,8 +79,8 @@ public class AssignmentJobTests
 	[Fact]
 	public void AMetGoalShowsTheAssignmentCompleteAndItsRewardIsPaidAndSaved()
 	{
-		string saved = StartWithATrainingRoom(0);
-		// the training room stands, so the first assignment shows complete shortly after the start
+		string saved = StartWithAMessHall(3, 0);
+		// the mess hall stands, so the assignment to build it shows complete shortly after the start
 		Wait(PopupOpen, 4);
 		Assert.True(TestGame.Shows("ASSIGNMENT COMPLETE"));
 		Assert.True(TestGame.Shows("REWARDS"));
@@ -87,21 +89,21 @@ public class AssignmentJobTests
 		Wait(() => HUDdisplay.g_iCommand == 4321 + 50, 8);
 		Assert.Equal(20, HUDdisplay.g_iXP);
 		Assert.True(TestGame.Shows("4371"));
-		Assert.Contains("e287", SessionManager.SharedInstance().GetCompletedAssignments().Keys.Cast<string>());
+		Assert.Contains("e31", SessionManager.SharedInstance().GetCompletedAssignments().Keys.Cast<string>());
 		// the assignment that follows it is listed now
-		Assert.Contains(AssignmentManager.GetSharedInstance().GetCurrentLevelAssignments(3), a => a.code == "e31");
+		Assert.Contains(AssignmentManager.GetSharedInstance().GetCurrentLevelAssignments(3), a => a.code == "e222");
 		Assert.Empty(EngineHost.Exceptions);
 
 		TestGame.Start(saved);
 		Run(TestGame.LoaderGone, 3000);
 		Assert.Equal(4371, HUDdisplay.g_iCommand);
-		Assert.True(UIController.GetSharedInstance().m_pszAssignmentsData.Find(a => a.code == "e287").isCompleted);
+		Assert.True(UIController.GetSharedInstance().m_pszAssignmentsData.Find(a => a.code == "e31").isCompleted);
 	}
 
 	[Fact]
 	public void XpReachingTheNextLevelsPointsLevelsUpAndPaysTheLevelsIncome()
 	{
-		string saved = StartWithATrainingRoom(590);
+		string saved = StartWithAMessHall(3, 590);
 		Wait(PopupOpen, 4);
 		Click(AssignmentPopup + "/Right/btn_Accept");
 		// the reward's 20 XP make 610 of the 600 level 3 asks
@@ -160,15 +162,7 @@ public class AssignmentJobTests
 	[Fact]
 	public void ALevelUpToEveryFifthLevelFromThreeBringsTheRatePrompt()
 	{
-		string saved = TestGame.NewSavedGame();
-		Tile tile = Map.m_pszTileArray.Find(t => t.getRow() == 28 && t.getCol() == 3);
-		tile.m_RoomData = UIController.GetSharedInstance().GetBaseRoom("o1921");
-		SessionManager.SharedInstance().AddPlacedObject(tile);
-		HUDdisplay.g_icurrentLevel = 7;
-		HUDdisplay.g_iXP = 2790;
-		SessionManager.SharedInstance().UpdateHUDDetailsKey();
-		TestGame.Start(saved);
-		Run(TestGame.LoaderGone, 3000);
+		StartWithAMessHall(7, 2790);
 		Wait(PopupOpen, 4);
 		Click(AssignmentPopup + "/Right/btn_Accept");
 		// 2810 XP pass level 7's 2800: level 8 is 3 + 5

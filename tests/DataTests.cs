@@ -51,13 +51,13 @@ public class DataTests
 	public void TheShipAndNewChallengeTutorialsBeginAtTheFirstStepsOfTheirPlists()
 	{
 		StartToCaptainsLog();
-		// six stages; the first ends after its eight steps
+		// six stages; the first ends after its seven steps
 		Assert.Equal(6, MainDriver.g_pszShipTutorialInfo.Count);
-		Assert.Equal(8, ((ArrayList)((Hashtable)MainDriver.g_pszShipTutorialInfo[0])["Steps"]).Count);
+		Assert.Equal(7, ((ArrayList)((Hashtable)MainDriver.g_pszShipTutorialInfo[0])["Steps"]).Count);
 
 		EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_START_SHIP_TUTORIAL);
 		TutorialStepInfo shipStep = TutorialController.getSharedInstance().m_shipTutorialinfo;
-		Assert.Equal("Welcome aboard, Captain. This is your ship.", shipStep.popupDescription);
+		Assert.Equal("Welcome aboard. Your ship has no captain yet. Tap the officers button.", shipStep.popupDescription);
 		Assert.Equal(new Vector3(0, -40, 0), shipStep.popupActionTextPosition);
 
 		EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_NEW_CHALLENGE_TUTORIAL_START);
@@ -209,11 +209,11 @@ public class DataTests
 		AssignmentManager assignments = AssignmentManager.GetSharedInstance();
 		Assert.Equal(new[] { "e287" }, assignments.GetCurrentLevelAssignments(1).Select(a => a.code));
 
-		// building the training room completes the first; the one that follows it shows
-		AssignmentsStructData build = assignments.GetAssignmentCompleted("o1921");
-		Assert.Equal("e287", build.code);
-		Assert.Equal(Amounts(new Cost { command = 50, points = 20 }), Amounts(build.assignmentCost.income));
-		assignments.UpdateAssignmentsasComplete(build);
+		// choosing the captain for the bridge completes the first; the one that follows it shows
+		AssignmentsStructData captain = assignments.GetAssignmentCompletedforRest("o210", AssignmentManager.ASSIGNMENT_TYPE.A_OFFICERSELECTION);
+		Assert.Equal("e287", captain.code);
+		Assert.Equal(Amounts(new Cost { command = 50, points = 20 }), Amounts(captain.assignmentCost.income));
+		assignments.UpdateAssignmentsasComplete(captain);
 		Assert.Equal(new[] { "e31" }, assignments.GetCurrentLevelAssignments(1).Select(a => a.code));
 	}
 

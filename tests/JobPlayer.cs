@@ -120,6 +120,7 @@ public static class JobPlayer
 		}
 		TestGame.Start(saved);
 		Run(TestGame.LoaderGone, 3000);
+		TestGame.ReleasePassedOverCaptains();
 		OpenStarMap();
 		return saved;
 	}

@@ -328,7 +328,6 @@ public class OfficerJobTests
 	public void SickCrewLieInTheSickBayAndAnInstantHealForADilithiumSendsThemBackToWork()
 	{
 		TestGame.StartOnShipView();
-		ShipJobTests.BuildCrewQuarters();
 		Avatar crew = CharacterControl.SharedInstance().m_pszCrewAvatarList[0];
 		// a lost red alert makes crew sick and sends them to the sick bay
 		crew.SetAvatarAsSick(true);
@@ -399,7 +398,6 @@ public class OfficerJobTests
 	public void AnOfficerTrainsInTheTrainingRoomForItsPriceAndWinsTheTrainingChallengeForItsSkills()
 	{
 		TestGame.StartOnShipView();
-		ShipJobTests.BuildCrewQuarters();
 		ShipJobTests.Build(28, 3, a => a.OnClickPersonnel(), "o1921");
 		Tile room = ShipJobTests.TileAt(28, 3);
 		ShipJobTests.Elapse(room.timeToconstruct, 120);
@@ -422,9 +420,6 @@ public class OfficerJobTests
 		// ten minutes later the officer is ready for the holographic training
 		ShipJobTests.Elapse(room.timeTotrain, 600);
 		Assert.True(ShipJobTests.Wait(() => room.getTileState() == Tile.ETileState.TrainingCompleted, 5));
-		// (the training room's assignment is done: its reward first)
-		ShipJobTests.Press("OnClickAssignmentInitiateRewards");
-		TestGame.RunUntil(() => false, 10);
 		ShipJobTests.TapTile(28, 3);
 		TestGame.RunUntil(() => false, 10);
 		Assert.True(TestGame.Shows("Training Success"));

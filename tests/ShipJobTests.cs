@@ -108,13 +108,6 @@ public class ShipJobTests
 		Press("OnClickRoomPlacePopupOK");
 	}
 
-	/// Crew quarters on (25,3), built (1 s) and its crew member come out.
-	public static void BuildCrewQuarters()
-	{
-		Build(25, 3, a => a.OnClickPersonnel(), "o1922");
-		Assert.True(Wait(() => CharacterControl.SharedInstance().m_pszCrewAvatarList.Count == 1, 10), string.Join("\n", EngineHost.Exceptions));
-	}
-
 	public static MainMenuAction MainMenu()
 	{
 		return UnityEngine.Object.FindObjectOfType<MainMenuAction>();
@@ -185,8 +178,9 @@ public class ShipJobTests
 		Assert.Equal(Tile.ETileState.Constructing, TileAt(25, 3).getTileState());
 		Assert.Equal(4321 - 150, HUDdisplay.g_iCommand);
 		Assert.Equal("o1922", Saved(25, 3).code);
-		// crew quarters take a second, then a crew member comes out of them
-		Assert.True(Wait(() => CharacterControl.SharedInstance().m_pszCrewAvatarList.Count == 1, 10));
+		// crew quarters take a second, then a crew member comes out of them (the ship's first
+		// quarters hold one)
+		Assert.True(Wait(() => CharacterControl.SharedInstance().m_pszCrewAvatarList.Count == 2, 10));
 		Assert.Equal(Tile.ETileState.Occupied, TileAt(25, 3).getTileState());
 
 		TestGame.Start(saved);
@@ -202,7 +196,6 @@ public class ShipJobTests
 	public void ASpeedUpWithDilithiumFinishesAConstructionAtOnce()
 	{
 		TestGame.StartOnShipView();
-		BuildCrewQuarters();
 		Build(28, 3, a => a.OnClickOperations(), "o1863");
 		Tile lab = TileAt(28, 3);
 		Assert.Equal(Tile.ETileState.Constructing, lab.getTileState());
@@ -252,7 +245,6 @@ public class ShipJobTests
 	public void AnAssignedCrewMemberWorksTheRoomAndATapCollectsWhatItMade()
 	{
 		TestGame.StartOnShipView();
-		BuildCrewQuarters();
 
 		Tile center = AssignCommandCenter();
 		Assert.Equal(Tile.ETileState.ResourceAssign, center.getTileState());
@@ -278,7 +270,6 @@ public class ShipJobTests
 	public void ABoostDoublesTheRoomForSixHoursAndCostsTheDilithiumOfTheCycleLeft()
 	{
 		TestGame.StartOnShipView();
-		BuildCrewQuarters();
 		Tile center = AssignCommandCenter();
 		// the working room's menu prices the boost at the cycle's three minutes
 		TapTile(24, 3);
@@ -301,7 +292,6 @@ public class ShipJobTests
 	public void AnUpgradeChargesItsCostAndTheRoomReachesTheNextLevelWhenItsTimerEnds()
 	{
 		TestGame.StartOnShipView();
-		BuildCrewQuarters();
 		Tile center = TileAt(24, 3);
 
 		TapTile(24, 3);
@@ -312,7 +302,7 @@ public class ShipJobTests
 		TestGame.RunUntil(() => false, 3);
 
 		Assert.Equal(Tile.ETileState.Upgrading, center.getTileState());
-		Assert.Equal(4321 - 150 - 200, HUDdisplay.g_iCommand);
+		Assert.Equal(4321 - 200, HUDdisplay.g_iCommand);
 		Assert.Equal(center.TileStateToTaskNameCode(), Saved(24, 3).TaskName);
 		Elapse(center.timeToupgrade, 600);
 		Assert.True(Wait(() => center.getTileState() == Tile.ETileState.Occupied, 5));
@@ -375,7 +365,6 @@ public class ShipJobTests
 	public void ADamagedRoomIsRepairedForItsPriceAndWorksAgainWhenTheRepairIsSpedUp()
 	{
 		TestGame.StartOnShipView();
-		BuildCrewQuarters();
 		Tile center = TileAt(24, 3);
 		// a lost red alert damages rooms
 		Hashtable damage = new Hashtable();
@@ -464,7 +453,6 @@ public class ShipJobTests
 	public void TheHolodeckUnlocksForTwentyDilithiumAndThenBuildsLikeAnyRoom()
 	{
 		TestGame.StartOnShipView();
-		BuildCrewQuarters();
 		HUDdisplay.g_iDilithium = 30;
 
 		TapRoomCard(28, 3, a => a.OnClickScience(), "o1925");
@@ -568,7 +556,8 @@ public class ShipJobTests
 		Press("OnClickOKpopup");
 		HUDdisplay.g_iCommand = 4321;
 
-		// a second Command Center needs a crew member to build it, and the ship has none yet
+		// a second Command Center needs a free crew member to build it; the ship's one works the first
+		AssignCommandCenter();
 		Build(28, 3, a => a.OnClickOperations(), "o1863");
 		Assert.True(Wait(() => TestGame.Shows("FREE CREW REQUIRED"), 3));
 		Assert.Equal(Tile.ETileType.Empty, TileAt(28, 3).getTileType());

@@ -107,7 +107,25 @@ public static class TestGame
 		string saved = NewSavedGame();
 		Start(saved);
 		Assert.True(RunUntil(LoaderGone, 3000), string.Join("\n", EngineHost.Exceptions));
+		ReleasePassedOverCaptains();
 		return saved;
+	}
+
+	/// <summary>
+	/// The captains a new game has besides the one serving leave the ship and the saved game, as
+	/// the ship tutorial's first stage lets them go.
+	/// </summary>
+	public static void ReleasePassedOverCaptains()
+	{
+		Avatar captain = Avatar.GetAssignedOfficerAtRank(EOfficerRank.captain);
+		foreach (Avatar candidate in Avatar.GetAllOfficersBasedOnRank(EOfficerRank.captain))
+		{
+			if (candidate != captain)
+			{
+				SessionManager.SharedInstance().RemovePurchasedOfficer(candidate);
+				candidate.Destroy();
+			}
+		}
 	}
 
 	/// <summary>Runs frames until the condition holds; false when it never did within maxFrames.</summary>

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -201,7 +202,7 @@ public class TutorialJobTests
 			TapMiddle();
 			TestGame.RunUntil(() => false, 3);
 		}
-		Assert.True(TestGame.RunUntil(() => TestGame.Shows("Welcome aboard, Captain. This is your ship."), 3000), string.Join("\n", EngineHost.Exceptions));
+		Assert.True(TestGame.RunUntil(() => TestGame.Shows("Welcome aboard. Your ship has no captain yet. Tap the officers button."), 3000), string.Join("\n", EngineHost.Exceptions));
 		Assert.True(MainDriver.g_bIsShipTutorialRunning && MainDriver.g_bIsIntroMissionFinished);
 		Assert.True(SessionManager.SharedInstance().getOpeningMissionStatus());
 		Assert.Empty(EngineHost.Exceptions);
@@ -245,57 +246,93 @@ public class TutorialJobTests
 	}
 
 	[Fact]
-	public void TheShipTutorialBuildsItsTrainingRoomFromItsRoomStoreStageToItsTrainingStage()
+	public void TheShipTutorialChoosesTheCaptainThenBuildsAndWorksAMessHallUpToItsStarMapStage()
 	{
-		// stage 0 done, as a player with crew quarters (a free crew member builds) goes on from it
+		// just past the opening mission: level 1, the ship a new game has (crew quarters with one crew member)
 		string saved = TestGame.NewSavedGame();
-		Tile quarters = ShipJobTests.TileAt(25, 3);
-		quarters.m_RoomData = UIController.GetSharedInstance().GetBaseRoom("o1922");
-		SessionManager.SharedInstance().AddPlacedObject(quarters);
-		SessionManager.SharedInstance().updateTutorialStatus(1);
+		SessionManager.SharedInstance().RemovePlacedObject(ShipJobTests.TileAt(24, 3));
+		HUDdisplay.g_icurrentLevel = 1;
+		HUDdisplay.g_iXP = 0;
+		SessionManager.SharedInstance().UpdateHUDDetailsKey();
+		SessionManager.SharedInstance().updateTutorialStatus(0);
 		TestGame.Start(saved);
 		JobPlayer.Run(TestGame.LoaderGone, 3000);
 		MenuJobTests.StartDone();
-		Assert.True(TestGame.Shows("This is the room store."));
+		Assert.True(TestGame.Shows("Welcome aboard. Your ship has no captain yet. Tap the officers button."));
+		Assert.Null(Avatar.GetAssignedOfficerAtRank(EOfficerRank.captain));
 
-		// the empty deck opens the room store on its personnel rooms; the training room is placed
+		// stage 0: the empty captain's post shows one candidate, its arrow the other, who is assigned
+		ShipJobTests.MainMenu().OnClickOfficers();
+		JobPlayer.Settle();
+		Assert.True(TestGame.Shows("The captain's post is empty. Tap it."));
+		// the post's frame sends its rank, as the recruit screen does for a bought officer
+		Hashtable post = new Hashtable();
+		post.Add("officerCatg", "CAPTAIN");
+		EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_OFFICERCATG_CLICK, post);
+		JobPlayer.Settle();
+		string passedOver = ShipJobTests.Label("CharacterInfoPanel/CharacterInfoScreen_Left/Text_CharacterName");
+		CharacterInfoClickAction info = Screens.Script<CharacterInfoClickAction>("CharacterInfoPanel");
+		info.OnClickRightArrow();
+		JobPlayer.Settle();
+		string chosen = ShipJobTests.Label("CharacterInfoPanel/CharacterInfoScreen_Left/Text_CharacterName");
+		Assert.NotEqual(passedOver, chosen);
+		info.OnClickAssign();
+		JobPlayer.Settle();
+		Assert.Equal(chosen, Avatar.GetAssignedOfficerAtRank(EOfficerRank.captain).GetOfficerInfo().label);
+		// closing the screen completes "Choose your captain"; its rewards end the stage
+		Screens.Script<SickCrewPanelMenuAction>("SickOfficersScreen").OnClickExit();
+		JobPlayer.Wait(() => JobPlayer.Existing(JobPlayer.AssignmentPopup) != null, 3);
+		Assert.True(TestGame.Shows("Choose your captain"));
+		JobPlayer.Click(JobPlayer.AssignmentPopup + "/Right/btn_Accept");
+		JobPlayer.Wait(() => SessionManager.SharedInstance().getCurrentTutorialStatus() == 1, 8);
+		Assert.True(TestGame.Shows("Your ship needs more rooms. Tap this empty deck."));
+		// the candidate passed over leaves the ship
+		Assert.Equal(new[] { chosen }, Avatar.GetAllOfficersBasedOnRank(EOfficerRank.captain).Select(c => c.GetOfficerInfo().label));
+
+		// stage 1: the mess hall from the room store, built at once with the tutorial's speed-up
 		ShipJobTests.OpenBuildMenu(28, 3);
-		Assert.True(TestGame.Shows("Open the personnel rooms and pick the training room."));
-		ShipJobTests.Tap(UIController.camera_nui, ShipJobTests.Card("o1921").transform.position);
+		Assert.True(TestGame.Shows("This is the room store. Pick the mess hall."));
+		ShipJobTests.Tap(UIController.camera_nui, ShipJobTests.Card("o1885").transform.position);
 		Tile room = ShipJobTests.TileAt(28, 3);
 		Assert.Equal(Tile.ETileState.Constructing, room.getTileState());
-		Assert.Equal("o1921", ShipJobTests.Saved(28, 3).code);
-		Assert.True(TestGame.Shows("Place the room on the empty deck."));
+		Assert.Equal("o1885", ShipJobTests.Saved(28, 3).code);
 		TestGame.RunUntil(() => false, 20);
 		ShipJobTests.TapTile(28, 3);
-		Assert.True(TestGame.Shows("Confirm the construction."));
-		// the tutorial's speed-up costs the one dilithium its button shows and finishes the room,
-		// whose assignment is done
+		Assert.True(TestGame.Shows("Speed it up with dilithium."));
 		Screens.Hud().OnClickSpeedUptask();
 		JobPlayer.Wait(() => JobPlayer.Existing(JobPlayer.AssignmentPopup) != null, 3);
 		Assert.Equal(Tile.ETileState.Occupied, room.getTileState());
 		Assert.Equal(9, HUDdisplay.g_iDilithium);
-		Assert.True(TestGame.Shows("Build a training room"));
+		Assert.True(TestGame.Shows("Build a mess hall"));
 		JobPlayer.Click(JobPlayer.AssignmentPopup + "/Right/btn_Accept");
-		// while the tutorial runs its assignments are not saved done one by one
-		Assert.False(SessionManager.SharedInstance().GetCompletedAssignments().ContainsKey("e287"));
-		JobPlayer.Wait(() => TestGame.Shows("Tap the room when it is ready."), 5);
-		Assert.Equal(1, SessionManager.SharedInstance().getCurrentTutorialStatus());
-
-		// the room's training screen, closed, ends the stage: stage 2 begins and is saved
+		JobPlayer.Wait(() => TestGame.Shows("Tap the mess hall to open its menu."), 8);
 		ShipJobTests.TapTile(28, 3);
-		Assert.Equal(UIController.EUIState.OfficerTrainingScreen, UIController.GetSharedInstance().GetCurrentUIState());
-		Screens.Script<OfficerScrollMenuAction>("TrainOfficers").OnClickExit();
-		JobPlayer.Settle();
 		Assert.Equal(2, SessionManager.SharedInstance().getCurrentTutorialStatus());
-		Assert.True(TestGame.Shows("Your training room is ready."));
+
+		// stage 2: its crew sent to work, what it made collected; the rewards bring level 2
+		ShipJobTests.TapTile(28, 3);
+		Assert.True(TestGame.Shows("Rooms work with crew. Send a crew member to the mess hall."));
+		ShipJobTests.MainMenu().OnClickAssignRoom();
+		JobPlayer.Settle();
+		Assert.Equal(Tile.ETileState.ResourceAssign, room.getTileState());
+		JobPlayer.Wait(() => room.getAssignedAvatar().GetCurrentOccupiedTile() == room, 30);
+		int command = HUDdisplay.g_iCommand;
+		ShipJobTests.TapTile(28, 3);
+		JobPlayer.Wait(() => JobPlayer.Existing(JobPlayer.AssignmentPopup) != null, 3);
+		// the tutorial pays at least 80 command for the first collect
+		Assert.Equal(command + 80, HUDdisplay.g_iCommand);
+		Assert.True(TestGame.Shows("Collect from the mess hall"));
+		JobPlayer.Click(JobPlayer.AssignmentPopup + "/Right/btn_Accept");
+		JobPlayer.Wait(() => SessionManager.SharedInstance().getCurrentTutorialStatus() == 3, 20);
+		Assert.Equal(2, HUDdisplay.g_icurrentLevel);
+		Assert.True(TestGame.Shows("Now let's explore the galaxy. Tap the star map."));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
 	public void TheShipTutorialPlaysFromItsStarMapStageThroughTauCetisEpisodeToTheAssignmentsButton()
 	{
-		// stages 0 to 2 done: the training room built, trained in and collected from, level 1
+		// stages 0 to 2 done: the captain chosen, the mess hall built and collected from, level 2
 		string saved = TestGame.NewSavedGame();
 		SessionManager.SharedInstance().SaveExplorationSectorStatus(ExplorationInfo.ExplorationInfoCollection[1], "statusExplored");
 		foreach (string code in new[] { "e287", "e31", "e222" })
@@ -303,13 +340,13 @@ public class TutorialJobTests
 			SessionManager.SharedInstance().SaveCompletedAssignment(AssignmentManager.GetSharedInstance().GetAssignmentData(code));
 		}
 		SessionManager.SharedInstance().updateTutorialStatus(3);
-		HUDdisplay.g_icurrentLevel = 1;
-		HUDdisplay.g_iXP = 0;
+		HUDdisplay.g_icurrentLevel = 2;
+		HUDdisplay.g_iXP = 100;
 		SessionManager.SharedInstance().UpdateHUDDetailsKey();
 		TestGame.Start(saved);
 		JobPlayer.Run(TestGame.LoaderGone, 3000);
 		MenuJobTests.StartDone();
-		Assert.True(TestGame.Shows("This is the star map."));
+		Assert.True(TestGame.Shows("Now let's explore the galaxy. Tap the star map."));
 		// in the tutorial the back key asks whether to quit the game; no goes on with it
 		EngineHost.QueueKey(KeyCode.Escape);
 		JobPlayer.Settle();
@@ -375,14 +412,14 @@ public class TutorialJobTests
 		Assert.Equal(EChallengeState.SUCCESS, challenge.GetState());
 		Assert.False(TutorialController.b_isNewChallengeTutorial);
 
-		// the episode ends; its XP bring level 2, whose episode assignment is taken: stage 5
+		// the episode ends; its XP bring level 3, and its assignment is done: stage 5
 		JobPlayer.Wait(() => mission.m_CurrentState == EAwayMissionStates.PopUp, 3);
 		JobPlayer.Tap(JobPlayer.Existing("GameUI/Camera/Anchor/CaptainsLog/Anchor - Right/btn_Accept"));
 		JobPlayer.Wait(() => EpisodeControl.SharedInstance().GetCurrentEpisode().m_PopupType == Episode.PopupType.Episode_Success, 5);
 		JobPlayer.Tap(JobPlayer.Existing("GameUI/Camera/Anchor/EpisodeSuccess/Anchor - Right/btn_Accept"));
 		// the exploration assignment's rewards play on the ship, then the level-up screen
 		JobPlayer.Wait(() => JobPlayer.Existing(JobPlayer.AssignmentPopup) != null, 30);
-		Assert.Equal(2, HUDdisplay.g_icurrentLevel);
+		Assert.Equal(3, HUDdisplay.g_icurrentLevel);
 		Assert.True(TestGame.Shows("Play the episode A Message from Vrel"));
 		JobPlayer.Click(JobPlayer.AssignmentPopup + "/Right/btn_Accept");
 		Assert.Equal(5, SessionManager.SharedInstance().getCurrentTutorialStatus());
@@ -403,7 +440,7 @@ public class TutorialJobTests
 	public void BeforeItsLastStageTheAssignmentsButtonLeavesTheShipTutorialRunning()
 	{
 		StartInShipTutorialStage(0);
-		Assert.True(TestGame.RunUntil(() => TestGame.Shows("Welcome aboard, Captain. This is your ship."), 300));
+		Assert.True(TestGame.RunUntil(() => TestGame.Shows("Welcome aboard. Your ship has no captain yet. Tap the officers button."), 300));
 		GameObject.Find("GameUI/Camera/Anchor/MainMenuPanel").GetComponent<MainMenuAction>().OnClickAssignments();
 		TestGame.RunUntil(() => false, 2);
 		Assert.True(MainDriver.g_bIsShipTutorialRunning);

@@ -406,9 +406,6 @@ public class Const : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// K_NONE is pinned to -1 so the real directions begin at 0.
-	/// </summary>
-	/// <summary>
 	/// Where a tutorial step's pop-up stands (the steps' popupStyle).
 	/// </summary>
 	public enum TUTORIAL_POPUP_DIRECTION
@@ -417,6 +414,9 @@ public class Const : MonoBehaviour
 		LEFT,
 		TOP
 	}
+	/// <summary>
+	/// K_NONE is pinned to -1 so the real directions begin at 0.
+	/// </summary>
 	public enum POPUP_DIRECTION_TYPE{
 	K_NONE = -1, 
 	K_LEFTTORIGHT, 

@@ -388,8 +388,8 @@ public class HUDdisplay : IEventListener
     public void IncreaseLevel()
     {
         // The first level-up after load goes to the else branch when the saved HUD details hold at
-        // least 15 entries. That branch restores the level from the session, then sets loadOnce so
-        // later level-ups only increment.
+        // least 15 entries. That branch restores the level from the session. Either branch sets
+        // loadOnce, so later level-ups only increment.
         if (loadOnce || SessionManager.SharedInstance().RetrieveHUDDetailsValue().Count < 15)
         {
             ++g_icurrentLevel;

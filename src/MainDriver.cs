@@ -433,9 +433,18 @@ public class MainDriver :MonoBehaviour, IEventListener {
         g_AllEpisodes = new List<EpisodesInfo>();
         g_AllRedAlerts = new List<RedAlertInfo>();
         g_AllAwayMissions = new List<AwayMissionInfo>();
-        foreach (DictionaryEntry entity in (Hashtable)((Hashtable)g_hashEntityGroups["oc11"])["entities"]) g_AllEpisodes.Add(new EpisodesInfo(entity.Value as Hashtable));
-        foreach (DictionaryEntry entity in (Hashtable)((Hashtable)g_hashEntityGroups["oc12"])["entities"]) g_AllRedAlerts.Add(new RedAlertInfo(entity.Value as Hashtable));
-        foreach (DictionaryEntry entity in (Hashtable)((Hashtable)g_hashEntityGroups["oc13"])["entities"]) g_AllAwayMissions.Add(new AwayMissionInfo(entity.Value as Hashtable));
+        foreach (DictionaryEntry entity in (Hashtable)((Hashtable)g_hashEntityGroups["oc11"])["entities"])
+        {
+            g_AllEpisodes.Add(new EpisodesInfo(entity.Value as Hashtable));
+        }
+        foreach (DictionaryEntry entity in (Hashtable)((Hashtable)g_hashEntityGroups["oc12"])["entities"])
+        {
+            g_AllRedAlerts.Add(new RedAlertInfo(entity.Value as Hashtable));
+        }
+        foreach (DictionaryEntry entity in (Hashtable)((Hashtable)g_hashEntityGroups["oc13"])["entities"])
+        {
+            g_AllAwayMissions.Add(new AwayMissionInfo(entity.Value as Hashtable));
+        }
         g_AllGridInfo = new List<GridInfo>();
         foreach (Hashtable gridInfo in g_hashGridInfo.Values)
         {

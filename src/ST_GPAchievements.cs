@@ -77,7 +77,7 @@ public class ST_GPAchievements
 			return;
 		}
 		googleAchievementHackTime = Time.time;
-		Debug.Log("Google Play achievements: achievements screen asked for");
+		GooglePlayManager.instance.ShowAchievementsUI();
 	}
 
 	/// <summary>
@@ -89,7 +89,7 @@ public class ST_GPAchievements
 		{
 			return;
 		}
-		Debug.Log("Google Play achievements: " + achievementId + " +" + steps);
+		GooglePlayManager.instance.IncrementAchievementById(achievementId, steps);
 	}
 
 	/// <summary>
@@ -97,7 +97,7 @@ public class ST_GPAchievements
 	/// </summary>
 	public void clearDefaultAccount()
 	{
-		Debug.Log("Google Play achievements: default account cleared");
+		GooglePlayManager.instance.clearDefaultAccount();
 	}
 
 	private void OnPlayerDisconnected()

@@ -1469,9 +1469,9 @@ public class SessionManager
 				ArrayList generations = new ArrayList();
 				generations.Add("o882");
 				ArrayList ships = new ArrayList();
-				ships.Add("o2444");
+				ships.Add(Const.SHIP_TOS_CODE);
 				table["officersDressCode"] = "o882";
-				table["shipCode"] = "o2444";
+				table["shipCode"] = Const.SHIP_TOS_CODE;
 				table["GenerationCodes"] = generations;
 				table["PurchasedShipCodes"] = ships;
 				table["PurchasedPacks"] = new ArrayList();

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Pinch zoom of the ship view, on the main camera next to ViewDrag. Two fingers scale the
 /// orthographic size by the ratio of their old to their new distance, so the ship follows the
-/// fingers, between the room close-up (100) and the whole-ship view (2760). MainDriver enables it
+/// fingers, between Const.MIN_ORHTO_SIZE (200) and Const.MAX_ORTHO_SIZE (3600). MainDriver enables it
 /// only on the free ship view.
 /// </summary>
 public class Zoom : MonoBehaviour
@@ -17,12 +17,6 @@ public class Zoom : MonoBehaviour
 	/// Set when a pinch changed the zoom; UIController closes the room menus once and clears it.
 	/// </summary>
 	public static bool g_isZoomchanged = false;
-
-	/// <summary>The closest view: the size the map zooms to on a room.</summary>
-	public const float MIN_ORTHOGRAPHIC_SIZE = 100f;
-
-	/// <summary>The farthest view: the whole ship, the size of the default camera pose.</summary>
-	public const float MAX_ORTHOGRAPHIC_SIZE = 2760f;
 
 	void Update()
 	{
@@ -44,7 +38,7 @@ public class Zoom : MonoBehaviour
 
 		Camera zoomCamera = GetComponent<Camera>();
 		// Spreading the fingers (a larger distance) shows less of the ship: a smaller size.
-		float size = Mathf.Clamp(zoomCamera.orthographicSize * previousDistance / currentDistance, MIN_ORTHOGRAPHIC_SIZE, MAX_ORTHOGRAPHIC_SIZE);
+		float size = Mathf.Clamp(zoomCamera.orthographicSize * previousDistance / currentDistance, Const.MIN_ORHTO_SIZE, Const.MAX_ORTHO_SIZE);
 		if (size != zoomCamera.orthographicSize)
 		{
 			zoomCamera.orthographicSize = size;

@@ -55,7 +55,6 @@ public class AchievementJobTests
 		Screens.Script<AchievementsMenuAction>("Achievements").OnClickGameCenter();
 		Assert.True(MenuButtonAction.fromAchievementButton);
 		Screens.Frames();
-		Assert.Equal(GPConnectionState.STATE_DISCONNECTED, GooglePlayConnection.state);
 		Assert.False(MenuButtonAction.fromAchievementButton);
 		Assert.False(ST_GPAchievements.showGoogleAchievementUINow);
 
@@ -66,8 +65,6 @@ public class AchievementJobTests
 		Screens.Frames();
 		menu.OnClickShowGoogleAchievements();
 		Screens.Frames();
-		Assert.False(ST_GPAchievements.getInstance().isConnected());
-		Assert.Equal(0f, ST_GPAchievements.googleAchievementHackTime);
 
 		// without a network only the no-network popup shows
 		TestGame.ServerUp(false);

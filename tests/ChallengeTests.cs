@@ -153,21 +153,35 @@ public class ChallengeTests
 	[Fact]
 	public void FirstRunIntroChallengePlaysItsStoryAndLeadsTheTutorialThroughTheFirstShots()
 	{
-		TestGame.Start();
-		Assert.True(TestGame.RunUntil(() => TestGame.Shows("CAPTAIN'S LOG") && BundleDownloader.GetSharedInstance().bIsDownloadComplete, 3000));
+		string saved = TestGame.Start();
+		Assert.True(TestGame.RunUntil(() => TestGame.Shows("CAPTAIN'S LOG") && BundleDownloader.GetSharedInstance().bIsDownloadComplete, 3000), string.Join("\n", EngineHost.Exceptions));
+		Assert.Equal(Const.g_sTotalRows * Const.g_sTotalCols, Map.m_pszTileArray.Count);
+		Assert.True(File.Exists(Path.Combine(saved, "Tutorial", "TutorialSteps.plist")));
+		Assert.False(SessionManager.SharedInstance().getOpeningMissionStatus());
+
+		// a tap through the captain's log (read while the last bundles arrive) starts the intro challenge
 		EngineHost.QueueClick(new Vector2(Screen.width / 2, Screen.height / 2));
 		Assert.True(TestGame.RunUntil(() => ChallengeControl.SharedInstance().GetCurrentChallenge() != null, 100));
+		Assert.True(TutorialController.b_IsChallengeTutorial);
 		STChallenge challenge = ChallengeControl.SharedInstance().GetCurrentChallenge();
 
-		// the opening story brings the officers and the four raiders on, then the start overlay
+		// the opening story brings on the officers and the raiders its data names, then the start overlay
 		Assert.Equal(EChallengeState.INTRODUCTION, challenge.GetState());
 		Assert.NotNull(challenge.GetChallengeStory());
-		Assert.Equal(3, challenge.GetAllOfficersList().Count);
-		Assert.Equal(4, challenge.GetAllEnemiesList().Count);
+		List<OfficerInfo> officers = challenge.GetAllOfficersList().Select(a => a.GetOfficerInfo()).ToList();
+		Assert.Equal(new[] { "Captain Reyes", "Commander Tal", "Lieutenant Okafor" }, officers.Select(o => o.label));
+		// each officer at the rank its class code names
+		Assert.Equal(new[] { EOfficerRank.captain, EOfficerRank.firstofficer, EOfficerRank.helmsman }, officers.Select(o => o.officerClass));
+		Assert.Equal(new[] { "o2002", "o2003", "o2004", "o2001" }, challenge.GetAllEnemiesList().Select(a => a.GetAvatarInfo().code));
 		Assert.True(RunTimed(() => challenge.GetState() == EChallengeState.IDLE, 1500), "the story never ended");
 		Assert.True(TestGame.Shows("START MISSION"));
 
 		CombatScreen().OnClickStartChallenge();
+		// the first step of the intro challenge tutorial's plist
+		ChallengeTutorialStepsInfo first = TutorialController.getSharedInstance().m_challengeTutorialInfo;
+		Assert.Equal("Raiders! Collect the red attack icons.", first.description);
+		Assert.Equal(new Vector3(0, -100, 0), first.arrowPosition);
+		Assert.Equal(13, MainDriver.g_pszChallengeTutorialInfo.Count);
 		// the tutorial sends the attack icons, points at a raider, sends the shield icons and, once
 		// they are taken, announces the next wave (steps 0 to 5 of the intro challenge tutorial)
 		Func<int> step = () => TutorialController.getSharedInstance().getCurrentTutorialIndex();

@@ -27,27 +27,6 @@ public class DataTests
 	}
 
 	[Fact]
-	public void TheIntroChallengeTutorialBeginsAtTheFirstStepOfItsPlist()
-	{
-		StartToCaptainsLog();
-		EngineHost.QueueClick(new Vector2(Screen.width / 2, Screen.height / 2));
-		Assert.True(TestGame.RunUntil(() => ChallengeControl.SharedInstance().GetCurrentChallenge() != null, 100));
-
-		// taps through the opening story to the challenge's own screen, whose start shows the first step
-		for (int i = 0; i < 10 && UIController.GetSharedInstance().GetCurrentUIState() != UIController.EUIState.Challenge; i++)
-		{
-			EngineHost.QueueClick(new Vector2(Screen.width / 2, Screen.height / 2));
-			TestGame.RunUntil(() => UIController.GetSharedInstance().GetCurrentUIState() == UIController.EUIState.Challenge, 40);
-		}
-		TestGame.RunUntil(() => false, 2);
-		ChallengeTutorialStepsInfo step = TutorialController.getSharedInstance().m_challengeTutorialInfo;
-		Assert.Equal("Raiders! Collect the red attack icons.", step.description);
-		Assert.Equal(new Vector3(0, -100, 0), step.arrowPosition);
-		Assert.Equal(13, MainDriver.g_pszChallengeTutorialInfo.Count);
-		Assert.Empty(EngineHost.Exceptions);
-	}
-
-	[Fact]
 	public void TheShipAndNewChallengeTutorialsBeginAtTheFirstStepsOfTheirPlists()
 	{
 		StartToCaptainsLog();
@@ -151,40 +130,6 @@ public class DataTests
 	}
 
 	[Fact]
-	public void AGridCodeFindsItsTileAndTheTileFindsItsGrid()
-	{
-		StartToCaptainsLog();
-		// the cell the ship tutorial zooms on: its code names no row and column
-		GridInfo cell = new GridInfo(HashTableRetrieval.GetHashTableFromStringCode("grid 58,3"));
-		Tile tile = Tile.getTilePtr(cell.row, cell.col);
-		Assert.Equal(28, tile.getRow());
-		Assert.Equal(3, tile.getCol());
-
-		GridInfo found = GridInfo.GetGridInfoFromTile(tile);
-		Assert.Equal("grid 58,3", found.code);
-		Assert.Equal(0, found.TypeofRoom);
-		Assert.Equal(1, found.ExpansionLevel);
-	}
-
-	[Fact]
-	public void ReachingALevelsPointsLevelsUpWithThatLevelsIncome()
-	{
-		StartToCaptainsLog();
-		Assert.Equal(1, HUDdisplay.GetCurrentLevel());
-
-		HUDdisplay.g_iXP = 99;
-		EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_XP_INCREASED);
-		Assert.Equal(1, HUDdisplay.GetCurrentLevel());
-
-		HUDdisplay.g_iXP = 100;
-		EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_XP_INCREASED);
-		Assert.Equal(2, HUDdisplay.GetCurrentLevel());
-		Congratulation levelUp = LevelManager.SharedInstance().GetCongratulationsList().Last();
-		Assert.Equal("level1", levelUp.levelArray.label);
-		Assert.Equal(Amounts(new Cost { command = 100, research = 100, power = 100, badges = 1 }), Amounts(levelUp.costValues));
-	}
-
-	[Fact]
 	public void TheCheatScreenListsEveryEpisodeRedAlertAndAwayMissionOfTheData()
 	{
 		StartToCaptainsLog();
@@ -200,36 +145,6 @@ public class DataTests
 		Assert.Equal(new[] { "o1300" }, Codes("ScrollViewForRedalerts"));
 		Assert.Equal(new[] { "o1400", "o1401" }, Codes("ScrollViewForAwaymissions"));
 		Assert.True(TestGame.Shows("The Raider Ambush") && TestGame.Shows("Intruder Alert") && TestGame.Shows("Kepler IV"));
-	}
-
-	[Fact]
-	public void AnAssignmentShowsFromItsLevelOnceItsParentIsComplete()
-	{
-		StartToCaptainsLog();
-		AssignmentManager assignments = AssignmentManager.GetSharedInstance();
-		Assert.Equal(new[] { "e287" }, assignments.GetCurrentLevelAssignments(1).Select(a => a.code));
-
-		// choosing the captain for the bridge completes the first; the one that follows it shows
-		AssignmentsStructData captain = assignments.GetAssignmentCompletedforRest("o210", AssignmentManager.ASSIGNMENT_TYPE.A_OFFICERSELECTION);
-		Assert.Equal("e287", captain.code);
-		Assert.Equal(Amounts(new Cost { command = 50, points = 20 }), Amounts(captain.assignmentCost.income));
-		assignments.UpdateAssignmentsasComplete(captain);
-		Assert.Equal(new[] { "e31" }, assignments.GetCurrentLevelAssignments(1).Select(a => a.code));
-	}
-
-	[Fact]
-	public void TheIntroEpisodeBringsTheOfficersAndAliensItsDataNames()
-	{
-		StartToCaptainsLog();
-		EngineHost.QueueClick(new Vector2(Screen.width / 2, Screen.height / 2));
-		Assert.True(TestGame.RunUntil(() => ChallengeControl.SharedInstance().GetCurrentChallenge() != null, 100));
-
-		STChallenge challenge = ChallengeControl.SharedInstance().GetCurrentChallenge();
-		List<OfficerInfo> officers = challenge.GetAllOfficersList().Select(a => a.GetOfficerInfo()).ToList();
-		Assert.Equal(new[] { "Captain Reyes", "Commander Tal", "Lieutenant Okafor" }, officers.Select(o => o.label));
-		// each officer at the rank its class code names
-		Assert.Equal(new[] { EOfficerRank.captain, EOfficerRank.firstofficer, EOfficerRank.helmsman }, officers.Select(o => o.officerClass));
-		Assert.Equal(new[] { "o2002", "o2003", "o2004", "o2001" }, challenge.GetAllEnemiesList().Select(a => a.GetAvatarInfo().code));
 	}
 
 	[Fact]

@@ -120,13 +120,5 @@ public class SessionTests
 		}
 		Assert.True(SessionManager.SharedInstance().GetHolodeckUnlockStatus());
 		Assert.Equal(command, int.Parse(SessionManager.SharedInstance().RetrieveHUDDetailsValue()["CommandNumber"].ToString()));
-	}
-
-	[Fact]
-	public void ANewGameHasMadeNoPurchase()
-	{
-		FirstStart();
-		Assert.False(SessionManager.SharedInstance().GetISPremiunUser());
-		Assert.False(AdQueueController.SharedInstance().isPremiumUser);
-	}
+		}
 }

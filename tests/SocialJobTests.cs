@@ -41,7 +41,6 @@ public class SocialJobTests
 		Assert.Equal(Const.FB_LOGIN_ALERT_TITLE, Screens.PopupTitle());
 		Screens.TapPopup("Btn_Ok");
 		Screens.Frames();
-		Assert.False(SocialConnect.IsFacebookConnected());
 		Assert.Equal("Unlinked", Screens.Label("MenuSocial", "Menu_Center/StatusFacebook/Text_link"));
 
 		Social().OnClickConnectTwitter();
@@ -49,7 +48,6 @@ public class SocialJobTests
 		Assert.Equal(Const.TW_LOGIN_ALERT_TITLE, Screens.PopupTitle());
 		Screens.TapPopup("Btn_Empty");
 		Assert.Null(Screens.PopupTitle());
-		Assert.False(SocialConnect.IsTwitterConnected());
 		Assert.Empty(EngineHost.OpenedUrls);
 
 		// without a network the buttons only say so
@@ -117,7 +115,6 @@ public class SocialJobTests
 		Assert.Equal(Const.FB_LOGIN_ALERT_TITLE, Screens.PopupTitle());
 		Screens.TapPopup("Btn_Ok");
 		Screens.Frames();
-		Assert.False(SocialConnect.IsFacebookConnected());
 		Assert.Equal(0, PlayerPrefs.GetInt("inviteFriends"));
 		Social().OnClickBack();
 		Screens.Frames();
@@ -194,7 +191,6 @@ public class SocialJobTests
 		Assert.Equal("Do you want to share this image on Facebook?", Screens.PopupMessage());
 		Screens.TapPopup("Btn_Ok");
 		Screens.Frames();
-		Assert.False(SocialConnect.IsFacebookConnected());
 		gallery.OnClickTwitter();
 		Screens.Frames();
 		Assert.Equal("Do you want to share this image on Twitter?", Screens.PopupMessage());

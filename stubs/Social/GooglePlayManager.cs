@@ -21,4 +21,24 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 		GPAchievement achievement;
 		return achievementId != null && m_achievements.TryGetValue(achievementId, out achievement) ? achievement : null;
 	}
+
+	/// Opens the service's achievements screen over the game; nothing is drawn here.
+	public void ShowAchievementsUI()
+	{
+	}
+
+	/// Adds steps to a loaded achievement, up to its total; an achievement not loaded is left alone.
+	public void IncrementAchievementById(string achievementId, int numSteps)
+	{
+		GPAchievement achievement = GetAchievement(achievementId);
+		if (GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED && achievement != null)
+		{
+			achievement.currentSteps = System.Math.Min(achievement.totalSteps, achievement.currentSteps + numSteps);
+		}
+	}
+
+	/// Forgets the account chosen for sign-in; signed out, none is chosen.
+	public void clearDefaultAccount()
+	{
+	}
 }

@@ -187,7 +187,7 @@ public class StoreJobTests
 	{
 		Screens.ShipView();
 		GoogleIAB.TestCompletePurchase(MainDriver.GetSharedInstance().g_dilithiumPurchaseInfo[0].iapidentifier);
-		GoogleIAB.TestCompletePurchase("com.example.trexels.pack.nextgen");
+		GoogleIAB.TestCompletePurchase("com.example.game.pack.nextgen");
 		Screens.Frames();
 
 		Assert.Equal(10, HUDdisplay.g_iDilithium);
@@ -303,7 +303,7 @@ public class StoreJobTests
 		TapUniform("o932");
 
 		Assert.Equal("Sorry", Screens.PopupTitle());
-		Assert.Equal("Your transaction failed : No payment was made for com.example.trexels.uniform.next!", Screens.PopupMessage());
+		Assert.Equal("Your transaction failed : No payment was made for com.example.game.uniform.next!", Screens.PopupMessage());
 		Assert.Equal(new object[] { "o882" }, Owned("GenerationCodes").ToArray());
 		Assert.Equal("o882", Hud()["officersDressCode"]);
 		Assert.Empty(EngineHost.Exceptions);
@@ -317,7 +317,7 @@ public class StoreJobTests
 		TapUniform("o932");
 		Screens.TapPopup("Btn_Ok");
 
-		GoogleIAB.TestCompletePurchase("com.example.trexels.uniform.next");
+		GoogleIAB.TestCompletePurchase("com.example.game.uniform.next");
 		Screens.Frames();
 		Assert.Contains("o932", Owned("GenerationCodes").Cast<object>());
 		Assert.Equal("o932", Hud()["officersDressCode"]);
@@ -431,7 +431,7 @@ public class StoreJobTests
 		TapPack("o2500");
 		Screens.TapPopup("Btn_Ok");
 
-		GoogleIAB.TestCompletePurchase("com.example.trexels.pack.nextgen");
+		GoogleIAB.TestCompletePurchase("com.example.game.pack.nextgen");
 		Screens.Frames();
 		Assert.Equal(new object[] { "o2500" }, Owned("PurchasedPacks").ToArray());
 		Assert.Contains("o2445", Owned("PurchasedShipCodes").Cast<object>());
@@ -508,7 +508,7 @@ public class StoreJobTests
 			NextGenerationScreenMenuAction pack = Screens.Script<NextGenerationScreenMenuAction>("NextGenerationPackScreen");
 			pack.OnClickBuy();
 			Screens.Frames();
-			Assert.Equal("Your transaction failed : No payment was made for com.example.trexels.pack.nextgen!", Screens.PopupMessage());
+			Assert.Equal("Your transaction failed : No payment was made for com.example.game.pack.nextgen!", Screens.PopupMessage());
 			Screens.TapPopup("Btn_Ok");
 			pack.OnClickBack();
 			Screens.Frames();

@@ -70,7 +70,7 @@ public class ChallengeJobTests
 		Assert.Equal(UIController.EUIState.HolodeckRoomMenu, UIController.GetSharedInstance().GetCurrentUIState());
 		Assert.True(TestGame.Shows("RED ALERT"));
 		Assert.True(TestGame.Shows("Intruder Alert"));
-		Assert.True(TestGame.Shows("Tau Ceti"));
+		Assert.True(TestGame.Shows("System: Tau Ceti"));
 		Assert.False(GameObject.Find("GameUI/Camera/Anchor/HolodeckRoomScreen/CenterPanel/NoChallenges").GetComponent<UILabel>().enabled);
 
 		// play asks for a row first, then for its 100 power

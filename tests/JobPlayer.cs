@@ -127,7 +127,7 @@ public static class JobPlayer
 
 	public static ExplorationMapMenuAction StarSystem(string name)
 	{
-		return GameObject.Find(Grid + "Trexelian Sector 002/" + name).GetComponent<ExplorationMapMenuAction>();
+		return GameObject.Find(Grid + "Trexelian Sector 002/System: " + name).GetComponent<ExplorationMapMenuAction>();
 	}
 
 	/// Probes Tau Ceti from the open star map as the player does (engage, speed up with dilithium,

@@ -201,6 +201,7 @@ public class MissionJobTests
 		ExplorationMapMenuAction tau = ProbeTauCeti();
 		Click(tau.gameObject);
 		Assert.True(TestGame.Shows("A Saurian vessel hails your ship."));
+		Assert.Equal("TAU CETI", Existing("GameUI/Camera/Anchor/StartEpisode/Anchor - Left/Text_PlanetName").GetComponent<UILabel>().text);
 		Tap(Existing("GameUI/Camera/Anchor/StartEpisode/Anchor - Right/btn_Accept"));
 		// the cutscene, then the episode's intro runs its 5 s to the captain's log
 		Wait(() => Existing("GameUI/Camera/Anchor/CaptainsLog") != null, 7);

@@ -357,7 +357,7 @@ public class TutorialJobTests
 		// stage 3: the star map, Tau Ceti probed and sped up, its exploration's assignment taken
 		JobPlayer.OpenStarMap();
 		TapAside();
-		ExplorationMapMenuAction tau = Object.FindObjectsOfType<ExplorationMapMenuAction>().First(m => m.name == "Tau Ceti");
+		ExplorationMapMenuAction tau = Object.FindObjectsOfType<ExplorationMapMenuAction>().First(m => m.name == "System: Tau Ceti");
 		JobPlayer.Click(tau.gameObject);
 		JobPlayer.Click(JobPlayer.Bottom + "PannelUnexplored/BottomPannel_04");
 		JobPlayer.Click(tau.gameObject);

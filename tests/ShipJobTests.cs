@@ -231,6 +231,7 @@ public class ShipJobTests
 		Assert.Equal("Science Lab", Label("SpecialRoomScreenInfo/Pannel/UpgradeDetail_Left/Text_Name"));
 		Assert.Equal("100", Label("SpecialRoomScreenInfo/Pannel/UpgradeDetail_Bottom/BottomPannel_01/BottomPannel_01a/Numeric"));
 		Assert.Equal("00:01:00", Label("SpecialRoomScreenInfo/Pannel/UpgradeDetail_Bottom/BottomPannel_02/Numeric_Time"));
+		Assert.Equal(" Research / Sec", Label("SpecialRoomScreenInfo/Pannel/UpgradeDetail_Left/Text_Persecond"));
 		// a science lab needs two command centers first
 		Assert.Equal("LOCKED", Label("SpecialRoomScreenInfo/Pannel/UpgradeDetail_Bottom/BottomPannel_05/Text_Build"));
 		UnityEngine.Object.FindObjectOfType<SpecialRoomScreenInfoAction>().OnClickBackBuild();

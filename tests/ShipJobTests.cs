@@ -256,11 +256,13 @@ public class ShipJobTests
 		Elapse(room.GetTileTimer(), 45);
 		TestGame.RunUntil(() => room.m_ptrIcon != null, 5);
 		int command = HUDdisplay.g_iCommand;
+		int xp = HUDdisplay.g_iXP;
 
 		TapTile(24, 3);
 
-		// a quarter of the cycle's 20 command
+		// a quarter of the cycle's 20 command, and of its 5 XP
 		Assert.Equal(command + 5, HUDdisplay.g_iCommand);
+		Assert.Equal(xp + 1, HUDdisplay.g_iXP);
 		Assert.Null(room.m_ptrIcon);
 		NoErrors();
 	}

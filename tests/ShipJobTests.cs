@@ -231,6 +231,7 @@ public class ShipJobTests
 		Assert.Equal("Science Lab", Label("SpecialRoomScreenInfo/Pannel/UpgradeDetail_Left/Text_Name"));
 		Assert.Equal("100", Label("SpecialRoomScreenInfo/Pannel/UpgradeDetail_Bottom/BottomPannel_01/BottomPannel_01a/Numeric"));
 		Assert.Equal("00:01:00", Label("SpecialRoomScreenInfo/Pannel/UpgradeDetail_Bottom/BottomPannel_02/Numeric_Time"));
+		Assert.Equal(" Research / Sec", Label("SpecialRoomScreenInfo/Pannel/UpgradeDetail_Left/Text_Persecond"));
 		// a science lab needs two command centers first
 		Assert.Equal("LOCKED", Label("SpecialRoomScreenInfo/Pannel/UpgradeDetail_Bottom/BottomPannel_05/Text_Build"));
 		UnityEngine.Object.FindObjectOfType<SpecialRoomScreenInfoAction>().OnClickBackBuild();
@@ -255,11 +256,13 @@ public class ShipJobTests
 		Elapse(room.GetTileTimer(), 45);
 		TestGame.RunUntil(() => room.m_ptrIcon != null, 5);
 		int command = HUDdisplay.g_iCommand;
+		int xp = HUDdisplay.g_iXP;
 
 		TapTile(24, 3);
 
-		// a quarter of the cycle's 20 command
+		// a quarter of the cycle's 20 command, and of its 5 XP
 		Assert.Equal(command + 5, HUDdisplay.g_iCommand);
+		Assert.Equal(xp + 1, HUDdisplay.g_iXP);
 		Assert.Null(room.m_ptrIcon);
 		NoErrors();
 	}

@@ -531,5 +531,6 @@ public class SeriesPackManager : IEventListener
 		// The pack is marked owned only after all grants. If any step throws, the pack stays
 		// unowned and may be granted again, which can duplicate ships or uniforms.
 		packsOwned.Add (packCode);
+		SessionManager.SharedInstance ().UpdateHUDDetailsKey ();
 	}
 }

@@ -1384,8 +1384,7 @@ public class SessionManager
 	}
 
 	/// <summary>
-	/// Reads every section from its file; a part missing on disk, or a key missing in a file, takes
-	/// the new game's value.
+	/// Reads every section from its file; a part missing on disk takes the new game's value.
 	/// </summary>
 	private void LoadSession()
 	{
@@ -1396,12 +1395,8 @@ public class SessionManager
 			string path = GetSectionFilePath(ALL_SECTIONS[i]);
 			if (File.Exists(path))
 			{
-				Hashtable saved = new Hashtable();
-				PListManager.ParsePListFile(path, ref saved);
-				foreach (DictionaryEntry entry in saved)
-				{
-					section[entry.Key] = entry.Value;
-				}
+				section = new Hashtable();
+				PListManager.ParsePListFile(path, ref section);
 			}
 			m_hashSections[ALL_SECTIONS[i]] = section;
 		}

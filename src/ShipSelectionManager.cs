@@ -216,6 +216,7 @@ public class ShipSelectionManager: IEventListener
                 EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_SHIP_CLICK);
                 break;
         }
+        SessionManager.SharedInstance().UpdateHUDDetailsKey();
         // Refreshes the labels after every handled event, including the early-return cases only
         // when they do not return.
         SetValuesToScreen();

@@ -345,6 +345,7 @@ public class UniformSelectionManager : IEventListener
 		break;
 		}
 		
+		SessionManager.SharedInstance().UpdateHUDDetailsKey();
 		SetValuesToScreen();
 	}
 	

@@ -881,6 +881,7 @@ public class VIPRoomAction : MonoBehaviour, IEventListener {
 						// check in EVENT_VIP_SELECT_CLICKED compares g_iDilithium >= cost.badges,
 						// so a balance of exactly the cost leaves 0.
 						HUDdisplay.g_iDilithium -= newCost.badges;
+						SessionManager.SharedInstance().UpdateHUDDetailsKey();
 						
 						_avatar.SetVIP(true);
 						

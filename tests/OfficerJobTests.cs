@@ -161,7 +161,7 @@ public class OfficerJobTests
 	[Fact]
 	public void AVipBeamsAboardFromTheStarbaseForItsDilithium()
 	{
-		Screens.ShipView();
+		string saved = Screens.ShipView();
 		OpenFederationRoom();
 
 		JobPlayer.Tap(FederationVip("o1853_Locked"));
@@ -178,6 +178,11 @@ public class OfficerJobTests
 		Assert.False(FederationVip("o1853_Locked").activeSelf);
 		Assert.Equal("Doctor Halvorsen", CharacterControl.SharedInstance().m_pszOwnedVIPList.Single().GetAvatarGameObject().name);
 		Assert.True(((Hashtable)SessionManager.SharedInstance().GetOfficerDetailsSession()["OwnedVIPCodes"]).ContainsKey("o1853"));
+
+		// a new start keeps the VIP and the price paid
+		Screens.Restart(saved);
+		Assert.Equal(2, HUDdisplay.g_iDilithium);
+		Assert.Equal("Doctor Halvorsen", CharacterControl.SharedInstance().m_pszOwnedVIPList.Single().GetAvatarGameObject().name);
 		ShipJobTests.NoErrors();
 	}
 

@@ -338,7 +338,7 @@ public class ShipJobTests
 	[Fact]
 	public void ADeconstructedRoomGivesBackHalfItsPriceAndFreesItsTile()
 	{
-		TestGame.StartOnShipView();
+		string saved = TestGame.StartOnShipView();
 		int research = HUDdisplay.g_iResearch;
 
 		TapTile(24, 3);
@@ -356,6 +356,26 @@ public class ShipJobTests
 		Assert.Equal(Tile.ETileType.Empty, TileAt(24, 3).getTileType());
 		Assert.Null(Saved(24, 3));
 		Assert.Equal(0, (int)Map.m_pszRoomcount["o1863"]);
+
+		// the crew quarters a new game starts with go the same way (they cost 150 command), and
+		// neither room comes back at the next start
+		int command = HUDdisplay.g_iCommand;
+		TapTile(26, 3);
+		MainMenu().OnClickInfo();
+		TestGame.RunUntil(() => false, 2);
+		UnityEngine.Object.FindObjectOfType<RoomScreenInfoMenuAction>().OnClickRoomDestruct();
+		TestGame.RunUntil(() => false, 2);
+		Assert.Equal(UIController.EUIState.DeconstructionScreen, State());
+		UnityEngine.Object.FindObjectOfType<DeconstructionScreenMenuAction>().OnClickDeconstruction();
+		TestGame.RunUntil(() => false, 3);
+		Assert.Equal(command + 75, HUDdisplay.g_iCommand);
+		Assert.Null(Saved(26, 3));
+		TestGame.Start(saved);
+		Assert.True(TestGame.RunUntil(TestGame.LoaderGone, 3000));
+		Assert.Null(TileAt(26, 3).m_ptrICurrentRoom);
+		Assert.Null(TileAt(24, 3).m_ptrICurrentRoom);
+		Assert.Null(Saved(26, 3));
+		Assert.Equal(command + 75, HUDdisplay.g_iCommand);
 		NoErrors();
 	}
 

@@ -325,28 +325,31 @@ public class StoreJobTests
 		Assert.All(CharacterControl.SharedInstance().m_pszCrewAvatarList, crew => Assert.Equal("o932", crew.GetGeneration().code));
 		Assert.True(SessionManager.SharedInstance().GetISPremiunUser());
 
-		// the classic uniform is owned: picking it again puts it on and asks the store nothing
+		// a new start keeps the pack and the crew wear it
+		Screens.Restart(saved);
+		Assert.Equal("o932", Hud()["officersDressCode"]);
+		Assert.Equal(new object[] { "o882", "o932" }, Owned("GenerationCodes").ToArray());
+		Assert.All(CharacterControl.SharedInstance().m_pszCrewAvatarList, crew => Assert.Equal("o932", crew.GetGeneration().code));
+
+		// the classic uniform is owned: picking it again puts it on and asks the store nothing,
+		// and so is the bought one after the new start
+		OpenStorePage(store => store.OnClickSpecial());
 		TapUniform("o882");
 		Assert.Null(Screens.PopupTitle());
 		Assert.Equal("o882", Hud()["officersDressCode"]);
-
-		// the choice is written with the HUD details the next time the game saves them (here a
-		// conversion of dilithium)
-		TapUniform("o932");
-		Screens.Hud().OnClickCommand();
-		Screens.Frames();
-		Screens.Script<CommandMenuAction>("CommandPanel").OnClickButton2000Command();
-		Screens.TapPopup("Btn_Ok");
 		Screens.Restart(saved);
+		Assert.Equal("o882", Hud()["officersDressCode"]);
+		OpenStorePage(store => store.OnClickSpecial());
+		TapUniform("o932");
+		Assert.Null(Screens.PopupTitle());
 		Assert.Equal("o932", Hud()["officersDressCode"]);
-		Assert.Contains("o932", Owned("GenerationCodes").Cast<object>());
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
 	public void TheNextEraHullIsBoughtWithDilithiumOnlyWhenAffordableThenFlownAndSwappedBack()
 	{
-		Screens.ShipView();
+		string saved = Screens.ShipView();
 		OpenStorePage(store => store.OnClickSpecial());
 		Screens.Script<UniformsScreenAction>("SpecialUniformScreen").OnClickShip();
 		Screens.Frames();
@@ -376,18 +379,29 @@ public class StoreJobTests
 		Assert.Contains("o2445", Owned("PurchasedShipCodes").Cast<object>());
 		Assert.Equal(UIController.EUIState.ShipsScreen, Screens.State());
 
-		// owned: the same button flies it
+		// owned after a new start, paid once: the same button flies it, and it is flown after the next
+		Screens.Restart(saved);
+		Assert.Equal(50, HUDdisplay.g_iDilithium);
+		Assert.Equal(new object[] { "o2444", "o2445" }, Owned("PurchasedShipCodes").ToArray());
+		OpenStorePage(store => store.OnClickSpecial());
+		Screens.Script<UniformsScreenAction>("SpecialUniformScreen").OnClickShip();
+		Screens.Frames();
 		Screens.Script<ShipScreenMenuAction>("ShipsScreen").OnClickNextGenerationSeriesInfo();
 		Screens.Frames();
 		Assert.Equal("EQUIP", Screens.Label("NextGenerationInfoScreen", "Anchor_Bottom/BottomPanel_04/Text_Buy"));
-		info.OnClickBuy();
+		Screens.Script<NextGenerationInfoMenuAction>("NextGenerationInfoScreen").OnClickBuy();
 		Screens.Frames();
+		Assert.Equal(50, HUDdisplay.g_iDilithium);
+		Screens.Restart(saved);
 		Transform ship = GameObject.Find("MapRootObject").transform;
 		Assert.Equal("o2445", Hud()["shipCode"]);
 		Assert.True(ship.FindChild("CompleteShip_New/Ship_New_TOS").gameObject.activeSelf);
 		Assert.False(ship.FindChild("CompleteShip_New/Ship_TOS").gameObject.activeSelf);
 
 		// the classic hull's info screen takes it back
+		OpenStorePage(store => store.OnClickSpecial());
+		Screens.Script<UniformsScreenAction>("SpecialUniformScreen").OnClickShip();
+		Screens.Frames();
 		Screens.Script<ShipScreenMenuAction>("ShipsScreen").OnClickOriginalSeriesInfo();
 		Screens.Frames();
 		Screens.Script<OriginalSeriesInfoAction>("OriginalSeriesInfoScreen").OnClickActive();
@@ -422,7 +436,7 @@ public class StoreJobTests
 	[Fact]
 	public void ASeriesPackTheStorePaysForUnlocksItsShipUniformAndOfficerOnce()
 	{
-		Screens.ShipView();
+		string saved = Screens.ShipView();
 		int officers = CharacterControl.SharedInstance().m_pszOfficerAvatarList.Count;
 		Screens.Hud().OnClickStore();
 		Screens.Frames();
@@ -440,7 +454,17 @@ public class StoreJobTests
 		Assert.NotNull(Avatar.GetAvatarByOfficerCode("oc110-o1840"));
 		Assert.True(TestGame.Shows("OWNED"));
 
-		// an owned pack is not sold again
+		// a new start keeps all it holds, and an owned pack is not sold again
+		Screens.Restart(saved);
+		Assert.Equal(new object[] { "o2500" }, Owned("PurchasedPacks").ToArray());
+		Assert.Equal(new object[] { "o2444", "o2445" }, Owned("PurchasedShipCodes").ToArray());
+		Assert.Equal(new object[] { "o882", "o932" }, Owned("GenerationCodes").ToArray());
+		Assert.NotNull(Avatar.GetAvatarByOfficerCode("oc110-o1840"));
+		Screens.Hud().OnClickStore();
+		Screens.Frames();
+		Screens.Script<ShipSeriesScreen>("ShipsSeriesScreen").OnClickSeriesPack();
+		Screens.Frames();
+		Assert.True(TestGame.Shows("OWNED"));
 		TapPack("o2500");
 		Assert.Null(Screens.PopupTitle());
 		Assert.Equal(1, Owned("PurchasedPacks").Count);

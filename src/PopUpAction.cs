@@ -412,9 +412,8 @@ public class PopUpAction : MonoBehaviour
 		Hashtable hash = new Hashtable();
 		hash.Add("tile", clickedTile);
 		EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_ROOMUPGRADATION_SPEEDUP, hash);
-		// The cost is re-read from the UI after the speed-up event has run. The analytics entry
-		// below uses the upgrade-specific count string instead.
-		updateDilithiumCost();
+		// The cost is read from the upgrade menu's count after the speed-up event has run.
+		HUDdisplay.ChangeCostValues(false, 0, 0, 0, int.Parse(UIController.GetSharedInstance().GetDilithiumCntforUpgrade()), 0);
 		
 		var speedupAnalytics = new Hashtable();
 		speedupAnalytics.Add("Item_code", Map.GetRoomCodefromOTFrameName(clickedTile));

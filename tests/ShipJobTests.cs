@@ -212,6 +212,24 @@ public class ShipJobTests
 		Assert.Equal(9, HUDdisplay.g_iDilithium);
 		Assert.NotEqual(Tile.ETileState.Constructing, lab.getTileState());
 		Assert.Equal(lab.TileStateToTaskNameCode(), Saved(28, 3).TaskName);
+
+		// an upgrade's speed-up charges the count its own menu shows
+		Tile center = TileAt(24, 3);
+		TapTile(24, 3);
+		MainMenu().OnClickRoomUpgrade();
+		TestGame.RunUntil(() => false, 2);
+		UnityEngine.Object.FindObjectOfType<SpecialRoomScreenInfoAction>().OnClickUpgrade();
+		TestGame.RunUntil(() => false, 3);
+		TapTile(24, 3);
+		string shown = UIController.GetSharedInstance().GetDilithiumCntforUpgrade();
+		UnityEngine.Object.FindObjectOfType<HandleRoomMove>().OnClickUpgradeSpeedUp();
+		TestGame.RunUntil(() => false, 2);
+		Press("OnClickUpgradingSpeedUppopUpyes");
+		TestGame.RunUntil(() => false, 5);
+
+		Assert.Equal("2", shown);
+		Assert.Equal(7, HUDdisplay.g_iDilithium);
+		Assert.NotEqual(Tile.ETileState.Upgrading, center.getTileState());
 		NoErrors();
 	}
 

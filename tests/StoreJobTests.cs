@@ -97,16 +97,23 @@ public class StoreJobTests
 		Screens.Frames();
 		Assert.Equal(UIController.EUIState.UniformsScreen, Screens.State());
 		Assert.True(TestGame.Shows("Next Era") && TestGame.Shows("$2.99"));
+		// each uniform in the slot its button names: classic, next era, then the movie era's
+		Assert.Equal("o882", Screens.Label("SpecialUniformScreen", "Pannel/CenterPannel/Centerpannel_09/Label_UniformCode"));
+		Assert.Equal("o932", Screens.Label("SpecialUniformScreen", "Pannel/CenterPannel/Centerpannel_010/Label_UniformCode"));
+		Assert.Equal("o1826", Screens.Label("SpecialUniformScreen", "Pannel/CenterPannel/Centerpannel_011/Label_UniformCode"));
 
 		Screens.Script<UniformsScreenAction>("SpecialUniformScreen").OnClickShip();
 		Screens.Frames();
 		Assert.Equal(UIController.EUIState.ShipsScreen, Screens.State());
-		Assert.True(TestGame.Shows("Next Era Cruiser") && TestGame.Shows("Classic Cruiser"));
+		Assert.Equal("Classic Cruiser", Screens.Label("ShipsScreen", "Centerpannel/Centerpannel_02/Original_Text"));
+		Assert.Equal("Next Era Cruiser", Screens.Label("ShipsScreen", "Centerpannel/Centerpannel_03/Next_Text"));
 
 		Screens.Script<ShipScreenMenuAction>("ShipsScreen").OnClickSeriesPack();
 		Screens.Frames();
 		Assert.Equal(UIController.EUIState.ShipSeriesScreen, Screens.State());
 		Assert.True(TestGame.Shows("Next Era Pack") && TestGame.Shows("$4.99"));
+		Assert.Equal("o2500", Screens.Label("ShipsSeriesScreen", "Centerpannel/Centerpannel_09/Label_Code"));
+		Assert.Equal("o2501", Screens.Label("ShipsSeriesScreen", "Centerpannel/Centerpannel_010/Label_Code"));
 
 		Screens.Script<ShipSeriesScreen>("ShipsSeriesScreen").OnClickFederationExchange();
 		Screens.Frames();

@@ -65,7 +65,7 @@ public static class PListManager
 		switch (aElement.Name.LocalName)
 		{
 			case "dict":
-				Hashtable table = new Hashtable();
+				Hashtable table = new PListDict();
 				string key = null;
 				foreach (XElement child in aElement.Elements())
 				{
@@ -148,7 +148,7 @@ public static class PListManager
 		switch (aElement.ValueKind)
 		{
 			case JsonValueKind.Object:
-				Hashtable table = new Hashtable();
+				Hashtable table = new PListDict();
 				foreach (JsonProperty property in aElement.EnumerateObject())
 				{
 					table[property.Name] = ReadJSONValue(property.Value);

@@ -441,6 +441,22 @@ public class OfficerJobTests
 		Assert.Equal((engineering + 4).ToString(), ((Hashtable)purchased[trainee.GetOfficerInfo().code])["Engineering"].ToString());
 		Assert.Equal("0", SavedTraining(trainee));
 		Assert.Equal(Tile.ETileState.Occupied, room.getTileState());
+
+		// the rewards closed, a second officer trains in the same room and is ready for his test too
+		JobPlayer.Tap(JobPlayer.Popup("Captains Log(Clone)").transform.FindChild("Anchor - Right/btn_OK").gameObject);
+		Assert.Null(JobPlayer.Popup("Captains Log(Clone)"));
+		ShipJobTests.TapTile(28, 3);
+		OfficerScrollMenuAction.SetOfficerId("o1833");
+		Panel<OfficerScrollMenuAction>("TrainOfficers").OnClickNext();
+		Run();
+		Panel<OfficerTrainingMenuAction>("CharacterTrainScreen").OnClickTrain();
+		Run();
+		Assert.Equal("o1833", room.getAssignedAvatar().GetOfficerInfo().code);
+		ShipJobTests.Elapse(room.timeTotrain, 600);
+		Assert.True(ShipJobTests.Wait(() => room.getTileState() == Tile.ETileState.TrainingCompleted, 5));
+		ShipJobTests.TapTile(28, 3);
+		TestGame.RunUntil(() => false, 10);
+		Assert.True(TestGame.Shows("Training Success"));
 		ShipJobTests.NoErrors();
 	}
 

@@ -284,8 +284,10 @@ public static class GameStart
 			Place(start, "Anchor - Right/btn_Accept", 300f, -150f);
 			Place(start, "Anchor - Right/btn_Reject", 300f, 0f);
 		}
-		// a training's rewards log: its OK where the log's accept was
-		Place(Resources.Load<GameObject>("UI/Prefabs/PopUps/Captains Log").transform, "Anchor - Right/btn_OK", 300f, -150f);
+		// a training's rewards log: its OK, hidden until then, where the log's accept was
+		Transform log = Resources.Load<GameObject>("UI/Prefabs/PopUps/Captains Log").transform;
+		Place(log, "Anchor - Right/btn_OK", 300f, -150f);
+		log.FindChild("Anchor - Right/btn_OK").gameObject.SetActive(false);
 		// an officer story's popup: engage and delay apart at its bottom
 		Transform story = Resources.Load<GameObject>("UI/Prefabs/PopUps/StoryInfoPopUp").transform;
 		Place(story, "BottomAnchor/BottomPanel02", 300f, -250f);

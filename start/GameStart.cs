@@ -129,6 +129,19 @@ public static class GameStart
 		Script<OfficerTrainingMenuAction>("CharacterTrainScreen");
 		Script<HintLoopBehaviour>("HintLoop");
 		Script<HolodeckMenuAction>("HolodeckRoomScreen");
+		Script<DailyBonusAction>("DailyBonus");
+		Script<AchievementBehaviour>("AchievementPanel");
+		// the events at the end of the scene's clips: the HUD's display-mode clips, the achievement
+		// panel's and the hint loop's (its Show state's clip)
+		Animation hud = GameObject.Find("GameUI/Camera/Anchor/MainMenuPanel").GetComponent<Animation>();
+		foreach (string clip in new string[] { "LCARS_ON", "LCARS_OFF", "LCARS_ON_Video", "LCARS_OFF_Video" })
+		{
+			AtEnd(hud.GetClip(clip), "SetLCARFlag");
+		}
+		AtEnd(GameObject.Find("GameUI/Camera/Anchor/AchievementPanel").GetComponent<Animation>().GetClip("AchievementAnim"), "OnAnimationDone");
+		AnimationClip hint = new AnimationClip();
+		AtEnd(hint, "OnAnimationDone");
+		GameObject.Find("GameUI/Camera/Anchor/HintLoop").GetComponent<Animator>().AddState("Show", hint);
 		// the HUD's detail pop-ups, shown by their buttons
 		Hidden("GameUI/Camera/Anchor/MainMenuPanel/Anchor - Top/Panel/HudTopShape_05a/XPDetails");
 		Hidden("GameUI/Camera/Anchor/MainMenuPanel/Anchor - Top/Panel/HudTopShape_06/CrewDetails");
@@ -324,6 +337,18 @@ public static class GameStart
 		Resources.Load<GameObject>("UI/Prefabs/AssignmentsItem").GetComponent<BoxCollider>().size = new Vector3(900f, 70f, 1f);
 		// and a holodeck row (one a 140 pixels)
 		Resources.Load<GameObject>("UI/Prefabs/HolodeckItem").GetComponent<BoxCollider>().size = new Vector3(900f, 120f, 1f);
+		// and a gallery thumbnail (four a row, 350 pixels apart, rows 200 apart)
+		Resources.Load<GameObject>("UI/Prefabs/screenshot_small").GetComponent<BoxCollider>().size = new Vector3(300f, 180f, 1f);
+		// the level-up popup's share button
+		GameObject share = Resources.Load<GameObject>("UI/Prefabs/PopUps/Level Up").transform.FindChild("Sprite_FBShare").gameObject;
+		share.GetComponent<UIButton>().onClick.Add(new EventDelegate(share.GetComponent<ShareFB>(), "OnLevelUp"));
+		// the move panel over a moving room (a unit of it is 0.004 by 0.018 of the world's): cancel on its
+		// left, place on its right, each over a third of the room, tapped through the game's camera
+		Transform move = Resources.Load<GameObject>("GamePlay/Prefabs/Tiles/AddMovePanel").transform;
+		move.FindChild("close").localPosition = new Vector3(-10000f, 0f, 0f);
+		move.FindChild("close").GetComponent<BoxCollider>().size = new Vector3(15000f, 2000f, 1f);
+		move.FindChild("place").localPosition = new Vector3(10000f, 0f, 0f);
+		move.FindChild("place").GetComponent<BoxCollider>().size = new Vector3(15000f, 2000f, 1f);
 	}
 
 	/// <summary>
@@ -336,6 +361,18 @@ public static class GameStart
 		button.localPosition = new Vector3(x, y, 0f);
 		button.gameObject.layer = LayerMask.NameToLayer("NGUI");
 		button.GetComponent<BoxCollider>().size = new Vector3(200f, 100f, 1f);
+	}
+
+	/// <summary>
+	/// A clip of a second whose event calls the method at its end.
+	/// </summary>
+	static void AtEnd(AnimationClip clip, string method)
+	{
+		clip.length = 1f;
+		AnimationEvent end = new AnimationEvent();
+		end.functionName = method;
+		end.time = clip.length;
+		clip.AddEvent(end);
 	}
 
 	static void Button(MonoBehaviour handler, string path, string method)
@@ -357,7 +394,7 @@ public static class GameStart
 		"Achievements", "RoomScreenInfo", "SpecialRoomScreenInfo", "CharacterTrainScreen", "TrainOfficers",
 		"AwayMissionCharacterSelectionScreen", "DeconstructionScreenInfo", "MiniGamePanel",
 		"DestructionforCrewQuarter", "HolodeckRoomScreen", "CheatChallenges", "NextGenerationPackScreen",
-		"NextGenerationInfoScreen", "OriginalSeriesInfoScreen", "AssignmentsScreen", "RateTheApp"
+		"NextGenerationInfoScreen", "OriginalSeriesInfoScreen", "AssignmentsScreen", "RateTheApp", "DailyBonus"
 	};
 
 	static void Script<T>(string panel) where T : Component

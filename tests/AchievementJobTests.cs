@@ -39,10 +39,14 @@ public class AchievementJobTests
 		SessionManager.SharedInstance().UpdateHUDDetailsKey();
 		Screens.Restart(saved);
 		Assert.True(TestGame.RunUntil(() => Screens.Panel("AchievementPanel").activeSelf && Screens.Label("AchievementPanel", "Title") == "Lieutenant", 600), string.Join("\n", EngineHost.Exceptions));
+		// a room built, with the Command Center on board, earns the next, shown once the first's panel is done
+		ShipJobTests.Build(25, 3, a => a.OnClickPersonnel(), "o1922");
+		Assert.True(TestGame.RunUntil(() => Screens.Panel("AchievementPanel").activeSelf && Screens.Label("AchievementPanel", "Title") == "Chain of Command", 600), string.Join("\n", EngineHost.Exceptions));
+		Assert.True(TestGame.RunUntil(() => !Screens.Panel("AchievementPanel").activeSelf, 600));
 
 		OpenAchievements();
 		Assert.Equal("100%", Row("o1720", "ProgressBox/Text_Percentage"));
-		Assert.Equal("10", Screens.Label("Achievements", "LeftPanel/LeftPanel01/Text_Gained_Points"));
+		Assert.Equal("20", Screens.Label("Achievements", "LeftPanel/LeftPanel01/Text_Gained_Points"));
 		Assert.Contains("o1720", SessionManager.SharedInstance().GetCompletedAchievements().ToArray());
 		Assert.Empty(EngineHost.Exceptions);
 	}

@@ -132,8 +132,10 @@ public class AdsJobTests
 		Assert.Equal("300", Screens.Label("DailyBonus", "BottomAnchor/ResearchText"));
 		Assert.False(BonusPanel().transform.FindChild("BottomAnchor/DilithiumText").gameObject.activeSelf);
 
-		BonusPanel().GetComponent<DailyBonusAction>().ContinueClick();
+		// Continue, on the script the scene's panel carries
+		UnityEngine.Object.FindObjectOfType<DailyBonusAction>().ContinueClick();
 		Screens.Frames();
+		Assert.True(Screens.Hud().gameObject.activeSelf);
 		Assert.False(BonusPanel().activeSelf);
 		Assert.Equal(4621, HUDdisplay.g_iCommand);
 		Assert.Equal(800, HUDdisplay.g_iResearch);

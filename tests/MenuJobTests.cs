@@ -314,13 +314,14 @@ public class MenuJobTests
 		Assert.Equal("LCARS_OFF_Video", hud.animation.clip.name);
 		Assert.True(hud.animation.isPlaying);
 		// while the animation runs the HUD's buttons do nothing
+		GameObject xpDetails = Panel("MainMenuPanel").transform.FindChild("Anchor - Top/Panel/HudTopShape_05a/XPDetails").gameObject;
 		hud.OnClickXp();
-		Assert.False(Panel("MainMenuPanel").transform.FindChild("Anchor - Top/Panel/HudTopShape_05a/XPDetails").gameObject.activeSelf);
+		Assert.False(xpDetails.activeSelf);
 		hud.OnClickLCARS();
 		Assert.True(MainMenuAction.getLCARSFlag());
 
 		// the clip's end event, which the animation sends as it finishes
-		hud.SetLCARFlag();
+		Assert.True(TestGame.RunUntil(() => !MainMenuAction.getLCARProgressStatus(), 100));
 		UISprite corner = Panel("MainMenuPanel").transform.FindChild("Anchor - Bottom/HudBottomPanel/BottomRight/HudBottomShape_07").GetComponent<UISprite>();
 		Assert.Equal("Challaenge_Last_Curve", corner.spriteName);
 		hud.OnClickLCARS();
@@ -329,6 +330,10 @@ public class MenuJobTests
 		Assert.True(buttons.activeSelf);
 		Assert.Equal("LCARS_ON_Video", hud.animation.clip.name);
 		Assert.True(UIController.GetSharedInstance().m_ptrvideoAd.GetComponent<UIButton>().enabled);
+		// once the clip back has ended, the HUD's buttons answer again
+		Assert.True(TestGame.RunUntil(() => !MainMenuAction.getLCARProgressStatus(), 100));
+		hud.OnClickXp();
+		Assert.True(xpDetails.activeSelf);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }

@@ -318,6 +318,16 @@ public class ShipJobTests
 	{
 		TestGame.StartOnShipView();
 
+		// a move cancelled with the move panel's close button leaves the room where it was
+		TapTile(24, 3);
+		UnityEngine.Object.FindObjectOfType<HandleRoomMove>().OnClickMove();
+		TestGame.RunUntil(() => false, 2);
+		Assert.True(Map.g_benableRoomMove);
+		Tap(Camera.main, TileAt(24, 3).GetRoomGameObject().transform.FindChild("Move/close").position);
+		Assert.False(Map.g_benableRoomMove);
+		Assert.Equal(Tile.ETileState.Occupied, TileAt(24, 3).getTileState());
+		Assert.Equal("o1863", Saved(24, 3).code);
+
 		TapTile(24, 3);
 		UnityEngine.Object.FindObjectOfType<HandleRoomMove>().OnClickMove();
 		TestGame.RunUntil(() => false, 2);

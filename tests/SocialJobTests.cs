@@ -134,9 +134,10 @@ public class SocialJobTests
 		Screens.TapPopup("Btn_Empty");
 		Assert.False(SessionManager.SharedInstance().GetFaceboolLikeStatus());
 
-		// share a level-up and a finished assignment
-		new GameObject("LevelUpShare").AddComponent<ShareFB>().OnLevelUp();
-		Screens.Frames();
+		// share a level-up, from the level-up popup's share button, and a finished assignment
+		LevelUpTo8();
+		JobPlayer.Wait(() => JobPlayer.Popup("Level Up(Clone)") != null, 10);
+		Screens.Tap(JobPlayer.Popup("Level Up(Clone)").transform.FindChild("Sprite_FBShare").gameObject);
 		Assert.Equal(Const.FB_LOGIN_ALERT_TITLE, Screens.PopupTitle());
 		Screens.TapPopup("Btn_Empty");
 		Screens.Script<PopUpAction>("PopUpPanel").OnClickAssignmentInitiateShare();
@@ -187,8 +188,11 @@ public class SocialJobTests
 		Assert.Equal(UIController.EUIState.Gallery, Screens.State());
 		Assert.True(HasChild(Screens.Panel("Gallery").transform.FindChild("CenterAnchor/DraggablePanel"), "SavedScreen1"));
 
+		// a tap on the thumbnail opens the shot's full view, where it is shared or deleted
+		JobPlayer.Tap(Screens.Panel("Gallery").transform.FindChild("CenterAnchor/DraggablePanel/SavedScreen1").gameObject);
+		Assert.Equal(UIController.EUIState.Gallery_ImageClick, Screens.State());
+		Assert.Equal(1, SocialConnect.m_currentImageId);
 		GalleryScreenAction gallery = Screens.Script<GalleryScreenAction>("Gallery");
-		SocialConnect.m_currentImageId = 1;
 		gallery.OnClickFacebook();
 		Screens.Frames();
 		Assert.Equal("Do you want to share this image on Facebook?", Screens.PopupMessage());

@@ -360,8 +360,12 @@ public class StartJobTests
 		MenuJobTests.ShipView();
 		int pending = AssignmentManager.GetSharedInstance().GetCurrentLevelAssignments(HUDdisplay.GetCurrentLevel()).Count;
 		EtceteraAndroid.ScheduledNotifications.Clear();
-		EngineHost.Quit();
+		// the back key's quit prompt, answered yes
+		EngineHost.QueueKey(KeyCode.Escape);
+		JobPlayer.Settle();
+		JobPlayer.Click(JobPlayer.Popup(), "InsufficientFund_Center/Btn_Ok");
 
+		Assert.True(EngineHost.QuitRequested);
 		Assert.Equal(new long[] { 3600, 86400 }, EtceteraAndroid.ScheduledNotifications.Select(n => n.secondsFromNow));
 		Assert.Equal(new[] { 9991, 99924 }, EtceteraAndroid.ScheduledNotifications.Select(n => n.requestCode));
 		Assert.All(EtceteraAndroid.ScheduledNotifications, n => Assert.Equal("You have " + pending + " pending Assignments. \nStarfleet requests you return as soon as possible.", n.subtitle));

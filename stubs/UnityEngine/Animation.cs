@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's Animation (with AnimationState) and Animator: no curves are applied, but clips,
-// states, play time and parameters are kept, and a state stops once its clip's length has passed (unless it
-// loops or clamps). On a scene or prefab placeholder, a clip asked for by name is taken to exist.
+// states, play time and parameters are kept, a playing clip sends its events as it reaches them, and a state stops
+// once its clip's length has passed (unless it loops or clamps). On a scene or prefab placeholder, a clip asked for
+// by name is taken to exist.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,10 +10,18 @@ namespace UnityEngine
 	public sealed class AnimationState
 	{
 		internal bool m_Playing;
+		/// Held at its end (ClampForever) with its events sent; setting the time lets it go.
+		internal bool m_Held;
+		private float m_Time;
 
 		public string name { get; internal set; }
 		public AnimationClip clip { get; internal set; }
-		public float time { get; set; }
+
+		public float time
+		{
+			get { return m_Time; }
+			set { m_Time = value; m_Held = false; }
+		}
 		public float speed { get; set; } = 1f;
 		public WrapMode wrapMode { get; set; }
 
@@ -167,48 +176,90 @@ namespace UnityEngine
 			m_States = states;
 		}
 
-		/// <summary>Advances the playing states; one that does not loop or clamp stops at its end.</summary>
+		/// <summary>Advances the playing states and sends the events they pass; one that does not loop or clamp
+		/// stops at its end.</summary>
 		internal override void Tick(float deltaTime)
 		{
-			foreach (AnimationState s in m_States.Values)
+			// an event's method may play or add clips
+			foreach (AnimationState s in new List<AnimationState>(m_States.Values))
 			{
 				if (!s.m_Playing)
 				{
 					continue;
 				}
+				float from = s.time;
+				bool held = s.m_Held;
 				s.time += deltaTime * s.speed;
+				float to = s.time;
 				WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : (wrapMode != WrapMode.Default ? wrapMode : (s.clip != null ? s.clip.wrapMode : WrapMode.Default));
 				bool ended = s.speed >= 0f ? s.time >= s.length : s.time <= 0f;
-				if (!ended)
-				{
-					continue;
-				}
-				if (mode == WrapMode.ClampForever)
+				if (ended && mode == WrapMode.ClampForever)
 				{
 					s.time = s.speed >= 0f ? s.length : 0f;
+					s.m_Held = true;
 				}
-				else if (mode == WrapMode.Default || mode == WrapMode.Once)
+				else if (ended && (mode == WrapMode.Default || mode == WrapMode.Once))
 				{
 					s.m_Playing = false;
 					s.time = 0f;
 				}
-				else if (s.length > 0f)
+				else if (ended && s.length > 0f)
 				{
 					s.time = s.speed >= 0f ? s.time % s.length : s.length + s.time % s.length;
+				}
+				if (s.clip != null && !held)
+				{
+					s.clip.SendEvents(gameObject, from, to, ended);
 				}
 			}
 		}
 	}
 
-	/// <summary>State-machine animator; keeps the parameters it is given.</summary>
+	/// <summary>State-machine animator; keeps the parameters it is given. A bool parameter turning true enters the
+	/// state the host gave for it, whose clip plays once and sends its events.</summary>
 	public class Animator : Behaviour
 	{
 		private readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
 		private readonly HashSet<string> m_Triggers = new HashSet<string>();
+		private readonly Dictionary<string, AnimationClip> m_States = new Dictionary<string, AnimationClip>();
+		private AnimationClip m_Playing;
+		private float m_Time;
+
+		/// <summary>Not the engine's: the clip of the state the bool parameter leads to, as the scene's
+		/// controller holds it.</summary>
+		public void AddState(string parameter, AnimationClip clip)
+		{
+			m_States[parameter] = clip;
+		}
 
 		public void SetBool(string name, bool value)
 		{
+			bool was;
+			AnimationClip clip;
+			if (value && !(m_Bools.TryGetValue(name, out was) && was) && m_States.TryGetValue(name, out clip))
+			{
+				m_Playing = clip;
+				m_Time = 0f;
+			}
 			m_Bools[name] = value;
+		}
+
+		/// <summary>Advances the state's clip and sends the events it passes.</summary>
+		internal override void Tick(float deltaTime)
+		{
+			AnimationClip clip = m_Playing;
+			if (clip == null)
+			{
+				return;
+			}
+			float from = m_Time;
+			m_Time += deltaTime;
+			bool ended = m_Time >= clip.length;
+			if (ended)
+			{
+				m_Playing = null;
+			}
+			clip.SendEvents(gameObject, from, m_Time, ended);
 		}
 
 		public void SetTrigger(string name)

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's Application: data folders from settings, level loading through the player loop,
-// Quit and OpenURL (recorded in EngineHost); and AsyncOperation, the handle of an asynchronous level load.
+// Quit (EngineHost.Quit) and OpenURL (recorded in EngineHost); and AsyncOperation, the handle of an asynchronous
+// level load.
 using System;
 using System.IO;
 
@@ -66,10 +67,10 @@ namespace UnityEngine
 			return op;
 		}
 
-		/// <summary>Asks the host to end the run (EngineHost.QuitRequested).</summary>
+		/// <summary>Ends the run as EngineHost.Quit does: OnApplicationQuit to the scripts, QuitRequested set.</summary>
 		public static void Quit()
 		{
-			EngineHost.QuitRequested = true;
+			EngineHost.Quit();
 		}
 
 		/// <summary>Records the URL in EngineHost.OpenedUrls; no browser opens.</summary>

@@ -206,7 +206,7 @@ namespace UnityEngine
 			{
 				s_Behaviours.Add((MonoBehaviour)c);
 			}
-			if (c is Animation || c is AudioSource)
+			if (c is Animation || c is Animator || c is AudioSource)
 			{
 				s_Ticking.Add(c);
 			}

@@ -21,7 +21,7 @@ public class TutorialJobTests
 	/// The hint's animation ends: the clip's end event, which the animation sends as it finishes.
 	static void HintAnimationEnds()
 	{
-		GameObject.Find("GameUI/Camera/Anchor/HintLoop").GetComponent<HintLoopBehaviour>().OnAnimationDone();
+		Assert.True(TestGame.RunUntil(() => !HintLoopManager.GetSharedInstance().m_bIsHintLoopRunning, 100));
 		TestGame.RunUntil(() => false, 3);
 	}
 

@@ -155,10 +155,23 @@ public class MissionJobTests
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
+	/// From the away team's screen of the Kepler IV away mission: beamed down to the gate
+	/// (BeamDownToKeplerIVsGate), its challenge won, the gate's success log accepted.
+	static void BeamDownAndExploreKeplerIV(AwayMission mission)
+	{
+		STChallenge challenge = BeamDownToKeplerIVsGate(mission);
+		EnergyScreen().StartButton();
+		PlayEnergyChallenge(challenge, 10);
+		Assert.Equal(EChallengeState.SUCCESS, challenge.GetState());
+		Wait(() => mission.m_CurrentState == EAwayMissionStates.PopUp, 3);
+		Assert.True(TestGame.Shows("The gate is open."));
+		Tap(Existing("GameUI/Camera/Anchor/CaptainsLog/Anchor - Right/btn_Accept"));
+	}
+
 	/// From the away team's screen of the Kepler IV away mission: the mission's ranks engaged and
 	/// beamed down, the landing story (job F4) tapped through, the landing site's log read, the
-	/// gate's dialogue and log read and its challenge won, the gate's success log accepted.
-	static void BeamDownAndExploreKeplerIV(AwayMission mission)
+	/// gate's dialogue and log read to its challenge's start overlay. Returns the challenge.
+	static STChallenge BeamDownToKeplerIVsGate(AwayMission mission)
 	{
 		Settle();
 		Settle();
@@ -175,12 +188,7 @@ public class MissionJobTests
 		ExploreNode(mission, map.FindChild("o1411"));
 		STChallenge challenge = ChallengeControl.SharedInstance().GetCurrentChallenge();
 		TapThrough(() => challenge.GetState() == EChallengeState.IDLE, 40);
-		EnergyScreen().StartButton();
-		PlayEnergyChallenge(challenge, 10);
-		Assert.Equal(EChallengeState.SUCCESS, challenge.GetState());
-		Wait(() => mission.m_CurrentState == EAwayMissionStates.PopUp, 3);
-		Assert.True(TestGame.Shows("The gate is open."));
-		Tap(Existing("GameUI/Camera/Anchor/CaptainsLog/Anchor - Right/btn_Accept"));
+		return challenge;
 	}
 
 	/// Taps a node of the away mission's map and reads its dialogue and log through to the log's
@@ -194,8 +202,9 @@ public class MissionJobTests
 		Tap(Existing("GameUI/Camera/Anchor/CaptainsLog/Anchor - Right/btn_Accept"));
 	}
 
-	[Fact]
-	public void AnEpisodePlaysItsLogStoryChallengeAndAwayMissionInTurnAndMovesTheSystemOn()
+	/// Tau Ceti probed from the star map and its episode played (its log, its story and its
+	/// diplomacy challenge won) to its away mission's team screen. Returns the away mission.
+	static AwayMission PlayTauCetiEpisodeToItsAwayMission()
 	{
 		StartWithSectorTwoExplored();
 		ExplorationMapMenuAction tau = ProbeTauCeti();
@@ -219,7 +228,14 @@ public class MissionJobTests
 
 		// the away mission comes next
 		Wait(() => UIController.GetSharedInstance().GetCurrentUIState() == UIController.EUIState.AwayMissionCharacterSelectionScreen, 7);
-		AwayMission mission = AwayMissionControl.SharedInstance().GetCurrentAwayMission();
+		return AwayMissionControl.SharedInstance().GetCurrentAwayMission();
+	}
+
+	[Fact]
+	public void AnEpisodePlaysItsLogStoryChallengeAndAwayMissionInTurnAndMovesTheSystemOn()
+	{
+		AwayMission mission = PlayTauCetiEpisodeToItsAwayMission();
+		ExplorationMapMenuAction tau = StarSystem("Tau Ceti");
 		BeamDownAndExploreKeplerIV(mission);
 		// in an episode the away mission ends with its map; the episode shows the result
 		Wait(() => EpisodeControl.SharedInstance().GetCurrentEpisode().m_PopupType == Episode.PopupType.Episode_Success, 3);
@@ -229,6 +245,27 @@ public class MissionJobTests
 		Assert.IsType<RedAlertInfo>(tau.GetCurrentTask());
 		Assert.NotNull(SessionManager.SharedInstance().GetFinishedChallengesList()["oc11-o1121"]);
 		Assert.Equal("o1300", SessionManager.SharedInstance().GetQuadrantSystemStatus("o1552")["systemCurrentTaskCode"].ToString());
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void ALostNodeChallengeEndsTheEpisodeWithItsFailurePopupAndTheEpisodeWaitsToBePlayedAgain()
+	{
+		AwayMission mission = PlayTauCetiEpisodeToItsAwayMission();
+		ExplorationMapMenuAction tau = StarSystem("Tau Ceti");
+		STChallenge challenge = BeamDownToKeplerIVsGate(mission);
+		EnergyScreen().StartButton();
+		// the player collects nothing: the enemy's 3 hits, 2 s apart in real time, fill the damage
+		// bar, then the failure banner plays its 2.4 s (72 frames): 8.4 s at 30 frames a second
+		Wait(() => challenge.GetState() == EChallengeState.FAILURE, 12);
+		// the loss ends the away mission and the episode shows its failure in the same frame
+		Assert.Null(AwayMissionControl.SharedInstance().GetCurrentAwayMission());
+		Assert.Equal(Episode.PopupType.Episode_Fail, EpisodeControl.SharedInstance().GetCurrentEpisode().m_PopupType);
+		Assert.True(TestGame.Shows("The Saurians break off contact."));
+		Tap(Existing("GameUI/Camera/Anchor/EpisodeFail/Anchor - Right/btn_Accept"));
+		Assert.Null(EpisodeControl.SharedInstance().GetCurrentEpisode());
+		Assert.IsType<EpisodesInfo>(tau.GetCurrentTask());
+		Assert.Equal(ESystemStatus.MISSION_READY, tau.GetSystemStatus());
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }

@@ -5,8 +5,9 @@ using Xunit;
 using static JobPlayer;
 
 /// A star system's missions (jobs E4-E8) from the star map of a saved game whose second sector is
-/// explored: Tau Ceti probed, its episode, its red alert won or lost (the challenge played to
-/// success or failure, job F1), its timed mission with chosen officers, the system finished.
+/// explored: Tau Ceti probed, its episode won or lost at its away mission's node, its red alert
+/// won or lost (the challenge played to success or failure, job F1), its timed mission with
+/// chosen officers, the system finished.
 public class MissionJobTests
 {
 	[Fact]

@@ -154,7 +154,7 @@ public class AssignmentJobTests
 		Assert.True(TestGame.Shows("Explore the Tau Ceti system."));
 		Click(AssignmentPopup + "/Right/btn_Accept");
 		Assert.Equal(UIController.EUIState.ExplorationMap, UIController.GetSharedInstance().GetCurrentUIState());
-		Assert.Equal(2, ExplorationControl.SharedInstance().getPageNumber());
+		Assert.Equal(1, ExplorationControl.SharedInstance().getPageNumber());
 		Assert.True(AssignmentManager.GetSharedInstance().isAccepted("e248"));
 		Assert.Empty(EngineHost.Exceptions);
 	}

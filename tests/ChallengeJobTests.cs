@@ -60,7 +60,7 @@ public class ChallengeJobTests
 		holodeck.m_RoomData = UIController.GetSharedInstance().GetBaseRoom("o1925");
 		SessionManager.SharedInstance().AddPlacedObject(holodeck);
 		// the red alert of Tau Ceti was won
-		QuadrantSystemInfo tau = ExplorationInfo.GetExplorationFromStringCode("oc7-o31").GetQuadrantSystemFromStringCode("oc29-o1552");
+		QuadrantSystemInfo tau = ExplorationInfo.GetExplorationFromStringCode("oc7-o30").GetQuadrantSystemFromStringCode("oc29-o1552");
 		SessionManager.SharedInstance().SaveFinishedChallenge(new RedAlertInfo(HashTableRetrieval.GetHashTableFromStringCode("oc12-o1300")), tau);
 		TestGame.Start(saved);
 		Run(TestGame.LoaderGone, 3000);

@@ -153,10 +153,9 @@ public class DataTests
 		StartToCaptainsLog();
 		Assert.Equal(new[] { "Trexelian Sector 001", "Trexelian Sector 002", "Trexelian Sector 003", "Trexelian Sector 004", "Trexelian Sector 005", "Trexelian Sector 006" }, ExplorationInfo.ExplorationInfoCollection.Select(x => x.label));
 
-		ExplorationInfo sector = ExplorationInfo.GetExplorationFromStringCode("oc7-o31");
-		QuadrantSystemInfo tauCeti = sector.GetQuadrantSystemFromStringCode("oc29-o1552");
+		QuadrantSystemInfo tauCeti = ExplorationInfo.GetExplorationFromStringCode("oc7-o30").GetQuadrantSystemFromStringCode("oc29-o1552");
 		Assert.Equal(new[] { typeof(EpisodesInfo), typeof(RedAlertInfo), typeof(MissionInfo) }, tauCeti.tasks.Select(t => t.GetType()));
-		QuadrantSystemInfo kepler = sector.GetQuadrantSystemFromStringCode("oc29-o1553");
+		QuadrantSystemInfo kepler = ExplorationInfo.GetExplorationFromStringCode("oc7-o31").GetQuadrantSystemFromStringCode("oc29-o1553");
 		Assert.Equal(new[] { typeof(AwayMissionInfo), typeof(OfficerStoryInfo) }, kepler.tasks.Select(t => t.GetType()));
 		Assert.Equal(new[] { "oc110-o1850" }, kepler.unlockedvip);
 		Assert.Equal(new Vector2(500, 250), kepler.grid);

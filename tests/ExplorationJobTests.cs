@@ -6,7 +6,7 @@ using static JobPlayer;
 
 /// Exploration (jobs E1-E3), from the ship view of a saved game past the opening mission: the star
 /// map opened from the HUD and left again; the next sector unlocked with resources and its timer
-/// sped up with dilithium; a system of it probed and the probing sped up. Then the rules they rest
+/// sped up with dilithium; a system probed and the probing sped up. Then the rules they rest
 /// on: too few resources or dilithium, a sector above the player's level, no probe left.
 public class ExplorationJobTests
 {
@@ -26,7 +26,7 @@ public class ExplorationJobTests
 		// the next sector is for sale, the ones after it locked under their names, their systems hidden
 		Assert.True(GameObject.Find(Grid + "Trexelian Sector 002/LockedScreenPurchase").activeSelf);
 		Assert.True(TestGame.Shows("TREXELIAN SECTOR 003"));
-		Assert.False(StarSystem("Tau Ceti").GetComponent<BoxCollider>().enabled);
+		Assert.False(StarSystem("Kepler").GetComponent<BoxCollider>().enabled);
 		Assert.Equal("statusExplored", SectorStatus("o30"));
 		// opening the map uploads the saved game
 		Assert.True(File.Exists(SessionManager.SharedInstance().getSessionUploadFilePath()));
@@ -54,7 +54,7 @@ public class ExplorationJobTests
 		Assert.Equal(10 - 1, HUDdisplay.g_iDilithium);
 		Assert.True(TestGame.Shows("SECTOR EXPLORED"));
 		Tap(Existing("GameUI/Camera/Anchor/ExplorationSuccessPopUp/Anchor - Right/btn_Accept"));
-		Assert.True(StarSystem("Tau Ceti").GetComponent<BoxCollider>().enabled);
+		Assert.True(StarSystem("Kepler").GetComponent<BoxCollider>().enabled);
 		Assert.Equal("statusExplored", SectorStatus("o31"));
 		Assert.Empty(EngineHost.Exceptions);
 
@@ -112,12 +112,9 @@ public class ExplorationJobTests
 		Assert.Equal(new[] { 50, 500, 40 }, new[] { HUDdisplay.g_iCommand, HUDdisplay.g_iResearch, HUDdisplay.g_iPower });
 		Assert.Null(SessionManager.SharedInstance().GetSystemExplorationStatus()["o31"]);
 		Click(Popup(), "InsufficientFund_Center/Btn_Ok");
+		Assert.False(TestGame.Shows(Const.INSUFFICIENT_RESOURCES));
 
 		// probing Tau Ceti asks 50 power
-		SessionManager.SharedInstance().SaveExplorationSectorStatus(ExplorationInfo.ExplorationInfoCollection[1], "statusExplored");
-		TestGame.Start(saved);
-		Run(TestGame.LoaderGone, 3000);
-		OpenStarMap();
 		Click(StarSystem("Tau Ceti").gameObject);
 		Click(Bottom + "PannelUnexplored/BottomPannel_04");
 		Assert.True(TestGame.Shows(Const.INSUFFICIENT_RESOURCES));

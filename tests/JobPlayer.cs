@@ -127,7 +127,7 @@ public static class JobPlayer
 
 	public static ExplorationMapMenuAction StarSystem(string name)
 	{
-		return GameObject.Find(Grid + "Trexelian Sector 002/System: " + name).GetComponent<ExplorationMapMenuAction>();
+		return GameObject.Find(Grid.TrimEnd('/')).GetComponentsInChildren<ExplorationMapMenuAction>(true).First(m => m.name == "System: " + name);
 	}
 
 	/// Probes Tau Ceti from the open star map as the player does (engage, speed up with dilithium,
@@ -137,7 +137,7 @@ public static class JobPlayer
 		return ProbeSystem("Tau Ceti");
 	}
 
-	/// Probes a system of the second sector as ProbeTauCeti does; returns it.
+	/// Probes a system of an open sector as ProbeTauCeti does; returns it.
 	public static ExplorationMapMenuAction ProbeSystem(string name)
 	{
 		ExplorationMapMenuAction tau = StarSystem(name);

@@ -334,7 +334,6 @@ public class TutorialJobTests
 	{
 		// stages 0 to 2 done: the captain chosen, the mess hall built and collected from, level 2
 		string saved = TestGame.NewSavedGame();
-		SessionManager.SharedInstance().SaveExplorationSectorStatus(ExplorationInfo.ExplorationInfoCollection[1], "statusExplored");
 		foreach (string code in new[] { "e287", "e31", "e222" })
 		{
 			SessionManager.SharedInstance().SaveCompletedAssignment(AssignmentManager.GetSharedInstance().GetAssignmentData(code));

@@ -147,6 +147,8 @@ public static class GameStart
 		Hidden("GameUI/Camera/Anchor/MainMenuPanel/Anchor - Top/Panel/HudTopShape_06/CrewDetails");
 		// the UI camera looks at its widgets from in front of them, as the kit's cameras do
 		GameObject.Find("GameUI/Camera").GetComponent<Camera>().nearClipPlane = -10f;
+		// and its kit's event system sends a tapped button its press and click
+		GameObject.Find("GameUI/Camera").GetComponent<UICamera>();
 		// the build menu's room card is a widget; its "!" button, off the card's middle, takes taps too
 		GameObject card = Resources.Load<GameObject>("UI/Prefabs/ItemOne");
 		card.layer = LayerMask.NameToLayer("NGUI");

@@ -243,7 +243,8 @@ public class ShipJobTests
 		UnityEngine.Object.FindObjectOfType<EmptyRoomClickAction>().OnClickOperations();
 		TestGame.RunUntil(() => false, 2);
 
-		Click(Card("o1887").transform.FindChild("Exclamation").gameObject);
+		// a tap on the card's "!": the kit's click opens the room's info, not the card's build
+		Tap(UIController.camera_nui, Card("o1887").transform.FindChild("Exclamation").position);
 
 		Assert.Equal(UIController.EUIState.SpecialRoomScreenInfo, State());
 		Assert.Equal("Science Lab", Label("SpecialRoomScreenInfo/Pannel/UpgradeDetail_Left/Text_Name"));
@@ -255,6 +256,7 @@ public class ShipJobTests
 		UnityEngine.Object.FindObjectOfType<SpecialRoomScreenInfoAction>().OnClickBackBuild();
 		TestGame.RunUntil(() => false, 2);
 		Assert.Equal(UIController.EUIState.EmptyRoomClickMenu, State());
+		Assert.True(Card("o1887").collider.enabled);
 		NoErrors();
 	}
 

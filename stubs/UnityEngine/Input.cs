@@ -42,6 +42,9 @@ namespace UnityEngine
 		private static bool s_MouseDown;
 		private static bool s_MouseUp;
 
+		/// <summary>Raised when a frame's input is taken, before the scripts' Update (the UI kit's event system reads it then).</summary>
+		internal static event System.Action FrameTaken;
+
 		internal static void Enqueue(Touch[] touches, KeyCode key)
 		{
 			Frame f = new Frame();
@@ -79,6 +82,10 @@ namespace UnityEngine
 					s_MouseUp = s_MouseHeld;
 					s_MouseHeld = false;
 				}
+			}
+			if (FrameTaken != null)
+			{
+				FrameTaken();
 			}
 		}
 

@@ -6,7 +6,7 @@ using UnityEngine;
 /// when it ends on the same object, "OnClick". The kit takes each frame's touches before the scripts' Update.
 public class UICamera : MonoBehaviour
 {
-	private GameObject mPressed;
+	private GameObject m_Pressed;
 
 	void OnEnable()
 	{
@@ -38,16 +38,16 @@ public class UICamera : MonoBehaviour
 		Touch touch = Input.GetTouch(0);
 		if (touch.phase == TouchPhase.Began)
 		{
-			mPressed = Hovered(touch.position);
-			if (mPressed != null)
+			m_Pressed = Hovered(touch.position);
+			if (m_Pressed != null)
 			{
-				mPressed.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+				m_Pressed.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			}
 		}
-		else if ((touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) && mPressed != null)
+		else if ((touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) && m_Pressed != null)
 		{
-			GameObject pressed = mPressed;
-			mPressed = null;
+			GameObject pressed = m_Pressed;
+			m_Pressed = null;
 			pressed.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			if (touch.phase == TouchPhase.Ended && Hovered(touch.position) == pressed)
 			{

@@ -111,7 +111,9 @@ public class TutorialController : IEventListener
 				touchIndex++;
 				#endregion
 			}
-			if (getCurrentTutorialIndex() == 10)
+			// A tutorial's last step stays after its challenge ends, so the shot is only for a
+			// challenge that runs.
+			if (getCurrentTutorialIndex() == 10 && ChallengeControl.SharedInstance().GetCurrentChallenge() != null)
 			{
 				// At tutorial index 10 the phaser shot is fired only once: it requires no phaser
 				// yet fired and the second officer still at 100 health.

@@ -329,8 +329,10 @@ public class TutorialJobTests
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	[Fact]
-	public void TheShipTutorialPlaysFromItsStarMapStageThroughTauCetisEpisodeToTheAssignmentsButton()
+	/// A saved game at the ship tutorial's star map stage played, as the player does, through Tau
+	/// Ceti's probe and its episode's first challenge to its away mission's gate, whose challenge
+	/// runs the new-challenge tutorial: its first two steps are shown. Returns the challenge.
+	static STChallenge PlayTheShipTutorialToItsNodeChallenge(out ExplorationMapMenuAction system, out AwayMission awayMission)
 	{
 		// stages 0 to 2 done: the captain chosen, the mess hall built and collected from, level 2
 		string saved = TestGame.NewSavedGame();
@@ -407,6 +409,17 @@ public class TutorialJobTests
 		Assert.True(TestGame.Shows("This challenge is played against the clock."));
 		TapAside();
 		Assert.True(TestGame.Shows("The timer shows the time left."));
+		system = tau;
+		awayMission = mission;
+		return challenge;
+	}
+
+	[Fact]
+	public void TheShipTutorialPlaysFromItsStarMapStageThroughTauCetisEpisodeToTheAssignmentsButton()
+	{
+		ExplorationMapMenuAction tau;
+		AwayMission mission;
+		STChallenge challenge = PlayTheShipTutorialToItsNodeChallenge(out tau, out mission);
 		PlayNewChallengeTutorial(challenge);
 		Assert.Equal(EChallengeState.SUCCESS, challenge.GetState());
 		Assert.False(TutorialController.b_isNewChallengeTutorial);
@@ -432,6 +445,27 @@ public class TutorialJobTests
 		Assert.Equal(-1, SessionManager.SharedInstance().getCurrentTutorialStatus());
 		Assert.Equal(UIController.EUIState.AssignmentsScreen, UIController.GetSharedInstance().GetCurrentUIState());
 		Assert.False(TestGame.Shows("Assignments tell you what to do next. Tap the assignments button."));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void AfterTheNodeChallengeIsLostOnItsTutorialsTenthStepATapStillReachesTheEpisodesFailurePopup()
+	{
+		ExplorationMapMenuAction tau;
+		AwayMission mission;
+		STChallenge challenge = PlayTheShipTutorialToItsNodeChallenge(out tau, out mission);
+		TutorialController tutorial = TutorialController.getSharedInstance();
+		for (int i = 0; i < 20 && tutorial.newChallengeStepCount < 10; i++)
+		{
+			TapAside();
+		}
+		Assert.True(TestGame.Shows("Your officers' skills add to your score."));
+		// the player reads on and collects nothing: the challenge is lost, the tutorial keeps its step
+		JobPlayer.Wait(() => EpisodeControl.SharedInstance().GetCurrentEpisode().m_PopupType == Episode.PopupType.Episode_Fail, 40);
+		Assert.Equal(EChallengeState.FAILURE, challenge.GetState());
+		Assert.Equal(10, tutorial.getCurrentTutorialIndex());
+		JobPlayer.Tap(JobPlayer.Existing("GameUI/Camera/Anchor/EpisodeFail/Anchor - Right/btn_Accept"));
+		Assert.Null(EpisodeControl.SharedInstance().GetCurrentEpisode());
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

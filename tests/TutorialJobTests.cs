@@ -332,7 +332,7 @@ public class TutorialJobTests
 	/// A saved game at the ship tutorial's star map stage played, as the player does, through Tau
 	/// Ceti's probe and its episode's first challenge to its away mission's gate, whose challenge
 	/// runs the new-challenge tutorial: its first two steps are shown. Returns the challenge.
-	static STChallenge PlayTheShipTutorialToItsNodeChallenge(out ExplorationMapMenuAction system, out AwayMission awayMission)
+	static STChallenge PlayTheShipTutorialToItsNodeChallenge(out AwayMission awayMission)
 	{
 		// stages 0 to 2 done: the captain chosen, the mess hall built and collected from, level 2
 		string saved = TestGame.NewSavedGame();
@@ -409,7 +409,6 @@ public class TutorialJobTests
 		Assert.True(TestGame.Shows("This challenge is played against the clock."));
 		TapAside();
 		Assert.True(TestGame.Shows("The timer shows the time left."));
-		system = tau;
 		awayMission = mission;
 		return challenge;
 	}
@@ -417,9 +416,8 @@ public class TutorialJobTests
 	[Fact]
 	public void TheShipTutorialPlaysFromItsStarMapStageThroughTauCetisEpisodeToTheAssignmentsButton()
 	{
-		ExplorationMapMenuAction tau;
 		AwayMission mission;
-		STChallenge challenge = PlayTheShipTutorialToItsNodeChallenge(out tau, out mission);
+		STChallenge challenge = PlayTheShipTutorialToItsNodeChallenge(out mission);
 		PlayNewChallengeTutorial(challenge);
 		Assert.Equal(EChallengeState.SUCCESS, challenge.GetState());
 		Assert.False(TutorialController.b_isNewChallengeTutorial);
@@ -451,9 +449,8 @@ public class TutorialJobTests
 	[Fact]
 	public void AfterTheNodeChallengeIsLostOnItsTutorialsTenthStepATapStillReachesTheEpisodesFailurePopup()
 	{
-		ExplorationMapMenuAction tau;
 		AwayMission mission;
-		STChallenge challenge = PlayTheShipTutorialToItsNodeChallenge(out tau, out mission);
+		STChallenge challenge = PlayTheShipTutorialToItsNodeChallenge(out mission);
 		TutorialController tutorial = TutorialController.getSharedInstance();
 		for (int i = 0; i < 20 && tutorial.newChallengeStepCount < 10; i++)
 		{

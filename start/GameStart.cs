@@ -315,6 +315,9 @@ public static class GameStart
 		Transform officerCard = Resources.Load<GameObject>("UI/Prefabs/MissionOfficerItem").transform;
 		officerCard.GetComponent<BoxCollider>().size = new Vector3(260f, 200f, 1f);
 		officerCard.FindChild("Btn_Info").localPosition = new Vector3(100f, 130f, 0f);
+		// the training screen's officer row (one a 225 pixels), picked by its collider; its script leaves
+		// it at its world scale in the list, so its box is given in world units
+		Resources.Load<GameObject>("UI/Prefabs/OfficerItem").GetComponent<BoxCollider>().size = new Vector3(200f, 250f, 1f) * (2f / Screen.height);
 		// the away team's screen: its engage and exit buttons apart at its bottom, its guest star's box between
 		Transform awayTeam = anchor.FindChild("AwayMissionCharacterSelectionScreen");
 		Place(awayTeam, "BottomAnchor/btn_Accept", 300f, -250f);

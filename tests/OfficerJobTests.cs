@@ -451,12 +451,13 @@ public class OfficerJobTests
 		JobPlayer.Tap(JobPlayer.Popup("Captains Log(Clone)").transform.FindChild("Anchor - Right/btn_OK").gameObject);
 		Assert.Null(JobPlayer.Popup("Captains Log(Clone)"));
 		ShipJobTests.TapTile(28, 3);
-		OfficerScrollMenuAction.SetOfficerId("o1833");
+		// a tap on the second officer's row picks him
+		JobPlayer.Tap(GameObject.Find("GameUI/Camera/Anchor/TrainOfficers/CenterAnchor/ScrollPanel/ScrollViewForOfficers").transform.GetChild(1).gameObject);
 		Panel<OfficerScrollMenuAction>("TrainOfficers").OnClickNext();
 		Run();
 		Panel<OfficerTrainingMenuAction>("CharacterTrainScreen").OnClickTrain();
 		Run();
-		Assert.Equal("o1833", room.getAssignedAvatar().GetOfficerInfo().code);
+		Assert.Equal("o1830", room.getAssignedAvatar().GetOfficerInfo().code);
 		ShipJobTests.Elapse(room.timeTotrain, 600);
 		Assert.True(ShipJobTests.Wait(() => room.getTileState() == Tile.ETileState.TrainingCompleted, 5));
 		ShipJobTests.TapTile(28, 3);

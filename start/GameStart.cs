@@ -403,7 +403,8 @@ public static class GameStart
 		"Achievements", "RoomScreenInfo", "SpecialRoomScreenInfo", "CharacterTrainScreen", "TrainOfficers",
 		"AwayMissionCharacterSelectionScreen", "DeconstructionScreenInfo", "MiniGamePanel",
 		"DestructionforCrewQuarter", "HolodeckRoomScreen", "CheatChallenges", "NextGenerationPackScreen",
-		"NextGenerationInfoScreen", "OriginalSeriesInfoScreen", "AssignmentsScreen", "RateTheApp", "DailyBonus"
+		"NextGenerationInfoScreen", "OriginalSeriesInfoScreen", "AssignmentsScreen", "RateTheApp", "DailyBonus",
+		"AchievementPanel"
 	};
 
 	static void Script<T>(string panel) where T : Component

@@ -26,6 +26,7 @@ public class AchievementJobTests
 	public void AnAchievementShowsItsProgressAndOnceEarnedItsPanelAndPointsWhichTheGameKeeps()
 	{
 		string saved = Screens.ShipView();
+		Assert.False(Screens.Panel("AchievementPanel").activeSelf);
 		OpenAchievements();
 		Assert.Equal(UIController.EUIState.AchievementScreen, Screens.State());
 		Assert.Equal("Lieutenant", Row("o1720", "MainBar/Text_Title"));

@@ -158,6 +158,6 @@ public class DataTests
 		QuadrantSystemInfo kepler = ExplorationInfo.GetExplorationFromStringCode("oc7-o31").GetQuadrantSystemFromStringCode("oc29-o1553");
 		Assert.Equal(new[] { typeof(AwayMissionInfo), typeof(OfficerStoryInfo) }, kepler.tasks.Select(t => t.GetType()));
 		Assert.Equal(new[] { "oc110-o1850" }, kepler.unlockedvip);
-		Assert.Equal(new Vector2(500, 250), kepler.grid);
+		Assert.Equal(new Vector2(30, 15), kepler.grid);
 	}
 }

@@ -34,6 +34,11 @@ public class ExplorationJobTests
 		Click("GameUI/Camera/Anchor/MainMenuPanel/Anchor - Top/Panel/HudTopShape_07a");
 		Assert.True(MainDriver.m_bisShipView);
 		Assert.Equal(UIController.EUIState.MainMenu, UIController.GetSharedInstance().GetCurrentUIState());
+
+		// on the map again, a tap on the Starbase opens its screen
+		OpenStarMap();
+		Tap(GameObject.Find(Grid + "Trexelian Sector 001/StarBase"));
+		Assert.Equal(UIController.EUIState.StarBase, UIController.GetSharedInstance().GetCurrentUIState());
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -70,7 +75,7 @@ public class ExplorationJobTests
 	{
 		string saved = StartWithSectorTwoExplored();
 		ExplorationMapMenuAction tau = StarSystem("Tau Ceti");
-		Click(tau.gameObject);
+		Tap(tau.gameObject);
 		Assert.Equal(UIController.EUIState.ExplorationProbe, UIController.GetSharedInstance().GetCurrentUIState());
 		Click(Bottom + "PannelUnexplored/BottomPannel_04");
 		Assert.Equal(ESystemStatus.PROBING_SYSTEM, tau.GetSystemStatus());

@@ -18,15 +18,33 @@ public class UICamera : MonoBehaviour
 		Input.FrameTaken -= ProcessTouch;
 	}
 
-	/// The object of the nearest collider under the screen point, on the layers the camera draws.
+	/// The object under the screen point on the layers the camera draws. As in the kit, the colliders
+	/// hit rank by the depth of their widget, the highest on top; a box without a widget of its own (a
+	/// page's drag box) lies under the widgets; among equals the nearest.
 	GameObject Hovered(Vector2 pos)
 	{
-		RaycastHit hit;
-		if (Physics.Raycast(camera.ScreenPointToRay(pos), out hit, Mathf.Infinity, camera.cullingMask))
+		RaycastHit best = new RaycastHit();
+		foreach (RaycastHit hit in Physics.RaycastAll(camera.ScreenPointToRay(pos), Mathf.Infinity, camera.cullingMask))
 		{
-			return hit.collider.gameObject;
+			if (best.collider == null || Depth(hit) > Depth(best) || (Depth(hit) == Depth(best) && hit.distance <= best.distance))
+			{
+				best = hit;
+			}
 		}
-		return null;
+		return best.collider != null ? best.collider.gameObject : null;
+	}
+
+	/// The depth of the widget on the hit's object; below every widget when it has none.
+	static int Depth(RaycastHit hit)
+	{
+		foreach (Component c in hit.collider.gameObject.m_Components)
+		{
+			if (c is UIWidget)
+			{
+				return ((UIWidget)c).depth;
+			}
+		}
+		return int.MinValue;
 	}
 
 	void ProcessTouch()

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's Physics and RaycastHit: rays against the world boxes of the enabled BoxColliders
-// of active objects (position + center scaled by lossyScale, size times lossyScale), nearest hit first.
+// of active objects (position + center scaled by lossyScale, size times lossyScale): the nearest hit, or all of them.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -48,13 +49,27 @@ namespace UnityEngine
 			return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
 		}
 
-		/// <summary>The nearest box the ray enters within maxDistance (a ray starting inside a box does not hit it).</summary>
+		/// <summary>The nearest box the ray enters within maxDistance (a ray starting inside a box does not hit it);
+		/// ties: the later in scene order.</summary>
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
 			hitInfo = new RaycastHit();
-			Vector3 dir = direction.normalized;
 			bool hit = false;
-			float best = maxDistance;
+			foreach (RaycastHit each in RaycastAll(new Ray(origin, direction), maxDistance, layerMask))
+			{
+				if (!hit || each.distance <= hitInfo.distance)
+				{
+					hitInfo = each;
+					hit = true;
+				}
+			}
+			return hit;
+		}
+
+		/// <summary>Every box the ray enters within maxDistance, in scene order.</summary>
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
+		{
+			List<RaycastHit> hits = new List<RaycastHit>();
 			foreach (GameObject go in EngineHost.SceneObjects())
 			{
 				if ((layerMask & (1 << go.layer)) == 0 || !go.activeInHierarchy)
@@ -64,22 +79,18 @@ namespace UnityEngine
 				foreach (Component c in go.m_Components)
 				{
 					BoxCollider box = c as BoxCollider;
-					if (box == null || !box.enabled)
-					{
-						continue;
-					}
 					float distance;
-					if (Enters(origin, dir, box, out distance) && distance <= best)
+					if (box != null && box.enabled && Enters(ray.origin, ray.direction, box, out distance) && distance <= maxDistance)
 					{
-						best = distance;
-						hit = true;
-						hitInfo.collider = box;
-						hitInfo.distance = distance;
-						hitInfo.point = origin + dir * distance;
+						RaycastHit hit = new RaycastHit();
+						hit.collider = box;
+						hit.distance = distance;
+						hit.point = ray.GetPoint(distance);
+						hits.Add(hit);
 					}
 				}
 			}
-			return hit;
+			return hits.ToArray();
 		}
 
 		/// <summary>Slab test of the ray against the collider's world box.</summary>

@@ -11,8 +11,10 @@ using UnityEngine;
 /// fought and are still on the ship). A challenge of an episode, red alert or away mission hides
 /// its screens first (EVENT_HIDE_UI_AND_GAME) and leaves the next screen to its owner; the opening
 /// mission's challenge then raises EVENT_FINISED_INTRO_CHALLENGE_TUTORIAL; any other challenge (a
-/// training) returns to the ship with EVENT_CHALLENGE_EXIT. A challenge played in the new-challenge
-/// tutorial ends that tutorial (EVENT_NEW_CHALLENGE_TUTORIAL_STOP).
+/// training) returns to the ship with EVENT_CHALLENGE_EXIT first, so that the training's rewards log
+/// comes over the ship and keeps the taps from its tiles (it narrows the main camera to layer 0 until
+/// its OK). A challenge played in the new-challenge tutorial ends that tutorial
+/// (EVENT_NEW_CHALLENGE_TUTORIAL_STOP).
 /// </summary>
 public class ChallengeControl
 {
@@ -98,6 +100,10 @@ public class ChallengeControl
 		{
 			EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_HIDE_UI_AND_GAME);
 		}
+		else
+		{
+			EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_CHALLENGE_EXIT);
+		}
 
 		// Characters made only for the challenge are gone by now.
 		List<Avatar> officers = challenge.GetAllOfficersList().FindAll(x => x.GetAvatarRole() != EAvatarRole.INDIVIDUAL_AVATAR && x.GetAvatarRole() != EAvatarRole.ALIEN);
@@ -116,10 +122,6 @@ public class ChallengeControl
 		if (isIntroMission)
 		{
 			EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_FINISED_INTRO_CHALLENGE_TUTORIAL);
-		}
-		else if (!isOwned)
-		{
-			EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_CHALLENGE_EXIT);
 		}
 	}
 

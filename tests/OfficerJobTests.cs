@@ -446,6 +446,9 @@ public class OfficerJobTests
 		Assert.Equal((engineering + 4).ToString(), ((Hashtable)purchased[trainee.GetOfficerInfo().code])["Engineering"].ToString());
 		Assert.Equal("0", SavedTraining(trainee));
 		Assert.Equal(Tile.ETileState.Occupied, room.getTileState());
+		// the taps on the challenge's icons as it ended, and one on the room under the rewards, reach no tile
+		ShipJobTests.TapTile(28, 3);
+		Assert.Equal(UIController.EUIState.MainMenu, State());
 
 		// the rewards closed, a second officer trains in the same room and is ready for his test too
 		JobPlayer.Tap(JobPlayer.Popup("Captains Log(Clone)").transform.FindChild("Anchor - Right/btn_OK").gameObject);

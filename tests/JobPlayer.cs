@@ -28,14 +28,21 @@ public static class JobPlayer
 		Assert.True(condition(), string.Join("\n", EngineHost.Exceptions));
 	}
 
-	/// A moment of play at 30 frames a second of real time, as between a player's touches.
+	/// A moment of play at 30 frames a second of real time, as between a player's touches. Each
+	/// frame lasts in the game the real time since the one before, as an engine's frame does, so
+	/// what the game times by frames keeps pace with its timers however fast the machine runs.
 	public static void Settle()
 	{
+		float step = EngineHost.FrameStep;
+		DateTime last = DateTime.Now;
 		for (int i = 0; i < 6; i++)
 		{
 			Thread.Sleep(33);
+			EngineHost.FrameStep = (float)(DateTime.Now - last).TotalSeconds;
+			last = DateTime.Now;
 			EngineHost.RunFrame();
 		}
+		EngineHost.FrameStep = step;
 	}
 
 	/// A tap on the screen point where a UI object is.

@@ -1,32 +1,33 @@
-using System.Threading;
 using UnityEngine;
 using Xunit;
 using static JobPlayer;
 
-/// A challenge's own controls (jobs F2, F3) in a red alert of a probed Tau Ceti, as its screen's
-/// buttons run them: paused, resumed and aborted, which loses the alert; icons bought with
-/// dilithium, refused when the player has too little. The holodeck (job F5) lists the challenges
-/// finished and replays one for its costs, without the damage of a lost alert. (A challenge won
-/// and lost is in MissionJobTests; the pause rules of both screens are in ChallengeTests.)
+/// A challenge's own controls (jobs F2, F3) in a red alert of a probed Tau Ceti, a character
+/// combat: paused by the back key and resumed, aborted by the back key in a pause, which loses the
+/// alert; icons bought with dilithium, refused when the player has too little. The holodeck (job
+/// F5) lists the challenges finished and replays one for its costs, without the damage of a lost
+/// alert. (A challenge won and lost is in MissionJobTests; the pause rules of both screens are in
+/// ChallengeTests.)
 public class ChallengeJobTests
 {
 	[Fact]
-	public void APausedChallengeHoldsItsClockAndAnAbortedOneLosesTheAlert()
+	public void TheBackKeyPausesTheAlertsChallengeAndInThePauseAbortsItWhichLosesTheAlert()
 	{
 		STChallenge challenge = EngageTauCetiRedAlert();
-		EnergyScreen().StartButton();
+		// the character combat shows the combat screen, which the back key drives
+		Assert.Equal(UIController.EUIState.Challenge, UIController.GetSharedInstance().GetCurrentUIState());
+		CombatScreen().OnClickStartChallenge();
+		EngineHost.QueueKey(KeyCode.Escape);
 		Settle();
-		EnergyScreen().PauseButton();
 		Assert.Equal(EChallengeState.PAUSED, challenge.GetState());
 		Assert.True(TestGame.Shows("RESUME MISSION"));
-		float remaining = challenge.GetRemainingTime().GetTimeRemaining();
-		Thread.Sleep(300);
-		Settle();
-		Assert.Equal(remaining, challenge.GetRemainingTime().GetTimeRemaining());
-
-		EnergyScreen().PauseButton();
+		CombatScreen().OnClickStartChallenge();
 		Assert.Equal(EChallengeState.IN_CHALLENGE, challenge.GetState());
-		EnergyScreen().ExitButton();
+
+		EngineHost.QueueKey(KeyCode.Escape);
+		Settle();
+		EngineHost.QueueKey(KeyCode.Escape);
+		Settle();
 		Assert.Null(ChallengeControl.SharedInstance().GetCurrentChallenge());
 		Assert.True(RedAlertControl.SharedInstance().GetCurrentRedAlert().Abort);
 		Run(() => Existing("GameUI/Camera/Anchor/RedAlertFailure") != null, 10);
@@ -37,18 +38,19 @@ public class ChallengeJobTests
 	[Fact]
 	public void DilithiumBuysTenIconsUnlessThePlayerHasLessThanTwo()
 	{
-		STChallenge challenge = EngageTauCetiRedAlert();
-		EnergyScreen().StartButton();
+		EngageTauCetiRedAlert();
+		CombatScreen().OnClickStartChallenge();
 		Settle();
 		int dilithium = HUDdisplay.g_iDilithium;
-		EnergyScreen().DilithiumButton();
+		int cubes = GameObject.Find("ChallengeCubes").transform.childCount;
+		CombatScreen().OnClickMoreHeal();
 		Assert.Equal(dilithium - 2, HUDdisplay.g_iDilithium);
-		Assert.Equal(10, challenge.GetCubeManager().GetNeutralCubesCount() + GameObject.Find("ChallengeCubes").transform.childCount);
+		Assert.Equal(cubes + 10, GameObject.Find("ChallengeCubes").transform.childCount);
 
 		HUDdisplay.g_iDilithium = 1;
-		EnergyScreen().DilithiumButton();
+		CombatScreen().OnClickMoreHeal();
 		Assert.Equal(1, HUDdisplay.g_iDilithium);
-		Assert.False(EnergyScreen().transform.FindChild("Anchor - Top/Panel/SpendDilithium").GetComponent<UIButton>().enabled);
+		Assert.False(CombatScreen().transform.FindChild("BottomAnchor/Panel/QuickFixPanel").GetComponent<UIButton>().enabled);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -94,8 +96,8 @@ public class ChallengeJobTests
 		Tap(Existing("GameUI/Camera/Anchor/RedAlert/Rightpannel/btn_Engage"));
 		STChallenge challenge = ChallengeControl.SharedInstance().GetCurrentChallenge();
 		TapThrough(() => challenge.GetState() == EChallengeState.IDLE, 40);
-		EnergyScreen().StartButton();
-		EnergyScreen().ExitButton();
+		CombatScreen().OnClickStartChallenge();
+		CombatScreen().OnClickAbortChallenge();
 		Run(() => Existing("GameUI/Camera/Anchor/RedAlertFailure") != null, 10);
 		Tile commandCenter = Map.m_pszTileArray.Find(t => t.getRow() == 24 && t.getCol() == 3);
 		Assert.NotEqual(Tile.ETileState.Damaged, commandCenter.getTileState());

@@ -190,6 +190,34 @@ public static class JobPlayer
 		Assert.True(condition(), string.Join("\n", EngineHost.Exceptions));
 	}
 
+	/// The combat challenge's screen.
+	public static ChallengeUI2014 CombatScreen()
+	{
+		return UIController.GetSharedInstance().m_ptrChallengeMenu_1_5_0.GetComponent<ChallengeUI2014>();
+	}
+
+	/// Plays a character combat as a player does: taps the icons that come and, once an attack's
+	/// icons are held, the first enemy standing, until it is won or the seconds run out.
+	public static void PlayCharacterCombat(STChallenge challenge, double seconds)
+	{
+		DateTime end = DateTime.Now.AddSeconds(seconds);
+		while (DateTime.Now < end && challenge.GetState() == EChallengeState.IN_CHALLENGE)
+		{
+			GameObject cubes = Existing("ChallengeCubes");
+			GameObject target = cubes != null && cubes.transform.childCount > 0 ? cubes.transform.GetChild(0).gameObject : null;
+			if (challenge.GetCubeManager() != null && challenge.GetCubeManager().GetAttackCubesCount() >= STChallenge.CUBES_PER_ACTION)
+			{
+				target = challenge.GetAllEnemiesList()[challenge.GetAllEnemiesHealthList().FindIndex(health => health > 0)].GetAvatarGameObject();
+			}
+			if (target != null)
+			{
+				Vector3 point = Camera.main.WorldToScreenPoint(target.transform.position);
+				EngineHost.QueueClick(new Vector2(point.x, point.y));
+			}
+			Settle();
+		}
+	}
+
 	/// The energy challenge's screen (its training variant in a training).
 	public static ChallengeUI EnergyScreen()
 	{

@@ -16,10 +16,10 @@ public class MissionJobTests
 		STChallenge challenge = EngageTauCetiRedAlert();
 		ExplorationMapMenuAction tau = StarSystem("Tau Ceti");
 		Assert.True(TestGame.Shows("START MISSION"));
-		EnergyScreen().StartButton();
+		CombatScreen().OnClickStartChallenge();
 		Assert.Equal(EChallengeState.IN_CHALLENGE, challenge.GetState());
 
-		PlayEnergyChallenge(challenge, 10);
+		PlayCharacterCombat(challenge, 15);
 		Assert.Equal(EChallengeState.SUCCESS, challenge.GetState());
 		Run(() => Existing("GameUI/Camera/Anchor/RedAlertSuccess") != null, 100);
 		Assert.True(TestGame.Shows("The boarders are captured."));
@@ -40,8 +40,8 @@ public class MissionJobTests
 	{
 		STChallenge challenge = EngageTauCetiRedAlert();
 		ExplorationMapMenuAction tau = StarSystem("Tau Ceti");
-		EnergyScreen().StartButton();
-		// the player collects nothing: the enemy's hits fill the damage bar (3 hits, 2 s apart)
+		CombatScreen().OnClickStartChallenge();
+		// the player collects nothing: the enemy's hits take both officers down (4 hits, 2 s apart)
 		Wait(() => challenge.GetState() == EChallengeState.FAILURE, 12);
 		Wait(() => Existing("GameUI/Camera/Anchor/RedAlertFailure") != null, 5);
 		Assert.True(TestGame.Shows("The boarders escape."));

@@ -19,6 +19,17 @@ public class ChallengeControl
 	/** Self instance */
 	private static ChallengeControl m_Instance = null;
 
+	/** The sound bundle of the music of each challenge type */
+	private static readonly Dictionary<EChallengeType, BundleDownloader.BUNDLEID> g_MusicBundles = new Dictionary<EChallengeType, BundleDownloader.BUNDLEID>
+	{
+		{ EChallengeType.SPACE_COMBAT, BundleDownloader.BUNDLEID.SOUND_CHALLENGE_SPACECOMBACT },
+		{ EChallengeType.CHARACTER_COMBAT, BundleDownloader.BUNDLEID.SOUND_CHALLENGE_CHARACTERCOMBACT },
+		{ EChallengeType.DIPLOMACY, BundleDownloader.BUNDLEID.SOUND_CHALLENGE_DIPLOMACY },
+		{ EChallengeType.ENGINEERING, BundleDownloader.BUNDLEID.SOUND_CHALLENGE_ENGINEERING },
+		{ EChallengeType.MEDICAL, BundleDownloader.BUNDLEID.SOUND_CHALLENGE_MEDICAL },
+		{ EChallengeType.SCIENCE, BundleDownloader.BUNDLEID.SOUND_CHALLENGE_SCIENCE },
+	};
+
 	private STChallenge m_CurrentChallenge;
 
 	// The mission the dilithium is counted for
@@ -47,7 +58,7 @@ public class ChallengeControl
 	/// Starts a challenge with its characters (officer codes, then enemy codes), difficulty level
 	/// and scenario. Without a scenario, combat types get the combat rules (1.5.0) and the other
 	/// types the energy rules (1.4.1), with their defaults. A challenge still running is taken down
-	/// without a result.
+	/// without a result. The music of the challenge's type is loaded until the challenge ends.
 	/// </summary>
 	public void StartChallenge(ChallengeData _Challenge, List<string> _Characters, int _Difficulty, BaseScenario _Scenario)
 	{
@@ -68,6 +79,12 @@ public class ChallengeControl
 				_Scenario = new Scenarios_1_4_1(null);
 			}
 		}
+		// The music of its type, which its screens play
+		BundleDownloader.BUNDLEID music;
+		if (g_MusicBundles.TryGetValue(_Challenge.challengeType, out music))
+		{
+			SoundManager.SharedInstance.loadSounds(music);
+		}
 		// Current before it starts: its story and screens ask for it.
 		m_CurrentChallenge = new STChallenge(_Challenge, _Characters, _Difficulty, _Scenario);
 		m_CurrentChallenge.Start();
@@ -86,6 +103,7 @@ public class ChallengeControl
 		STChallenge challenge = m_CurrentChallenge;
 		m_CurrentChallenge = null;
 		bool success = challenge.Close();
+		SoundManager.SharedInstance.unloadSounds(SoundManager.SOUND_CATEGORY.CHALLENGE_GAME_PLAY);
 		MainDriver.GetSharedInstance().m_bIsTrainingChallenge = false;
 
 		bool isOwned = EpisodeControl.SharedInstance().GetCurrentEpisode() != null ||

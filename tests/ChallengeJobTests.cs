@@ -1,13 +1,15 @@
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static JobPlayer;
 
 /// A challenge's own controls (jobs F2, F3) in a red alert of a probed Tau Ceti, a character
 /// combat: paused by the back key and resumed, aborted by the back key in a pause, which loses the
-/// alert; icons bought with dilithium, refused when the player has too little. The holodeck (job
-/// F5) lists the challenges finished and replays one for its costs, without the damage of a lost
-/// alert. (A challenge won and lost is in MissionJobTests; the pause rules of both screens are in
-/// ChallengeTests.)
+/// alert; its music loaded from its start to its end; icons bought with dilithium, refused when
+/// the player has too little. The holodeck (job F5) lists the challenges finished and replays one
+/// for its costs, without the damage of a lost alert. (A challenge won and lost is in
+/// MissionJobTests; the pause rules of both screens are in ChallengeTests.)
 public class ChallengeJobTests
 {
 	[Fact]
@@ -32,6 +34,20 @@ public class ChallengeJobTests
 		Assert.True(RedAlertControl.SharedInstance().GetCurrentRedAlert().Abort);
 		Run(() => Existing("GameUI/Camera/Anchor/RedAlertFailure") != null, 10);
 		Assert.True(TestGame.Shows("The boarders escape."));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void AChallengesMusicIsLoadedAndPlaysFromItsStartAndIsUnloadedAtItsEnd()
+	{
+		EngageTauCetiRedAlert();
+		CombatScreen().OnClickStartChallenge();
+		AudioSource music = Object.FindObjectsOfType<AudioSource>().FirstOrDefault(source => source.gameObject.name == "AUDIO: CharacterCombatChallengeGameplay");
+		Assert.True(music != null && music.isPlaying && music.clip != null);
+
+		CombatScreen().OnClickAbortChallenge();
+		Assert.False(music.isPlaying);
+		Assert.Null(typeof(SoundManager).GetField("audioChallengeGamePlay", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(SoundManager.SharedInstance));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

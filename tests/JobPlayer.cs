@@ -28,14 +28,21 @@ public static class JobPlayer
 		Assert.True(condition(), string.Join("\n", EngineHost.Exceptions));
 	}
 
-	/// A moment of play at 30 frames a second of real time, as between a player's touches.
+	/// A moment of play at 30 frames a second of real time, as between a player's touches. Each
+	/// frame lasts in the game the real time since the one before, as an engine's frame does, so
+	/// what the game times by frames keeps pace with its timers however fast the machine runs.
 	public static void Settle()
 	{
+		float step = EngineHost.FrameStep;
+		DateTime last = DateTime.Now;
 		for (int i = 0; i < 6; i++)
 		{
 			Thread.Sleep(33);
+			EngineHost.FrameStep = (float)(DateTime.Now - last).TotalSeconds;
+			last = DateTime.Now;
 			EngineHost.RunFrame();
 		}
+		EngineHost.FrameStep = step;
 	}
 
 	/// A tap on the screen point where a UI object is.
@@ -181,6 +188,34 @@ public static class JobPlayer
 			Settle();
 		}
 		Assert.True(condition(), string.Join("\n", EngineHost.Exceptions));
+	}
+
+	/// The combat challenge's screen.
+	public static ChallengeUI2014 CombatScreen()
+	{
+		return UIController.GetSharedInstance().m_ptrChallengeMenu_1_5_0.GetComponent<ChallengeUI2014>();
+	}
+
+	/// Plays a character combat as a player does: taps the icons that come and, once an attack's
+	/// icons are held, the first enemy standing, until it is won or the seconds run out.
+	public static void PlayCharacterCombat(STChallenge challenge, double seconds)
+	{
+		DateTime end = DateTime.Now.AddSeconds(seconds);
+		while (DateTime.Now < end && challenge.GetState() == EChallengeState.IN_CHALLENGE)
+		{
+			GameObject cubes = Existing("ChallengeCubes");
+			GameObject target = cubes != null && cubes.transform.childCount > 0 ? cubes.transform.GetChild(0).gameObject : null;
+			if (challenge.GetCubeManager() != null && challenge.GetCubeManager().GetAttackCubesCount() >= STChallenge.CUBES_PER_ACTION)
+			{
+				target = challenge.GetAllEnemiesList()[challenge.GetAllEnemiesHealthList().FindIndex(health => health > 0)].GetAvatarGameObject();
+			}
+			if (target != null)
+			{
+				Vector3 point = Camera.main.WorldToScreenPoint(target.transform.position);
+				EngineHost.QueueClick(new Vector2(point.x, point.y));
+			}
+			Settle();
+		}
 	}
 
 	/// The energy challenge's screen (its training variant in a training).

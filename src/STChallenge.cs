@@ -380,7 +380,7 @@ public class STChallenge : IEventListener
 				{
 					BeginPlay();
 				}
-				else if (m_eState == EChallengeState.PAUSED)
+				else if (m_bPaused)
 				{
 					ResumeChallenge();
 				}
@@ -402,15 +402,15 @@ public class STChallenge : IEventListener
 
 	/// <summary>
 	/// Stops the play: the clock, the enemies, the cubes and the story stand still until
-	/// ResumeChallenge.
+	/// ResumeChallenge. The state stays IN_CHALLENGE, as the game's callers expect (the tutorial's
+	/// back-key prompt resumes an IN_CHALLENGE challenge on No); GetIsPaused tells the pause.
 	/// </summary>
 	public void PauseChallenge()
 	{
-		if (m_eState != EChallengeState.IN_CHALLENGE)
+		if (m_eState != EChallengeState.IN_CHALLENGE || m_bPaused)
 		{
 			return;
 		}
-		m_eState = EChallengeState.PAUSED;
 		m_bPaused = true;
 		if (m_ChallengeTimer != null)
 		{
@@ -432,11 +432,10 @@ public class STChallenge : IEventListener
 	/// </summary>
 	public void ResumeChallenge()
 	{
-		if (m_eState != EChallengeState.PAUSED)
+		if (!m_bPaused)
 		{
 			return;
 		}
-		m_eState = EChallengeState.IN_CHALLENGE;
 		m_bPaused = false;
 		if (m_ChallengeTimer != null && !m_bChallengeTimerHeld)
 		{
@@ -1029,7 +1028,7 @@ public class STChallenge : IEventListener
 	/// </summary>
 	private void OnTap(Vector2 _Position)
 	{
-		if (m_eState != EChallengeState.IN_CHALLENGE || m_ChallengeOver)
+		if (m_eState != EChallengeState.IN_CHALLENGE || m_ChallengeOver || m_bPaused)
 		{
 			return;
 		}

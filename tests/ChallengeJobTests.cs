@@ -17,7 +17,7 @@ public class ChallengeJobTests
 		EnergyScreen().StartButton();
 		Settle();
 		EnergyScreen().PauseButton();
-		Assert.Equal(EChallengeState.PAUSED, challenge.GetState());
+		Assert.True(challenge.GetIsPaused());
 		Assert.True(TestGame.Shows("RESUME MISSION"));
 		float remaining = challenge.GetRemainingTime().GetTimeRemaining();
 		Thread.Sleep(300);

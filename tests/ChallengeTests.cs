@@ -250,7 +250,7 @@ public class ChallengeTests
 		Assert.True(RunTimed(() => officersHealth() < 300, 300), "the enemy never fired");
 
 		CombatScreen().OnClickPause();
-		Assert.Equal(EChallengeState.PAUSED, challenge.GetState());
+		Assert.True(challenge.GetIsPaused());
 		Assert.True(TestGame.Shows("RESUME MISSION"));
 		int health = officersHealth();
 		int cubes = GameObject.Find("ChallengeCubes").transform.childCount;
@@ -276,7 +276,7 @@ public class ChallengeTests
 		Assert.InRange(clock.GetTimeRemaining(), 80000, 90000);
 
 		screen.PauseButton();
-		Assert.Equal(EChallengeState.PAUSED, challenge.GetState());
+		Assert.True(challenge.GetIsPaused());
 		float remaining = clock.GetTimeRemaining();
 		Thread.Sleep(50);
 		TestGame.RunUntil(() => false, 10);

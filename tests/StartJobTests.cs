@@ -434,10 +434,9 @@ public class StartJobTests
 		EngineHost.SendPause(true);
 		TestGame.RunUntil(() => false, 2);
 		Assert.True(challenge.GetIsPaused());
-		Assert.Equal(EChallengeState.PAUSED, challenge.GetState());
 		EngineHost.SendPause(false);
 		TestGame.RunUntil(() => false, 2);
-		Assert.Equal(EChallengeState.PAUSED, challenge.GetState());
+		Assert.True(challenge.GetIsPaused());
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }

@@ -366,10 +366,12 @@ public class TutorialJobTests
 		JobPlayer.Tap(JobPlayer.Existing("GameUI/Camera/Anchor/ExplorationSuccess/Anchor - Right/btn_Accept"));
 		JobPlayer.Click(JobPlayer.AssignmentPopup + "/Right/btn_Accept");
 		Assert.Equal(ESystemStatus.MISSION_READY, tau.GetSystemStatus());
+		// its rewards play to their end, as the player waits for them
+		JobPlayer.Wait(() => LevelManager.SharedInstance().GetCongratulationsList().Count == 0, 15);
+		Assert.True(TestGame.Shows("Close the system panel."));
 
 		// stage 4: Tau Ceti's episode, its challenge, and its away mission to Kepler IV
 		JobPlayer.Click(tau.gameObject);
-		Assert.True(TestGame.Shows("Missions are now available in Tau Ceti."));
 		Assert.True(TestGame.Shows("A Saurian vessel hails your ship."));
 		JobPlayer.Tap(JobPlayer.Existing("GameUI/Camera/Anchor/StartEpisode/Anchor - Right/btn_Accept"));
 		JobPlayer.Wait(() => JobPlayer.Existing("GameUI/Camera/Anchor/CaptainsLog") != null, 7);
@@ -463,6 +465,24 @@ public class TutorialJobTests
 		Assert.Equal(10, tutorial.getCurrentTutorialIndex());
 		JobPlayer.Tap(JobPlayer.Existing("GameUI/Camera/Anchor/EpisodeFail/Anchor - Right/btn_Accept"));
 		Assert.Null(EpisodeControl.SharedInstance().GetCurrentEpisode());
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void TheBackKeyInTheNodeChallengesTutorialAnsweredNoLetsTheChallengePlayOn()
+	{
+		AwayMission mission;
+		STChallenge challenge = PlayTheShipTutorialToItsNodeChallenge(out mission);
+		// in the tutorial the back key asks whether to quit, the challenge held meanwhile
+		EngineHost.QueueKey(KeyCode.Escape);
+		JobPlayer.Settle();
+		Assert.True(TestGame.Shows("Do you want to close the game?"));
+		ShipJobTests.Press("OnClickTutorialPopUpNo");
+		Assert.Equal(EChallengeState.IN_CHALLENGE, challenge.GetState());
+		// no goes on with it: its clock runs again
+		float remaining = challenge.GetRemainingTime().GetTimeRemaining();
+		JobPlayer.Settle();
+		Assert.True(challenge.GetRemainingTime().GetTimeRemaining() < remaining);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

@@ -5,15 +5,15 @@ using Xunit;
 using static JobPlayer;
 
 /// A challenge's own controls (jobs F2, F3) in a red alert of a probed Tau Ceti, a character
-/// combat: paused by the back key and resumed, aborted by the back key in a pause, which loses the
-/// alert; its music loaded from its start to its end; icons bought with dilithium, refused when
-/// the player has too little. The holodeck (job F5) lists the challenges finished and replays one
-/// for its costs, without the damage of a lost alert. (A challenge won and lost is in
-/// MissionJobTests; the pause rules of both screens are in ChallengeTests.)
+/// combat: paused and resumed by the back key, aborted in a pause, which loses the alert; its music
+/// loaded from its start to its end; icons bought with dilithium, refused when the player has too
+/// little. The holodeck (job F5) lists the challenges finished and replays one for its costs,
+/// without the damage of a lost alert. (A challenge won and lost is in MissionJobTests; the pause
+/// rules of both screens are in ChallengeTests.)
 public class ChallengeJobTests
 {
 	[Fact]
-	public void TheBackKeyPausesTheAlertsChallengeAndInThePauseAbortsItWhichLosesTheAlert()
+	public void TheBackKeyPausesAndResumesTheAlertsChallengeAndThePausesAbortLosesTheAlert()
 	{
 		STChallenge challenge = EngageTauCetiRedAlert();
 		// the character combat shows the combat screen, which the back key drives
@@ -21,15 +21,16 @@ public class ChallengeJobTests
 		CombatScreen().OnClickStartChallenge();
 		EngineHost.QueueKey(KeyCode.Escape);
 		Settle();
-		Assert.Equal(EChallengeState.PAUSED, challenge.GetState());
+		Assert.True(challenge.GetIsPaused());
 		Assert.True(TestGame.Shows("RESUME MISSION"));
-		CombatScreen().OnClickStartChallenge();
+		EngineHost.QueueKey(KeyCode.Escape);
+		Settle();
+		Assert.False(challenge.GetIsPaused());
 		Assert.Equal(EChallengeState.IN_CHALLENGE, challenge.GetState());
 
 		EngineHost.QueueKey(KeyCode.Escape);
 		Settle();
-		EngineHost.QueueKey(KeyCode.Escape);
-		Settle();
+		CombatScreen().OnClickAbortChallenge();
 		Assert.Null(ChallengeControl.SharedInstance().GetCurrentChallenge());
 		Assert.True(RedAlertControl.SharedInstance().GetCurrentRedAlert().Abort);
 		Run(() => Existing("GameUI/Camera/Anchor/RedAlertFailure") != null, 10);

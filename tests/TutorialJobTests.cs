@@ -465,6 +465,11 @@ public class TutorialJobTests
 		Assert.Equal(10, tutorial.getCurrentTutorialIndex());
 		JobPlayer.Tap(JobPlayer.Existing("GameUI/Camera/Anchor/EpisodeFail/Anchor - Right/btn_Accept"));
 		Assert.Null(EpisodeControl.SharedInstance().GetCurrentEpisode());
+		// the lost episode ends the tutorial's episode stage too: the last stage, whose assignments button ends it
+		Assert.Equal(5, SessionManager.SharedInstance().getCurrentTutorialStatus());
+		Screens.Hud().OnClickAssignments();
+		JobPlayer.Settle();
+		Assert.False(MainDriver.g_bIsShipTutorialRunning);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

@@ -197,12 +197,18 @@ public static class JobPlayer
 	}
 
 	/// Plays a character combat as a player does: taps the icons that come and, once an attack's
-	/// icons are held, the first enemy standing, until it is won or the seconds run out.
+	/// icons are held, the first enemy standing, until it ends or the seconds run out.
 	public static void PlayCharacterCombat(STChallenge challenge, double seconds)
 	{
 		DateTime end = DateTime.Now.AddSeconds(seconds);
 		while (DateTime.Now < end && challenge.GetState() == EChallengeState.IN_CHALLENGE)
 		{
+			// once it is decided the player watches its result
+			if (challenge.m_ChallengeOver)
+			{
+				Settle();
+				continue;
+			}
 			GameObject cubes = Existing("ChallengeCubes");
 			GameObject target = cubes != null && cubes.transform.childCount > 0 ? cubes.transform.GetChild(0).gameObject : null;
 			if (challenge.GetCubeManager() != null && challenge.GetCubeManager().GetAttackCubesCount() >= STChallenge.CUBES_PER_ACTION)
@@ -227,13 +233,19 @@ public static class JobPlayer
 
 	/// Plays an energy challenge as a player does: taps the icons that come and spends them on
 	/// progress (as many as the scenario asks a step), buying icons with dilithium when asked and
-	/// none are on show, until it is won or the seconds run out.
+	/// none are on show, until it ends or the seconds run out.
 	public static void PlayEnergyChallenge(STChallenge challenge, double seconds, bool buyIcons = false)
 	{
 		DateTime end = DateTime.Now.AddSeconds(seconds);
 		int progressIcons = ((Scenarios_1_4_1)challenge.GetScenario()).progressIcons;
 		while (DateTime.Now < end && challenge.GetState() == EChallengeState.IN_CHALLENGE)
 		{
+			// once it is decided the player watches its result
+			if (challenge.m_ChallengeOver)
+			{
+				Settle();
+				continue;
+			}
 			GameObject cubes = GameObject.Find("ChallengeCubes");
 			if (cubes != null && cubes.transform.childCount > 0)
 			{

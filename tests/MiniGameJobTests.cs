@@ -10,7 +10,8 @@ public class MiniGameJobTests
 {
 	const string HudBottom = "GameUI/Camera/Anchor/MainMenuPanel/Anchor - Bottom/HudBottomPanel/";
 
-	/// An asteroid in view that can still be shot, or null.
+	/// An asteroid in view that can still be shot, with no other one over it where the game's ray
+	/// stops, or null.
 	static Transform AsteroidInView()
 	{
 		GameObject asteroids = GameObject.Find("Asteroids");
@@ -22,7 +23,9 @@ public class MiniGameJobTests
 		{
 			Vector3 point = Camera.main.WorldToScreenPoint(t.position);
 			BoxCollider box = t.GetComponent<BoxCollider>();
-			return t.name == "o1652" && box != null && box.enabled && point.x > 100 && point.x < Screen.width - 100;
+			RaycastHit hit;
+			return t.name == "o1652" && box != null && box.enabled && point.x > 100 && point.x < Screen.width - 100 &&
+				Physics.Raycast(new Vector3(t.position.x, t.position.y, -2000f), Vector3.forward, out hit, 2000) && hit.transform == t;
 		});
 	}
 
@@ -51,8 +54,9 @@ public class MiniGameJobTests
 		Settle();
 		Assert.True(AsteroidManager.SharedInstance().IsInitialized());
 
-		// the asteroid (10 command, 10 research, 10 power) is shot as it flies in
-		Run(() => AsteroidInView() != null, 4000);
+		// the asteroid (10 command, 10 research, 10 power) is shot as it flies in (one comes at
+		// random, at most every 1.5 s)
+		Run(() => AsteroidInView() != null, 8000);
 		Transform asteroid = AsteroidInView();
 		Vector3 hit = Camera.main.WorldToScreenPoint(asteroid.position);
 		EngineHost.QueueClick(new Vector2(hit.x, hit.y));

@@ -244,9 +244,12 @@ public static class GameStart
 				prefab.transform.FindChild("Legs/Sprite").GetComponent<OTAnimatingSprite>();
 			}
 		}
-		// the alien's tap box, by which a character combat's tap finds the enemy (the size the
-		// avatars Avatar builds itself get)
-		Resources.Load<GameObject>("Avatars/Prefabs/Alien").GetComponent<BoxCollider>().size = new Vector3(30f, 40f, 1f);
+		// the officers' and the alien's tap boxes, by which a challenge's tap finds an officer to heal
+		// or the enemy (the size the avatars Avatar builds itself get)
+		foreach (string avatar in new string[] { "OfficerMale", "OfficerFemale", "Alien" })
+		{
+			Resources.Load<GameObject>("Avatars/Prefabs/" + avatar).GetComponent<BoxCollider>().size = new Vector3(30f, 40f, 1f);
+		}
 
 		// the ship's room images: a tile (scaled 0.02 by 0.06) shows one 180 by 120 units
 		GameObject.Find("OT/Containers/ShipRooms").GetComponent<OTSpriteAtlasCocos2D>().sceneFrameSize = new Vector2(9000f, 2000f);

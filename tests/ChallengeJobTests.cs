@@ -1,13 +1,14 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static JobPlayer;
 
-/// A challenge's own controls (jobs F2, F3) in a red alert of a probed Tau Ceti, a character
-/// combat: paused and resumed by the back key, aborted in a pause, which loses the alert; its music
-/// loaded from its start to its end; icons bought with dilithium, refused when the player has too
-/// little. The holodeck (job F5) lists the challenges finished and replays one for its costs,
+/// A challenge's own controls (jobs F1, F2, F3) in a red alert of a probed Tau Ceti, a character
+/// combat: a tap on a hurt officer heals him for five defense icons; paused and resumed by the
+/// back key, aborted in a pause, which loses the alert; its music loaded from its start to its
+/// end; icons bought with dilithium, refused when the player has too little. The holodeck (job F5) lists the challenges finished and replays one for its costs,
 /// without the damage of a lost alert. (A challenge won and lost is in MissionJobTests; the pause
 /// rules of both screens are in ChallengeTests.)
 public class ChallengeJobTests
@@ -35,6 +36,29 @@ public class ChallengeJobTests
 		Assert.True(RedAlertControl.SharedInstance().GetCurrentRedAlert().Abort);
 		Run(() => Existing("GameUI/Camera/Anchor/RedAlertFailure") != null, 10);
 		Assert.True(TestGame.Shows("The boarders escape."));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void ATapOnAHurtOfficerHealsHimForFiveDefenseIcons()
+	{
+		STChallenge challenge = EngageTauCetiRedAlert();
+		CombatScreen().OnClickStartChallenge();
+		CombatScreen().OnClickMoreHeal();
+		FieldInfo cubesField = typeof(ChallengeCubeManager).GetField("m_pszCubes", BindingFlags.Instance | BindingFlags.NonPublic);
+		for (int i = 0; i < 20 && challenge.GetCubeManager().GetDefenseCubesCount() < STChallenge.CUBES_PER_ACTION; i++)
+		{
+			List<ChallengeCube> cubes = (List<ChallengeCube>)cubesField.GetValue(challenge.GetCubeManager());
+			TutorialJobTests.TapOnStage(cubes.First(cube => cube.GetCubeType() == ECubeType.DEFENSE_CUBE).GetGameObject());
+			Settle();
+		}
+		int icons = challenge.GetCubeManager().GetDefenseCubesCount();
+		challenge.GetAllOfficersHealthList()[0] = 10;
+
+		TutorialJobTests.TapOnStage(challenge.GetAllOfficersList()[0].GetAvatarGameObject());
+		Settle();
+		Assert.True(challenge.GetAllOfficersHealthList()[0] > 10);
+		Assert.Equal(icons - STChallenge.CUBES_PER_ACTION, challenge.GetCubeManager().GetDefenseCubesCount());
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

@@ -104,7 +104,7 @@ public class TutorialJobTests
 	}
 
 	/// A tap on something of the challenge's stage (a cube, a ship, an officer).
-	static void TapOnStage(GameObject target)
+	internal static void TapOnStage(GameObject target)
 	{
 		Vector3 screen = Camera.main.WorldToScreenPoint(target.transform.position);
 		Tap(new Vector2(screen.x, screen.y));
@@ -121,8 +121,10 @@ public class TutorialJobTests
 	/// Plays the opening mission's challenge as its tutorial asks, from the start overlay to the
 	/// last enemy: Start Mission, then each step's action (collect the icons sent, tap the ship or
 	/// officer pointed at, tap to go on), then attacks on the ships left once the tutorial ends.
-	static void PlayIntroChallenge()
+	/// Returns whether the tap on the wounded officer healed him.
+	static bool PlayIntroChallenge()
 	{
+		bool healed = false;
 		STChallenge challenge = ChallengeControl.SharedInstance().GetCurrentChallenge();
 		ChallengeUI2014 screen = UIController.GetSharedInstance().m_ptrChallengeMenu_1_5_0.GetComponent<ChallengeUI2014>();
 		FieldInfo cubesField = typeof(ChallengeCubeManager).GetField("m_pszCubes", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -134,6 +136,7 @@ public class TutorialJobTests
 		for (int i = 0; i < 400 && ChallengeControl.SharedInstance().GetCurrentChallenge() == challenge; i++)
 		{
 			List<ChallengeCube> cubes = Cubes();
+			int wounded = -1;
 			ChallengeTutorialStepsInfo step = tutorial.m_challengeTutorialInfo;
 			bool tutorialOver = tutorial.currentStepCount >= MainDriver.g_pszChallengeTutorialInfo.Count - 1;
 			if (challenge.GetState() == EChallengeState.IDLE && screen.transform.FindChild("ChallengeOverlay").gameObject.activeSelf)
@@ -152,8 +155,9 @@ public class TutorialJobTests
 			{
 				TapOnStage(cubes[0].GetGameObject());
 			}
-			else if (step.trigger == "officerHeal")
+			else if (step.triggerType == "officerHeal")
 			{
+				wounded = challenge.GetAllOfficersHealthList()[step.fireCharecterId];
 				TapOnStage(challenge.GetAllOfficersList()[step.fireCharecterId].GetAvatarGameObject());
 			}
 			else if (step.charecterId != null && int.Parse(step.charecterId) >= 0)
@@ -166,7 +170,9 @@ public class TutorialJobTests
 			}
 			string before = Shown(challenge, cubes);
 			TestGame.RunUntil(() => ChallengeControl.SharedInstance().GetCurrentChallenge() != challenge || Shown(challenge, Cubes()) != before, 120);
+			healed = healed || (wounded >= 0 && challenge.GetAllOfficersHealthList()[step.fireCharecterId] > wounded);
 		}
+		return healed;
 	}
 
 	[Fact]
@@ -183,7 +189,7 @@ public class TutorialJobTests
 		EngineHost.FrameStep = 0.1f;
 		try
 		{
-			PlayIntroChallenge();
+			Assert.True(PlayIntroChallenge());
 		}
 		finally
 		{

@@ -9,6 +9,9 @@ public class AwayMissionControl
 
 	private AwayMission m_AwayMission;
 
+	/** The info of the away mission whose constructor runs (it may open the away team's screen) */
+	private AwayMissionInfo m_StartingInfo;
+
 	public AwayMissionControl()
 	{
 	}
@@ -35,11 +38,13 @@ public class AwayMissionControl
 
 	/// <summary>
 	/// A new away mission becomes the current one; one still current is replaced without being
-	/// stopped.
+	/// stopped. Its info is the current one from the start of its constructor.
 	/// </summary>
 	public void StartAwayMission(AwayMissionInfo _Info, QuadrantSystemInfo _QuadrantSystem, string _QuadrantLabel, string _QuadrantCode, string _OfficerName)
 	{
+		m_StartingInfo = _Info;
 		m_AwayMission = new AwayMission(_Info, _QuadrantSystem, _QuadrantLabel, _QuadrantCode, _OfficerName);
+		m_StartingInfo = null;
 	}
 
 	/// <summary>
@@ -76,10 +81,15 @@ public class AwayMissionControl
 	}
 
 	/// <summary>
-	/// The current away mission's data, or null when none runs.
+	/// The current away mission's data (the starting one's while it is built), or null when none
+	/// runs.
 	/// </summary>
 	public AwayMissionInfo GetCurrentAwayMissionInfo()
 	{
+		if (m_StartingInfo != null)
+		{
+			return m_StartingInfo;
+		}
 		return m_AwayMission != null ? m_AwayMission.GetAwayMissionInfo() : null;
 	}
 }

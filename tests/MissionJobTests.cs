@@ -203,12 +203,18 @@ public class MissionJobTests
 		Tap(Existing("GameUI/Camera/Anchor/CaptainsLog/Anchor - Right/btn_Accept"));
 	}
 
-	/// Tau Ceti probed from the star map and its episode played (its log, its story and its
-	/// diplomacy challenge won) to its away mission's team screen. Returns the away mission.
+	/// Tau Ceti probed from the star map and its episode played (PlayTauCetiEpisode). Returns the
+	/// away mission.
 	static AwayMission PlayTauCetiEpisodeToItsAwayMission()
 	{
 		StartWithSectorTwoExplored();
-		ExplorationMapMenuAction tau = ProbeTauCeti();
+		return PlayTauCetiEpisode(ProbeTauCeti());
+	}
+
+	/// Tau Ceti's episode played from the star map (its log, its story and its diplomacy challenge
+	/// won) to its away mission's team screen. Returns the away mission.
+	static AwayMission PlayTauCetiEpisode(ExplorationMapMenuAction tau)
+	{
 		Click(tau.gameObject);
 		Assert.True(TestGame.Shows("A Saurian vessel hails your ship."));
 		Assert.Equal("TAU CETI", Existing("GameUI/Camera/Anchor/StartEpisode/Anchor - Left/Text_PlanetName").GetComponent<UILabel>().text);
@@ -267,6 +273,8 @@ public class MissionJobTests
 		Assert.Null(EpisodeControl.SharedInstance().GetCurrentEpisode());
 		Assert.IsType<EpisodesInfo>(tau.GetCurrentTask());
 		Assert.Equal(ESystemStatus.MISSION_READY, tau.GetSystemStatus());
+		// played again, the episode reaches its away team's screen, which shows the new mission
+		Assert.NotSame(mission, PlayTauCetiEpisode(tau));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }

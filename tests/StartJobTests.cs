@@ -421,12 +421,9 @@ public class StartJobTests
 		RedAlertControl.SharedInstance().StartRedAlert(MainDriver.GetSharedInstance().g_AllRedAlerts.Find(r => r.code == "o1300"), null, string.Empty, string.Empty, string.Empty);
 		TestGame.RunUntil(() => false, 2);
 		RedAlertControl.SharedInstance().GetCurrentRedAlert().OnClickEngage();
-		for (int i = 0; i < 10 && UIController.GetSharedInstance().GetCurrentUIState() != UIController.EUIState.Challenge; i++)
-		{
-			EngineHost.QueueClick(new Vector2(Screen.width / 2, Screen.height / 2));
-			TestGame.RunUntil(() => UIController.GetSharedInstance().GetCurrentUIState() == UIController.EUIState.Challenge, 40);
-		}
+		JobPlayer.Settle();
 		STChallenge challenge = ChallengeControl.SharedInstance().GetCurrentChallenge();
+		JobPlayer.TapThrough(() => challenge.GetState() == EChallengeState.IDLE, 40);
 		UIController.GetSharedInstance().m_ptrChallengeMenu_1_5_0.GetComponent<ChallengeUI2014>().OnClickStartChallenge();
 		TestGame.RunUntil(() => false, 2);
 		Assert.Equal(EChallengeState.IN_CHALLENGE, challenge.GetState());

@@ -16,6 +16,7 @@ public class UIButton : UIButtonColor
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
 	/// Enabled, and its collider (if it has one) enabled too: the game turns buttons off either way.
+	/// The collider is looked up, not made (a placeholder's lookup by GetComponent would add one).
 	public bool isEnabled
 	{
 		get
@@ -24,7 +25,7 @@ public class UIButton : UIButtonColor
 			{
 				return false;
 			}
-			Collider col = collider;
+			Collider col = System.Array.Find(GetComponentsInChildren<Collider>(true), c => c.gameObject == gameObject);
 			return col == null || col.enabled;
 		}
 	}

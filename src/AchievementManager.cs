@@ -901,7 +901,7 @@ public class AchievementManager : IEventListener
 	
 	/// <summary>
 	/// Mini-game checks. COLLECT filters by currency. DESTROY applies the destroyed-pirate count to
-	/// every entry in the list, whatever its currency type.
+	/// every DESTROY-subtype entry in the list, whatever its currency type.
 	/// </summary>
 	public void TypeMiniGame(Achievements.ACHIEVEMENT_SUB_TYPE _subType, Achievements.ACHIEVEMENT_CURRENCY_TYPE _currencyType)
 	{
@@ -1035,6 +1035,7 @@ public class AchievementManager : IEventListener
 				}
 				case Achievements.ACHIEVEMENT_SUB_TYPE.DESTROY:
 				{
+					if (Achievements.ACHIEVEMENT_SUB_TYPE.DESTROY != m_MiniGameType[loopIndex].acheivementsubtype) break;
 					if (AsteroidManager.m_iDestroyedPirateCount >= int.Parse(m_MiniGameType[loopIndex].numberofobject))
 					{
 						

@@ -807,6 +807,7 @@ public class AdQueueController : IEventListener
 		EventHandler.SharedInstance().AddListener(EventId.EVENT_PLAY_VIDEO_ADS, this);
 		EventHandler.SharedInstance().AddListener(EventId.EVENT_VIDEO_STATUS_POPUP_ACCEPTED, this);
 		EventHandler.SharedInstance().AddListener(EventId.EVENT_VIDEO_STATUS_POPUP_REJECTED, this);
+		EventHandler.SharedInstance().AddListener(EventId.EVENT_VIDEO_NOT_AVAILABLE, this);
 	}
 
 
@@ -816,6 +817,7 @@ public class AdQueueController : IEventListener
 		EventHandler.SharedInstance().RemoveListener(EventId.EVENT_PLAY_VIDEO_ADS, this);
 		EventHandler.SharedInstance().RemoveListener(EventId.EVENT_VIDEO_STATUS_POPUP_ACCEPTED, this);
 		EventHandler.SharedInstance().RemoveListener(EventId.EVENT_VIDEO_STATUS_POPUP_REJECTED, this);
+		EventHandler.SharedInstance().RemoveListener(EventId.EVENT_VIDEO_NOT_AVAILABLE, this);
 	}		
 
 	public void Event_Handler_Callback (EventId type, object data)

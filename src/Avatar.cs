@@ -1068,7 +1068,7 @@ public class Avatar : IEventListener{
         CharacterControl.SharedInstance().m_pszAvatarList.Add(this);
         }
 
-        m_bIsVIP = false;
+        m_bIsVIP = m_OfficerInfo != null && m_OfficerInfo.avatarInfo.GetType() != typeof(AvatarHumanInfo);
         m_bIsVIPStoryComplete = false;
         m_bIsVIPStoryRunning = false;
 
@@ -3709,7 +3709,7 @@ public class Avatar : IEventListener{
                             foreach (Tile tile in Map.m_pszTileArray)
                             {
                                 if (tile == null)
-                                    parameters.Add("Start", GetCurrentOccupiedTile().getTileGameObject());
+                                    continue;
                                 if (tile.IsTouched(hit.collider))
                                 {
                                     parameters.Add("Start", tile.getTileGameObject());
@@ -4060,14 +4060,14 @@ public class Avatar : IEventListener{
                             string codeSave;
                             HotSpots hotSpot;
                             // Draws again until the new hotspot differs from the current one. With
-                            // a single hotspot in the list this loop never ends.
+                            // a single hotspot in the list that hotspot is kept.
                             do
                             {
                                 random = UnityEngine.Random.Range(0, OfficerRoomHotSpots.GetAllOfficersHotSpots()[m_OfficerInfo.officerClass].roomHotSpots.Count);
                                 codeSave = m_CurrentTargetHotspot.code;
                                 hotSpot = OfficerRoomHotSpots.GetAllOfficersHotSpots()[m_OfficerInfo.officerClass].roomHotSpots[random];
                             }
-                            while (codeSave == hotSpot.code);
+                            while (codeSave == hotSpot.code && OfficerRoomHotSpots.GetAllOfficersHotSpots()[m_OfficerInfo.officerClass].roomHotSpots.Count > 1);
 
                             m_CurrentTargetHotspot = OfficerRoomHotSpots.GetAllOfficersHotSpots()[m_OfficerInfo.officerClass].roomHotSpots[random];
                             m_v2RoomHotspotDestination = m_ptrOriginTile.getHotSpotToTilePosition(m_CurrentTargetHotspot);
@@ -4083,7 +4083,7 @@ public class Avatar : IEventListener{
                                 codeSave = m_CurrentTargetHotspot.code;
                                 hotSpot = m_ptrCurrentOccupiedTile.m_HotSpots[random];
                             }
-                            while (codeSave == hotSpot.code);
+                            while (codeSave == hotSpot.code && m_ptrCurrentOccupiedTile.m_HotSpots.Count > 1);
 
                             m_CurrentTargetHotspot = m_ptrCurrentOccupiedTile.m_HotSpots[random];
                             m_v2RoomHotspotDestination = m_ptrCurrentOccupiedTile.getHotSpotToTilePosition(m_CurrentTargetHotspot);
@@ -4144,7 +4144,7 @@ public class Avatar : IEventListener{
         if (m_bFadeIn)
         {
 
-            if (m_bIsVIP)
+            if (m_bIsVIP || m_AvatarInfo.categoryCode == "oc100" && !((AvatarAlienInfo)m_AvatarInfo).isHumanoid)
             {
                 GameObject tempGameObject = m_ptrGameObject.transform.GetChild(0).gameObject;
                 OTAnimatingSprite temp = tempGameObject.GetComponent<OTAnimatingSprite>();
@@ -4197,7 +4197,7 @@ public class Avatar : IEventListener{
         if (m_bFadeOut)
         {
 
-            if (m_bIsVIP)
+            if (m_bIsVIP || m_AvatarInfo.categoryCode == "oc100" && !((AvatarAlienInfo)m_AvatarInfo).isHumanoid)
             {
                 GameObject tempGameObject = m_ptrGameObject.transform.GetChild(0).gameObject;
                 OTAnimatingSprite temp = tempGameObject.GetComponent<OTAnimatingSprite>();

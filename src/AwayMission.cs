@@ -1493,13 +1493,13 @@ public class AwayMission : IEventListener {
 				                    {
 				                        if(OfficerStoryControl.SharedInstance().m_pszOfficerStories[idx].m_LoadingIcon!=null)
 				                        {
-				                            OfficerStoryControl.SharedInstance().m_pszOfficerStories[idx].m_LoadingIcon.SetActive(false);
+				                            OfficerStoryControl.SharedInstance().m_pszOfficerStories[idx].m_LoadingIcon.SetActive(true);
 				                        }
 				                        if(OfficerStoryControl.SharedInstance().m_pszOfficerStories[idx].m_NotificationIcon!=null)
 				                        {
-				                            OfficerStoryControl.SharedInstance().m_pszOfficerStories[idx].m_NotificationIcon.SetActive(false);
+				                            OfficerStoryControl.SharedInstance().m_pszOfficerStories[idx].m_NotificationIcon.SetActive(true);
 				                        }
-				                        OfficerStoryControl.SharedInstance().m_pszOfficerStories[idx].PauseStory();
+				                        OfficerStoryControl.SharedInstance().m_pszOfficerStories[idx].ResumeStory();
 				                    }
 				                }//Temporary code end: Resuming the story officer
                                 // Non-VIP individual and alien avatars were created for this popup
@@ -1623,8 +1623,8 @@ public class AwayMission : IEventListener {
                 Hashtable challengeData = data as Hashtable;
                 if ((bool)challengeData[ "Success" ] == true)
                 {
-                    // With an empty success description, no popup is shown and the state is left
-                    // unchanged.
+                    // With an empty success description, no popup is shown and the map is shown
+                    // again at once.
                     if (m_CurrentNode.successDescripiton.Length > 0)
                     {
                         Avatar descriptionCharacter = null;
@@ -1687,6 +1687,10 @@ public class AwayMission : IEventListener {
                         // Dismissing this popup returns to the map, and that return marks the node
                         // explored.
                         m_NextState = EAwayMissionStates.PlanetaryBackground;
+                    }
+                    else
+                    {
+                        SetState(EAwayMissionStates.PlanetaryBackground);
                     }
                 }
                 else

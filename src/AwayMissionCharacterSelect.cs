@@ -470,9 +470,9 @@ public class AwayMissionCharacterSelect : MonoBehaviour, IEventListener
 					}
 					if (_Avatar.GetLoaderRing() != null)
 					{
-						// Unlike Start, the live officer's loader ring stays hidden after cloning
+						// As in Start, the live officer's loader ring is shown again after cloning
 						// here.
-						_Avatar.GetLoaderRing().SetActive(false);
+						_Avatar.GetLoaderRing().SetActive(true);
 					}
 			
 					_Avatar.ChangeAvatarLayer(_Avatar.GetAvatarGameObject().transform, originalLayer);

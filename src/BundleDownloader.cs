@@ -283,12 +283,14 @@ public class BundleDownloader : MonoBehaviour, IEventListener {
 	public void StartReadBundleCoroutine()
 	{
 		Debug.Log("Started Reading Bundles");
-        StartCoroutine(readBundle());
+        m_readBundleRoutine = readBundle();
+        StartCoroutine(m_readBundleRoutine);
 	}
 
 	public void StopReadBundleCoroutine()
 	{
-		StopCoroutine(readBundle());
+		if(m_readBundleRoutine != null)
+			StopCoroutine(m_readBundleRoutine);
 	}
 
 	private IEnumerator readUnityAssetsData()
@@ -339,10 +341,12 @@ public class BundleDownloader : MonoBehaviour, IEventListener {
 			
 			MainDriver.loadGameInfoInitializingTime=(int) UnityEngine.Time.time ;
 			
-			StartCoroutine(readGameInfoBundle());
+			m_readGameInfoRoutine = readGameInfoBundle();
+			StartCoroutine(m_readGameInfoRoutine);
 			
 			
-			StartCoroutine(readBundle());
+			m_readBundleRoutine = readBundle();
+			StartCoroutine(m_readBundleRoutine);
 			MainDriver.assetStartTime = (int) UnityEngine.Time.time ;
 			
 			
@@ -385,8 +389,8 @@ public class BundleDownloader : MonoBehaviour, IEventListener {
 					if(m_ptrPopupdisplay == null){
 						if (SessionManager.SharedInstance().CheckSessionExists() && SessionManager.SharedInstance().getOpeningMissionStatus())
 						{
-							StopCoroutine(readBundle());
-							StopCoroutine(readGameInfoBundle());
+							StopCoroutine(m_readBundleRoutine);
+							StopCoroutine(m_readGameInfoRoutine);
 							okNativeNoInternetPopup("Assets Not Downloaded", "Required assets haven't been downloaded owing to a connectivity error. The game will quit. Please try relaunching with internet connectivity.", "Ok", string.Empty, NETWORK_POPUP_TYPE.NO_NETWORK_GAMEINFO_NOT_AVAILABLE);
 						}
 					}
@@ -431,6 +435,8 @@ public class BundleDownloader : MonoBehaviour, IEventListener {
 	public int m_bundleLoadedCurrentIndex = 1;
 	public WWW gameAssetsGameInfo;
 public bool isReadBundleCoroutineInProgress=false;
+	private IEnumerator m_readBundleRoutine;
+	private IEnumerator m_readGameInfoRoutine;
 	private IEnumerator readGameInfoBundle() {
 		// Caching.IsVersionCached and LoadFromCacheOrDownload need the cache system to be ready,
 		// so the loop waits one frame at a time until it is.
@@ -535,7 +541,8 @@ public bool isReadBundleCoroutineInProgress=false;
 		// enum order.
 		if(m_bundleLoadedCurrentIndex < AssetBundleFileNames.Length)
 		{
-			StartCoroutine(readBundle());
+			m_readBundleRoutine = readBundle();
+			StartCoroutine(m_readBundleRoutine);
 		}
 		else{
 			bIsDownloadComplete = true;

@@ -604,7 +604,7 @@ namespace UnityEngine
 		{
 			foreach (Coroutine co in s_Coroutines)
 			{
-				if (routine != null && co.m_Owner == owner && (co.m_Routine == routine || co.m_Routine.GetType() == routine.GetType()))
+				if (routine != null && co.m_Owner == owner && co.m_Routine == routine)
 				{
 					co.m_Stopped = true;
 				}

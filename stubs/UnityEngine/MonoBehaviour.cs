@@ -58,8 +58,7 @@ namespace UnityEngine
 			return routine != null ? StartCoroutine(routine) : null;
 		}
 
-		/// <summary>Stops this behaviour's coroutine running that routine, or one running the same
-		/// coroutine method (callers pass a fresh call of the method).</summary>
+		/// <summary>Stops this behaviour's coroutine running that routine.</summary>
 		public void StopCoroutine(IEnumerator routine)
 		{
 			EngineHost.StopCoroutine(this, routine);

@@ -38,9 +38,16 @@ public class CameraManager {
 		}
 		
 			
-		// The position, rotation, field of view, planes and flags are not applied here, so the
-		// prefab's own settings are used.
+		// The position, rotation, field of view, planes and flags are applied to the created
+		// prefab.
 		m_gameCamera = Utility.instantiateGameObjectFormBundle(null,"Prefabs/CameraPrefabs/GameCamera");
+		m_gameCamera.transform.position = pos;
+		m_gameCamera.transform.eulerAngles = rot;
+		Camera cam = m_gameCamera.GetComponent<Camera>();
+		cam.fieldOfView = fovAngle;
+		cam.nearClipPlane = nearPlane;
+		cam.farClipPlane = farPlane;
+		cam.clearFlags = flags;
 		
 		return m_gameCamera;
 	}

@@ -13,6 +13,8 @@ namespace UnityEngine
 		public float nearClipPlane { get; set; } = 0.3f;
 		public float farClipPlane { get; set; } = 1000f;
 		public int cullingMask { get; set; } = -1;
+		public float fieldOfView { get; set; } = 60f;
+		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 
 		/// <summary>The enabled camera tagged "MainCamera" on an active object, else the first enabled camera;
 		/// with no camera at all, a placeholder "Main Camera" stands for the scene's.</summary>

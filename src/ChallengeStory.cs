@@ -132,7 +132,7 @@ public class ChallengeStory : IEventListener
     /// </summary>
     public void LoadBackgroundAndCharacters( StoryData story )
     {
-        for( int i = 0; i < m_Avatar.transform.childCount; i++ )
+        for( int i = m_Avatar.transform.childCount - 1; i >= 0; i-- )
         {
             // Avatars left from an earlier story are moved back under the map's avatar holder
             // before the new story is set up.
@@ -1031,9 +1031,8 @@ public class ChallengeStory : IEventListener
 
                     // Bind information for future use
                     SceneCharacterBind _currentCharacter = m_SceneCharacterBind.Find( x => x.ObjectCode == scene.Characters[iCurrentCharacter].OfficerId );
-                    // Index 0 is used only for new binds, where the last branch below never reads
-                    // it.
-                    int _iCurrentCharacterIndex = 0;
+                    // New binds keep index -1 and are placed from their start location below.
+                    int _iCurrentCharacterIndex = -1;
                     if( _currentCharacter == null ) // Create new reference object if is null
                     {
                         _currentCharacter = new SceneCharacterBind();
@@ -1066,7 +1065,7 @@ public class ChallengeStory : IEventListener
                         _endPos.z = _endPos.y - 77;
                         _endPos.x += scene.Characters[iCurrentCharacter].EndLoc.x * _LocationConstant.x;
                     }
-                    else if( ( !m_looping && scene.Index == 1 ) || ( m_Challenge == null && scene.Index == 2 ) )
+                    else if( ( !m_looping && scene.Index == 1 ) || ( m_Challenge == null && scene.Index == 2 ) || _iCurrentCharacterIndex < 0 )
                     {
                         _pos.y -= scene.Characters[iCurrentCharacter].StartLoc.y * _LocationConstant.y;
                         _pos.z = _pos.y - 77;
@@ -1181,6 +1180,7 @@ public class ChallengeStory : IEventListener
             _Object.AnimationTimer = TimerController.SharedInstance().AddTimer( _Object.TimerDuration, Const.NOTIFICATION_TYPE.NONE, null );
         }
         else if( _Object.ObjectAnimation.animationCategory == "ScreenAnimation" &&
+                    ChallengeControl.SharedInstance().GetCurrentChallenge() != null &&
                     ChallengeControl.SharedInstance().GetCurrentChallenge().GetChallengeInfo().challengeType == EChallengeType.SPACE_COMBAT &&
                     ChallengeControl.SharedInstance().GetCurrentChallenge().GetState() == EChallengeState.IN_CHALLENGE )
         {
@@ -1683,9 +1683,16 @@ public class ChallengeStory : IEventListener
                         int _iSceneIndex = m_CurrentStory.Scenes.IndexOf( m_CurrentScene ) + 1;
                         if( _iSceneIndex < m_CurrentStory.Scenes.Count )
                         {
-                            // Without a challenge, the scene timer is re-raised with no null
-                            // check. It is assumed to be set whenever a following scene exists.
-                            EventHandler.SharedInstance().TriggerEvent( EventId.EVENT_TIMER_DESTROYED, m_SceneTimer );
+                            // Without a challenge, the scene timer or else the bubble hold timer
+                            // is re-raised, as in the challenge path.
+                            if( m_SceneTimer != null )
+                            {
+                                EventHandler.SharedInstance().TriggerEvent( EventId.EVENT_TIMER_DESTROYED, m_SceneTimer );
+                            }
+                            else if( m_ExtraSpeechBubbleTime != null )
+                            {
+                                EventHandler.SharedInstance().TriggerEvent( EventId.EVENT_TIMER_DESTROYED, m_ExtraSpeechBubbleTime );
+                            }
                         }
                         else
                         {

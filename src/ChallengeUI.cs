@@ -1616,7 +1616,12 @@ public class ChallengeUI : MonoBehaviour, IEventListener
 					haltTimer = null;
 					// The halt-timer perk has ended, so the challenge clock frozen in HaltTimer
 					// starts again.
-					ChallengeControl.SharedInstance().GetCurrentChallenge().GetRemainingTime().ResumeTimer(true);
+					STChallenge ptrChallenge = ChallengeControl.SharedInstance().GetCurrentChallenge();
+					Timer ptrRemainingTime = ptrChallenge != null ? ptrChallenge.GetRemainingTime() : null;
+					if( ptrRemainingTime != null )
+					{
+						ptrRemainingTime.ResumeTimer(true);
+					}
 				}
 				else
 				if( (Timer)data == haltDamageTimer )

@@ -123,16 +123,19 @@ public class CharacterControl : IEventListener {
             }
         }
         if (m_pszFreeCrewAvatarList.Count > 0) {
-            Avatar closestAvatar = m_pszFreeCrewAvatarList[0];
+            Avatar closestAvatar = null;
             foreach (Avatar avatar in m_pszFreeCrewAvatarList) {
                 if (!avatar.GetAvatarIsSick()) {
                     // The winner is the free, non-sick crew member with the fewest steps in the
                     // path just solved; ties keep the earlier one in list order, so the first
                     // member wins when all paths are equal.
-                    if (avatar.GetAvatarPathFinder().solvedPath.Count < closestAvatar.GetAvatarPathFinder().solvedPath.Count) {
+                    if (closestAvatar == null || avatar.GetAvatarPathFinder().solvedPath.Count < closestAvatar.GetAvatarPathFinder().solvedPath.Count) {
                         closestAvatar = avatar;
                     }
                 }
+            }
+            if (closestAvatar == null) {
+                return null;
             }
             foreach (Avatar avatar in m_pszFreeCrewAvatarList) {
                 if (!avatar.GetAvatarIsSick()) {
@@ -286,7 +289,7 @@ public class CharacterControl : IEventListener {
                             m_pszOfficerAvatarList.Add(officer);
                         }
                         if (!m_pszAvatarList.Contains(officer)) {
-                            m_pszOfficerAvatarList.Add(officer);
+                            m_pszAvatarList.Add(officer);
                         }
                         // Active officers take their rank slot again. The false argument differs
                         // from the true used on first creation below.
@@ -319,7 +322,7 @@ public class CharacterControl : IEventListener {
                                 m_pszOfficerAvatarList.Add(officer);
                             }
                             if (!m_pszAvatarList.Contains(officer)) {
-                                m_pszOfficerAvatarList.Add(officer);
+                                m_pszAvatarList.Add(officer);
                             }
                             currentNumOfEntities++;
                             processValue = currentNumOfEntities / totalNumberOfEntities;

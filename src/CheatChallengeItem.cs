@@ -77,8 +77,8 @@ public class CheatChallengeItem : IEventListener
 	
 	public void UnRegisterEvents ()
 	{
-		// This calls AddListener with the same arguments as RegisterEvents.
-		EventHandler.SharedInstance().AddListener(EventId.EVENT_FIRST, this);
+		// This calls RemoveListener with the same arguments as RegisterEvents.
+		EventHandler.SharedInstance().RemoveListener(EventId.EVENT_FIRST, this);
 	}
 	
 	public void Event_Handler_Callback (EventId type,object data)

@@ -143,8 +143,7 @@ public class ContactUsButtonAction : MonoBehaviour
     }
 
     /// <summary>
-    /// On a network error the inputs stay disabled; only a reply whose status is not "success"
-    /// re-enables them.
+    /// A network error or a reply whose status is not "success" re-enables the inputs.
     /// </summary>
     private IEnumerator processServerRequest(string url)
     {
@@ -152,6 +151,10 @@ public class ContactUsButtonAction : MonoBehaviour
         yield return www;
         if (www.error != null) {
             Debug.Log (" There is some problem in uploading data ");
+            transform.FindChild ("Menu_Center/BG_Email").GetComponent<UIInput> ().enabled = true;
+            transform.FindChild ("Menu_Center/BG_Message").GetComponent<UIInput> ().enabled = true;
+            transform.FindChild ("Menu_Right/Btn_Back").GetComponent<UIButton> ().enabled = true;
+            transform.FindChild ("Menu_Right/Btn_Send").GetComponent<UIButton> ().enabled = true;
         } else {
             Debug.Log (www.text);
             if (isSuccess (www.text)) {

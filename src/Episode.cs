@@ -530,8 +530,8 @@ public class Episode : IEventListener
 			Hashtable _EpisodeData = new Hashtable();
 			_EpisodeData.Add("Episode", m_EpisodeInfo);
 			_EpisodeData.Add("Success", true);
-			// m_OfficerList is null unless an away mission or story scene assigned it, so an
-			// episode made only of challenges reports null officers.
+			// m_OfficerList is null unless an away mission assigned it, so an episode made only
+			// of challenges or story scenes reports null officers.
 			_EpisodeData.Add("Officers", m_OfficerList);
 
 			// A reward avatar is created only for codes starting with "oc110" that do not already
@@ -598,6 +598,7 @@ public class Episode : IEventListener
 
 	
 	List<Avatar> m_OfficerList;
+	List<Avatar> m_StoryCharacterList;
 
 
 	/// <summary>
@@ -714,10 +715,8 @@ public class Episode : IEventListener
 			}
 			else
 			{
-				// The intro animation uses away mission behaviours only. If the episode has
-				// several, each one creates a new animation object and timer, and only the last
-				// pair is kept in the fields. If it has none, m_PopupType still becomes
-				// Episode_Background but no timer is set, so the captain's log never opens.
+				// The intro animation uses the first away mission behaviour only. If the
+				// episode has none, no timer is set and the captain's log opens at once.
 				foreach(BaseEpisodeBehaviour behaviour in m_EpisodeInfo.behaviour)
 				{
 					if(behaviour.GetType() == typeof(AwayMissionInfo))
@@ -745,11 +744,16 @@ public class Episode : IEventListener
 						// animation and opens the captain's log; the reference check there ignores
 						// every other timer.
 						m_EpisodeBackgroundTimer = TimerController.SharedInstance().AddTimer(5, Const.NOTIFICATION_TYPE.NONE, null);
+						break;
 					}
 				}
 				// Episode_Background has no case in the touch switch, so taps do nothing while the
 				// animation plays.
 				m_PopupType = PopupType.Episode_Background;
+				if (m_EpisodeBackgroundTimer == null)
+				{
+					CreateCaptainsLogPopUp();
+				}
 			}
 		}
 		
@@ -857,7 +861,7 @@ public class Episode : IEventListener
 											}
 										}
 										
-										m_OfficerList = new List<Avatar>(m_IntroStory.GetStoryCharacters());
+										m_StoryCharacterList = new List<Avatar>(m_IntroStory.GetStoryCharacters());
 				
 							
 								
@@ -1043,7 +1047,7 @@ public class Episode : IEventListener
 								}
 							}
 													
-							m_OfficerList = new List<Avatar>(m_IntroStory.GetStoryCharacters());
+							m_StoryCharacterList = new List<Avatar>(m_IntroStory.GetStoryCharacters());
 						}
 					}
 					else
@@ -1117,7 +1121,7 @@ public class Episode : IEventListener
 								}
 							}
 
-							m_OfficerList = new List<Avatar>(m_IntroStory.GetStoryCharacters());
+							m_StoryCharacterList = new List<Avatar>(m_IntroStory.GetStoryCharacters());
 						}
 					}
 					else
@@ -1144,9 +1148,9 @@ public class Episode : IEventListener
 				// Story characters with these roles were created only for the scene and are
 				// destroyed; other characters return to their saved state. This must happen before
 				// the stage roots are destroyed.
-				for (int i = 0; i < m_OfficerList.Count; i++)
+				for (int i = 0; i < m_StoryCharacterList.Count; i++)
 				{
-					Avatar avatar = m_OfficerList[i];
+					Avatar avatar = m_StoryCharacterList[i];
 					if (avatar.GetAvatarRole() == EAvatarRole.INDIVIDUAL_AVATAR
 					    || avatar.GetAvatarRole() == EAvatarRole.ALIEN)
 					{
@@ -1207,7 +1211,7 @@ public class Episode : IEventListener
 							}
 						}
 						
-						m_OfficerList = new List<Avatar>(m_IntroStory.GetStoryCharacters());
+						m_StoryCharacterList = new List<Avatar>(m_IntroStory.GetStoryCharacters());
 					}
 				}
 				else

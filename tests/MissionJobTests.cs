@@ -239,6 +239,19 @@ public class MissionJobTests
 	}
 
 	[Fact]
+	public void AnEpisodeWithoutAnAwayMissionOpensItsCaptainsLogAfterItsCutscene()
+	{
+		MenuJobTests.ShipView();
+		// the opening episode, a challenge alone, started as the cheat screen's row starts it
+		EpisodesInfo raid = MainDriver.GetSharedInstance().g_AllEpisodes.Find(e => e.code == "o1120");
+		EpisodeControl.SharedInstance().StartEpisode(raid, null, string.Empty, string.Empty, string.Empty);
+		Tap(Existing("GameUI/Camera/Anchor/StartEpisode/Anchor - Right/btn_Accept"));
+		Wait(() => EpisodeControl.SharedInstance().GetCurrentEpisode().m_PopupType == Episode.PopupType.Captains_Log, 7);
+		Assert.True(TestGame.Shows("Captain's log. On our first patrol, sensors detect four raider ships closing in."));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
 	public void AnEpisodePlaysItsLogStoryChallengeAndAwayMissionInTurnAndMovesTheSystemOn()
 	{
 		AwayMission mission = PlayTauCetiEpisodeToItsAwayMission();

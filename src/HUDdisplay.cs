@@ -1076,7 +1076,13 @@ public class HUDdisplay : IEventListener
             // although its label is still filled below.
             ptrCost_DilithiumPanel_Obj.gameObject.SetActive(false);
             ptrCost_DilithiumCount_Obj = ptrCost_DilithiumPanel_Obj.FindChild("Numeric").GetComponent<UILabel>();
+            ptrCost_DilithiumCount_Obj.text = string.Empty;
             str_DilithiumRequired = _cost.badges.ToString();
+
+            if (ptrCost_DilithiumPanel_Obj.FindChild("Text Blink(Clone)") != null as GameObject)
+            {
+                GameObject.Destroy(ptrCost_DilithiumPanel_Obj.FindChild("Text Blink(Clone)").gameObject);
+            }
         }
         if (flag)
         {
@@ -1122,7 +1128,7 @@ public class HUDdisplay : IEventListener
         else
             ptrCost_PowerCount_Obj.text = str_PowerRequired;
 
-        // A zero or absent dilithium cost leaves the dilithium label untouched.
+        // A zero or absent dilithium cost leaves the dilithium label empty, as cleared above.
         if (str_DilithiumRequired != null && int.Parse(str_DilithiumRequired) != 0)
         {
             if (g_iDilithium < int.Parse(str_DilithiumRequired))

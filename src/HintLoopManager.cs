@@ -135,6 +135,8 @@ public class HintLoopManager : IEventListener
         }
 
         HintLoops hintLoopToInsert = GetHintLoopForHintType( hintLoopType );
+        if( hintLoopToInsert == null )
+            return;
 
         // These two types jump to the front of the queue, so a later one of them goes ahead of an
         // earlier one.

@@ -14,6 +14,7 @@ public class LaserManager : IEventListener
 
 	List<Laser> m_pszLaser;
 	Laser		m_ptrILaserToRemove;
+	List<Laser> m_pszLaserToRemove;
 
 	public LaserManager()
 	{
@@ -24,6 +25,7 @@ public class LaserManager : IEventListener
 	void Init()
 	{
 		m_pszLaser = new List<Laser>();
+		m_pszLaserToRemove = new List<Laser>();
 
 		m_ptrUpperLaserPosition = Utility.instantiateGameObjectFormBundle(null, "MiniGame/Prefabs/SpaceShip/LaserSpawnAbovePoint");
 		m_ptrLowerLaserPosition = Utility.instantiateGameObjectFormBundle(null, "MiniGame/Prefabs/SpaceShip/LaserSpawnBelowPoint");
@@ -51,12 +53,16 @@ public class LaserManager : IEventListener
 			curLaser.Update();
 		}
 
-		// Only one laser is removed per frame; if two hit in the same frame, the first is never
-		// removed, and the field is never cleared.
+		// Every laser that raised the destroy event is removed here, then the pending list is cleared.
 		if(m_ptrILaserToRemove != null)
 		{
-			m_ptrILaserToRemove.Destroy();
-			m_pszLaser.Remove(m_ptrILaserToRemove);
+			foreach(Laser laserToRemove in m_pszLaserToRemove)
+			{
+				laserToRemove.Destroy();
+				m_pszLaser.Remove(laserToRemove);
+			}
+			m_pszLaserToRemove.Clear();
+			m_ptrILaserToRemove = null;
 		}
 	}
 
@@ -107,6 +113,7 @@ public class LaserManager : IEventListener
 			// Removal waits until after the loop in Update, because changing the list during
 			// foreach throws.
 			m_ptrILaserToRemove = (Laser)data;
+			m_pszLaserToRemove.Add(m_ptrILaserToRemove);
 			break;
 		}
 	}

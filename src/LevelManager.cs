@@ -277,10 +277,10 @@ public class LevelManager : IEventListener
 		Congratulation c = new Congratulation();
 		
 		c.congratulationType = ECongratulationType.VIP_Unlocked;
-		// An empty, non-null path makes the VIP panel appear in GenerateRewardScreen; a null path
-		// would skip it. The vip and vipName arguments are not used.
-		c.vipImagePath = string.Empty;
-		c.vipName = str_VIP;
+		// A non-null path makes the VIP panel appear in GenerateRewardScreen; a null path
+		// would skip it.
+		c.vipImagePath = vip;
+		c.vipName = vipName;
 		
 		g_pszCongratulationList.Add(c);
 	}
@@ -679,8 +679,8 @@ public class LevelManager : IEventListener
 		
 		// Layout: 2 rewards sit at x = -115 and +115. With 4 rewards, the first two take y = 50
 		// and the last two take y = -150, both at x = ±115. An odd count N centres on zero; for N
-		// = 3, x is -230, 0 and 230 at y = -65. Counts of 6 or 8 match neither even branch and
-		// keep their zero offset.
+		// = 3, x is -230, 0 and 230 at y = -65. Larger even counts use the same two rows,
+		// each holding half the rewards centred on zero.
 		if (m_ptrRewardList.Count % 2 == 0)
 		{
 			if (m_ptrRewardList.Count / 2 == 1)
@@ -694,11 +694,11 @@ public class LevelManager : IEventListener
 					pos += 1;
 				}
 			}
-			else if (m_ptrRewardList.Count / 2 == 2)
+			else
 			{
 				int i = 1;
 				int sign = 1;
-				float pos = -0.5f;
+				float pos = -(m_ptrRewardList.Count / 2 - 1) / 2f;
 				foreach (GameObject item in m_ptrRewardList)
 				{
 					Vector3 p = item.transform.position;
@@ -706,9 +706,9 @@ public class LevelManager : IEventListener
 
 					pos += 1;
 					i++;
-					if (i > 2 && sign == 1)
+					if (i > m_ptrRewardList.Count / 2 && sign == 1)
 					{
-						pos = -0.5f;
+						pos = -(m_ptrRewardList.Count / 2 - 1) / 2f;
 						sign = -1;
 					}
 				}

@@ -1297,7 +1297,7 @@ public class MainDriver :MonoBehaviour, IEventListener {
         EventHandler.SharedInstance().AddListener(EventId.EVENT_EMPTYROOMCLICK, this);
         EventHandler.SharedInstance().AddListener(EventId.EVENT_INITIATE_ROOMDESTRUCTION, this);
         EventHandler.SharedInstance().AddListener(EventId.EVENT_INITATE_ROOMUPGRADE, this);
-        EventHandler.SharedInstance().AddListener(EventId.EVENT_TRAINOFFICER_CLICK, this);
+        EventHandler.SharedInstance().AddListener(EventId.EVENT_OFFICERTRAINING_CLICK, this);
         EventHandler.SharedInstance().AddListener(EventId.EVENT_HIDE_UI_AND_GAME, this);
         EventHandler.SharedInstance().AddListener(EventId.EVENT_TIMER_DESTROYED, this);
         EventHandler.SharedInstance().AddListener(EventId.EVENT_SHOW_ASSIGNMENTPANEL, this);

@@ -981,6 +981,8 @@ public class Map : IEventListener
 						{
 							Avatar avatarInit = CharacterControl.SharedInstance().InitCrewFromSession(newTile,EAvatarRole.CREW,"o22",placedTile.crewPositionCode);
 							newTile.setAssignedCrewAfterConstr(avatarInit);
+							CrewRoom tempcrewroom = newTile.m_ptrICurrentRoom as CrewRoom;
+							tempcrewroom.m_ptrAvatar = avatarInit;
 							avatarInit.GetAvatarGameObject().transform.localScale = new Vector3(0.006200397f,0.008267196f,1f);
 						}
 						if(newTile.GetRoomType() == Tile.ERoomType.BoostRoom)
@@ -1026,8 +1028,9 @@ public class Map : IEventListener
 					if(newTile.getTileState() != Tile.ETileState.ResourceAssign)
 					{
 						// Unlike the first pass, this pass clears the room timer for any tile that
-						// is not assigning resources.
-						newTile.m_ptrICurrentRoom.SetTimer(null);
+						// is not assigning resources, constructing, repairing or upgrading.
+						if(newTile.getTileState() != Tile.ETileState.Constructing && newTile.getTileState() != Tile.ETileState.Repairing && newTile.getTileState() != Tile.ETileState.Upgrading)
+							newTile.m_ptrICurrentRoom.SetTimer(null);
 					}
 					else
 					{
@@ -2346,7 +2349,7 @@ public class Map : IEventListener
 			break;
 			
 		case EventId.EVENT_EXPAND_MAP:
-			CreateMap(new Vector3(g_sMapRootObject.transform.position.x, g_sMapRootObject.transform.position.y, 0f), false);
+			MainDriver.GetSharedInstance().StartExternalCoroutine(CreateMap(new Vector3(g_sMapRootObject.transform.position.x, g_sMapRootObject.transform.position.y, 0f), false));
 			// The extra 23 gives MAP_EXPAND a slightly larger target size than the current one.
 			m_fOldOrthographicSize = Camera.main.orthographicSize + 23f;
 			m_state = MMState.MAP_EXPAND;

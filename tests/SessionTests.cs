@@ -90,6 +90,29 @@ public class SessionTests
 	}
 
 	[Fact]
+	public void ARoomSavedUpgradingBeforeTheOpeningMissionIsDoneClearsItsTimerBarWhenTheUpgradeEnds()
+	{
+		string saved = FirstStart();
+		// a Command Center on tile (24,3) saved while upgrading
+		Tile tile = ShipJobTests.TileAt(24, 3);
+		tile.m_RoomData = UIController.GetSharedInstance().GetBaseRoom("o1863");
+		tile.setTileStateafterMove(Tile.ETileState.Upgrading);
+		SessionManager.SharedInstance().AddPlacedObject(tile);
+
+		TestGame.Start(saved);
+		Run(() => TestGame.Shows("CAPTAIN'S LOG"), 3000);
+		Run(() => !Map.GetSharedInstance().GetLoading(), 3000);
+		tile = ShipJobTests.TileAt(24, 3);
+		Transform room = tile.getTileGameObject().transform.FindChild("Room");
+		Assert.NotNull(room.FindChild("TimerObject(Clone)"));
+		// the upgrade's ten minutes pass
+		ShipJobTests.Elapse(tile.timeToupgrade, 600);
+		Run(() => tile.getTileState() == Tile.ETileState.Occupied, 10);
+		Assert.Equal(2, tile.getUpgradeLevel());
+		Assert.Null(room.FindChild("TimerObject(Clone)"));
+	}
+
+	[Fact]
 	public void TheSessionZipHoldsTheSavedFilesAndUnzippingItRestoresThem()
 	{
 		string saved = FirstStart();

@@ -25,8 +25,8 @@ public class NotificationBehaviour : MonoBehaviour, IEventListener {
 	}
 	
 	/// <summary>
-	/// The non-"o2001" branch reads quickTaskDetails.code and speech, so only the "o2001" path
-	/// tolerates a null argument.
+	/// The non-"o2001" branch reads quickTaskDetails.code and speech only when a task is given, so
+	/// a null argument is tolerated.
 	/// </summary>
 	public void Initialize(QuickTasksInfo quickTaskDetails = null) {
 		m_ptrImageBubble = transform.FindChild("ImageBubble").gameObject;
@@ -47,14 +47,18 @@ public class NotificationBehaviour : MonoBehaviour, IEventListener {
 		else
 		{
 			m_ptrImageBubble.GetComponent<SpriteRenderer>().sortingLayerName = "Foreground";
-			m_SpriteImage.frameName = quickTaskDetails.code+"_1";
+			if(quickTaskDetails != null)
+				m_SpriteImage.frameName = quickTaskDetails.code+"_1";
 			m_SpriteImage.renderer.sortingLayerName = "UI";
 			
 			SetNotificationType();
 			// Text and box size are set here, then SetNotificationType may pick and apply a new
 			// random line; the first call leaves whichever line came last.
-			FormatString(quickTaskDetails.speech[UnityEngine.Random.Range(0, quickTaskDetails.speech.Length)]);
-			SetSpeechBubbleBoxSize();
+			if(quickTaskDetails != null)
+			{
+				FormatString(quickTaskDetails.speech[UnityEngine.Random.Range(0, quickTaskDetails.speech.Length)]);
+				SetSpeechBubbleBoxSize();
+			}
 		}
 		RegisterEvents();
 	}

@@ -15,8 +15,8 @@ public class NotificationsAction : MonoBehaviour
     private Color32 m_LinkedColor = new Color32(198,49,27,255);
     private Color32 m_UnlinkedColor = new Color32(104,105,106,255);
     /// <summary>
-    /// These statics start true and are set false in OnDestroy, so the first click after the screen
-    /// is rebuilt turns a kind on, whatever its button showed.
+    /// These statics start true and are set false in OnDestroy; Start sets them again from the
+    /// flags the buttons are painted from.
     /// </summary>
     public static bool g_bTaskStatus=true;
     public static bool g_bHealedStatus=true;
@@ -32,15 +32,15 @@ public class NotificationsAction : MonoBehaviour
         m_ptrTaskStatus = transform.FindChild("Menu_Center/Btn_StatusTask").gameObject;
         m_ptrHealedStatus = transform.FindChild("Menu_Center/Btn_StatusHealed").gameObject;
         m_ptrExplorationStatus = transform.FindChild("Menu_Center/Btn_StatusExploration").gameObject;
-        // Buttons are painted from the UIController flags, not from the static toggles above, so
-        // the two can disagree until the first click.
+        // Buttons are painted from the UIController flags, and the static toggles above are set
+        // to match them.
         SetStatusButtonOnStart();
 
     }
     void OnDestroy()
     {
-        // Clearing the toggles here means the next instance's first click always writes 1 to
-        // PlayerPrefs.
+        // Clearing the toggles here does not decide the next instance's first click; its Start
+        // sets them again.
         g_bTaskStatus = false;
         g_bHealedStatus = false;
         g_bExplorationStatusOn = false;
@@ -85,12 +85,15 @@ public class NotificationsAction : MonoBehaviour
     {
 
         bool ststusAll = UIController.GetSharedInstance().g_bIsExplorationNotificationTypeStatus;
+        g_bExplorationStatusOn = ststusAll;
         SetStatusButton(ststusAll,m_ptrExplorationStatus);
         bool statusTask = UIController.GetSharedInstance().g_bIsTasksNotificationTypeStatus;
+        g_bTaskStatus = statusTask;
         SetStatusButton(statusTask, m_ptrTaskStatus);
         // The healed button is painted from the "all" notification flag, and HealedOnOff stores to
         // the "allNotification" key to match.
         bool statusHeal = UIController.GetSharedInstance().g_bIsAllNotificationTypeStatus;
+        g_bHealedStatus = statusHeal;
         SetStatusButton(statusHeal, m_ptrHealedStatus);
 
     }

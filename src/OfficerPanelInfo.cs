@@ -909,12 +909,11 @@ public class OfficerPanelInfo : IEventListener
 					}
 				}
 				if (avatar.GetQuickTaskRingTimer() != null) {
-					// On collect the ring timer is paused rather than resumed, unlike the other
-					// exit paths.
-					avatar.GetQuickTaskRingTimer().PauseTimer();
+					// On collect the ring timer is resumed, as ChangePanelInfo does.
+					avatar.GetQuickTaskRingTimer().ResumeTimer (true);
 				}
 				if (avatar.GetLoaderRing() != null) {
-					avatar.GetLoaderRing().SetActive (false);
+					avatar.GetLoaderRing().SetActive (true);
 				}
 				avatar.RestoreToPreviousState();
 			}

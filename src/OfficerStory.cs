@@ -1395,7 +1395,10 @@ public class OfficerStory : IEventListener {
             // separately below.
             if(((Timer)data) == m_StoryTimer)
             {
-                HideSpeedupBar();
+                if(OfficerStoryControl.SharedInstance().m_SelectedOfficerStory == this)
+                {
+                    HideSpeedupBar();
+                }
                 if(m_iStoryCount < m_OfficerStoryInfo.entities.Count)
                 {
                     // Incremented before the checks, so the comparisons below are against the next

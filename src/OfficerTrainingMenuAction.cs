@@ -447,7 +447,7 @@ public class OfficerTrainingMenuAction : MonoBehaviour, IEventListener {
     /// GameObject.
     /// </summary>
     public static OfficerTrainingMenuAction GetSharedInstance() {
-        if (m_ptrIofficerTrainingMenuAction == null) {
+        if (object.ReferenceEquals(m_ptrIofficerTrainingMenuAction, null)) {
             m_ptrIofficerTrainingMenuAction = new OfficerTrainingMenuAction();
         }
         return m_ptrIofficerTrainingMenuAction;

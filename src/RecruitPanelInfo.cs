@@ -71,7 +71,7 @@ public class RecruitPanelInfo :IEventListener
 		bool isRightLeftArrowsEnabled=false;
 		// If an earlier build left the list empty, the no-officers panel is raised at once. The
 		// return means no avatar, arrows or shading are set up.
-		if (lst_RecruitOfficers != null && lst_RecruitOfficers.Count == 0) {
+		if (_avatar == null && lst_RecruitOfficers != null && lst_RecruitOfficers.Count == 0) {
 			EventHandler.SharedInstance().TriggerEvent (EventId.EVENT_NOOFFICERS_PANEL);
 			return;
 		}

@@ -390,6 +390,31 @@ public class OfficerJobTests
 		ShipJobTests.NoErrors();
 	}
 
+	[Fact]
+	public void ASickOfficersHealInfoShowsEvenWhenEveryRecruitIsHired()
+	{
+		TestGame.StartOnShipView();
+		// Duarte is the only officer to recruit: the recruits list is empty after him
+		RecruitDuarte();
+		Assert.Empty(RecruitPanelInfo.lst_RecruitOfficers);
+		Avatar helmsman = Avatar.GetAssignedOfficerAtRank(EOfficerRank.helmsman);
+		// a failed mission injures the officers sent on it for half an hour
+		helmsman.m_ptrOfficerHealtimer = TimerController.SharedInstance().AddTimer(Const.g_SOfficerHealing_Time, Const.NOTIFICATION_TYPE.NONE, null);
+		helmsman.SetAvatarAsSick(true);
+		SessionManager.SharedInstance().SaveOfficerProcessTime(helmsman);
+
+		ShipJobTests.MainMenu().OnClickOfficers();
+		Run();
+		OfficerTabs().OnClickSick();
+		Run();
+		OfficerTabs().OnClickOfficer1();
+		Run();
+		Assert.Equal(UIController.EUIState.SickOfficerInfoScreen, State());
+		Assert.Equal("Lieutenant Okafor", ShipJobTests.Label("CharacterInfoPanel/CharacterInfoScreen_Left/Text_CharacterName"));
+		Assert.Equal("6 DILITHIUM ", ShipJobTests.Label("CharacterInfoPanel/CharacterSickScreenBottom/CIBDilithium_Pannel/Text_Assign"));
+		ShipJobTests.NoErrors();
+	}
+
 	// ---- C4 ----
 
 	/// The training an officer is saved at, from the saved game's officer entries.

@@ -224,10 +224,12 @@ public class ResourceRoom : Room, IEventListener
 						//check for a timestamp
 						int tempTime = (startTime == 0)? TimerController.SharedInstance().GetTimeStamp() : startTime;
 						// Upgrade levels are 1-based, so level 1 reads Upgrade[0].
-						m_tileTimer = TimerController.SharedInstance().StartTimerFromTimeStamp (tempTime, roomCost.Upgrade [m_ptrITile.getUpgradeLevel () - 1].time);
-						// This replaces the timer assigned just above. The timer kept is a new
-						// full-length timer, not the one started from the timestamp.
-						m_tileTimer = TimerController.SharedInstance ().AddTimer (roomCost.Upgrade [m_ptrITile.getUpgradeLevel () - 1].time, Const.NOTIFICATION_TYPE.OFFICER_ASSIGN, m_ptrITile);
+						if (startTime != 0) {
+								m_tileTimer = TimerController.SharedInstance().StartTimerFromTimeStamp (tempTime, roomCost.Upgrade [m_ptrITile.getUpgradeLevel () - 1].time);
+						} else {
+								// A new assignment starts a full-length timer.
+								m_tileTimer = TimerController.SharedInstance ().AddTimer (roomCost.Upgrade [m_ptrITile.getUpgradeLevel () - 1].time, Const.NOTIFICATION_TYPE.OFFICER_ASSIGN, m_ptrITile);
+						}
 						
 						// The bar must stay when this timer ends, because the finished cycle is
 						// still waiting to be collected.
@@ -726,7 +728,7 @@ public class ResourceRoom : Room, IEventListener
 						Hashtable datatable = data as Hashtable;
 
 						Tile tile = datatable["tile"] as Tile;
-						if(tile.m_ptrICurrentRoom.GetTileTimer ()!=null){
+						if(tile == m_ptrITile && tile.m_ptrICurrentRoom.GetTileTimer ()!=null){
 								GameObject.Destroy(tile.m_ptrICurrentRoom.GetTimerBarObject());
 								GameObject.Destroy((tile.m_ptrICurrentRoom as ResourceRoom).m_ptrIcon);
 								GameObject.Destroy((tile.m_ptrICurrentRoom as ResourceRoom).m_ptrXpTextImage);
@@ -786,10 +788,10 @@ public class ResourceRoom : Room, IEventListener
 				case EventId.EVENT_ROOMCONSTRUCTION_SPEEDUP:
 						Hashtable listArray=(Hashtable)data;
 						Tile ptrTile = listArray["tile"] as Tile;
-						if(MainDriver.g_bIsShipTutorialRunning)
+						if(MainDriver.g_bIsShipTutorialRunning && ptrTile == m_ptrITile)
 						{
-							// In the tutorial, the dilithium cost is charged here for every room
-							// instance that receives the event.
+							// In the tutorial, the dilithium cost is charged here by the room on
+							// the sped-up tile.
 							int dilithium=int.Parse(listArray["dil"].ToString());
 							HUDdisplay.ChangeCostValues(false,0,0,0,dilithium,0);
 						}

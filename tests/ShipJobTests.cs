@@ -287,6 +287,33 @@ public class ShipJobTests
 		NoErrors();
 	}
 
+	[Fact]
+	public void AWorkingRoomGoesOnWithItsCycleOnTheNextStart()
+	{
+		string saved = TestGame.StartOnShipView();
+		Tile center = AssignCommandCenter();
+		// the game is saved three fifths (108 s) into the three minutes' cycle
+		ResourceRoom room = (ResourceRoom)center.m_ptrICurrentRoom;
+		room.SetTimer(TimerController.SharedInstance().StartTimerFromTimeStamp(room.GetTileTimer().GetStartTime() - 108, 180));
+		SessionManager.SharedInstance().AddPlacedObject(center);
+
+		TestGame.Start(saved);
+		Assert.True(TestGame.RunUntil(TestGame.LoaderGone, 3000));
+		center = TileAt(24, 3);
+		room = (ResourceRoom)center.m_ptrICurrentRoom;
+		Assert.Equal(Tile.ETileState.ResourceAssign, center.getTileState());
+		TestGame.RunUntil(() => room.m_ptrIcon != null, 5);
+		int command = HUDdisplay.g_iCommand;
+		int xp = HUDdisplay.g_iXP;
+
+		TapTile(24, 3);
+
+		// three fifths of the cycle's 20 command, and of its 5 XP
+		Assert.Equal(command + 12, HUDdisplay.g_iCommand);
+		Assert.Equal(xp + 3, HUDdisplay.g_iXP);
+		NoErrors();
+	}
+
 	// ---- B6 ----
 
 	[Fact]

@@ -21,6 +21,7 @@ public class SKAnalytics
 	private string xmlDataPath;
 	private string xmlDataPathTemp;
 	private string sessionDetailsPath;
+	private bool isUploadInProgress = false;
 	
 	public enum SERVER_REQUEST_RESPONSE
 	{
@@ -252,13 +253,13 @@ public class SKAnalytics
 	
 	void sendEventDetailsToServer()
 	{
-		if(!File.Exists(xmlDataPath) && !File.Exists(xmlDataPathTemp))
+		if(isUploadInProgress || (!File.Exists(xmlDataPath) && !File.Exists(xmlDataPathTemp)))
 		{
 			return;
 		}
 		
-		// A batch still in dataTemp.xml, with no callback yet, is merged back so it is resent with
-		// the new records.
+		// A batch left in dataTemp.xml by an earlier run, with no callback, is merged back so it
+		// is resent with the new records.
 		if(File.Exists(xmlDataPathTemp))
 		{
 			movePendingDataToMainFile();
@@ -276,11 +277,13 @@ public class SKAnalytics
 		File.Delete(xmlDataPath);
 		
 		// Requires a MainDriver object that has a SocialConnect component.
+		isUploadInProgress = true;
 		mainDriver.uploadAnalyticsDataToSK(DownloadContentManager.getInstance().getAnalyticsServer(),Encoding.UTF8.GetBytes(rootStr),this);
 	}
 
 	public void dataUploadedSuccessfullyCallBack(SERVER_REQUEST_RESPONSE status)
 	{
+		isUploadInProgress = false;
 		if(status == SERVER_REQUEST_RESPONSE.Success)
 		{
 			File.Delete(xmlDataPathTemp);

@@ -39,7 +39,7 @@ public class ST_FB {
 
 	public void ShareToFacebookWeb (string IOSMessage, Texture2D image)
 	{
-		SPShareUtility.FacebookShare (" hi there how r you");
+		SPShareUtility.FacebookShare (IOSMessage, image);
 	}
 
 	public void ShareToFacebookWeb (string link, string pictureLink, string name, string caption, string description)

@@ -307,9 +307,9 @@ public class ScrollItem {
 						noofrooms++;
 					}
 				}
-				if (noofrooms == 1) {
+				if (noofrooms < CountforPlacing (2, requiredRoomsCnt)) {
 					m_bchkRequireRooms = true;
-				} else if (noofrooms == 2) {
+				} else {
 					m_bchkRequireRooms = false;
 				}
 			} else {

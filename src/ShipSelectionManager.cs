@@ -51,19 +51,18 @@ public class ShipSelectionManager: IEventListener
         shipTwoShipcode.GetComponent<UILabel>().enabled = false;
 
         // The first two entries enumerated from the "oc129" entity group fill the two columns;
-        // Hashtable key order is unspecified, so which ship lands in which column depends on
-        // enumeration order, not on the "order" field.
+        // the entry with the lower "order" value goes in column one.
         Hashtable entitiesHashTable = ((Hashtable)MainDriver.g_hashEntityGroups["oc129"])["entities"] as Hashtable;
 
         int orderCount = 0;
         string shipOneCode = string.Empty;
         string shipTwoCode = string.Empty;
+        int shipOneOrder = 0;
 
         foreach (string tempEntitykey in entitiesHashTable.Keys)
         {
             Hashtable tempentityhash = entitiesHashTable[tempEntitykey] as Hashtable;
-            // The parsed order is unused, but int.Parse still throws if an entity lacks a numeric
-            // "order".
+            // int.Parse throws if an entity lacks a numeric "order".
             int tempentityorder = int.Parse(tempentityhash["order"].ToString());
             orderCount++;
 
@@ -72,12 +71,25 @@ public class ShipSelectionManager: IEventListener
                 shipOneLabel.GetComponent<UILabel>().text = tempentityhash["shipName"].ToString();
                 shipOneShipcode.GetComponent<UILabel>().text = tempentityhash["code"].ToString();
                 shipOneCode = tempentityhash["code"].ToString();
+                shipOneOrder = tempentityorder;
             }
             else if (orderCount == 2)
             {
-                shipTwoLabel.GetComponent<UILabel>().text = tempentityhash["shipName"].ToString();
-                shipTwoShipcode.GetComponent<UILabel>().text = tempentityhash["code"].ToString();
-                shipTwoCode = tempentityhash["code"].ToString();
+                if (tempentityorder < shipOneOrder)
+                {
+                    shipTwoLabel.GetComponent<UILabel>().text = shipOneLabel.GetComponent<UILabel>().text;
+                    shipTwoShipcode.GetComponent<UILabel>().text = shipOneCode;
+                    shipTwoCode = shipOneCode;
+                    shipOneLabel.GetComponent<UILabel>().text = tempentityhash["shipName"].ToString();
+                    shipOneShipcode.GetComponent<UILabel>().text = tempentityhash["code"].ToString();
+                    shipOneCode = tempentityhash["code"].ToString();
+                }
+                else
+                {
+                    shipTwoLabel.GetComponent<UILabel>().text = tempentityhash["shipName"].ToString();
+                    shipTwoShipcode.GetComponent<UILabel>().text = tempentityhash["code"].ToString();
+                    shipTwoCode = tempentityhash["code"].ToString();
+                }
             }
         }
 

@@ -246,6 +246,7 @@ public class SickCrewManager : IEventListener
                 eventDetails3.Clear();
                 break;
             case EventId.EVENT_SHOWSICKCREW_INSICKBAY:
+                int firstNewSickCrew = listSickCrews.Count;
 
                 if (listSickCrews.Count > 0)
                 {
@@ -311,7 +312,7 @@ public class SickCrewManager : IEventListener
                     }
                     // This matches the increment in HealSickcrew under the same CheckisCrewbusy
                     // test; the count is held at zero or above.
-                    if (!CharacterControl.SharedInstance().CheckisCrewbusy(listSickCrews[i]))
+                    if (i >= firstNewSickCrew && !CharacterControl.SharedInstance().CheckisCrewbusy(listSickCrews[i]))
                     {
                         if (HUDdisplay.g_iAvailableCrew > 0)
                         {

@@ -352,22 +352,26 @@ public class SickCrewPanelMenuAction : MonoBehaviour {
         
 
 
-        // This loop only ends if SetRemainingTimetoCurrent takes lst_SickOfficers[0] out of the
-        // list. It never removes anything itself, and an entry with no heal timer at index 0 is
-        // never removed.
-        while (lst_SickOfficers.Count > 0) {
+        // SetRemainingTimetoCurrent may take the current entry out of the list. The loop never
+        // removes anything itself, and steps past an entry that is still in place afterwards.
+        int healIndex = 0;
+        while (lst_SickOfficers.Count > healIndex) {
+            Avatar healOfficer = lst_SickOfficers[healIndex];
 
-            if (lst_SickOfficers[0].m_ptrOfficerHealtimer != null) {
+            if (healOfficer.m_ptrOfficerHealtimer != null) {
                 Hashtable healspeedup = new Hashtable();
-                healspeedup.Add("Officer_code", lst_SickOfficers[0].GetOfficerInfo().code);
-                healspeedup.Add("Officer_name", lst_SickOfficers[0].GetOfficerInfo().label);
-                healspeedup.Add("Officer_type", lst_SickOfficers[0].GetOfficerInfo().officerClass.ToString());
+                healspeedup.Add("Officer_code", healOfficer.GetOfficerInfo().code);
+                healspeedup.Add("Officer_name", healOfficer.GetOfficerInfo().label);
+                healspeedup.Add("Officer_type", healOfficer.GetOfficerInfo().officerClass.ToString());
                 healspeedup.Add("Dilithiumcost", requiredDil);
                 healspeedup.Add("Current_level", HUDdisplay.g_icurrentLevel.ToString());
                 Analytics.Instance.onLogEvent(Analytics.ANALYTICS_TYPE.SK_ANALYTICS, "Officer_Heal_Speed_Up", healspeedup);
-                lst_SickOfficers[0].m_ptrOfficerHealtimer.SetRemainingTimetoCurrent(null);
+                healOfficer.m_ptrOfficerHealtimer.SetRemainingTimetoCurrent(null);
             }
 
+            if (healIndex < lst_SickOfficers.Count && lst_SickOfficers[healIndex] == healOfficer) {
+                healIndex++;
+            }
         }
     }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -387,6 +388,34 @@ public class OfficerJobTests
 		Assert.Equal(4, HUDdisplay.g_iDilithium);
 		Assert.DoesNotContain("o1831", SavedOfficers("SickOfficers"));
 		Assert.Contains("o1831", SavedOfficers("ActiveOfficers"));
+		ShipJobTests.NoErrors();
+	}
+
+	[Fact]
+	public void HealingAllSickOfficersEndsWhenASavedOfficersHealingTimeHasPassedByTheNextStart()
+	{
+		string saved = TestGame.StartOnShipView();
+		Avatar helmsman = Avatar.GetAssignedOfficerAtRank(EOfficerRank.helmsman);
+		// a healing that is over by the next start: the start heals him but keeps him on the sick list
+		helmsman.m_ptrOfficerHealtimer = TimerController.SharedInstance().AddTimer(0, Const.NOTIFICATION_TYPE.NONE, null);
+		helmsman.SetAvatarAsSick(true);
+		SessionManager.SharedInstance().SaveOfficerProcessTime(helmsman);
+		TestGame.Start(saved);
+		Assert.True(TestGame.RunUntil(TestGame.LoaderGone, 3000));
+
+		ShipJobTests.MainMenu().OnClickOfficers();
+		Run();
+		OfficerTabs().OnClickSick();
+		Run();
+		OfficerTabs().OnClickInstantHealOfficers();
+		Run();
+		// on a thread of its own, so that a heal that never ends fails the test instead of hanging it
+		Task heal = Task.Run(() => ShipJobTests.Press("OnClickInstantHealOfficerYes"));
+		Assert.True(heal.Wait(TimeSpan.FromSeconds(10)), "healing all sick officers never ends");
+
+		Assert.Equal(UIController.EUIState.MainMenu, State());
+		// his healing is over, so it costs nothing
+		Assert.Equal(10, HUDdisplay.g_iDilithium);
 		ShipJobTests.NoErrors();
 	}
 

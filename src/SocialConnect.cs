@@ -1117,7 +1117,7 @@ public class SocialConnect : MonoBehaviour, IEventListener
         {
             if (announcementFile.Exists)
             {
-                downloadedData = www.text;
+                downloadedData = File.ReadAllText(Application.persistentDataPath + "/OfflineFiles/anouncement.json");
             }
             else
             {

@@ -270,9 +270,9 @@ public class Tile : IEventListener
 
     public bool canMoveTile()
     {
-        if (m_eTileType != ETileType.Blocked ||m_eTileType != ETileType.BridgeRoom ||m_eTileType != ETileType.ConferenceRoom||m_eTileType != ETileType.Empty 
-            ||m_eTileType != ETileType.EngineeringRoom||m_eTileType != ETileType.SickBay||m_eTileType != ETileType.ShuttleBay||m_eTileType != ETileType.Invalid 
-            ||m_eTileType != ETileType.Lift ||m_eTileType != ETileType.Teleporting ||m_eTileType != ETileType.Normal )
+        if (m_eTileType == ETileType.Blocked ||m_eTileType == ETileType.BridgeRoom ||m_eTileType == ETileType.ConferenceRoom||m_eTileType == ETileType.Empty 
+            ||m_eTileType == ETileType.EngineeringRoom||m_eTileType == ETileType.SickBay||m_eTileType == ETileType.ShuttleBay||m_eTileType == ETileType.Invalid 
+            ||m_eTileType == ETileType.Lift ||m_eTileType == ETileType.Teleporting ||m_eTileType == ETileType.Normal )
         {
             return false;
         }

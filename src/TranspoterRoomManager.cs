@@ -386,7 +386,7 @@ public class TranspoterRoomManager : IEventListener
             m_ptrVIPofficersPanel.transform.FindChild("CenterAnchor/VIPsPanel/DraggablePanel/TextDescthree").gameObject.SetActive(true);
             m_ptrVIPofficersPanel.transform.FindChild("CenterAnchor/VIPsPanel/DraggablePanel/TextDescfour").gameObject.SetActive(true);
             m_ptrVIPofficersPanel.transform.FindChild("CenterAnchor/VIPsPanel/DraggablePanel/TextDescthree").GetComponent<UILabel>().text = _avatar.GetOfficerInfo().officerTraits[2].label + ":" + _avatar.GetOfficerInfo().officerTraits[2].traitDescription;
-            m_ptrVIPofficersPanel.transform.FindChild("CenterAnchor/VIPsPanel/DraggablePanel/TextDescfour").GetComponent<UILabel>().text = _avatar.GetOfficerInfo().officerTraits[3].label + ":" + _avatar.GetOfficerInfo().officerTraits[3].traitDescription;
+            m_ptrVIPofficersPanel.transform.FindChild("CenterAnchor/VIPsPanel/DraggablePanel/TextDescfour").GetComponent<UILabel>().text = _avatar.GetOfficerInfo().officerTraits.Count > 3 ? _avatar.GetOfficerInfo().officerTraits[3].label + ":" + _avatar.GetOfficerInfo().officerTraits[3].traitDescription : string.Empty;
            
         }
         else

@@ -261,6 +261,8 @@ public partial class UIController : IEventListener
 		EventHandler.SharedInstance().TriggerEvent(EventId.EVENT_ENABLE_EXPLORATION_PLANETS);
 		
 		m_ptrMainMenu.transform.FindChild("Anchor - Bottom/PannelProbing/BottomPannel_03/Text_Time").GetComponent<UILabel>().enabled = true;
+		m_ptrPanelProbing.transform.FindChild("BottomPannel_05").collider.enabled = true;
+		m_ptrAwayMissionCharacterSelectionPanel.transform.FindChild("BottomAnchor/btn_Reject").collider.enabled = true;
 		
 		Transform OfficerPanels = m_ptrAwayMissionCharacterSelectionPanel.transform.FindChild("OfficerPanels").transform;
 		foreach( Transform child in OfficerPanels)

@@ -175,13 +175,13 @@ public class Utility {
 	/// </summary>
 	public static void SetInt (string key , int value){
 		
-		MainDriver.GetSharedInstance().g_hashPlayerPref.Add(key,value.ToString());
+		MainDriver.GetSharedInstance().g_hashPlayerPref[key] = value.ToString();
 	}
 	
 	
 	public static void SetString (string key , string value){
 		
-		MainDriver.GetSharedInstance().g_hashPlayerPref.Add(key,value.ToString());
+		MainDriver.GetSharedInstance().g_hashPlayerPref[key] = value.ToString();
 	}
 
 	public static int GetInt (string key){
@@ -218,7 +218,7 @@ public class Utility {
 	}
 	
 	public static bool checkFile(string path){
-		if(checkDirectory(path) == false){
+		if(checkDirectory(new FileInfo(path).DirectoryName) == false){
 			return false;
 		}
 		FileInfo fileInfo = new FileInfo(path);

@@ -240,14 +240,13 @@ public class VIPRoomAction : MonoBehaviour, IEventListener {
 	
 	public void UnRegisterEvents()
 	{
-		// The arrow events removed here are the OFFICERINFO ones. The VIPINFO arrow listeners
-		// added in RegisterEvents are not removed by this method.
+		// The arrow events removed here are the VIPINFO ones added in RegisterEvents.
 		EventHandler.SharedInstance().RemoveListener(EventId.EVENT_FIRST, this );
 		EventHandler.SharedInstance().RemoveListener(EventId.EVENT_VIP_SELECT_CLICKED, this);
 		EventHandler.SharedInstance().RemoveListener(EventId.EVENT_VIP_PURCHASED , this);
 		EventHandler.SharedInstance().RemoveListener(EventId.EVENT_VIP_HIRE , this);
-		EventHandler.SharedInstance().RemoveListener(EventId.EVENT_OFFICERINFO_LEFTARROW_CLICK , this);
-		EventHandler.SharedInstance().RemoveListener(EventId.EVENT_OFFICERINFO_RIGHTARROW_CLICK, this);
+		EventHandler.SharedInstance().RemoveListener(EventId.EVENT_VIPINFO_LEFTARROW_CLICK , this);
+		EventHandler.SharedInstance().RemoveListener(EventId.EVENT_VIPINFO_RIGHTARROW_CLICK, this);
 		EventHandler.SharedInstance().RemoveListener(EventId.EVENT_VIP_UNLOCKED_COST_CHECK_FOR_BLINK, this);
 	}
 	public void RegisterTap()
@@ -826,17 +825,17 @@ public class VIPRoomAction : MonoBehaviour, IEventListener {
 						//ACTION FOR HIRING
 						else if (_bIsVipStoryComplete && AwayMissionControl.SharedInstance().GetCurrentAwayMission () != null)
 						{
+							// On the hire path the restricted popup returns early, as on the unlock
+							// path, so the balance check and the hire or insufficient popup do not run.
+							if (!UIController.GetSharedInstance().isDilithiumUsageOn)
+							{
+								UIController.GetSharedInstance().GetPopupSharedInstance().LaunchDilithiumUsageRestrictedPopup();
+								return;
+							}
 							EventHandler.SharedInstance().RemoveListener(EventId.EVENT_FIRST, this );
 							PopUp _popupMain = UIController.GetSharedInstance().GetPopupSharedInstance();
 							_popupMain.m_ptrGameObject  = UIController.GetSharedInstance().ptrUIGameObject;
 							_popupMain.Init();
-							
-							// On the hire path the restricted popup does not return early, so the
-							// balance check and the hire or insufficient popup still run after it.
-							if (!UIController.GetSharedInstance().isDilithiumUsageOn)
-							{
-								_popupMain.LaunchDilithiumUsageRestrictedPopup();
-							}
 							
 							if (HUDdisplay.g_iDilithium >= m_SelectedOfficerInfo.cheat.badges)
 							{

@@ -1382,6 +1382,7 @@ public class ExplorationControl : IEventListener
         {
             dilithiumObject.gameObject.SetActive(true);
             dilithiumCost = dilithiumObject.FindChild("Text_Cost").GetComponent<UILabel>();
+            dilithiumCost.text = string.Empty;
 
             dilithiumAmount = _cost.badges.ToString();
         }

@@ -2,11 +2,10 @@ using System.Collections;
 using UnityEngine;
 using Xunit;
 
-/// Achievements (shared/gaps/jobs.md L1-L2), from the ship view of a saved game: the achievements
-/// screen with each achievement's progress, two earned (a level reached, counted at the next
-/// start, then a room built) with their completion panels one after the other, kept in the saved
-/// game; and Google Play games, where the player stays signed out and no achievements screen of
-/// the service opens.
+/// Achievements, from the ship view of a saved game: the achievements screen with each
+/// achievement's progress, two earned (a level reached, counted at the next start, then a room
+/// built) with their completion panels one after the other, kept in the saved game; and Google Play
+/// games, where the player stays signed out and no achievements screen of the service opens.
 public class AchievementJobTests
 {
 	static void OpenAchievements()

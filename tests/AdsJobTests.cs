@@ -2,10 +2,9 @@ using System.Collections;
 using UnityEngine;
 using Xunit;
 
-/// Ads and rewards (shared/gaps/jobs.md I1-I2), from the ship view of a saved game: the HUD's
-/// video button with no ad ready, with an ad a test readies (Vungle.TestMakeAdReady), at the day's
-/// cap and for a player who has paid (the premium gift); the daily bonus on the next day, and a
-/// streak broken by a missed day.
+/// Ads and rewards, from the ship view of a saved game: the HUD's video button with no ad ready,
+/// with an ad a test readies (Vungle.TestMakeAdReady), at the day's cap and for a player who has
+/// paid (the premium gift); the daily bonus on the next day, and a streak broken by a missed day.
 public class AdsJobTests
 {
 	static VideoAdPopupBehaviour VideoPopup()

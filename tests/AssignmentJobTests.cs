@@ -6,11 +6,11 @@ using UnityEngine;
 using Xunit;
 using static JobPlayer;
 
-/// Assignments and levels (jobs D1-D3), from the ship view of a saved game past the opening mission:
-/// the assignments list opened from the HUD, a row tapped and accepted; an assignment whose goal is
-/// met shown complete and its reward claimed; XP reaching the next level's points gives a level-up
-/// and its income. Then the rules they rest on: which assignments show, when a completion popup
-/// waits, which levels bring the rate prompt.
+/// Assignments and levels, from the ship view of a saved game past the opening mission: the
+/// assignments list opened from the HUD, a row tapped and accepted; an assignment whose goal is met
+/// shown complete and its reward claimed; XP reaching the next level's points gives a level-up and
+/// its income. Then the rules they rest on: which assignments show, when a completion popup waits,
+/// which levels bring the rate prompt.
 public class AssignmentJobTests
 {
 	static bool PopupOpen()

@@ -5,13 +5,12 @@ using UnityEngine;
 using Xunit;
 using static JobPlayer;
 
-/// A challenge's own controls (jobs F1, F2, F3) in a red alert of a probed Tau Ceti, a character
-/// combat: a tap on a hurt officer heals him for five defense icons; paused and resumed by the
-/// back key, aborted in a pause, which loses the alert; its music loaded from its start to its
-/// end; icons bought with dilithium, refused when the player has too little. The holodeck (job
-/// F5) lists the challenges finished and replays one for its costs, without the damage of a lost
-/// alert. (A challenge won and lost is in MissionJobTests; the pause rules of both screens are in
-/// ChallengeTests.)
+/// A challenge's own controls in a red alert of a probed Tau Ceti, a character combat: a tap on a
+/// hurt officer heals him for five defense icons; paused and resumed by the back key, aborted in a
+/// pause, which loses the alert; its music loaded from its start to its end; icons bought with
+/// dilithium, refused when the player has too little. The holodeck lists the challenges finished
+/// and replays one for its costs, without the damage of a lost alert. (A challenge won and lost is
+/// in MissionJobTests; the pause rules of both screens are in ChallengeTests.)
 public class ChallengeJobTests
 {
 	[Fact]

@@ -3,7 +3,7 @@ using System.Diagnostics;
 using UnityEngine;
 using Xunit;
 
-/// The game's own logic run by the engine stand-in's player loop (issue 2): the game's timers
+/// The game's own logic run by the engine stand-in's player loop: the game's timers
 /// (TimerController, Timer), which MainDriver ticks each frame, raise EVENT_TIMER_DESTROYED once
 /// their time has passed, a paused one waits, one resumed from a saved start counts the time
 /// already spent; EventHandler hands an event to its listeners in the order they were added and

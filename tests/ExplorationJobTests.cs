@@ -4,10 +4,10 @@ using UnityEngine;
 using Xunit;
 using static JobPlayer;
 
-/// Exploration (jobs E1-E3), from the ship view of a saved game past the opening mission: the star
-/// map opened from the HUD and left again; the next sector unlocked with resources and its timer
-/// sped up with dilithium; a system probed and the probing sped up. Then the rules they rest
-/// on: too few resources or dilithium, a sector above the player's level, no probe left.
+/// Exploration, from the ship view of a saved game past the opening mission: the star map opened
+/// from the HUD and left again; the next sector unlocked with resources and its timer sped up with
+/// dilithium; a system probed and the probing sped up. Then the rules they rest on: too few
+/// resources or dilithium, a sector above the player's level, no probe left.
 public class ExplorationJobTests
 {
 	static string SectorStatus(string code)

@@ -2,10 +2,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// Jobs K1 (the menu and its pages), K2 (sound, music, door-sound and dilithium-usage settings),
-/// K3 (notification toggles and the notifications they let through), K4 (credits), K9 (the back
-/// key and the quit prompt) and M3 (the HUD's detail pop-ups and the display-mode toggle), driven on
-/// the ship view of a saved game through the handlers their buttons name, the back key and taps.
+/// The menu and its pages, sound, music, door-sound and dilithium-usage settings, notification
+/// toggles and the notifications they let through, credits, the back key and the quit prompt, and
+/// the HUD's detail pop-ups and the display-mode toggle, all driven on the ship view of a saved
+/// game through the handlers their buttons name, the back key and taps.
 public class MenuJobTests
 {
 	/// A start on a saved game's ship view, run until the start's last step.

@@ -3,9 +3,9 @@ using UnityEngine;
 using Xunit;
 using static JobPlayer;
 
-/// The asteroid mini game (job G1) from the ship view of a saved game: started from the HUD, its
-/// instructions tapped away, an asteroid shot down, its reward held and pulled into the ship,
-/// which adds it to the HUD, and the game left again.
+/// The asteroid mini game from the ship view of a saved game: started from the HUD, its
+/// instructions tapped away, an asteroid shot down, its reward held and pulled into the ship, which
+/// adds it to the HUD, and the game left again.
 public class MiniGameJobTests
 {
 	const string HudBottom = "GameUI/Camera/Anchor/MainMenuPanel/Anchor - Bottom/HudBottomPanel/";

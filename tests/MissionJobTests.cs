@@ -4,10 +4,10 @@ using UnityEngine;
 using Xunit;
 using static JobPlayer;
 
-/// A star system's missions (jobs E4-E8) from the star map of a saved game whose second sector is
-/// explored: Tau Ceti probed, its episode won or lost at its away mission's node, its red alert
-/// won or lost (the challenge played to success or failure, job F1), its timed mission with
-/// chosen officers, the system finished.
+/// A star system's missions from the star map of a saved game whose second sector is explored:
+/// Tau Ceti probed, its episode won or lost at its away mission's node, its red alert won or lost
+/// (the challenge played to success or failure), its timed mission with chosen officers, the system
+/// finished.
 public class MissionJobTests
 {
 	[Fact]
@@ -117,7 +117,7 @@ public class MissionJobTests
 		UIController.GetSharedInstance().m_ptrOfficersInfoPanel.GetComponent<CharacterInfoClickAction>().OnClickCollect();
 		Settle();
 
-		// the mission was the system's last task (job E8)
+		// the mission was the system's last task
 		Assert.Equal(ESystemStatus.COMPLETE, tau.GetSystemStatus());
 		Assert.Equal("RewardRecieved", SessionManager.SharedInstance().GetExplorationMissionStatus("o1600")["Status"].ToString());
 		// its VIP comes aboard, owned with its introduction to play, and brings its linked VIP
@@ -170,7 +170,7 @@ public class MissionJobTests
 	}
 
 	/// From the away team's screen of the Kepler IV away mission: the mission's ranks engaged and
-	/// beamed down, the landing story (job F4) tapped through, the landing site's log read, the
+	/// beamed down, the landing story tapped through, the landing site's log read, the
 	/// gate's dialogue and log read to its challenge's start overlay. Returns the challenge.
 	static STChallenge BeamDownToKeplerIVsGate(AwayMission mission)
 	{
@@ -224,7 +224,7 @@ public class MissionJobTests
 		Assert.True(TestGame.Shows("Captain's log. We answer a hail from a Saurian vessel."));
 		Tap(Existing("GameUI/Camera/Anchor/CaptainsLog/Anchor - Right/btn_Accept"));
 
-		// the story scene (job F4) is tapped through to the diplomacy challenge, which is won
+		// the story scene is tapped through to the diplomacy challenge, which is won
 		TapThrough(() => ChallengeControl.SharedInstance().GetCurrentChallenge() != null, 40);
 		STChallenge challenge = ChallengeControl.SharedInstance().GetCurrentChallenge();
 		Assert.Equal("o1202", challenge.GetChallengeInfo().code);

@@ -6,9 +6,9 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
-/// Officers and crew (jobs C1-C9), from the ship view of a saved game (the eight default officers
-/// at their ranks, 10 dilithium): the officers, recruit, sick bay, transporter and starbase screens
-/// driven through the handlers their buttons name, and what the game saves and shows.
+/// Officers and crew, from the ship view of a saved game (the eight default officers at their
+/// ranks, 10 dilithium): the officers, recruit, sick bay, transporter and starbase screens driven
+/// through the handlers their buttons name, and what the game saves and shows.
 public class OfficerJobTests
 {
 	/// The script a panel of the game's UI carries.
@@ -57,8 +57,6 @@ public class OfficerJobTests
 		Run();
 	}
 
-	// ---- C3 ----
-
 	[Fact]
 	public void ARecruitedOfficerCostsHisDilithiumAndJoinsTheReserve()
 	{
@@ -83,8 +81,6 @@ public class OfficerJobTests
 		Assert.Contains("o1840", SavedOfficers("ReserveOfficers"));
 		ShipJobTests.NoErrors();
 	}
-
-	// ---- C1, C2 ----
 
 	[Fact]
 	public void TheOfficersScreenListsTheRanksAndAReserveOfficerAssignedTakesHisRankOnTheNextStartToo()
@@ -115,8 +111,6 @@ public class OfficerJobTests
 		ShipJobTests.NoErrors();
 	}
 
-	// ---- C7 ----
-
 	[Fact]
 	public void TheTransporterRoomOpensTheVipScreenWithNoVipYetAndItsStarbaseButtonOnTheAvailableTab()
 	{
@@ -137,8 +131,6 @@ public class OfficerJobTests
 		Assert.NotEqual(UIController.EUIState.VIPofficersScreen, State());
 		ShipJobTests.NoErrors();
 	}
-
-	// ---- C8 ----
 
 	/// The Federation room of the Starbase, reached from the transporter room's available tab.
 	static void OpenFederationRoom()
@@ -259,8 +251,6 @@ public class OfficerJobTests
 		ShipJobTests.NoErrors();
 	}
 
-	// ---- C9 ----
-
 	/// A tap on the officer of a story, on the ship, once the officer takes taps again.
 	static void TapOfficer(OfficerStory story)
 	{
@@ -328,8 +318,6 @@ public class OfficerJobTests
 		ShipJobTests.NoErrors();
 	}
 
-	// ---- C5 ----
-
 	[Fact]
 	public void SickCrewLieInTheSickBayAndAnInstantHealForADilithiumSendsThemBackToWork()
 	{
@@ -356,8 +344,6 @@ public class OfficerJobTests
 		Assert.Empty(SessionManager.SharedInstance().GetSickCrews());
 		ShipJobTests.NoErrors();
 	}
-
-	// ---- C6 ----
 
 	[Fact]
 	public void ASickOfficerIsHealedAtOnceForTheDilithiumOfHisHealingTimeLeft()
@@ -443,8 +429,6 @@ public class OfficerJobTests
 		Assert.Equal("6 DILITHIUM ", ShipJobTests.Label("CharacterInfoPanel/CharacterSickScreenBottom/CIBDilithium_Pannel/Text_Assign"));
 		ShipJobTests.NoErrors();
 	}
-
-	// ---- C4 ----
 
 	/// The training an officer is saved at, from the saved game's officer entries.
 	static string SavedTraining(Avatar officer)

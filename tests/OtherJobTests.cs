@@ -5,8 +5,8 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// Jobs M1 (analytics queued on the device and uploaded in batches) and M2 (the cheat screen:
-/// starting a red alert from its list, and clearing the saved game).
+/// Analytics queued on the device and uploaded in batches, and the cheat screen: starting a red
+/// alert from its list, and clearing the saved game.
 public class OtherJobTests
 {
 	/// The batches the analytics server has been sent, oldest first.

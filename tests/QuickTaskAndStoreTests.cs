@@ -4,10 +4,11 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// Rules the game's own classes of issue 11 rest on, on the ship view of a saved game: a quick
-/// task (QuickTask) takes a free room and pays one cycle of the room on collection; a purchase
-/// through the store's wrapper (ST_GPIAP over the billing stand-in) ends unpaid and gives nothing,
-/// while the store's success answer pays the pack; OfferManager shows only a running announcement.
+/// Rules the game's own quick task, store and offer classes rest on, on the ship view of a saved
+/// game: a quick task (QuickTask) takes a free room and pays one cycle of the room on collection; a
+/// purchase through the store's wrapper (ST_GPIAP over the billing stand-in) ends unpaid and gives
+/// nothing, while the store's success answer pays the pack; OfferManager shows only a running
+/// announcement.
 public class QuickTaskAndStoreTests : IClassFixture<QuickTaskAndStoreTests.ShipView>
 {
 	/// One start on the ship view for the class: the saved game of TestGame.NewSavedGame (a Command

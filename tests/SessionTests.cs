@@ -4,10 +4,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// The player's saved game (SessionManager, issue 9): what one run saves through the game's own
-/// members a later start of the game finds again (HUD values, officers, placed rooms), a removed
-/// room is gone, the session zip holds the saved files and unzipping it restores them, and a new
-/// game has no purchase made.
+/// The player's saved game (SessionManager): what one run saves through the game's own members a
+/// later start of the game finds again (HUD values, officers, placed rooms), a removed room is
+/// gone, the session zip holds the saved files and unzipping it restores them, and a new game has
+/// no purchase made.
 public class SessionTests
 {
 	static void Run(System.Func<bool> condition, int maxFrames)

@@ -6,9 +6,9 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-/// The ship and its rooms (jobs B1-B15), from the ship view of a saved game (a Command Center on
-/// tile (24,3), level 3, 4321 command, 10 dilithium): taps on tiles and build-menu cards queued
-/// through the engine, the handlers the panels' buttons name, and what the game saves and shows.
+/// The ship and its rooms, from the ship view of a saved game (a Command Center on tile (24,3),
+/// level 3, 4321 command, 10 dilithium): taps on tiles and build-menu cards queued through the
+/// engine, the handlers the panels' buttons name, and what the game saves and shows.
 public class ShipJobTests
 {
 	// ---- driving the game as the player does ----
@@ -143,8 +143,6 @@ public class ShipJobTests
 		return UIController.GetSharedInstance().GetCurrentUIState();
 	}
 
-	// ---- B1 ----
-
 	[Fact]
 	public void TappingAnEmptyTileOpensTheBuildMenuWithItsTabs()
 	{
@@ -165,8 +163,6 @@ public class ShipJobTests
 		Assert.NotEqual(UIController.EUIState.EmptyRoomClickMenu, State());
 		NoErrors();
 	}
-
-	// ---- B3 ----
 
 	[Fact]
 	public void ARoomBuiltFromTheMenuCostsItsPriceIsSavedAndComesBackOnTheNextStart()
@@ -189,8 +185,6 @@ public class ShipJobTests
 		Assert.True(TestGame.Shows((4321 - 150).ToString()));
 		NoErrors();
 	}
-
-	// ---- B4 ----
 
 	[Fact]
 	public void ASpeedUpWithDilithiumFinishesAConstructionAtOnce()
@@ -233,8 +227,6 @@ public class ShipJobTests
 		NoErrors();
 	}
 
-	// ---- B2 ----
-
 	[Fact]
 	public void TheCardsInfoButtonShowsTheRoomsCostTimeAndWhyItIsLocked()
 	{
@@ -259,8 +251,6 @@ public class ShipJobTests
 		Assert.True(Card("o1887").collider.enabled);
 		NoErrors();
 	}
-
-	// ---- B5 ----
 
 	[Fact]
 	public void AnAssignedCrewMemberWorksTheRoomAndATapCollectsWhatItMade()
@@ -314,8 +304,6 @@ public class ShipJobTests
 		NoErrors();
 	}
 
-	// ---- B6 ----
-
 	[Fact]
 	public void ABoostDoublesTheRoomForSixHoursAndCostsTheDilithiumOfTheCycleLeft()
 	{
@@ -335,8 +323,6 @@ public class ShipJobTests
 		Assert.Equal(2, Saved(24, 3).boostUpgradeRate);
 		NoErrors();
 	}
-
-	// ---- B7 ----
 
 	[Fact]
 	public void AnUpgradeChargesItsCostAndTheRoomReachesTheNextLevelWhenItsTimerEnds()
@@ -360,8 +346,6 @@ public class ShipJobTests
 		Assert.Equal(2, Saved(24, 3).level_id);
 		NoErrors();
 	}
-
-	// ---- B8 ----
 
 	[Fact]
 	public void AMovedRoomLeavesItsTileForTheEmptyOneTappedAndIsSavedThere()
@@ -392,8 +376,6 @@ public class ShipJobTests
 		Assert.Equal("o1863", Saved(28, 3).code);
 		NoErrors();
 	}
-
-	// ---- B9 ----
 
 	[Fact]
 	public void ADeconstructedRoomGivesBackHalfItsPriceAndFreesItsTile()
@@ -439,8 +421,6 @@ public class ShipJobTests
 		NoErrors();
 	}
 
-	// ---- B10 ----
-
 	[Fact]
 	public void ADamagedRoomIsRepairedForItsPriceAndWorksAgainWhenTheRepairIsSpedUp()
 	{
@@ -473,8 +453,6 @@ public class ShipJobTests
 		Assert.Equal(9, HUDdisplay.g_iDilithium);
 		NoErrors();
 	}
-
-	// ---- B11 ----
 
 	/// The expansion popup's text and price at its path.
 	static string Expansion(string path)
@@ -511,8 +489,6 @@ public class ShipJobTests
 		NoErrors();
 	}
 
-	// ---- B12 ----
-
 	[Fact]
 	public void AFixedRoomShowsItsNameAndItsCloseButtonBringsBackTheShip()
 	{
@@ -526,8 +502,6 @@ public class ShipJobTests
 		Assert.Equal(UIController.EUIState.Normal, State());
 		NoErrors();
 	}
-
-	// ---- B13 ----
 
 	[Fact]
 	public void TheHolodeckUnlocksForTwentyDilithiumAndThenBuildsLikeAnyRoom()
@@ -548,8 +522,6 @@ public class ShipJobTests
 		Assert.Equal("o1925", Saved(28, 3).code);
 		NoErrors();
 	}
-
-	// ---- B14 ----
 
 	static Touch Finger(int id, float x, float y, TouchPhase phase, float dx = 0f)
 	{
@@ -594,8 +566,6 @@ public class ShipJobTests
 		Assert.Equal(3800, camera.transform.position.x, 1);
 		NoErrors();
 	}
-
-	// ---- B15 ----
 
 	[Fact]
 	public void AnOfficerDoneWithHisHourAtHisPostTakesAQuickTaskInAFreeRoomAndATapCollectsItsReward()

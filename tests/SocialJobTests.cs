@@ -3,11 +3,11 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// Social and sharing (shared/gaps/jobs.md J1-J8), from the ship view of a saved game, with
-/// Facebook and Twitter signed out: linking the accounts, the fleet mail (recorded by
-/// AndroidSocialGate.SentMails), tweets, posts, invites, likes and shares, screenshots and the
-/// gallery, the rate prompt after a level-up and the support form; then the rules they rest on
-/// (no network, an empty or wrong field, a shot not kept).
+/// Social and sharing, from the ship view of a saved game, with Facebook and Twitter signed out:
+/// linking the accounts, the fleet mail (recorded by AndroidSocialGate.SentMails), tweets, posts,
+/// invites, likes and shares, screenshots and the gallery, the rate prompt after a level-up and the
+/// support form; then the rules they rest on (no network, an empty or wrong field, a shot not
+/// kept).
 public class SocialJobTests
 {
 	static void OpenMenu(System.Action<MenuButtonAction> page)

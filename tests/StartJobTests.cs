@@ -6,11 +6,11 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// Jobs A2 (the player record and saved game synced with the game server at launch), A3 (no
-/// network or missing assets: quit, or an offline launch on the stored asset list and a saved
-/// game), A4 (a forced update when the game data's version list lacks the installed version), A5
-/// (the intro videos watched or skipped), A6 (pause, resume and quit) and A7 (the saved game
-/// uploaded to the server), from the start as start/ runs it, with the server stand-in's replies.
+/// The game's start as start/ runs it, with the server stand-in's replies: the player record and
+/// saved game synced with the game server at launch; no network or missing assets, met by a quit or
+/// by an offline launch on the stored asset list and a saved game; a forced update when the game
+/// data's version list lacks the installed version; the intro videos watched or skipped; pause,
+/// resume and quit; and the saved game uploaded to the server.
 public class StartJobTests
 {
 	const string Api = "st.gameservice.example/api/v1/unitylive-v1-0";

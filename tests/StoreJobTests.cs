@@ -3,10 +3,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// The store and purchases (shared/gaps/jobs.md H1-H7), from the ship view of a saved game: the
-/// store's pages, dilithium bought through the billing stand-in (unpaid unless the test's own
-/// GoogleIAB.TestCompletePurchase pays), dilithium converted into resources, uniform, hull and
-/// series packs, and the server's announcements; then the rules those purchases rest on.
+/// The store and purchases, from the ship view of a saved game: the store's pages, dilithium bought
+/// through the billing stand-in (unpaid unless the test's own GoogleIAB.TestCompletePurchase pays),
+/// dilithium converted into resources, uniform, hull and series packs, and the server's
+/// announcements; then the rules those purchases rest on.
 public class StoreJobTests
 {
 	static Hashtable Hud()

@@ -6,11 +6,11 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 using Xunit;
 
-/// Jobs K5 (the opening mission's tutorial, played through its intro challenge), K6 (the
-/// ship-building tutorial: its room store stage, which builds the training room, to its training
-/// stage; and from its star map stage through Tau Ceti's episode to the assignments button that
-/// ends it), K7 (the new-challenge tutorial of that episode's away
-/// mission) and K8 (hint loops), from a first start or a saved game's ship view.
+/// The tutorials, from a first start or a saved game's ship view: the opening mission's tutorial,
+/// played through its intro challenge; the ship-building tutorial, from its room store stage (which
+/// builds the training room) to its training stage, and from its star map stage through Tau Ceti's
+/// episode to the assignments button that ends it; the new-challenge tutorial of that episode's
+/// away mission; and hint loops.
 public class TutorialJobTests
 {
 	static string HintText()
@@ -408,7 +408,7 @@ public class TutorialJobTests
 			}
 		}
 
-		// the gate's challenge, a new type, runs the new-challenge tutorial (job K7)
+		// the gate's challenge, a new type, runs the new-challenge tutorial
 		challenge = ChallengeControl.SharedInstance().GetCurrentChallenge();
 		Assert.True(TutorialController.b_isNewChallengeTutorial);
 		JobPlayer.TapThrough(() => challenge.GetState() == EChallengeState.IDLE, 40);

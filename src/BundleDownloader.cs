@@ -319,7 +319,7 @@ public class BundleDownloader : MonoBehaviour, IEventListener {
 	{
 
 		Utility.Log("BBB PlayerPrefs.HasKeyGameInfo 9909090 >>"+downloadedData);
-		JSONNode node = JSONResult.Parse(downloadedData);
+		JSONNode node = JSONNode.Parse(downloadedData);
 		bool downloadStatus =false;
 
 		if(node != null && node["list"].Count > 0)

@@ -185,7 +185,7 @@ public class ContactUsButtonAction : MonoBehaviour
     /// </summary>
     bool isSuccess(string status)
     {
-        JSONNode jsonNode = JSONResult.Parse(status);
+        JSONNode jsonNode = JSONNode.Parse(status);
         if (jsonNode == null || jsonNode["status"] == null) {
             return false;
         }

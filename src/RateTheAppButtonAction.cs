@@ -239,7 +239,7 @@ public class RateTheAppButtonAction : MonoBehaviour, IEventListener
 	
 	bool isSuccess(string status)
 	{	
-		SimpleJSON.JSONNode json = SimpleJSON.JSONResult.Parse(status);
+		SimpleJSON.JSONNode json = SimpleJSON.JSONNode.Parse(status);
 		// A missing or unparsable status counts as failure.
 		if( json == null || json["status"] == null)
 		{

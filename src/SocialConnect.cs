@@ -847,7 +847,7 @@ public class SocialConnect : MonoBehaviour, IEventListener
 
     private bool isSuccess(string status)
     {
-        JSONNode jsonNode = JSONResult.Parse(status);
+        JSONNode jsonNode = JSONNode.Parse(status);
 
         if (jsonNode != null && jsonNode["status"] != null)
         {
@@ -990,7 +990,7 @@ public class SocialConnect : MonoBehaviour, IEventListener
         }
         else
         {
-            JSONNode text = JSONResult.Parse(www.text);
+            JSONNode text = JSONNode.Parse(www.text);
             Utility.Log(" <readUserInfoServer> "+www.text);
 
             userInfoSK[(int)USER_INFO.isLogin] = (string)text["isLogin"].Value;

@@ -500,8 +500,9 @@ public bool isReadBundleCoroutineInProgress=false;
 		float perc = (float)m_bundleLoadedCurrentIndex / (float)AssetBundleFileNames.Length * 0.7f;
 		m_fLoaderPerc = perc;
 		Debug.Log(m_bundleLoadedCurrentIndex + " <>>>>>>>>>>>>> "+ AssetBundleFileNames[m_bundleLoadedCurrentIndex]);
-		// The index advances only when a bundle arrived. On a null bundle the same index is
-		// requested again by the restart below, with no limit on attempts.
+		// The index advances only when a bundle arrived. On a null bundle the loading stops at this
+		// index with the quit/retry popup, once the loader is on screen; Retry requests the same
+		// index again.
 		if(gameAssets.assetBundle != null)
 		{
 			// Download progress is not advanced once a quit-type no-network popup has been shown.
@@ -537,6 +538,14 @@ public bool isReadBundleCoroutineInProgress=false;
 			MainDriver.assetStartTime = (int) UnityEngine.Time.time ;
 			isReadBundleCoroutineInProgress = false;
 		}
+		else
+		{
+			while(!MainDriver.GetSharedInstance().m_ptrLoaderUiRoot.activeSelf)
+				yield return null;
+			needtoStarCoRoutineReadBundle = true;
+			okNativeNoInternetPopup("No Network Connectivity", "Required assets haven't been downloaded owing to a connectivity error.", "Retry", "Quit", NETWORK_POPUP_TYPE.NO_NETWORK_QUIT_RETRY);
+			yield break;
+		}
 		// Each bundle is loaded by a fresh coroutine, so the loading runs one bundle at a time, in
 		// enum order.
 		if(m_bundleLoadedCurrentIndex < AssetBundleFileNames.Length)
@@ -551,7 +560,7 @@ public bool isReadBundleCoroutineInProgress=false;
 			// has been processed.
 			gameAssets.Dispose();
 			gameAssets = null;
-			if(!MainDriver.g_bIsIntroMissionFinished)
+			if(!MainDriver.g_bIsShipTutorialRunning)
 			{
 				if ( ChallengeIntroPopUp.shipTutorialAfterNarrationComplete){
 					ChallengeIntroPopUp.shipTutorialAfterNarrationComplete = false;

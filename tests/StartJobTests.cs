@@ -248,7 +248,7 @@ public class StartJobTests
 	}
 
 	[Fact]
-	public void ANetworkLostWhileASavedGamesBundlesLoadRaisesTheNoNetworkPopupAfterFifteenSeconds()
+	public void ANetworkLostWhileASavedGamesBundlesLoadStopsTheLoadingAtTheQuitOrRetryPopup()
 	{
 		string saved = TestGame.StartOnShipView();
 		// the last bundle of the list must be fetched again
@@ -258,14 +258,56 @@ public class StartJobTests
 		Assert.True(TestGame.RunUntil(() => BundleDownloader.GetSharedInstance().m_initializeGameInfoSuccessful, 1000));
 		Offline(() =>
 		{
-			float lost = Time.time;
 			Assert.True(TestGame.RunUntil(() => NoNetworkPopup() != null, 1000));
-			Assert.True(Time.time - lost > 14);
-			Assert.Equal("No Network Conectivity", PopupText(NoNetworkPopup(), "lbl_Expansion"));
+			Assert.Equal("No Network Connectivity", PopupText(NoNetworkPopup(), "lbl_Expansion"));
+			Assert.Equal("Retry", PopupText(NoNetworkPopup(), "Btn_Ok/lbl_OK"));
 			Assert.False(BundleDownloader.GetSharedInstance().bIsDownloadComplete);
 			Assert.False(TestGame.LoaderGone());
-			Tap(NoNetworkPopup(), "Btn_Ok");
+			Tap(NoNetworkPopup(), "Btn_Empty");
 			Assert.True(EngineHost.QuitRequested);
+		});
+	}
+
+	[Fact]
+	public void AFirstStartWhoseServerLacksABundleOffersRetryOnceTheLoaderShowsAndRetryGoesOn()
+	{
+		string api = null;
+		WithReplies(folder =>
+		{
+			api = folder;
+			string list = Path.Combine(folder, "unityAssets", "unityAssetsList.json");
+			File.WriteAllText(list, File.ReadAllText(list).Replace("bundles/stories.unity3d", "bundles/gone.unity3d"));
+		}, () =>
+		{
+			TestGame.Start();
+			Assert.True(TestGame.RunUntil(() => TestGame.Shows("CAPTAIN'S LOG"), 3000), string.Join("\n", EngineHost.Exceptions));
+			TutorialJobTests.TapMiddle();
+			Assert.True(TestGame.RunUntil(() => ChallengeControl.SharedInstance().GetCurrentChallenge() != null, 100));
+			float frameStep = EngineHost.FrameStep;
+			EngineHost.FrameStep = 0.1f;
+			try
+			{
+				TutorialJobTests.PlayIntroChallenge();
+			}
+			finally
+			{
+				EngineHost.FrameStep = frameStep;
+			}
+			// no popup while the game shows
+			Assert.True(TestGame.RunUntil(() => TestGame.Shows("INCOMING MESSAGE"), 300), string.Join("\n", EngineHost.Exceptions));
+			Assert.Null(NoNetworkPopup());
+			for (int page = 0; page < 5; page++)
+			{
+				TutorialJobTests.TapMiddle();
+				TestGame.RunUntil(() => false, 3);
+			}
+			Assert.True(TestGame.RunUntil(() => NoNetworkPopup() != null, 3000));
+			Assert.False(TestGame.LoaderGone());
+			Directory.CreateDirectory(Path.Combine(api, "bundles"));
+			ZipFile.CreateFromDirectory(Path.Combine(TestGame.Root, "Assets", "Bundles", "stories.unity3d"), Path.Combine(api, "bundles", "gone.unity3d"));
+			Tap(NoNetworkPopup(), "Btn_Ok");
+			Assert.True(TestGame.RunUntil(() => TestGame.Shows("Welcome aboard. Your ship has no captain yet. Tap the officers button."), 3000), string.Join("\n", EngineHost.Exceptions));
+			Assert.Empty(EngineHost.Exceptions);
 		});
 	}
 

@@ -98,7 +98,7 @@ public class TutorialJobTests
 		EngineHost.QueueClick(screen);
 	}
 
-	static void TapMiddle()
+	internal static void TapMiddle()
 	{
 		Tap(new Vector2(Screen.width / 2, Screen.height / 2));
 	}
@@ -122,7 +122,7 @@ public class TutorialJobTests
 	/// last enemy: Start Mission, then each step's action (collect the icons sent, tap the ship or
 	/// officer pointed at, tap to go on), then attacks on the ships left once the tutorial ends.
 	/// Returns whether the tap on the wounded officer healed him.
-	static bool PlayIntroChallenge()
+	internal static bool PlayIntroChallenge()
 	{
 		bool healed = false;
 		STChallenge challenge = ChallengeControl.SharedInstance().GetCurrentChallenge();

@@ -788,11 +788,13 @@ public class AchievementManager : IEventListener
 	}
 	
 	/// <summary>
-	/// This loop compares against the friend-invite counter, the same value TypeInviteFriends uses,
-	/// not a separate daily-bonus value.
+	/// This loop compares against the day reached in the daily bonus cycle, as DailyBonusManager
+	/// saves it, 0 before the first bonus.
 	/// </summary>
 	public void TypeDailyBonus(Achievements.ACHIEVEMENT_SUB_TYPE _subType, Achievements.ACHIEVEMENT_CURRENCY_TYPE _currencyType)
 	{
+		Hashtable dailyBonusDetail = SessionManager.SharedInstance().GetDailyBonusDetail();
+		int bonusDay = (null == dailyBonusDetail) ? 0 : int.Parse(dailyBonusDetail["BONUS_DAY"].ToString());
 		for (int loopIndex = 0; loopIndex < m_DailyBonusType.Count; ++loopIndex)
 		{		  
 			Debug.Log("_subType: " + m_DailyBonusType[loopIndex].acheivementsubtype);
@@ -803,7 +805,7 @@ public class AchievementManager : IEventListener
 			{	
 				case Achievements.ACHIEVEMENT_TYPE.DAILY_BONUS:
 					{
-						if (UIController.GetSharedInstance().g_iNumberOfFriendsInvited >= int.Parse(m_DailyBonusType[loopIndex].numberofobject))
+						if (bonusDay >= int.Parse(m_DailyBonusType[loopIndex].numberofobject))
 						{
 							Debug.Log("Type: " + m_DailyBonusType[loopIndex]);
 							bool shouldAddToQueue = true;
@@ -835,7 +837,7 @@ public class AchievementManager : IEventListener
 						else
 						{
 							
-							ShowAchievementProgress(m_DailyBonusType[loopIndex], int.Parse(m_DailyBonusType[loopIndex].numberofobject), UIController.GetSharedInstance().g_iNumberOfFriendsInvited);	
+							ShowAchievementProgress(m_DailyBonusType[loopIndex], int.Parse(m_DailyBonusType[loopIndex].numberofobject), bonusDay);	
 							SessionManager.SharedInstance().AddToAchievementDetailsDic(m_DailyBonusType[loopIndex]);
 						}
 					}

@@ -283,24 +283,11 @@ public class StartJobTests
 			Assert.True(TestGame.RunUntil(() => TestGame.Shows("CAPTAIN'S LOG"), 3000), string.Join("\n", EngineHost.Exceptions));
 			TutorialJobTests.TapMiddle();
 			Assert.True(TestGame.RunUntil(() => ChallengeControl.SharedInstance().GetCurrentChallenge() != null, 100));
-			float frameStep = EngineHost.FrameStep;
-			EngineHost.FrameStep = 0.1f;
-			try
-			{
-				TutorialJobTests.PlayIntroChallenge();
-			}
-			finally
-			{
-				EngineHost.FrameStep = frameStep;
-			}
+			TutorialJobTests.PlayIntroChallengeQuickly();
 			// no popup while the game shows
 			Assert.True(TestGame.RunUntil(() => TestGame.Shows("INCOMING MESSAGE"), 300), string.Join("\n", EngineHost.Exceptions));
 			Assert.Null(NoNetworkPopup());
-			for (int page = 0; page < 5; page++)
-			{
-				TutorialJobTests.TapMiddle();
-				TestGame.RunUntil(() => false, 3);
-			}
+			TutorialJobTests.ReadStarfleetsMessage();
 			Assert.True(TestGame.RunUntil(() => NoNetworkPopup() != null, 3000));
 			Assert.False(TestGame.LoaderGone());
 			Directory.CreateDirectory(Path.Combine(api, "bundles"));

@@ -122,7 +122,7 @@ public class TutorialJobTests
 	/// last enemy: Start Mission, then each step's action (collect the icons sent, tap the ship or
 	/// officer pointed at, tap to go on), then attacks on the ships left once the tutorial ends.
 	/// Returns whether the tap on the wounded officer healed him.
-	internal static bool PlayIntroChallenge()
+	static bool PlayIntroChallenge()
 	{
 		bool healed = false;
 		STChallenge challenge = ChallengeControl.SharedInstance().GetCurrentChallenge();
@@ -175,6 +175,31 @@ public class TutorialJobTests
 		return healed;
 	}
 
+	/// PlayIntroChallenge at a tenth of a second a frame: the same play in fewer frames.
+	internal static bool PlayIntroChallengeQuickly()
+	{
+		float frameStep = EngineHost.FrameStep;
+		EngineHost.FrameStep = 0.1f;
+		try
+		{
+			return PlayIntroChallenge();
+		}
+		finally
+		{
+			EngineHost.FrameStep = frameStep;
+		}
+	}
+
+	/// A tap on each of the five pages of Starfleet's message.
+	internal static void ReadStarfleetsMessage()
+	{
+		for (int page = 0; page < 5; page++)
+		{
+			TapMiddle();
+			TestGame.RunUntil(() => false, 3);
+		}
+	}
+
 	[Fact]
 	public void TheOpeningMissionPlaysThroughItsTutorialToTheShipTutorial()
 	{
@@ -184,17 +209,7 @@ public class TutorialJobTests
 		Assert.True(TestGame.RunUntil(() => ChallengeControl.SharedInstance().GetCurrentChallenge() != null, 100));
 		Assert.True(TutorialController.b_IsChallengeTutorial);
 
-		// a tenth of a second a frame while it plays: the same play in fewer frames
-		float frameStep = EngineHost.FrameStep;
-		EngineHost.FrameStep = 0.1f;
-		try
-		{
-			Assert.True(PlayIntroChallenge());
-		}
-		finally
-		{
-			EngineHost.FrameStep = frameStep;
-		}
+		Assert.True(PlayIntroChallengeQuickly());
 		Assert.Null(ChallengeControl.SharedInstance().GetCurrentChallenge());
 		Assert.Equal(MainDriver.g_pszChallengeTutorialInfo.Count - 1, TutorialController.getSharedInstance().m_challengeTutorialInfo.tutorialIndex);
 		// the ship's destruction plays, then Starfleet's message
@@ -203,11 +218,7 @@ public class TutorialJobTests
 		Assert.True(TestGame.Shows("Greetings, Admiral. Approximately 16 hours ago, the USS Valiant was destroyed by an unknown attacker, deep within a mysterious area of space known as the Trexelian Expanse."));
 
 		// five pages of the message, then the ship tutorial begins on the ship
-		for (int page = 0; page < 5; page++)
-		{
-			TapMiddle();
-			TestGame.RunUntil(() => false, 3);
-		}
+		ReadStarfleetsMessage();
 		Assert.True(TestGame.RunUntil(() => TestGame.Shows("Welcome aboard. Your ship has no captain yet. Tap the officers button."), 3000), string.Join("\n", EngineHost.Exceptions));
 		Assert.True(MainDriver.g_bIsShipTutorialRunning && MainDriver.g_bIsIntroMissionFinished);
 		Assert.True(SessionManager.SharedInstance().getOpeningMissionStatus());
